@@ -1,0 +1,84 @@
+using LanvoNo.SmartBudget.Classes;
+using LanvoNo.SmartBudget.Forms;
+using LanvoNo.SmartBudget.KSCommon;
+using LanvoNo.SmartBudget.WelraLor;
+using LanvoNo.SmartBudget.Plugin;
+using System;
+using System.Windows.Forms;
+
+namespace LanvoNo.SmartBudget.Plugins
+{
+    /// <summary>
+    /// Плагин получения EodFile.txt по выделенным строкам.
+    /// </summary>
+    [CallParametersAttribute("DOC_SCHEMA, LINK, LINKS,DOC_LIST")]
+    public class GetEodFileTxt : IPluginInterface
+    {
+        /// <summary>
+        /// Вызывается плагином.
+        /// </summary>
+        /// <param name="callParameters">Массив объектов: 
+        /// 0) schema - схема документа 
+        /// 1) link - ссылка выделенного документа в навигаторе или в списке документов. 
+        /// 2) links - ссылки выделенных документов.
+        /// 3) объект списка документов </param>
+        /// <returns>Объект результата работы плагина</returns>
+        public object Execute(object[] callParameters)
+        {
+            if (callParameters == null || callParameters.Length != 4)
+            {
+                MessageBox.Show("Некорректные параметры вызова модуля.",
+                    "Ошибка вызова модуля.", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                return null;
+            }
+
+            DocumentSchema schema = callParameters[0] as DocumentSchema;
+            if (schema == null)
+            {
+                MessageBox.Show("Некорректные параметры вызова модуля.",
+                    "Ошибка вызова модуля.", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                return null;
+            }
+            
+
+            string linksAttr = callParameters[2] as string;
+
+            string[] linksArr = null;
+
+            if (!Misc.IsStringEmpty(linksAttr))
+            {
+                linksArr = linksAttr.Split(',');
+            }
+
+            string currentLink = callParameters[1] as string;
+
+            string[] links = Utils.EvalLinks(linksArr, currentLink);
+
+            if (links == null || links.Length == 0)
+            {
+                MessageBox.Show("Выберите документы", "Внимание",
+                  MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                return null;
+            }
+
+            if (Utils.HasNegativeLinks(links))
+            {
+                MessageBox.Show("Предварительно сохраните локальные документы на сервер", "Внимание",
+                    MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return null;
+            }
+
+            DocumentList docList = callParameters[3] as DocumentList;
+            if (docList == null)
+            {
+                MessageBox.Show("Некорректные параметры вызова модуля.",
+                    "Ошибка вызова модуля.", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                return null;
+            }
+
+            PluginEod eod = new PluginEod();
+            eod.SaveFile(schema.ObjectProperties.Code, String.Join(",", links), 1);
+            return null;
+        }
+    }
+}
