@@ -1,5 +1,5 @@
 using ICSharpCode.SharpZipLib.Zip;
-namespace WebBudget
+namespace Allabex.Reports.WebBudget
 {
 	/// <summary>
 	/// Summary description for Zipper.
