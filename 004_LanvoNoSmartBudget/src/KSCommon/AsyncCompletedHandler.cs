@@ -1,0 +1,7 @@
+namespace LanvoNo.SmartBudget.KSCommon
+{
+	/// <summary>
+	/// Асинхронная операция завершена
+	/// </summary>
+	public delegate void AsyncCompletedHandler(object sender, OperationResult result);
+}

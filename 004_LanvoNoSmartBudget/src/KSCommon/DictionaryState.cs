@@ -1,0 +1,25 @@
+namespace LanvoNo.SmartBudget.KSCommon
+{
+	/// <summary>
+	/// Состояние справочника после выбора/проверки значения
+	/// </summary>
+	public enum DictionaryState
+	{
+		/// <summary>Справочник не загружен</summary>
+		NotLoaded,
+		/// <summary>Значения не найдены</summary>
+		Empty,
+		/// <summary>Найдена ровно одна запись</summary>
+		Okay,
+		/// <summary>Найдено несколько записей</summary>
+		MultiRow,
+		/// <summary>Значение неверно</summary>
+		NotCorrect,
+		Found = Okay,
+		Ambigous = MultiRow,
+		ContainsOneElement = Okay,
+		ContainsMoreThanOneElement = MultiRow,
+		OneRecord = Okay,
+		MoreRecords = MultiRow
+	}
+}

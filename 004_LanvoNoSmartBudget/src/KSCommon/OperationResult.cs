@@ -1,0 +1,14 @@
+namespace LanvoNo.SmartBudget.KSCommon
+{
+	/// <summary>
+	/// Результат асинхронной операции
+	/// </summary>
+	public enum OperationResult
+	{
+		Success,
+		Completed,
+		Canceled,
+		Failed,
+		Fail
+	}
+}
