@@ -284,7 +284,7 @@ namespace LanvoNo.SmartBudget.Classes
 				return;
 			}
 
-			this.OnSaved(OperationResult.Fail);
+			this.OnSaved(OperationResult.Failed);
 		}
 
 		void OnSaved(OperationResult result)

@@ -506,13 +506,13 @@ namespace LanvoNo.SmartBudget.Forms
 				return;
 			}
 			GridUtilities.BlockRowsByLinks(ugDocumentsList, m_documentList.Schema.CloseCode, links);
-			// array2 starts as all links. DeleteLocalDocuments may narrow it through ref to those
+			// array2 starts as all links. DeleteLocalDocuments may narrow it through out to those
 			// still needing server deletion, and may ask for a refresh.
 			string[] array2 = links;
 			bool refreshRequired = false;
 			if (deleteDocumentsAction == DeleteDocumentsAction.LocalOnly || deleteDocumentsAction == DeleteDocumentsAction.All)
 			{
-				m_documentList.DeleteLocalDocuments(links, ref array2, ref refreshRequired);
+				m_documentList.DeleteLocalDocuments(links, out array2, out refreshRequired);
 			}
 			// Nothing is left for the server, or the user chose local only. A cache reload is
 			// needed only when the local deletion changed something.

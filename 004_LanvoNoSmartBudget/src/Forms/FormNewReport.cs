@@ -98,7 +98,7 @@ namespace LanvoNo.SmartBudget.Forms
         GetGroup();
       }
       
-      string nwindowtype = rc.ReportType();
+      bool nwindowtype = rc.ReportType();
       System.Drawing.Point br1 = getTop(pnControls);
       // The form grows to fit the taller of the settings panel content and the side panel, plus
       // toolbar and margins, then is clamped to the working area less 30 px.
@@ -906,7 +906,7 @@ namespace LanvoNo.SmartBudget.Forms
     private void ExecutePlugin(string pluginCallString)
     {
       string pluginTypeName = null;
-      Utils.ExtractPluginArguments(pluginCallString, ref pluginTypeName);
+      Utils.ExtractPluginArguments(pluginCallString, out pluginTypeName);
       IPluginInterface plugin = AssemblyHandler.GetPluginInterface(pluginTypeName);
       ClientLogger.Debug(string.Format("Получение интерфейса плагина [{0}].", pluginTypeName));
       if (plugin == null)

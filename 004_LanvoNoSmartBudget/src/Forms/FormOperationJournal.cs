@@ -84,8 +84,8 @@ namespace LanvoNo.SmartBudget.Forms
 				// string literal. The operation number reaches the query only as a parsed long, so
 				// only a number is ever spliced in.
 				string sql = String.Format("declare @NNN int select @NNN = dbo.obj_id('{0}')exec g_adm_sys_events 9, {1}, Null, @NNN", operationDict.Replace("'", "''"), opNum);
-				DataSet ds = Query.GetDataSet(par.connectionString, sql);//получаем журнал операции
-				return ServiceWrapper.GetResultObject(ds, true);
+				global::KSCommon.Services.ServerResult ds = Query.GetDataSet(par.connectionString, sql);//получаем журнал операции
+				return ds;
 			}
 			catch (Exception exc)
 			{

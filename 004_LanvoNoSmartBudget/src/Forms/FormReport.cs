@@ -829,7 +829,7 @@ namespace LanvoNo.SmartBudget.Forms
                         {
                             string str = rnd.Next().ToString();
                             utnCopyTemp.Key = str;
-                            (((sender as MenuItem).Parent.Tag as UltraTreeNode).Control.Nodes[key].Nodes.Add(utnCopyTemp));
+                            ((sender as MenuItem).Parent.Tag as UltraTreeNode).Control.Nodes[key].Nodes.Add(utnCopyTemp);
                             flag = false;
                         }
                         catch

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 
 using LanvoNo.SmartBudget.Classes;
 using LanvoNo.SmartBudget.KSCommon;
-using LanvoNo.SmartBudget.Classes.BindSource;
 
 using System.IO;
 

@@ -2,7 +2,6 @@ namespace LanvoNo.SmartBudget.Plugins
 {
     using System.Windows.Forms;
     using Infragistics.Win.UltraWinGrid;
-    using VALSANO.BL.Interfaces.SmartBudgetManagement;
     using global::KSCommon.Services;
     using LanvoNo.SmartBudget.Forms;
     using LanvoNo.SmartBudget.KSCommon;

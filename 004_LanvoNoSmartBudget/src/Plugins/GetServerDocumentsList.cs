@@ -3,7 +3,6 @@ using LanvoNo.SmartBudget.Classes;
 using LanvoNo.SmartBudget.Plugin;
 using LanvoNo.SmartBudget.KSCommon;
 using LanvoNo.SmartBudget.WelraLor;
-using LanvoNo.SmartBudget.Serialization;
 using LanvoNo.SmartBudget.Forms;
 
 namespace LanvoNo.SmartBudget.Plugins

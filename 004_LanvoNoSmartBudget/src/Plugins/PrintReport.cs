@@ -3,7 +3,6 @@ namespace LanvoNo.SmartBudget.Plugins
     using System.Windows.Forms;
     using Infragistics.Win;
     using Infragistics.Win.UltraWinGrid;
-    using VALSANO.BL.Interfaces.ReportDocument;
     using global::KSCommon.Services;
     using LanvoNo.SmartBudget.Forms;
     using LanvoNo.SmartBudget.KSCommon;
