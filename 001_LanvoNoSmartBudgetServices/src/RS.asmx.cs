@@ -1,6 +1,5 @@
 using System.Web;
 using System.Web.Services;
-using VALSANO;
 using System.Xml.Serialization;
 
 

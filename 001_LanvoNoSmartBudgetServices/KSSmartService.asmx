@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" Class="LanvoNo.SmartBudget.Services.KSSmartService, LanvoNo.SmartBudget.Services" %>

@@ -1,0 +1,20 @@
+using System;
+using Microsoft.ApplicationBlocks.Data;
+
+namespace NorveVia
+{
+    /// <summary>
+    /// Общие параметры выполнения запросов
+    /// </summary>
+    public static class Lib
+    {
+        /// <summary>
+        /// Таймаут команд SQL, секунд
+        /// </summary>
+        [Obsolete("Используйте SqlHelper.SqlCommandTimeout")]
+        public static int cmdTimeout
+        {
+            get { return SqlHelper.SqlCommandTimeout; }
+        }
+    }
+}
