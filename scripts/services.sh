@@ -4,8 +4,16 @@
 # Usage: scripts/services.sh start|stop
 set -u
 cd "$(dirname "$0")/.."
+
+# The web service (001): nginx-light on 127.0.0.1:1428 in front of mono-fastcgi-server4.
+web_service() { bash scripts/webservice.sh "$1"; }
+
 case "${1:-}" in
-  start) ;;
-  stop) ;;
+  start)
+    web_service start || exit 1
+    ;;
+  stop)
+    web_service stop
+    ;;
   *) echo "usage: $0 start|stop"; exit 2 ;;
 esac

@@ -64,7 +64,7 @@ CONF
 
 case "${1:-}" in
   start)
-    "$0" stop >/dev/null 2>&1
+    stop_pid nginx; stop_pid fastcgi
     layout || exit 1
     MONO_IOMAP=all setsid fastcgi-mono-server4 --applications=/KSSmartService:"$SITE" \
       --socket=tcp:127.0.0.1:"$FCGI_PORT" --loglevels=Standard < /dev/null > "$STATE/fastcgi.log" 2>&1 &
@@ -76,7 +76,7 @@ case "${1:-}" in
       if curl -fs "$URL?wsdl" -o /dev/null; then echo "webservice: $URL"; exit 0; fi
       sleep 0.5
     done
-    echo "webservice: no answer from $URL?wsdl (logs in $STATE)"; "$0" stop; exit 1 ;;
+    echo "webservice: no answer from $URL?wsdl (logs in $STATE)"; stop_pid nginx; stop_pid fastcgi; exit 1 ;;
   stop)
     stop_pid nginx
     stop_pid fastcgi ;;
