@@ -1,0 +1,12 @@
+namespace LanvoNo.SmartBudget.KSCommon
+{
+	/// <summary>
+	/// Итог проверки соединения с SQL-сервером.
+	/// </summary>
+	public enum SqlConnectResult
+	{
+		Success,
+		LoginError,
+		ConnectionError
+	}
+}

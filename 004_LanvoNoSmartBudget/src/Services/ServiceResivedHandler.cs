@@ -1,0 +1,4 @@
+namespace KSCommon.Services
+{
+	public delegate void ServiceResivedHandler( ServerGetResult result );
+}
