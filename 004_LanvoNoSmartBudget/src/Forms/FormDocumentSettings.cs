@@ -6,6 +6,7 @@ using Infragistics.Win.UltraWinToolbars;
 using KSCommon.Services;
 using LanvoNo.SmartBudget.Classes;
 using LanvoNo.SmartBudget.Forms.Properties;
+using Resources = LanvoNo.SmartBudget.Forms.Properties.Resources;
 using LanvoNo.SmartBudget.KSCommon;
 using Infragistics.Win.UltraWinTree;
 using Infragistics.Win.Misc;

@@ -11,6 +11,7 @@ using LanvoNo.SmartBudget.Plugins;
 using LanvoNo.SmartBudget.WelraLor;
 using LanvoNo.SmartBudget.Plugin;
 using LanvoNo.SmartBudget.Forms.Properties;
+using Resources = LanvoNo.SmartBudget.Forms.Properties.Resources;
 
 namespace LanvoNo.SmartBudget.Forms
 {

@@ -6,6 +6,7 @@ using System.Drawing;
 using Infragistics.Win.UltraWinToolbars;
 using LanvoNo.SmartBudget.Classes;
 using LanvoNo.SmartBudget.Forms.Properties;
+using Resources = LanvoNo.SmartBudget.Forms.Properties.Resources;
 using LanvoNo.SmartBudget.KSCommon;
 using LanvoNo.SmartBudget.WelraLor;
 using KSCommon;

@@ -71,6 +71,14 @@ namespace Infragistics.Win
 			return m_fontData.Apply(baseFont);
 		}
 
+		// Applies the appearance (if any) to a control and returns it.
+		internal static Appearance Apply(Appearance appearance, Control control)
+		{
+			if (appearance != null)
+				appearance.ApplyTo(control);
+			return appearance;
+		}
+
 		// Applies the colours and font to a control; unset values leave the control's own.
 		internal void ApplyTo(Control control)
 		{

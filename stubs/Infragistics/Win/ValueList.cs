@@ -1,8 +1,7 @@
 // Stand-in for the Infragistics WinForms controls (Infragistics.Win): value lists, items of
 // combo editors, option sets and drop-down grid columns (a data value shown by a display text).
 using System;
-using System.Collections;
-using System.Collections.Generic;
+using Infragistics.Shared;
 
 namespace Infragistics.Win
 {
@@ -38,22 +37,17 @@ namespace Infragistics.Win
 		}
 	}
 
-	public class ValueListItemsCollection : IEnumerable<ValueListItem>
+	public class ValueListItemsCollection : ItemsCollection<ValueListItem>
 	{
-		private readonly List<ValueListItem> m_items = new List<ValueListItem>();
 
 		// Raised when items are added or removed, so a control showing them can refill.
 		internal event EventHandler Changed;
 
-		public int Count { get { return m_items.Count; } }
-
-		public ValueListItem this[int index] { get { return m_items[index]; } }
-
 		public int Add(ValueListItem item)
 		{
-			m_items.Add(item);
+			List.Add(item);
 			OnChanged();
-			return m_items.Count - 1;
+			return List.Count - 1;
 		}
 
 		public ValueListItem Add(object dataValue)
@@ -70,35 +64,25 @@ namespace Infragistics.Win
 
 		public void AddRange(ValueListItem[] items)
 		{
-			m_items.AddRange(items);
+			List.AddRange(items);
 			OnChanged();
 		}
 
 		public void Clear()
 		{
-			m_items.Clear();
+			List.Clear();
 			OnChanged();
 		}
 
 		public int IndexOf(ValueListItem item)
 		{
-			return m_items.IndexOf(item);
+			return List.IndexOf(item);
 		}
 
 		private void OnChanged()
 		{
 			if (Changed != null)
 				Changed(this, EventArgs.Empty);
-		}
-
-		public IEnumerator<ValueListItem> GetEnumerator()
-		{
-			return m_items.GetEnumerator();
-		}
-
-		IEnumerator IEnumerable.GetEnumerator()
-		{
-			return m_items.GetEnumerator();
 		}
 	}
 
