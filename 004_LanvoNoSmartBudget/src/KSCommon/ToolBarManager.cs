@@ -3,6 +3,7 @@ using System.Data;
 using Infragistics.Win.UltraWinToolbars;
 using KSCommon.Services;
 using LanvoNo.SmartBudget.WelraLor;
+using ServerQueryResult = KSCommon.Services.ServerQueryResult;
 
 namespace LanvoNo.SmartBudget.KSCommon
 {
@@ -97,7 +98,7 @@ namespace LanvoNo.SmartBudget.KSCommon
 			foreach(DataRow row in m_menu.Tables[0].Rows)
 			{
 				string key = Convert.ToString( row["TOOL_KEY"] ).Trim();
-				if(key.Length == 0 || manager.Tools.Exists( key ))
+				if(key.Length == 0 || manager.Tools.IndexOf( key ) >= 0)
 					continue;
 
 				string tag = Convert.ToString( row["TAG"] ).Trim();

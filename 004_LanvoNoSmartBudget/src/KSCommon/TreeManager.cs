@@ -4,6 +4,7 @@ using System.Data;
 using Infragistics.Win.UltraWinTree;
 using KSCommon.Services;
 using LanvoNo.SmartBudget.WelraLor;
+using ServerQueryResult = KSCommon.Services.ServerQueryResult;
 
 namespace LanvoNo.SmartBudget.KSCommon
 {

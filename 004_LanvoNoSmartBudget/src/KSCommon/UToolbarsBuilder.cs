@@ -80,11 +80,13 @@ namespace LanvoNo.SmartBudget.KSCommon
 		/// </summary>
 		public static void FillToolbar( UltraToolbarsManager manager, string toolbarKey, params string[] toolKeys )
 		{
-			UltraToolbar toolbar = manager.Toolbars[toolbarKey];
-			if(toolbar == null)
-				return;
-			foreach(string key in toolKeys)
-				toolbar.Tools.AddTool( key );
+			foreach(UltraToolbar toolbar in manager.Toolbars)
+				if(toolbar.Key == toolbarKey)
+				{
+					foreach(string key in toolKeys)
+						toolbar.Tools.AddTool( key );
+					return;
+				}
 		}
 	}
 }
