@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
 using Infragistics.Win.UltraWinGrid;
 using KSCommon.Services;
 using LanvoNo.SmartBudget.KSCommon;
@@ -9,42 +10,383 @@ using LanvoNo.SmartBudget.KSCommon;
 namespace LanvoNo.SmartBudget.Classes
 {
 	/// <summary>
-	/// Список документов (GetDocumentsList) с кэшем и локальными черновиками (отрицательные линки)
+	/// Список документов шлюза навигатора (GetDocumentsList, для первичных документов
+	/// GetPrimaryDocumentsList). Кэш Doclists\[код].[шлюз]_list.xml; к строкам сервера добавляются
+	/// локальные черновики LOCALDOCS\[код]#[отрицательный линк].xml
 	/// </summary>
 	public class DocumentList : IManagableObject
 	{
+		private const string LOCAL_DOCUMENTS_DIR = "LOCALDOCS";
+		private const string HEADER_TABLE = "hdr";
+
 		private ObjectManagerParams m_managerParams;
 		private DocumentSchema m_schema;
 		private string m_navigatorLink;
 		private UltraGrid m_grid;
 		private DataTable m_serverDocList;
+		private DataTable m_boundList;
 
+		/// <summary>
+		/// Изменился состав строк списка
+		/// </summary>
 		public event Action DocumentListChanged;
 
 		private DocumentList()
 		{
 			m_managerParams = new ObjectManagerParams();
+			m_managerParams.connectionString = SmartClientSettings.ConnectionString;
 		}
 
+		/// <summary>
+		/// Список документов схемы для шлюза навигатора (для первичных документов - линк документа)
+		/// </summary>
 		public static DocumentList PrepareDocumentList(DocumentSchema schema, string navigatorLink, UltraGrid grid, bool forceLoad)
 		{
+			if (schema == null || schema.ObjectProperties == null)
+			{
+				ClientLogger.Error("Список документов: не задана схема документа");
+				return null;
+			}
 			DocumentList list = new DocumentList();
 			list.m_schema = schema;
 			list.m_navigatorLink = navigatorLink;
 			list.m_grid = grid;
 			list.m_managerParams.isDownloadForced = forceLoad;
+			list.m_managerParams.fileName = Path.Combine(Mapper.DirPath("Doclists"),
+				string.Format("{0}.{1}_list.xml", schema.ObjectProperties.Code, navigatorLink));
 			return list;
 		}
 
-		public static ServerResult LoadPrimaryDocument(string[] primaryPath)
+		#region Локальные документы
+
+		/// <summary>
+		/// Файл локального документа (черновика)
+		/// </summary>
+		public static string GetLocalDocumentPath(string objectCode, string link)
 		{
-			return null;
+			return Path.Combine(Mapper.DirPath(LOCAL_DOCUMENTS_DIR), string.Format("{0}#{1}.xml", objectCode, link));
 		}
 
+		/// <summary>
+		/// Следующий свободный отрицательный линк черновика
+		/// </summary>
+		public static string GetNewLocalLink(string objectCode)
+		{
+			int minLink = 0;
+			foreach (string link in GetLocalLinks(objectCode))
+			{
+				int value;
+				if (int.TryParse(link, out value) && value < minLink)
+				{
+					minLink = value;
+				}
+			}
+			return (minLink - 1).ToString();
+		}
+
+		public string GetNewLocalLink()
+		{
+			return GetNewLocalLink(m_schema.ObjectProperties.Code);
+		}
+
+		/// <summary>
+		/// Линки локальных документов объекта
+		/// </summary>
+		private static List<string> GetLocalLinks(string objectCode)
+		{
+			List<string> links = new List<string>();
+			string prefix = objectCode + "#";
+			foreach (string file in Directory.GetFiles(Mapper.DirPath(LOCAL_DOCUMENTS_DIR), prefix + "*.xml"))
+			{
+				string name = Path.GetFileNameWithoutExtension(file);
+				links.Add(name.Substring(prefix.Length));
+			}
+			return links;
+		}
+
+		/// <summary>
+		/// Перестроить строки списка (сервер + черновики) и сообщить об изменении
+		/// </summary>
+		public void RefreshLocalDocuments()
+		{
+			BindGrid();
+			if (DocumentListChanged != null)
+			{
+				DocumentListChanged();
+			}
+		}
+
+		/// <summary>
+		/// Строка списка по данным черновика: колонки списка из строки hdr
+		/// </summary>
+		private void AddLocalDocumentRow(DataTable list, string link)
+		{
+			string path = GetLocalDocumentPath(m_schema.ObjectProperties.Code, link);
+			DataSet values;
+			try
+			{
+				values = WelraLor.ObjectSerializer.Deserialize(path, typeof(DataSet)) as DataSet;
+			}
+			catch (Exception e)
+			{
+				ClientLogger.Error(string.Format("Ошибка чтения локального документа [{0}]", path), e);
+				return;
+			}
+			DataRow row = list.NewRow();
+			if (values != null && values.Tables.Contains(HEADER_TABLE) && values.Tables[HEADER_TABLE].Rows.Count > 0)
+			{
+				DataRow header = values.Tables[HEADER_TABLE].Rows[0];
+				foreach (DataColumn column in list.Columns)
+				{
+					if (header.Table.Columns.Contains(column.ColumnName) && header[column.ColumnName] != DBNull.Value)
+					{
+						SetCellValue(row, column, header[column.ColumnName]);
+					}
+				}
+			}
+			SetCellValue(row, list.Columns[m_schema.CloseCode], link);
+			list.Rows.Add(row);
+		}
+
+		private static void SetCellValue(DataRow row, DataColumn column, object value)
+		{
+			try
+			{
+				row[column] = Convert.ChangeType(value, column.DataType);
+			}
+			catch (Exception)
+			{
+				ClientLogger.Debug(string.Format("Значение [{0}] не подходит для колонки {1}", value, column.ColumnName));
+			}
+		}
+
+		/// <summary>
+		/// Удаление черновиков из переданных линков. serverLinks - оставшиеся (серверные) линки,
+		/// hasLocalDocuments - был ли удален хотя бы один черновик
+		/// </summary>
+		public void DeleteLocalDocuments(string[] links, out string[] serverLinks, out bool hasLocalDocuments)
+		{
+			List<string> server = new List<string>();
+			hasLocalDocuments = false;
+			foreach (string link in links)
+			{
+				if (!link.StartsWith("-"))
+				{
+					server.Add(link);
+					continue;
+				}
+				string path = GetLocalDocumentPath(m_schema.ObjectProperties.Code, link);
+				if (File.Exists(path))
+				{
+					File.Delete(path);
+					hasLocalDocuments = true;
+					ClientLogger.Debug(string.Format("Удален локальный документ [{0}]", path));
+				}
+			}
+			serverLinks = server.ToArray();
+		}
+
+		#endregion
+
+		#region Первичные документы
+
+		/// <summary>
+		/// Получение файла первичного документа: [0] - путь на сервере, [1] - имя файла.
+		/// Data результата - путь к полученному локальному файлу
+		/// </summary>
+		public static ServerResult LoadPrimaryDocument(string[] primaryPath)
+		{
+			try
+			{
+				ServerGetResult serviceResult = ServiceWrapper.GetService(SmartClientSettings.ConnectionString);
+				if (!serviceResult.Success)
+				{
+					return serviceResult;
+				}
+				bool compress = SmartClientSettings.CompressPrimary;
+				ServerQueryResult result = serviceResult.Service.GetPrimaryDocument(SmartClientSettings.ConnectionString, primaryPath[0], compress);
+				if (!result.Success)
+				{
+					return result;
+				}
+				byte[] bytes = result.Data as byte[];
+				if (compress)
+				{
+					bytes = WelraLor.Zipper.Decompress(bytes);
+				}
+				string fileName = string.IsNullOrEmpty(primaryPath[1]) ? Path.GetFileName(primaryPath[0].Replace('\\', '/')) : Path.GetFileName(primaryPath[1]);
+				string localPath = Path.Combine(Path.GetTempPath(), fileName);
+				File.WriteAllBytes(localPath, bytes);
+				return ServiceWrapper.GetResultObject(localPath, true);
+			}
+			catch (Exception e)
+			{
+				ClientLogger.Error("Ошибка получения первичного документа", e);
+				return ServiceWrapper.GetResultObject(null, e);
+			}
+		}
+
+		/// <summary>
+		/// Пути первичных документов по линкам: [путь, имя файла] из колонок path и filename списка
+		/// </summary>
+		public string[][] GetPrimaryPaths(string[] links)
+		{
+			string[][] paths = new string[links.Length][];
+			for (int i = 0; i < links.Length; i++)
+			{
+				paths[i] = new string[2];
+				DataRow row = FindRow(links[i]);
+				if (row == null)
+				{
+					continue;
+				}
+				if (row.Table.Columns.Contains("path"))
+				{
+					paths[i][0] = row["path"].ToString();
+				}
+				if (row.Table.Columns.Contains("filename"))
+				{
+					paths[i][1] = row["filename"].ToString();
+				}
+			}
+			return paths;
+		}
+
+		#endregion
+
+		#region Удаление
+
+		/// <summary>
+		/// Удаление документа (черновика - из кэша). Ошибка сервера - исключение с ее текстом
+		/// </summary>
+		public void DeleteDocument(string link)
+		{
+			if (link.StartsWith("-"))
+			{
+				string[] serverLinks;
+				bool hasLocal;
+				DeleteLocalDocuments(new string[] { link }, out serverLinks, out hasLocal);
+				RefreshLocalDocuments();
+				return;
+			}
+			ServerGetResult serviceResult = ServiceWrapper.GetService(m_managerParams.connectionString);
+			if (!serviceResult.Success)
+			{
+				throw new Exception(serviceResult.UserMessage);
+			}
+			ServerResult result = serviceResult.Service.DeleteDocument(m_managerParams.connectionString,
+				m_schema.ObjectProperties.Link, link, m_schema.RemoveObjectMethodSQL);
+			if (!result.Success)
+			{
+				throw new Exception(string.IsNullOrEmpty(result.UserMessage) ? result.LogMessage : result.UserMessage);
+			}
+			RemoveRows(new string[] { link });
+		}
+
+		/// <summary>
+		/// Удаление документов на сервере (метод удаления схемы). Data результата - html-отчет
+		/// </summary>
+		public ServerResult DeleteDocumentsFromServer(string[] links)
+		{
+			ServerGetResult serviceResult = ServiceWrapper.GetService(m_managerParams.connectionString);
+			if (!serviceResult.Success)
+			{
+				return serviceResult;
+			}
+			if (m_schema.IsPrimaryDocumentSchema)
+			{
+				return serviceResult.Service.RemovePrimaryDocuments(m_managerParams.connectionString,
+					serviceResult.Service.Url, m_navigatorLink, string.Join(",", links));
+			}
+			return serviceResult.Service.DeleteDocuments(m_managerParams.connectionString,
+				m_schema.ObjectProperties.Link, links, m_schema.RemoveObjectMethodSQL);
+		}
+
+		/// <summary>
+		/// Убрать строки из списка и кэша списка
+		/// </summary>
+		private void RemoveRows(string[] links)
+		{
+			foreach (string link in links)
+			{
+				DataRow row = FindRow(m_serverDocList, link);
+				if (row != null)
+				{
+					m_serverDocList.Rows.Remove(row);
+				}
+			}
+			SaveListCache();
+			RefreshLocalDocuments();
+		}
+
+		#endregion
+
+		#region Сохранение черновиков на сервере
+
+		/// <summary>
+		/// После переноса черновиков на сервер: в кэш списка добавляются строки сохраненных
+		/// документов (из их hdr) с новыми линками. replaceLinks - пары [черновик, новый линк],
+		/// documents - документы переноса по линку черновика. false, если кэша списка нет
+		/// </summary>
 		public static bool UpdateCachedList(DocumentList list, string[][] replaceLinks, SortedList documents)
 		{
-			return false;
+			if (list == null || list.m_serverDocList == null || !list.IsCached)
+			{
+				return false;
+			}
+			foreach (string[] pair in replaceLinks)
+			{
+				if (string.IsNullOrEmpty(pair[1]))
+				{
+					continue;
+				}
+				IDocument document = documents[pair[0]] as IDocument;
+				DataRow row = list.m_serverDocList.NewRow();
+				if (document != null && document.Data != null && document.Data.Values != null
+					&& document.Data.Values.Tables.Contains(HEADER_TABLE) && document.Data.Values.Tables[HEADER_TABLE].Rows.Count > 0)
+				{
+					DataRow header = document.Data.Values.Tables[HEADER_TABLE].Rows[0];
+					foreach (DataColumn column in list.m_serverDocList.Columns)
+					{
+						if (header.Table.Columns.Contains(column.ColumnName) && header[column.ColumnName] != DBNull.Value)
+						{
+							SetCellValue(row, column, header[column.ColumnName]);
+						}
+					}
+				}
+				SetCellValue(row, list.m_serverDocList.Columns[list.m_schema.CloseCode], pair[1]);
+				list.m_serverDocList.Rows.Add(row);
+			}
+			list.SaveListCache();
+			return true;
 		}
+
+		/// <summary>
+		/// Замена линков черновиков на линки сохраненных документов в строках списка
+		/// </summary>
+		public void UpdateSavedLinks(string[][] replaceLinks)
+		{
+			if (m_boundList == null)
+			{
+				return;
+			}
+			foreach (string[] pair in replaceLinks)
+			{
+				DataRow row = FindRow(m_boundList, pair[0]);
+				if (row != null && !string.IsNullOrEmpty(pair[1]))
+				{
+					SetCellValue(row, m_boundList.Columns[m_schema.CloseCode], pair[1]);
+				}
+			}
+			if (DocumentListChanged != null)
+			{
+				DocumentListChanged();
+			}
+		}
+
+		#endregion
+
+		#region Свойства
 
 		public ObjectManagerParams ManagerParams
 		{
@@ -56,6 +398,9 @@ namespace LanvoNo.SmartBudget.Classes
 			get { return m_schema; }
 		}
 
+		/// <summary>
+		/// Шлюз навигатора (для первичных документов - линк документа)
+		/// </summary>
 		public string NavigatorLink
 		{
 			get { return m_navigatorLink; }
@@ -66,57 +411,133 @@ namespace LanvoNo.SmartBudget.Classes
 			get { return m_grid; }
 		}
 
+		/// <summary>
+		/// Список, полученный с сервера (или из кэша), без черновиков
+		/// </summary>
 		public DataTable ServerDocList
 		{
 			get { return m_serverDocList; }
 		}
 
+		/// <summary>
+		/// Есть закэшированный список
+		/// </summary>
 		public bool IsCached
 		{
-			get { return false; }
+			get { return File.Exists(m_managerParams.fileName); }
 		}
 
+		/// <summary>
+		/// Колонки-картинки: колонка -> (значение -> имя картинки). Для списка не задаются
+		/// </summary>
 		public List<KeyValuePair<string, Dictionary<string, string>>> ImageColumnsDictionaries
 		{
 			get { return null; }
 		}
 
+		#endregion
+
+		/// <summary>
+		/// Привязка строк (сервер + черновики) к гриду и восстановление сохраненной раскладки колонок
+		/// </summary>
 		public void BindGrid()
 		{
+			DataTable list = m_serverDocList == null ? new DataTable("Table") : m_serverDocList.Copy();
+			if (!string.IsNullOrEmpty(m_schema.CloseCode) && list.Columns.Contains(m_schema.CloseCode))
+			{
+				foreach (string link in GetLocalLinks(m_schema.ObjectProperties.Code))
+				{
+					AddLocalDocumentRow(list, link);
+				}
+			}
+			m_boundList = list;
+			m_grid.DataSource = list;
+
+			string layout = Path.Combine(Mapper.LayoutPath(m_schema.ObjectProperties.Code),
+				string.Format("grid_view_{0}.xml", m_schema.ObjectProperties.Code));
+			if (File.Exists(layout))
+			{
+				try
+				{
+					m_grid.DisplayLayout.LoadFromXml(layout);
+				}
+				catch (Exception e)
+				{
+					ClientLogger.Error(string.Format("Ошибка загрузки настроек списка [{0}]", layout), e);
+				}
+			}
 		}
 
-		public void DeleteDocument(string link)
+		private DataRow FindRow(string link)
 		{
+			return FindRow(m_boundList ?? m_serverDocList, link);
 		}
 
-		public ServerResult DeleteDocumentsFromServer(string[] links)
+		private DataRow FindRow(DataTable table, string link)
 		{
+			if (table == null || string.IsNullOrEmpty(m_schema.CloseCode) || !table.Columns.Contains(m_schema.CloseCode))
+			{
+				return null;
+			}
+			foreach (DataRow row in table.Rows)
+			{
+				if (row.RowState != DataRowState.Deleted && row[m_schema.CloseCode].ToString() == link)
+				{
+					return row;
+				}
+			}
 			return null;
 		}
 
-		public void DeleteLocalDocuments(string[] links, out string[] serverLinks, out bool hasLocalDocuments)
+		private void SaveListCache()
 		{
-			serverLinks = links;
-			hasLocalDocuments = false;
+			try
+			{
+				WelraLor.ObjectSerializer.Serialize(m_managerParams.fileName, m_serverDocList);
+			}
+			catch (Exception e)
+			{
+				ClientLogger.Error(string.Format("Ошибка записи списка документов в кэш [{0}]", m_managerParams.fileName), e);
+			}
 		}
 
-		public string[][] GetPrimaryPaths(string[] links)
-		{
-			return null;
-		}
-
-		public void UpdateSavedLinks(string[][] replaceLinks)
-		{
-		}
+		#region Члены IManagableObject
 
 		public object GetFromFileCache()
 		{
-			return null;
+			ClientLogger.Debug(string.Format("Пытаемся загрузить список документов из кэша [{0}].", m_managerParams.fileName));
+			try
+			{
+				m_serverDocList = WelraLor.ObjectSerializer.Deserialize(m_managerParams.fileName, typeof(DataTable)) as DataTable;
+				return m_serverDocList;
+			}
+			catch (Exception e)
+			{
+				ClientLogger.Error(string.Format("Ошибка при загрузке списка документов из кэша, возвращаем null [{0}].", m_managerParams.fileName), e);
+				return null;
+			}
 		}
 
 		public object GetFromWebService(KSSmartService service)
 		{
-			return null;
+			ClientLogger.Debug(string.Format("Получение списка документов {0} [{1}] через сервис.", m_schema.ObjectProperties.Code, m_navigatorLink));
+			ServerResult result = m_schema.IsPrimaryDocumentSchema
+				? service.GetPrimaryDocumentsList(m_managerParams.connectionString, service.Url, m_navigatorLink)
+				: service.GetDocumentsList(m_managerParams.connectionString, m_navigatorLink);
+			if (!result.Success)
+			{
+				ClientLogger.Error("Ошибка на сервисе при получении списка документов. " + result.LogMessage);
+				m_managerParams.Result = result;
+				return null;
+			}
+			m_serverDocList = Utils.UnPackData<DataTable>((result as ServerQueryResult).Data as byte[]);
+			if (m_serverDocList == null)
+			{
+				m_managerParams.Result = ServiceWrapper.GetResultObject(null, false, "Сервис вернул пустой список документов", "Список документов не получен.");
+			}
+			return m_serverDocList;
 		}
+
+		#endregion
 	}
 }

@@ -6,16 +6,21 @@ using LanvoNo.SmartBudget.KSCommon;
 namespace LanvoNo.SmartBudget.Classes
 {
 	/// <summary>
-	/// Схема документа (GetDocumentSchema): свойства объекта, поля, таблицы значений и их схемы
+	/// Схема документа (GetDocumentSchema): свойства объекта (obj), поля (GET_OBJECT_FIELDS: view, edit,
+	/// select, property), таблицы значений (DOC_EDIT @nLink=-1) и их схемы. Кэш Schemes\schema_[код].xml
 	/// </summary>
 	public class DocumentSchema : IManagableObject
 	{
+		/// <summary>Код схемы первичных документов (сканы)</summary>
+		private const string PRIMARY_DOCUMENT_CODE = "DOCUMENT_MODE_PRIMARY_IMAGE";
+
 		private ObjectManagerParams m_managerParams;
 		private string m_code;
 		private WelraLor.SchemaTransferObject m_transferObject;
 		private ObjectProperties m_objectProperties;
 		private TableSchemas m_tableSchemas;
 		private string m_closeCode;
+		private DataSet m_valuesSchema;
 
 		private DocumentSchema()
 		{
@@ -24,23 +29,99 @@ namespace LanvoNo.SmartBudget.Classes
 			m_managerParams.isDownloadForced = SmartClientSettings.ForceDocumentSchema;
 		}
 
+		/// <summary>
+		/// Схема объекта; получается менеджером объектов (ObjectManager)
+		/// </summary>
 		public static DocumentSchema PrepareSchema(string objectCode)
 		{
 			DocumentSchema schema = new DocumentSchema();
 			schema.m_code = objectCode;
-			schema.m_managerParams.fileName = string.Format("{0}\\schema_{1}.xml", Mapper.DirPath("Schemes"), objectCode);
+			schema.m_managerParams.fileName = System.IO.Path.Combine(Mapper.DirPath("Schemes"), string.Format("schema_{0}.xml", objectCode));
 			return schema;
 		}
 
+		/// <summary>
+		/// Пустая схема (для чтения файла кэша или словаря, заполненного вручную)
+		/// </summary>
 		public static DocumentSchema GetEmptySchema()
 		{
-			return new DocumentSchema();
+			DocumentSchema schema = new DocumentSchema();
+			schema.m_objectProperties = new ObjectProperties(null);
+			return schema;
 		}
+
+		#region Члены IManagableObject
 
 		public ObjectManagerParams ManagerParams
 		{
 			get { return m_managerParams; }
 		}
+
+		public object GetFromFileCache()
+		{
+			ClientLogger.Debug(string.Format("Пытаемся загрузить схему документа из кэша [{0}].", m_managerParams.fileName));
+			try
+			{
+				WelraLor.SchemaTransferObject schema = WelraLor.ObjectSerializer.Deserialize(m_managerParams.fileName, typeof(WelraLor.SchemaTransferObject)) as WelraLor.SchemaTransferObject;
+				if (!InitSchema(schema))
+				{
+					ClientLogger.Debug("Схема в кэше пуста, возвращаем null.");
+					return null;
+				}
+				ClientLogger.Debug("Схема документа загружена из кэша.");
+				return schema;
+			}
+			catch (Exception e)
+			{
+				ClientLogger.Error(string.Format("Ошибка при загрузке схемы документа из кэша, возвращаем null [{0}].", m_managerParams.fileName), e);
+				return null;
+			}
+		}
+
+		public object GetFromWebService(KSSmartService service)
+		{
+			ClientLogger.Debug(string.Format("Получение схемы документа {0} через сервис.", m_code));
+			ServerResult result = service.GetDocumentSchema(m_managerParams.connectionString, m_code);
+			if (!result.Success)
+			{
+				ClientLogger.Error("Ошибка на сервисе при получении схемы документа. " + result.LogMessage);
+				m_managerParams.Result = result;
+				return null;
+			}
+			WelraLor.SchemaTransferObject schema = Utils.UnPackData<WelraLor.SchemaTransferObject>((result as ServerQueryResult).Data as byte[]);
+			if (!InitSchema(schema))
+			{
+				ClientLogger.Error(string.Format("Получена пустая схема документа {0}.", m_code));
+				m_managerParams.Result = ServiceWrapper.GetResultObject(null, false,
+					string.Format("Сервис вернул схему документа {0} без свойств объекта", m_code),
+					"Не удалось получить структуру документа.");
+				return null;
+			}
+			return schema;
+		}
+
+		#endregion
+
+		/// <summary>
+		/// Свойства объекта должны содержать хотя бы одну строку
+		/// </summary>
+		private bool InitSchema(WelraLor.SchemaTransferObject schema)
+		{
+			if (schema == null || schema.ObjectProperties == null || schema.ObjectProperties.Tables.Count == 0
+				|| schema.ObjectProperties.Tables[0].Rows.Count == 0)
+			{
+				return false;
+			}
+			m_transferObject = schema;
+			m_objectProperties = new ObjectProperties(schema.ObjectProperties.Tables[0].Rows[0]);
+			m_code = m_objectProperties.Code;
+			m_closeCode = m_objectProperties.GetValue("CloseCode");
+			m_valuesSchema = schema.DocumentValues;
+			m_tableSchemas = new TableSchemas(schema.SchemaTables, schema.DocumentValues);
+			return true;
+		}
+
+		#region Свойства
 
 		public ObjectProperties ObjectProperties
 		{
@@ -52,51 +133,95 @@ namespace LanvoNo.SmartBudget.Classes
 			get { return m_tableSchemas; }
 		}
 
+		/// <summary>
+		/// Поля объекта: таблицы view, edit, select, property
+		/// </summary>
+		public DataSet ObjectFields
+		{
+			get { return m_transferObject == null ? null : m_transferObject.ObjectFields; }
+		}
+
+		/// <summary>
+		/// Колонка с линком документа (строки списка, справочника)
+		/// </summary>
 		public string CloseCode
 		{
 			get { return m_closeCode; }
 			set { m_closeCode = value; }
 		}
 
+		/// <summary>
+		/// Поля редактирования (таблица edit)
+		/// </summary>
 		public DataTable EditFields
 		{
-			get { return null; }
+			get { return GetFieldsTable("edit"); }
+		}
+
+		/// <summary>
+		/// Поля списка (таблица view)
+		/// </summary>
+		public DataTable ViewFields
+		{
+			get { return GetFieldsTable("view"); }
 		}
 
 		public bool IsPrimaryDocumentSchema
 		{
-			get { return false; }
+			get { return m_objectProperties != null && string.Equals(m_objectProperties.Code, PRIMARY_DOCUMENT_CODE, StringComparison.OrdinalIgnoreCase); }
 		}
 
+		/// <summary>
+		/// Маска доступа к объекту (видимость инструментов панели)
+		/// </summary>
 		public int ObjectAccess
 		{
-			get { return 0; }
+			get
+			{
+				int access;
+				if (m_objectProperties == null || !int.TryParse(m_objectProperties.GetValue("ObjectAccess"), out access))
+				{
+					return 0;
+				}
+				return access;
+			}
 		}
 
+		/// <summary>
+		/// Текст T-SQL удаления документов (работает с #t_doc_links)
+		/// </summary>
 		public string RemoveObjectMethodSQL
 		{
-			get { return null; }
+			get { return m_objectProperties == null ? null : m_objectProperties.GetValue("RemoveObjectMethodSQL"); }
 		}
 
+		/// <summary>
+		/// Текст T-SQL выборки записей
+		/// </summary>
 		public string SelectRecordsMethodSQL
 		{
-			get { return null; }
+			get { return m_objectProperties == null ? null : m_objectProperties.GetValue("SelectRecordsMethodSQL"); }
 		}
 
+		/// <summary>
+		/// Таблицы значений документа (alias, hdr, ...) - образец для нового документа
+		/// </summary>
 		public DataSet ValuesSchema
 		{
-			get { return m_transferObject == null ? null : m_transferObject.DocumentValues; }
-			set { }
+			get { return m_valuesSchema; }
+			set { m_valuesSchema = value; }
 		}
 
-		public object GetFromFileCache()
-		{
-			return null;
-		}
+		#endregion
 
-		public object GetFromWebService(KSSmartService service)
+		private DataTable GetFieldsTable(string name)
 		{
-			return null;
+			DataSet fields = ObjectFields;
+			if (fields == null || !fields.Tables.Contains(name))
+			{
+				return null;
+			}
+			return fields.Tables[name];
 		}
 	}
 }

@@ -6,7 +6,6 @@ namespace LanvoNo.SmartBudget.Classes
 	/// <summary>
 	/// Свойства объекта (строка таблицы ObjectProperties схемы, процедура obj)
 	/// </summary>
-	[Serializable]
 	public class ObjectProperties
 	{
 		private DataRow m_row;

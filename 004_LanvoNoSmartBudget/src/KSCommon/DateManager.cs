@@ -1,11 +1,16 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Text;
+using System.Text.RegularExpressions;
 using KSCommon.Services;
 
 namespace LanvoNo.SmartBudget.KSCommon
 {
 	/// <summary>
-	/// Расчетный период пользователя (GetDates / SetDateTime), кэш dates.xml
+	/// Расчетный период пользователя. GetDates возвращает сжатый текст JSON
+	/// {"current":"ггггММдд","begin":"ггггММдд","end":"ггггММдд","cded":0|1,"list":n};
+	/// SetDateTime принимает "current_ггггММдд$begin_...$end_...$cded_0|1$list_n". Кэш dates.xml
 	/// </summary>
 	public class DateManager : IManagableObject
 	{
@@ -19,14 +24,19 @@ namespace LanvoNo.SmartBudget.KSCommon
 			DateEndPeriod
 		}
 
+		private static readonly Regex JsonPair = new Regex("\"(\\w+)\"\\s*:\\s*(?:\"([^\"]*)\"|([^,}\\s]+))");
+
 		private ObjectManagerParams m_managerParams;
 		private DateTime m_current = DateTime.Today;
 		private DateTime m_begin = DateTime.Today;
 		private DateTime m_end = DateTime.Today;
 		private bool m_changeDateEveryDay;
 		private int m_showFor = 1;
-		private List<string> m_showForList = new List<string>();
+		private readonly List<string> m_showForList = new List<string>(new string[] { "День", "Месяц", "Квартал", "Год" });
 
+		/// <summary>
+		/// Запись периода на сервер завершена (Success / Failed)
+		/// </summary>
 		public event AsyncCompletedHandler Saved;
 
 		private DateManager()
@@ -42,35 +52,42 @@ namespace LanvoNo.SmartBudget.KSCommon
 			return new DateManager();
 		}
 
+		#region Свойства
+
 		public ObjectManagerParams ManagerParams
 		{
 			get { return m_managerParams; }
 		}
 
+		/// <summary>Расчетная дата</summary>
 		public DateTime Current
 		{
 			get { return m_current; }
 			set { m_current = value; }
 		}
 
+		/// <summary>Начало периода</summary>
 		public DateTime Begin
 		{
 			get { return m_begin; }
 			set { m_begin = value; }
 		}
 
+		/// <summary>Конец периода</summary>
 		public DateTime End
 		{
 			get { return m_end; }
 			set { m_end = value; }
 		}
 
+		/// <summary>Менять расчетную дату каждый день</summary>
 		public bool ChangeDateEveryDay
 		{
 			get { return m_changeDateEveryDay; }
 			set { m_changeDateEveryDay = value; }
 		}
 
+		/// <summary>"Показывать за": номер (с 1) элемента ShowForList</summary>
 		public int ShowFor
 		{
 			get { return m_showFor; }
@@ -82,26 +99,173 @@ namespace LanvoNo.SmartBudget.KSCommon
 			get { return m_showForList; }
 		}
 
-		public void GetData()
-		{
-		}
+		#endregion
 
-		public void Save()
-		{
-		}
-
-		public void UpdatePeriodParams(BaseDate baseDate)
-		{
-		}
+		#region Члены IManagableObject
 
 		public object GetFromFileCache()
 		{
-			return null;
+			ClientLogger.Debug(string.Format("Пытаемся загрузить расчетный период из кэша [{0}].", m_managerParams.fileName));
+			try
+			{
+				string dates = WelraLor.ObjectSerializer.Deserialize(m_managerParams.fileName, typeof(string)) as string;
+				return InitDates(dates) ? dates : null;
+			}
+			catch (Exception e)
+			{
+				ClientLogger.Error(string.Format("Ошибка при загрузке расчетного периода из кэша, возвращаем null [{0}].", m_managerParams.fileName), e);
+				return null;
+			}
 		}
 
 		public object GetFromWebService(KSSmartService service)
 		{
-			return null;
+			ClientLogger.Debug("Получение расчетного периода через сервис");
+			ServerResult result = service.GetDates(m_managerParams.connectionString);
+			if (!result.Success)
+			{
+				ClientLogger.Error("Ошибка на сервисе при получении расчетного периода. " + result.LogMessage);
+				m_managerParams.Result = result;
+				return null;
+			}
+			string dates = Encoding.Unicode.GetString(WelraLor.Zipper.Decompress((result as ServerQueryResult).Data as byte[]));
+			if (!InitDates(dates))
+			{
+				m_managerParams.Result = ServiceWrapper.GetResultObject(null, false,
+					string.Format("Неверный формат расчетного периода [{0}]", dates), "Получен неверный расчетный период.");
+				return null;
+			}
+			return dates;
+		}
+
+		#endregion
+
+		/// <summary>
+		/// Разбор JSON периода; false, если нет расчетной даты или границ периода
+		/// </summary>
+		private bool InitDates(string dates)
+		{
+			if (string.IsNullOrEmpty(dates))
+			{
+				return false;
+			}
+			Dictionary<string, string> values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+			foreach (Match match in JsonPair.Matches(dates))
+			{
+				values[match.Groups[1].Value] = match.Groups[2].Success ? match.Groups[2].Value : match.Groups[3].Value;
+			}
+			if (!values.ContainsKey("current") || !values.ContainsKey("begin") || !values.ContainsKey("end"))
+			{
+				return false;
+			}
+			m_current = WelraLor.DateTimeConverter.ConvertDT(values["current"]);
+			m_begin = WelraLor.DateTimeConverter.ConvertDT(values["begin"]);
+			m_end = WelraLor.DateTimeConverter.ConvertDT(values["end"]);
+			string cded;
+			m_changeDateEveryDay = values.TryGetValue("cded", out cded) && (cded == "1" || cded.Equals("true", StringComparison.OrdinalIgnoreCase));
+			string list;
+			int showFor;
+			if (values.TryGetValue("list", out list) && int.TryParse(list, out showFor) && showFor >= 1 && showFor <= m_showForList.Count)
+			{
+				m_showFor = showFor;
+			}
+			return true;
+		}
+
+		private string ToJson()
+		{
+			return string.Format("{{\"current\":\"{0}\",\"begin\":\"{1}\",\"end\":\"{2}\",\"cded\":{3},\"list\":{4}}}",
+				WelraLor.DateTimeConverter.ToSqlForm(m_current), WelraLor.DateTimeConverter.ToSqlForm(m_begin),
+				WelraLor.DateTimeConverter.ToSqlForm(m_end), m_changeDateEveryDay ? 1 : 0, m_showFor);
+		}
+
+		/// <summary>
+		/// Синхронное получение периода (кэш или сервис); при смене даты каждый день расчетная дата - сегодня
+		/// </summary>
+		public void GetData()
+		{
+			ObjectManager manager = ObjectManager.PrepareManager(this);
+			if (manager.GetManagedObject() == null)
+			{
+				ClientLogger.Error("Не удалось получить расчетный период");
+				return;
+			}
+			if (m_changeDateEveryDay)
+			{
+				m_current = DateTime.Today;
+				UpdatePeriodParams(BaseDate.CurrentDate);
+			}
+		}
+
+		/// <summary>
+		/// Пересчет границ периода ("Показывать за": день, месяц, квартал, год) от выбранной даты
+		/// </summary>
+		public void UpdatePeriodParams(BaseDate baseDate)
+		{
+			DateTime date = baseDate == BaseDate.CurrentDate ? m_current : (baseDate == BaseDate.DateBeginPeriod ? m_begin : m_end);
+			switch (m_showFor)
+			{
+				case 2:
+					m_begin = new DateTime(date.Year, date.Month, 1);
+					m_end = m_begin.AddMonths(1).AddDays(-1);
+					break;
+				case 3:
+					m_begin = new DateTime(date.Year, (date.Month - 1) / 3 * 3 + 1, 1);
+					m_end = m_begin.AddMonths(3).AddDays(-1);
+					break;
+				case 4:
+					m_begin = new DateTime(date.Year, 1, 1);
+					m_end = new DateTime(date.Year, 12, 31);
+					break;
+				default:
+					m_begin = date;
+					m_end = date;
+					break;
+			}
+		}
+
+		/// <summary>
+		/// Асинхронная запись периода на сервер и в кэш; по окончании - событие Saved
+		/// </summary>
+		public void Save()
+		{
+			string dateTimes = string.Format("current_{0}$begin_{1}$end_{2}$cded_{3}$list_{4}",
+				WelraLor.DateTimeConverter.ToSqlForm(m_current), WelraLor.DateTimeConverter.ToSqlForm(m_begin),
+				WelraLor.DateTimeConverter.ToSqlForm(m_end), m_changeDateEveryDay ? 1 : 0, m_showFor);
+			string json = ToJson();
+			BackgroundWorker worker = new BackgroundWorker();
+			worker.DoWork += delegate(object sender, DoWorkEventArgs e)
+			{
+				ServerGetResult serviceResult = ServiceWrapper.GetService(m_managerParams.connectionString);
+				if (!serviceResult.Success)
+				{
+					e.Result = serviceResult;
+					return;
+				}
+				ServerResult result = serviceResult.Service.SetDateTime(m_managerParams.connectionString, dateTimes);
+				if (result.Success)
+				{
+					WelraLor.ObjectSerializer.Serialize(m_managerParams.fileName, json);
+				}
+				e.Result = result;
+			};
+			worker.RunWorkerCompleted += delegate(object sender, RunWorkerCompletedEventArgs e)
+			{
+				ServerResult result = e.Error == null ? e.Result as ServerResult : null;
+				if (e.Error != null)
+				{
+					ClientLogger.Error("Ошибка записи расчетного периода", e.Error);
+				}
+				else if (!result.Success)
+				{
+					ClientLogger.Error("Ошибка на сервисе при записи расчетного периода. " + result.LogMessage);
+				}
+				if (Saved != null)
+				{
+					Saved(this, result != null && result.Success ? OperationResult.Success : OperationResult.Failed);
+				}
+			};
+			worker.RunWorkerAsync();
 		}
 	}
 }

@@ -5,16 +5,13 @@ namespace LanvoNo.SmartBudget.KSCommon
 	/// </summary>
 	public enum DictionaryState
 	{
-		/// <summary>Справочник не загружен</summary>
-		NotLoaded,
 		/// <summary>Значения не найдены</summary>
 		Empty,
 		/// <summary>Найдена ровно одна запись</summary>
 		Okay,
 		/// <summary>Найдено несколько записей</summary>
 		MultiRow,
-		/// <summary>Значение неверно</summary>
-		NotCorrect,
+		NotCorrect = Empty,
 		Found = Okay,
 		Ambigous = MultiRow,
 		ContainsOneElement = Okay,

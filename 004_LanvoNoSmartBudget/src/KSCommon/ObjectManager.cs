@@ -179,7 +179,15 @@ namespace LanvoNo.SmartBudget.KSCommon
 			}
 			else
 			{
-				data = m_managedObject.GetFromWebService(serviceResult.Service);
+				try
+				{
+					data = m_managedObject.GetFromWebService(serviceResult.Service);
+				}
+				catch (Exception e)
+				{
+					ClientLogger.Error("Ошибка получения объекта через сервис", e);
+					p.Result = ServiceWrapper.GetResultObject(null, e);
+				}
 			}
 
 			if (data == null)

@@ -8,7 +8,6 @@ namespace LanvoNo.SmartBudget.KSCommon
 		Success,
 		Completed,
 		Canceled,
-		Failed,
-		Fail
+		Failed
 	}
 }
