@@ -1,0 +1,95 @@
+-- Stands in for the product's Microsoft SQL Server database: tables and data of a small complex.
+-- Loaded at start by the stand-in's own T-SQL engine (stubs/SqlServer), then procs/*.sql.
+
+-- Server logins (stand-in for SQL Server's logins) and database users (SQL Server's sysusers view).
+CREATE TABLE sys_logins (name sysname, password sysname)
+INSERT INTO sys_logins (name, password) VALUES ('admin', 'admin'), ('buh', 'buh')
+CREATE TABLE sysusers (uid int, gid int, name sysname)
+INSERT INTO sysusers (uid, gid, name) VALUES (1, 0, 'dbo'), (5, 0, 'admin'), (6, 0, 'buh')
+CREATE TABLE s_users (uid int, loginame varchar(128), name varchar(128))
+INSERT INTO s_users (uid, loginame, name) VALUES (5, 'admin', N'Администратор'), (6, 'buh', N'Бухгалтер')
+
+-- Objects of the complex (classes, documents, queries, settings) and their properties
+CREATE TABLE s_objects (link int, code varchar(100), name varchar(255), object int, type varchar(30))
+INSERT INTO s_objects (link, code, name, object, type) VALUES
+ (1, 'DOCUMENT_CLASS', N'Документы', NULL, 'CLASS'),
+ (2, 'SQUERY_CLASS', N'Запросы', NULL, 'CLASS'),
+ (3, 'NASTR_CLASS', N'Настройки', NULL, 'CLASS'),
+ (10, 'DOCUMENTS_PP', N'Платежное поручение', 1, 'DOCUMENT'),
+ (11, 'DOCUMENTS_ZR', N'Заявка на расход', 1, 'DOCUMENT'),
+ (20, 'SQUERY_USER', N'Пользовательские запросы', 2, 'SQUERY'),
+ (30, 'PROJECT', N'Проект', 3, 'NASTR'),
+ (31, 'NASTR_RASH_DATE', N'Текущая дата', 3, 'NASTR'),
+ (32, 'NASTR_BEGIN_DATE', N'Начало периода', 3, 'NASTR'),
+ (33, 'NASTR_END_DATE', N'Конец периода', 3, 'NASTR'),
+ (34, 'NASTR_RASH_CHANGE_DATE', N'Менять текущую дату', 3, 'NASTR'),
+ (35, 'NASTR_SHOW_DOC_SPISOK', N'Показывать список документов', 3, 'NASTR')
+
+-- Object methods: the SQL the client runs to select and remove records of a document object
+CREATE TABLE s_obj_methods (object int, select_sql varchar(4000), remove_sql varchar(4000), close_code varchar(100), access int)
+INSERT INTO s_obj_methods (object, select_sql, remove_sql, close_code, access) VALUES
+ (10, 'select link, num_doc, date_doc, summa, note from s_doc where object = dbo.obj_id(''DOCUMENTS_PP'')',
+      'delete s_doc_str where link_up in (select link from #t_doc_links) delete s_doc where link in (select link from #t_doc_links)', 'CLOSE_PP', 15),
+ (11, 'select link, num_doc, date_doc, summa, note from s_doc where object = dbo.obj_id(''DOCUMENTS_ZR'')',
+      'delete s_doc where link in (select link from #t_doc_links)', 'CLOSE_ZR', 15)
+
+-- Fields of an object as its forms show them: kind 'view' (list), 'edit' (card), 'select' (choice)
+CREATE TABLE s_obj_fields (object int, kind varchar(10), orders int, field_data varchar(100), title varchar(255), visible int, data_type varchar(30), width int)
+INSERT INTO s_obj_fields (object, kind, orders, field_data, title, visible, data_type, width) VALUES
+ (10, 'view', 1, 'NUM_DOC', N'Номер', 1, 'varchar', 80),
+ (10, 'view', 2, 'DATE_DOC', N'Дата', 1, 'datetime', 90),
+ (10, 'view', 3, 'SUMMA', N'Сумма', 1, 'money', 120),
+ (10, 'view', 4, 'NOTE', N'Назначение платежа', 1, 'varchar', 300),
+ (10, 'view', 5, 'LINK', N'Ссылка', 0, 'int', 0),
+ (10, 'edit', 1, 'NUM_DOC', N'Номер', 1, 'varchar', 80),
+ (10, 'edit', 2, 'DATE_DOC', N'Дата', 1, 'datetime', 90),
+ (10, 'edit', 3, 'SUMMA', N'Сумма', 1, 'money', 120),
+ (10, 'edit', 4, 'NOTE', N'Назначение платежа', 1, 'varchar', 300),
+ (10, 'select', 1, 'NUM_DOC', N'Номер', 1, 'varchar', 80),
+ (11, 'view', 1, 'NUM_DOC', N'Номер', 1, 'varchar', 80),
+ (11, 'view', 2, 'SUMMA', N'Сумма', 1, 'money', 120),
+ (11, 'edit', 1, 'NUM_DOC', N'Номер', 1, 'varchar', 80),
+ (11, 'select', 1, 'NUM_DOC', N'Номер', 1, 'varchar', 80),
+ (30, 'view', 1, 'VALUE', N'Значение', 1, 'varchar', 200)
+
+-- Properties of an object (GET_OBJECT_FIELDS' fourth set)
+CREATE TABLE s_obj_props (object int, prop_code varchar(100), value varchar(255))
+INSERT INTO s_obj_props (object, prop_code, value) VALUES
+ (10, 'TITLE', N'Платежное поручение'), (10, 'ALIAS', 'PP'),
+ (11, 'TITLE', N'Заявка на расход'), (11, 'ALIAS', 'ZR'),
+ (30, 'TITLE', N'Бюджет муниципального образования')
+
+-- Settings: a value per object, field and user (0 = everyone)
+CREATE TABLE s_settings (object int, field varchar(100), users int, value varchar(4000))
+INSERT INTO s_settings (object, field, users, value) VALUES
+ (30, 'RELEASE_NUMBER', 0, '7.12.3'),
+ (31, 'DATE_VALUE', 0, '2026-03-15'),
+ (32, 'DATE_VALUE', 0, '2026-01-01'),
+ (33, 'DATE_VALUE', 0, '2026-12-31'),
+ (34, 'BIT_VALUE', 0, '1'),
+ (35, 'CASE_VALUE', 0, '1')
+
+-- Query variants and the navigator's gates (tree leaves pointing at objects or query variants)
+CREATE TABLE object_var (link int IDENTITY(1, 1), object int, name varchar(255), code varchar(100), orders int, users int, link_self int, link_state int)
+INSERT INTO object_var (object, name, code, orders, users, link_self, link_state) VALUES
+ (20, N'Остатки на счетах', 'SYS_REST', 1, NULL, NULL, NULL),
+ (20, N'Мой отчет по платежам', 'USER_PAYMENTS', 2, 5, NULL, NULL)
+CREATE TABLE gate (link int, object int, object_var int, name varchar(255))
+INSERT INTO gate (link, object, object_var, name) VALUES
+ (100, 10, NULL, N'Платежные поручения'),
+ (101, 11, NULL, N'Заявки на расход'),
+ (102, 20, 1, N'Остатки на счетах'),
+ (103, 20, 2, N'Мой отчет по платежам')
+
+-- Documents and their lines
+CREATE TABLE s_doc (link int IDENTITY(1, 1), object int, num_doc varchar(20), date_doc datetime, summa money, note varchar(210), users int)
+INSERT INTO s_doc (object, num_doc, date_doc, summa, note, users) VALUES
+ (10, '1', '2026-02-03', 1500.50, N'Оплата услуг связи', 5),
+ (10, '2', '2026-02-10', 23000, N'Оплата по договору поставки', 5),
+ (10, '3', '2026-03-01', 780.25, N'Командировочные расходы', 6),
+ (11, '1', '2026-02-01', 50000, N'Заявка на финансирование', 5)
+CREATE TABLE s_doc_str (link int IDENTITY(1, 1), link_up int, kbk varchar(20), summa decimal(17, 2))
+INSERT INTO s_doc_str (link_up, kbk, summa) VALUES
+ (1, '90101040000000000244', 1500.50), (2, '90101040000000000244', 23000), (3, '90101040000000000112', 780.25)
+
+-- ===== Seed blocks added by later issues go below this line (one block per job, marked with its issue) =====
