@@ -533,7 +533,7 @@ namespace LanvoNo.SmartBudget.Classes
 			m_serverDocList = Utils.UnPackData<DataTable>((result as ServerQueryResult).Data as byte[]);
 			if (m_serverDocList == null)
 			{
-				m_managerParams.Result = ServiceWrapper.GetResultObject(null, false, "Сервис вернул пустой список документов", "Список документов не получен.");
+				m_managerParams.Result = ServiceWrapper.GetResultObject(null, false, "Список документов не получен.", "Сервис вернул пустой список документов");
 			}
 			return m_serverDocList;
 		}

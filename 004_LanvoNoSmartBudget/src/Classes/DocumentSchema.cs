@@ -93,8 +93,8 @@ namespace LanvoNo.SmartBudget.Classes
 			{
 				ClientLogger.Error(string.Format("Получена пустая схема документа {0}.", m_code));
 				m_managerParams.Result = ServiceWrapper.GetResultObject(null, false,
-					string.Format("Сервис вернул схему документа {0} без свойств объекта", m_code),
-					"Не удалось получить структуру документа.");
+					"Не удалось получить структуру документа.",
+					string.Format("Сервис вернул схему документа {0} без свойств объекта", m_code));
 				return null;
 			}
 			return schema;

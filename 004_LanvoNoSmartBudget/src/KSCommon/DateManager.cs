@@ -132,7 +132,7 @@ namespace LanvoNo.SmartBudget.KSCommon
 			if (!InitDates(dates))
 			{
 				m_managerParams.Result = ServiceWrapper.GetResultObject(null, false,
-					string.Format("Неверный формат расчетного периода [{0}]", dates), "Получен неверный расчетный период.");
+					"Получен неверный расчетный период.", string.Format("Неверный формат расчетного периода [{0}]", dates));
 				return null;
 			}
 			return dates;

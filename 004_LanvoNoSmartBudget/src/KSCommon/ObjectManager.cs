@@ -156,8 +156,8 @@ namespace LanvoNo.SmartBudget.KSCommon
 				if (cached == null)
 				{
 					p.Result = ServiceWrapper.GetResultObject(null, false,
-						string.Format("Объект отсутствует в локальном кэше [{0}]", p.fileName),
-						"Данные отсутствуют в локальном кэше. Подключитесь к серверу.");
+						"Данные отсутствуют в локальном кэше. Подключитесь к серверу.",
+						string.Format("Объект отсутствует в локальном кэше [{0}]", p.fileName));
 				}
 				return cached;
 			}
@@ -205,7 +205,7 @@ namespace LanvoNo.SmartBudget.KSCommon
 				if (p.Result == null)
 				{
 					p.Result = ServiceWrapper.GetResultObject(null, false,
-						"Объект не получен с веб-сервиса", "Ошибка получения данных с сервера.");
+						"Ошибка получения данных с сервера.", "Объект не получен с веб-сервиса");
 				}
 				return null;
 			}
