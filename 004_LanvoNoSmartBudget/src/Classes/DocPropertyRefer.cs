@@ -14,6 +14,7 @@ namespace LanvoNo.SmartBudget.Classes
 	using Infragistics.Win;
 	using Infragistics.Win.UltraWinTree;
 	using Infragistics.Win.UltraWinGrid;
+	using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
     /// <summary>
     /// Класс REFER
     /// </summary>

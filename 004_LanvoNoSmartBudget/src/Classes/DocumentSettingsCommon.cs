@@ -7,6 +7,7 @@ using Infragistics.Win.UltraWinTree;
 using Infragistics.Win.UltraWinGrid;
 using System.Text.RegularExpressions;
 using Infragistics.Shared;
+using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
 
 namespace LanvoNo.SmartBudget.Classes
 {

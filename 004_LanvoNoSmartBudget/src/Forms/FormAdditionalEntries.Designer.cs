@@ -13,6 +13,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
+using Resources = LanvoNo.SmartBudget.Forms.Properties.Resources;
 
 namespace LanvoNo.SmartBudget.Forms
 {

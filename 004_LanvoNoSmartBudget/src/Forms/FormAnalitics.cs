@@ -9,6 +9,8 @@ using LanvoNo.SmartBudget.KSCommon;
 using LanvoNo.SmartBudget.Forms.Properties;
 using LanvoNo.SmartBudget.Classes;
 using KSCommon.Services;
+using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
+using Resources = LanvoNo.SmartBudget.Forms.Properties.Resources;
 
 
 namespace LanvoNo.SmartBudget.Forms

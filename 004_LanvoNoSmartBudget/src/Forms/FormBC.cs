@@ -9,6 +9,8 @@ using LanvoNo.SmartBudget.Interfaces;
 using LanvoNo.SmartBudget.KSCommon;
 using LanvoNo.SmartBudget.WelraLor;
 using LanvoNo.SmartBudget.Forms.Properties;
+using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
+using Resources = LanvoNo.SmartBudget.Forms.Properties.Resources;
 
 
 namespace LanvoNo.SmartBudget.Forms

@@ -14,6 +14,7 @@ using LanvoNo.SmartBudget.Interfaces;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinToolbars;
+using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
 
 namespace LanvoNo.SmartBudget.Forms
 {

@@ -14,6 +14,7 @@ using LanvoNo.SmartBudget.KSCommon;
 using LanvoNo.SmartBudget.WelraLor;
 
 using LanvoNo.SmartBudget.Forms.Properties;
+using Resources = LanvoNo.SmartBudget.Forms.Properties.Resources;
 
 namespace LanvoNo.SmartBudget.Forms
 {

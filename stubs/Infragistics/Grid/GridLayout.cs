@@ -116,7 +116,7 @@ namespace Infragistics.Win.UltraWinGrid
 			BandsSerializer = new BandsSerializer(this);
 		}
 
-		internal UltraGrid Grid { get { return m_grid; } }
+		public UltraGrid Grid { get { return m_grid; } }
 
 		public BandsCollection Bands { get { return m_bands; } }
 		public UltraGridOverride Override { get { return m_override; } }
@@ -270,7 +270,7 @@ namespace Infragistics.Win.UltraWinGrid
 
 		public string Key { get; private set; }
 		internal int ParentIndex { get; private set; }
-		internal UltraGridLayout Layout { get; set; }
+		public UltraGridLayout Layout { get; internal set; }
 		internal UltraGrid Grid { get { return Layout == null ? null : Layout.Grid; } }
 
 		public ColumnsCollection Columns { get { return m_columns; } }

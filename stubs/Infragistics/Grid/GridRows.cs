@@ -73,6 +73,8 @@ namespace Infragistics.Win.UltraWinGrid
 		public int Index { get; internal set; }
 		public UltraGridBand Band { get { return m_grid.DisplayLayout.Bands[0]; } }
 		public ShowExpansionIndicator ExpansionIndicator { get; set; }
+		// Whether the user may edit the row's cells (the code still can).
+		public Activation Activation { get; set; }
 
 		public CellsCollection Cells
 		{
@@ -222,7 +224,10 @@ namespace Infragistics.Win.UltraWinGrid
 			get
 			{
 				if (m_appearance == null)
+				{
 					m_appearance = new Appearance();
+					m_appearance.Changed += delegate { Row.Grid.RefreshRow(Row); };
+				}
 				return m_appearance;
 			}
 		}

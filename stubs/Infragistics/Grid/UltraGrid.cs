@@ -63,6 +63,12 @@ namespace Infragistics.Win.UltraWinGrid
 			m_view.ColumnHeaderMouseClick += View_ColumnHeaderMouseClick;
 			m_view.ColumnWidthChanged += View_ColumnWidthChanged;
 			m_view.CellPainting += View_CellPainting;
+			m_view.CellFormatting += View_CellFormatting;
+			m_view.CellBeginEdit += delegate(object sender, DataGridViewCellCancelEventArgs e)
+			{
+				UltraGridCell cell = CellAt(e.RowIndex, e.ColumnIndex);
+				e.Cancel = cell != null && cell.Row.Activation != Activation.AllowEdit;
+			};
 			m_view.DataError += delegate(object sender, DataGridViewDataErrorEventArgs e) { e.ThrowException = false; };
 			m_view.Scroll += delegate { m_footer.Invalidate(); };
 			m_view.KeyDown += View_KeyDown;
@@ -898,6 +904,19 @@ namespace Infragistics.Win.UltraWinGrid
 			if (m_syncing == 0 && e.Column.Index < m_viewColumns.Count && m_view.AutoSizeColumnsMode != DataGridViewAutoSizeColumnsMode.Fill)
 				m_viewColumns[e.Column.Index].SetWidthFromView(e.Column.Width);
 			m_footer.Invalidate();
+		}
+
+		private void View_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
+		{
+			if (e.RowIndex < 0 || e.RowIndex >= m_rows.Count || e.ColumnIndex < 0 || e.ColumnIndex >= m_viewColumns.Count)
+				return;
+			UltraGridCell cell = m_rows[e.RowIndex].Cells.Find(m_viewColumns[e.ColumnIndex]);
+			if (cell == null || !cell.HasAppearance)
+				return;
+			if (!cell.Appearance.ForeColor.IsEmpty)
+				e.CellStyle.ForeColor = cell.Appearance.ForeColor;
+			if (!cell.Appearance.BackColor.IsEmpty)
+				e.CellStyle.BackColor = cell.Appearance.BackColor;
 		}
 
 		private void View_CellPainting(object sender, DataGridViewCellPaintingEventArgs e)
