@@ -1,17 +1,26 @@
+using System;
 using System.Data;
+using LanvoNo.SmartBudget.WelraLor;
 
 namespace LanvoNo.SmartBudget.KSCommon
 {
 	/// <summary>
-	/// Данные документа: набор таблиц, названных по алиасам.
+	/// Данные документа: таблицы DOC_EDIT, названные по алиасам (alias - список алиасов, hdr -
+	/// заголовок, остальные - табличные части со ссылкой link_up на заголовок).
 	/// </summary>
 	public class DocumentData
 	{
-		private DataSet m_values;
+		public const string HEADER_TABLE = "hdr";
+		private const string LINK_COLUMN = "link";
+		private const string LINK_UP_COLUMN = "link_up";
+
+		private readonly DataSet m_values;
+		private bool m_relationHandlersSet;
 
 		public DocumentData(DataSet values)
 		{
 			m_values = values;
+			SetRelationHandlers();
 		}
 
 		public DataSet Values
@@ -19,16 +28,51 @@ namespace LanvoNo.SmartBudget.KSCommon
 			get { return m_values; }
 		}
 
-		public void SetValueAsObject(string alias, string field, string value)
+		/// <summary>
+		/// Запись значения в колонку field первой строки таблицы alias
+		/// </summary>
+		public void SetValueAsObject(string field, string alias, string value)
 		{
+			if (!m_values.Tables.Contains(alias) || !m_values.Tables[alias].Columns.Contains(field))
+			{
+				ClientLogger.Error(String.Format("В данных документа нет поля {0}.{1}", alias, field));
+				return;
+			}
+			DataTable table = m_values.Tables[alias];
+			if (table.Rows.Count == 0)
+				table.Rows.Add(table.NewRow());
+			table.Rows[0][field] = ControlTemplate.ToColumnValue(table.Columns[field], value);
 		}
 
+		/// <summary>
+		/// Связь табличных частей с заголовком: новая строка табличной части получает в link_up
+		/// ссылку заголовка
+		/// </summary>
 		public void SetRelationHandlers()
 		{
+			if (m_relationHandlersSet)
+				return;
+			foreach (DataTable table in m_values.Tables)
+				if (table.TableName != HEADER_TABLE && table.Columns.Contains(LINK_UP_COLUMN))
+					table.TableNewRow += Table_TableNewRow;
+			m_relationHandlersSet = true;
 		}
 
 		public void UnSetRelationHandlers()
 		{
+			foreach (DataTable table in m_values.Tables)
+				table.TableNewRow -= Table_TableNewRow;
+			m_relationHandlersSet = false;
+		}
+
+		private void Table_TableNewRow(object sender, DataTableNewRowEventArgs e)
+		{
+			if (!m_values.Tables.Contains(HEADER_TABLE) || m_values.Tables[HEADER_TABLE].Rows.Count == 0
+				|| !m_values.Tables[HEADER_TABLE].Columns.Contains(LINK_COLUMN))
+				return;
+			object link = m_values.Tables[HEADER_TABLE].Rows[0][LINK_COLUMN];
+			if (!Misc.IsStringEmpty(link))
+				e.Row[LINK_UP_COLUMN] = ControlTemplate.ToColumnValue(e.Row.Table.Columns[LINK_UP_COLUMN], link);
 		}
 	}
 }
