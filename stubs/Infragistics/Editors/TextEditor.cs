@@ -21,7 +21,7 @@ namespace Infragistics.Win.UltraWinEditors
 		private string m_text;
 
 		// The button drawn for this editor button while it belongs to an editor.
-		internal Button Control;
+		internal Label Control;
 
 		public EditorButton()
 		{
@@ -147,11 +147,13 @@ namespace Infragistics.Win.UltraWinEditors
 
 		internal void AddButton(EditorButton button)
 		{
-			Button control = new Button();
+			// A label, since a Button of the editor's height draws no text under Mono.
+			Label control = new Label();
 			control.Dock = DockStyle.Right;
-			control.FlatStyle = FlatStyle.Flat;
-			control.FlatAppearance.BorderSize = 0;
-			control.TabStop = false;
+			control.BorderStyle = BorderStyle.FixedSingle;
+			control.TextAlign = ContentAlignment.MiddleCenter;
+			control.ImageAlign = ContentAlignment.MiddleCenter;
+			control.BackColor = SystemColors.Control;
 			control.Click += delegate { button.PerformClick(); };
 			button.Control = control;
 			Controls.Add(control);

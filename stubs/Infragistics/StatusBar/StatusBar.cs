@@ -35,6 +35,7 @@ namespace Infragistics.Win.UltraWinStatusBar
 	public class UltraStatusPanel
 	{
 		private string m_text;
+		private string m_toolTipText;
 		private bool m_visible = true;
 		private int m_width = 100;
 		private PanelStyle m_style;
@@ -51,7 +52,7 @@ namespace Infragistics.Win.UltraWinStatusBar
 		}
 
 		public string Key { get; set; }
-		public string ToolTipText { get; set; }
+		public string ToolTipText { get { return m_toolTipText; } set { m_toolTipText = value; Refresh(); } }
 		public DefaultableBoolean WrapText { get; set; }
 		public ProgressBarInfo ProgressBarInfo { get { return m_progressBarInfo; } }
 
@@ -87,7 +88,7 @@ namespace Infragistics.Win.UltraWinStatusBar
 			m_progressBar.Visible = m_visible && progress;
 			m_label.Visible = m_visible && (!progress || !string.IsNullOrEmpty(m_progressBarInfo.Label));
 			m_label.Text = progress ? m_progressBarInfo.Label : m_text;
-			m_label.ToolTipText = ToolTipText;
+			m_label.ToolTipText = m_toolTipText;
 			m_label.Spring = !progress && m_sizingMode == PanelSizingMode.Spring;
 			m_label.AutoSize = progress || m_sizingMode == PanelSizingMode.Automatic;
 			if (!m_label.AutoSize && !m_label.Spring)

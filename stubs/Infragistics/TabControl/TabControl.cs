@@ -140,6 +140,8 @@ namespace Infragistics.Win.UltraWinTabControl
 		private readonly UltraTabsCollection m_tabs;
 		private UltraTabSharedControlsPage m_sharedControlsPage;
 		private UltraTab m_activeTab;
+		// The shared page's controls, which move to the active tab's page.
+		private readonly List<Control> m_sharedControls = new List<Control>();
 		private bool m_initializing;
 		private bool m_arranging;
 
@@ -265,12 +267,10 @@ namespace Infragistics.Win.UltraWinTabControl
 			{
 				if (active.TabPage != null)
 				{
-					if (m_sharedControlsPage.Parent == null || m_sharedControlsPage.Parent == this)
-						m_sharedControlsPage.Parent = null;
-					List<Control> shared = new List<Control>();
 					foreach (Control control in m_sharedControlsPage.Controls)
-						shared.Add(control);
-					foreach (Control control in shared)
+						if (!m_sharedControls.Contains(control))
+							m_sharedControls.Add(control);
+					foreach (Control control in m_sharedControls)
 					{
 						active.TabPage.Controls.Add(control);
 						control.BringToFront();

@@ -94,12 +94,7 @@ namespace Infragistics.Win.UltraWinTabbedMdi
 			if (m_initializing || m_mdiParent == null || m_strip.Parent == m_mdiParent)
 				return;
 			m_mdiParent.Controls.Add(m_strip);
-			foreach (Control control in m_mdiParent.Controls)
-				if (control is MdiClient)
-				{
-					m_mdiParent.Controls.SetChildIndex(m_strip, m_mdiParent.Controls.GetChildIndex(control));
-					break;
-				}
+			m_strip.BringToFront();
 			Refresh();
 		}
 

@@ -96,6 +96,12 @@ namespace Infragistics.Win.UltraWinToolbars
 			m_manager = manager;
 		}
 
+		// The toolbar with the key, or null.
+		public UltraToolbar this[string key]
+		{
+			get { return List.Find(t => t.Key == key); }
+		}
+
 		public int Add(UltraToolbar toolbar)
 		{
 			toolbar.Manager = m_manager;
@@ -110,6 +116,35 @@ namespace Infragistics.Win.UltraWinToolbars
 				toolbar.Manager = m_manager;
 			List.AddRange(toolbars);
 			m_manager.Rebuild();
+		}
+	}
+
+	// A group of state buttons of which at most one is checked (exactly one unless AllowAllUp).
+	public class OptionSet
+	{
+		internal OptionSet(string key, bool allowAllUp)
+		{
+			Key = key;
+			AllowAllUp = allowAllUp;
+		}
+
+		public string Key { get; private set; }
+		public bool AllowAllUp { get; set; }
+	}
+
+	public class OptionSetCollection : ItemsCollection<OptionSet>
+	{
+		public OptionSet Add(bool allowAllUp, string key)
+		{
+			OptionSet optionSet = new OptionSet(key, allowAllUp);
+			List.Add(optionSet);
+			return optionSet;
+		}
+
+		// The option set with the key, or null.
+		public OptionSet this[string key]
+		{
+			get { return List.Find(o => o.Key == key); }
 		}
 	}
 
@@ -169,6 +204,7 @@ namespace Infragistics.Win.UltraWinToolbars
 		private readonly RootToolsCollection m_tools;
 		private readonly ToolbarsCollection m_toolbars;
 		private readonly ToolbarSettings m_toolbarSettings = new ToolbarSettings();
+		private readonly OptionSetCollection m_optionSets = new OptionSetCollection();
 		private readonly List<UltraToolbarsDockArea> m_dockAreas = new List<UltraToolbarsDockArea>();
 		// The strip item of every tool instance shown.
 		private readonly Dictionary<ToolBase, ToolStripItem> m_items = new Dictionary<ToolBase, ToolStripItem>();
@@ -190,6 +226,7 @@ namespace Infragistics.Win.UltraWinToolbars
 		public RootToolsCollection Tools { get { return m_tools; } }
 		public ToolbarsCollection Toolbars { get { return m_toolbars; } }
 		public ToolbarSettings ToolbarSettings { get { return m_toolbarSettings; } }
+		public OptionSetCollection OptionSets { get { return m_optionSets; } }
 
 		// The tool being clicked (during ToolClick) or last clicked.
 		public ToolBase ActiveTool { get { return m_activeTool; } }
@@ -323,7 +360,10 @@ namespace Infragistics.Win.UltraWinToolbars
 		{
 			StateButtonTool state = tool as StateButtonTool;
 			if (state != null)
-				state.Checked = string.IsNullOrEmpty(state.OptionSetKey) ? !state.Checked : true;
+			{
+				OptionSet optionSet = string.IsNullOrEmpty(state.OptionSetKey) ? null : m_optionSets[state.OptionSetKey];
+				state.Checked = optionSet != null && !optionSet.AllowAllUp ? true : !state.Checked;
+			}
 			m_activeTool = tool;
 			if (ToolClick != null)
 				ToolClick(this, new ToolClickEventArgs(tool));

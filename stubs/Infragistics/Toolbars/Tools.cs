@@ -316,6 +316,11 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
+		public bool Exists(string key)
+		{
+			return IndexOf(key) >= 0;
+		}
+
 		public int IndexOf(string key)
 		{
 			for (int i = 0; i < List.Count; i++)
