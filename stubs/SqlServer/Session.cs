@@ -97,7 +97,8 @@ namespace SqlServerStandIn
             ushort status = 0;
             try
             {
-                foreach (var st in Parse(sql)) if (Run(st, new Scope()) == Flow.Return) break;
+                var scope = new Scope();
+                foreach (var st in Parse(sql)) if (Run(st, scope) == Flow.Return) break;
             }
             catch (SqlError e) { WriteError(e); status = TokenWriter.DoneError; }
             w.Done(0xFD, status, 0);
@@ -142,7 +143,8 @@ namespace SqlServerStandIn
         {
             output = new TokenWriter();
             currentProc = file;
-            foreach (var st in Parse(sql)) Run(st, new Scope());
+            var scope = new Scope();
+            foreach (var st in Parse(sql)) Run(st, scope);
         }
 
         void WriteError(SqlError e)
@@ -389,7 +391,7 @@ namespace SqlServerStandIn
             {
                 string name = s.Into.BaseIdentifier.Value;
                 if (TableExists(name) && !name.StartsWith("#") ) throw new SqlError(2714, 16, 6, "There is already an object named '" + name + "' in the database.");
-                CreateTable(name, cols.Select(c => Translator.Quote(c.Name == "" ? "Column" : c.Name) + " " + Translator.Decl(c.Type)), sc);
+                CreateTable(name, cols.Select(c => Translator.Quote(c.Name == "" ? "Column" : c.Name) + " " + Translator.Decl(c.Type)), cols, sc);
                 InsertRows(name, cols.Select(c => c.Name).ToList(), rows);
                 DoneStatement(rows.Count, true);
                 return;
@@ -400,6 +402,8 @@ namespace SqlServerStandIn
         internal void EmitResult(List<Column> cols, List<object[]> rows)
         {
             if (capture != null) { capture.Add(rows); return; }
+            foreach (var r in rows)
+                for (int i = 0; i < cols.Count; i++) r[i] = cols[i].Type.Store(r[i]);
             output.ColMetadata(cols);
             foreach (var r in rows) output.Row(cols, r);
             DoneStatement(rows.Count, true);
@@ -474,10 +478,12 @@ namespace SqlServerStandIn
         {
             string name = ct.SchemaObjectName.BaseIdentifier.Value;
             var defs = new List<string>();
+            var cols = new List<Column>();
             foreach (var c in ct.Definition.ColumnDefinitions)
             {
                 string d = Translator.Quote(c.ColumnIdentifier.Value) + " ";
                 var type = TypeOf(c.DataType);
+                cols.Add(new Column { Name = c.ColumnIdentifier.Value, Type = type });
                 if (c.IdentityOptions != null) d += "INTEGER PRIMARY KEY AUTOINCREMENT";
                 else d += Translator.Decl(type);
                 foreach (var k in c.Constraints)
@@ -491,13 +497,21 @@ namespace SqlServerStandIn
                 defs.Add(d);
             }
             if (TableExists(name)) throw new SqlError(2714, 16, 6, "There is already an object named '" + name + "' in the database.");
-            CreateTable(name, defs, sc);
+            CreateTable(name, defs, cols, sc);
         }
 
-        void CreateTable(string name, IEnumerable<string> defs, Scope sc)
+        void CreateTable(string name, IEnumerable<string> defs, IEnumerable<Column> cols, Scope sc)
         {
             bool temp = name.StartsWith("#");
-            Exec("CREATE " + (temp ? "TEMP " : "") + "TABLE " + Translator.Quote(name) + " (" + string.Join(", ", defs) + ")");
+            string t = Translator.Quote(name), kind = temp ? "TEMP " : "";
+            Exec("CREATE " + kind + "TABLE " + t + " (" + string.Join(", ", defs) + ")");
+            // datetime values are kept as 'yyyy-MM-dd HH:mm:ss.fff' whatever text was stored, so that they compare as dates
+            foreach (var c in cols.Where(x => x.Type.IsDate))
+            {
+                string col = Translator.Quote(c.Name), set = " BEGIN UPDATE " + t + " SET " + col + " = t_conv(new." + col + ", 'datetime', 0, '') WHERE rowid = new.rowid; END";
+                Exec("CREATE " + kind + "TRIGGER " + Translator.Quote(name + "$" + c.Name + "$i") + " AFTER INSERT ON " + t + " WHEN new." + col + " IS NOT NULL" + set);
+                Exec("CREATE " + kind + "TRIGGER " + Translator.Quote(name + "$" + c.Name + "$u") + " AFTER UPDATE OF " + col + " ON " + t + " WHEN new." + col + " IS NOT NULL" + set);
+            }
             if (temp && depth > 0) sc.TempTables.Add(name);
         }
 
@@ -525,7 +539,8 @@ namespace SqlServerStandIn
             {
                 string text = string.Concat(sl.Strings.Select(x => Convert.ToString(Eval(x, sc))));
                 depth++;
-                try { foreach (var st in Parse(text)) if (Run(st, new Scope()) == Flow.Return) break; }
+                var scope = new Scope();
+                try { foreach (var st in Parse(text)) if (Run(st, scope) == Flow.Return) break; }
                 finally { depth--; }
                 return;
             }

@@ -106,7 +106,8 @@ namespace SqlServerStandIn
         {
             d = default;
             if (v is DateTime dt) { d = dt; return true; }
-            if (v is long || v is double) { d = new DateTime(1900, 1, 1).AddDays(Convert.ToDouble(v)); return true; }
+            if (v is long l && l > 100000) v = l.ToString(Inv);   // 'yyyymmdd' kept as a number by SQLite's affinity
+            else if (v is long || v is double) { d = new DateTime(1900, 1, 1).AddDays(Convert.ToDouble(v)); return true; }
             string s = Convert.ToString(v, Inv)?.Trim();
             if (string.IsNullOrEmpty(s)) return false;
             string[] formats = { "yyyyMMdd", "yyyy-MM-dd HH:mm:ss.fff", "yyyy-MM-dd HH:mm:ss", "yyyy-MM-dd", "yyyy-MM-ddTHH:mm:ss",

@@ -29,9 +29,9 @@ INSERT INTO s_objects (link, code, name, object, type) VALUES
 CREATE TABLE s_obj_methods (object int, select_sql varchar(4000), remove_sql varchar(4000), close_code varchar(100), access int)
 INSERT INTO s_obj_methods (object, select_sql, remove_sql, close_code, access) VALUES
  (10, 'select link, num_doc, date_doc, summa, note from s_doc where object = dbo.obj_id(''DOCUMENTS_PP'')',
-      'delete s_doc_str where link_up in (select link from #t_doc_links) delete s_doc where link in (select link from #t_doc_links)', 'CLOSE_PP', 15),
+      'delete s_doc_str where link_up in (select link from #t_doc_links) delete s_doc where link in (select link from #t_doc_links)', 'LINK', 15),
  (11, 'select link, num_doc, date_doc, summa, note from s_doc where object = dbo.obj_id(''DOCUMENTS_ZR'')',
-      'delete s_doc where link in (select link from #t_doc_links)', 'CLOSE_ZR', 15)
+      'delete s_doc where link in (select link from #t_doc_links)', 'LINK', 15)
 
 -- Fields of an object as its forms show them: kind 'view' (list), 'edit' (card), 'select' (choice)
 CREATE TABLE s_obj_fields (object int, kind varchar(10), orders int, field_data varchar(100), title varchar(255), visible int, data_type varchar(30), width int)
