@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Net;
 using KSCommon.Services;
 
 namespace LanvoNo.SmartBudget.KSCommon
@@ -23,31 +24,36 @@ namespace LanvoNo.SmartBudget.KSCommon
 				result.WebServiceAccessErrorMessage = service.UserMessage;
 				return result;
 			}
-			result.WebServiceAccessible = true;
 
+			SqlConnectResultTransferObject sqlResult;
 			try
 			{
-				SqlConnectResultTransferObject sqlResult = service.Service.TestSqlConnection( SmartClientSettings.ConnectionString );
-				switch(sqlResult.Result)
-				{
-					case global::KSCommon.Services.SqlConnectResult.Success:
-						result.SqlConnectResult = SqlConnectResult.Success;
-						break;
-					case global::KSCommon.Services.SqlConnectResult.LoginError:
-						result.SqlConnectResult = SqlConnectResult.LoginError;
-						break;
-					default:
-						result.SqlConnectResult = SqlConnectResult.ConnectionError;
-						break;
-				}
-				result.SqlConnectErrorMessage = sqlResult.ErrorMessage;
+				sqlResult = service.Service.TestSqlConnection( SmartClientSettings.ConnectionString );
 			}
 			catch(Exception ex)
 			{
-				ClientLogger.Error( "Ошибка проверки соединения с SQL-сервером.", ex );
-				result.SqlConnectResult = SqlConnectResult.ConnectionError;
-				result.SqlConnectErrorMessage = ex.Message;
+				// Сервис не ответил или ответил не по протоколу SOAP.
+				ClientLogger.Error( "Web-сервис недоступен.", ex );
+				result.WebServiceAccessible = false;
+				result.WebServiceAccessErrorMessage = ex is WebException
+					? ServiceWrapper.GetWebExceptionMessage( (WebException)ex ) : ex.Message;
+				return result;
 			}
+			result.WebServiceAccessible = true;
+
+			switch(sqlResult.Result)
+			{
+				case global::KSCommon.Services.SqlConnectResult.Success:
+					result.SqlConnectResult = SqlConnectResult.Success;
+					break;
+				case global::KSCommon.Services.SqlConnectResult.LoginError:
+					result.SqlConnectResult = SqlConnectResult.LoginError;
+					break;
+				default:
+					result.SqlConnectResult = SqlConnectResult.ConnectionError;
+					break;
+			}
+			result.SqlConnectErrorMessage = sqlResult.ErrorMessage;
 			ClientLogger.Debug( String.Format( "Результат соединения с SQL-сервером: {0}.", result.SqlConnectResult ) );
 			return result;
 		}

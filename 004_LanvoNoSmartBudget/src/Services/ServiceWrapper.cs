@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.IO;
 using System.Net;
 using LanvoNo.SmartBudget.KSCommon;
 
@@ -14,41 +13,28 @@ namespace KSCommon.Services
 		public event ServiceResivedHandler ServiceReceived;
 
 		/// <summary>
-		/// Прокси web-сервиса по адресу сервера приложений из настроек. Доступность сервиса
-		/// проверяется запросом его описания.
+		/// Прокси web-сервиса по адресу сервера приложений из настроек. Неуспех - если адрес
+		/// не задан или не является адресом http(s); доступность сервиса проверяет первый вызов.
 		/// </summary>
 		public static ServerGetResult GetService( string connectionString )
 		{
 			ServerGetResult result = new ServerGetResult();
-			try
+			Uri uri;
+			// Адрес может быть записан с '\' (как в форме входа): .NET Framework понимает его, Mono - нет.
+			string url = (SmartClientSettings.AppServer ?? "").Trim().Replace( '\\', '/' );
+			if(!Uri.TryCreate( url, UriKind.Absolute, out uri ) || (uri.Scheme != Uri.UriSchemeHttp && uri.Scheme != Uri.UriSchemeHttps))
 			{
-				KSSmartService service = new KSSmartService();
-				service.Url = SmartClientSettings.AppServer;
-				service.Timeout = SmartClientSettings.ServiceTimeout;
-
-				HttpWebRequest request = (HttpWebRequest)WebRequest.Create( service.Url + "?WSDL" );
-				request.Timeout = SmartClientSettings.ServiceTimeout;
-				using(WebResponse response = request.GetResponse())
-				{
-				}
-
-				result.Service = service;
-				result.Success = true;
-			}
-			catch(WebException wex)
-			{
-				ClientLogger.Error( "Web-сервис недоступен.", wex );
+				ClientLogger.Error( String.Format( "Неверный адрес сервера приложений [{0}].", url ) );
 				result.Success = false;
-				result.UserMessage = "Сервер приложений недоступен. " + GetWebExceptionMessage( wex );
-				result.LogMessage = wex.ToString();
+				result.UserMessage = String.Format( "Неверный адрес сервера приложений [{0}].", url );
+				result.LogMessage = result.UserMessage;
+				return result;
 			}
-			catch(Exception ex)
-			{
-				ClientLogger.Error( "Ошибка получения web-сервиса.", ex );
-				result.Success = false;
-				result.UserMessage = "Ошибка подключения к серверу приложений.";
-				result.LogMessage = ex.ToString();
-			}
+			KSSmartService service = new KSSmartService();
+			service.Url = uri.AbsoluteUri;
+			service.Timeout = SmartClientSettings.ServiceTimeout;
+			result.Service = service;
+			result.Success = true;
 			return result;
 		}
 
