@@ -28,7 +28,7 @@ stop_pid() {
 layout() {
   [ -f "$BIN/LanvoNo.SmartBudget.Services.dll" ] || { echo "webservice: $BIN is not built (dotnet build SmartBudget.slnx -c Release)"; return 1; }
   mkdir -p "$SITE/bin" "$SITE/NEW_REP/MODULES" "$SITE/TEMP/OUT" "$SITE/Settings" "$SITE/uploads" "$SITE/temp/dicts" "$SITE/logs"
-  cp -f "$BIN"/*.dll "$SITE/bin/"
+  cp -f "$BIN"/*.dll "$BIN"/*.pdb "$SITE/bin/"
   cp -f 001_LanvoNoSmartBudgetServices/KSSmartService.asmx 001_LanvoNoSmartBudgetServices/web.config \
         001_LanvoNoSmartBudgetServices/log.config "$SITE/"
   mkdir -p "$STATE/nginx/logs" "$STATE/nginx/tmp"
