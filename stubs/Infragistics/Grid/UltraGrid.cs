@@ -60,6 +60,7 @@ namespace Infragistics.Win.UltraWinGrid
 			m_view.CurrentCellDirtyStateChanged += View_CurrentCellDirtyStateChanged;
 			m_view.CurrentCellChanged += View_CurrentCellChanged;
 			m_view.CellDoubleClick += View_CellDoubleClick;
+			m_view.CellContentClick += delegate { CommitChoice(); };
 			m_view.ColumnHeaderMouseClick += View_ColumnHeaderMouseClick;
 			m_view.ColumnWidthChanged += View_ColumnWidthChanged;
 			m_view.CellPainting += View_CellPainting;
@@ -858,7 +859,40 @@ namespace Infragistics.Win.UltraWinGrid
 			if (cell == null)
 				return;
 			if (CellKind(cell.Column) != "text")
+				CommitChoice();
+			else if (CellChange != null)
+				CellChange(this, new CellEventArgs(cell));
+		}
+
+		// A check box changed by the user is written at once (the view does not always mark the cell
+		// dirty), a changed list cell is committed; then CellChange is raised.
+		private void CommitChoice()
+		{
+			if (m_view.CurrentCell == null)
+				return;
+			UltraGridCell cell = CellAt(m_view.CurrentCell.RowIndex, m_view.CurrentCell.ColumnIndex);
+			if (cell == null || CellKind(cell.Column) == "text")
+				return;
+			DataGridViewCheckBoxCell checkCell = m_view.CurrentCell as DataGridViewCheckBoxCell;
+			if (checkCell != null && m_view.IsCurrentCellInEditMode)
+			{
+				object value = checkCell.EditingCellFormattedValue;
+				if (object.Equals(value, checkCell.Value))
+					return;
+				try
+				{
+					SetCellValue(cell, value, true);
+				}
+				catch (Exception ex)
+				{
+					if (!RaiseDataError())
+						MessageBox.Show("Не удалось изменить значение ячейки: " + ex.Message, "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				}
+			}
+			else if (m_view.IsCurrentCellDirty)
 				m_view.CommitEdit(DataGridViewDataErrorContexts.Commit);
+			else
+				return;
 			if (CellChange != null)
 				CellChange(this, new CellEventArgs(cell));
 		}
