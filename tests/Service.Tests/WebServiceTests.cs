@@ -1,6 +1,7 @@
+using System;
 using System.Net;
 using System.Net.Sockets;
-using Service.Tests.Proxy;
+using KSCommon.Services;
 using Xunit;
 
 namespace Service.Tests
@@ -10,6 +11,16 @@ namespace Service.Tests
     /// </summary>
     public class WebServiceTests
     {
+        /// <summary>
+        /// The service's address: setting SMARTBUDGET_SERVICE_URL, by default the host of scripts/webservice.sh
+        /// </summary>
+        internal static KSSmartService Service()
+        {
+            KSSmartService service = new KSSmartService();
+            service.Url = Environment.GetEnvironmentVariable("SMARTBUDGET_SERVICE_URL") ?? "http://127.0.0.1:1428/KSSmartService/KSSmartService.asmx";
+            return service;
+        }
+
         /// <summary>
         /// A 127.0.0.1 port nothing listens on: taken from the system, then released.
         /// </summary>
@@ -25,7 +36,7 @@ namespace Service.Tests
         [Fact]
         public void TestSqlConnection_NoSqlServerOnPort_IsConnectionErrorNotLoginError()
         {
-            KSSmartService service = new KSSmartService();
+            KSSmartService service = Service();
             string cs = string.Format("Data Source=127.0.0.1,{0};Initial Catalog=SMARTBUDGET;User ID=user;Password=pass;Connect Timeout=5", ClosedPort());
 
             SqlConnectResultTransferObject result = service.TestSqlConnection(cs);
