@@ -20,15 +20,24 @@ namespace LanvoNo.SmartBudget.KSCommon
 		#region Плагины
 
 		/// <summary>
-		/// Разбор строки вызова плагина вида "SmartBudget.Plugin(...)": имя плагина - часть до скобки.
+		/// Разбор строки вызова плагина вида "SmartBudget.Plugin(a, b)": имя плагина - часть до
+		/// скобки, возвращаются аргументы в скобках (пустой массив, если их нет).
 		/// </summary>
-		public static void ExtractPluginArguments( string pluginCallString, out string pluginName )
+		public static string[] ExtractPluginArguments( string pluginCallString, out string pluginName )
 		{
-			pluginName = pluginCallString ?? "";
-			int bracket = pluginName.IndexOf( '(' );
-			if(bracket >= 0)
-				pluginName = pluginName.Substring( 0, bracket );
-			pluginName = pluginName.Trim();
+			pluginName = (pluginCallString ?? "").Trim();
+			int open = pluginName.IndexOf( '(' );
+			if(open < 0)
+				return new string[0];
+			int close = pluginName.LastIndexOf( ')' );
+			string arguments = close > open ? pluginName.Substring( open + 1, close - open - 1 ) : pluginName.Substring( open + 1 );
+			pluginName = pluginName.Substring( 0, open ).Trim();
+			if(arguments.Trim().Length == 0)
+				return new string[0];
+			string[] result = arguments.Split( ',' );
+			for(int i = 0; i < result.Length; i++)
+				result[i] = result[i].Trim();
+			return result;
 		}
 
 		#endregion
