@@ -316,12 +316,12 @@ namespace LanvoNo.SmartBudget.WelraLor
 
                     while ((zipEntity = zipInputStream.GetNextEntry()) != null)
                     {
-                        // Entries ending with a backslash are directories, which matches the names
-                        // written by AddZippedDirToStream.
-                        if (zipEntity.Name.EndsWith(@"\"))
+                        // Directory entries are the names AddZippedDirToStream writes with a
+                        // trailing separator.
+                        if (zipEntity.IsDirectory)
                         {
                             string directoryName = GetEntryPath(dirPath.Trim('\\'),
-                                string.Format(@"{0}\{1}", dirPath.Trim('\\'), zipEntity.Name.Trim('\\')));
+                                Path.Combine(dirPath.Trim('\\'), zipEntity.Name.Trim('\\')));
 
                             if (!Directory.Exists(directoryName))
                             {
@@ -333,7 +333,7 @@ namespace LanvoNo.SmartBudget.WelraLor
                             // GetEntryPath throws ZipException when the name would resolve outside
                             // dirPath, for example through "..".
                             string fileName = GetEntryPath(dirPath.Trim('\\'),
-                                string.Format(@"{0}\{1}", dirPath.Trim('\\'), zipEntity.Name));
+                                Path.Combine(dirPath.Trim('\\'), zipEntity.Name));
 
                             if (!Directory.Exists(Path.GetDirectoryName(fileName)))
                             {
@@ -384,10 +384,10 @@ namespace LanvoNo.SmartBudget.WelraLor
         /// </summary>
         private static string GetEntryPath(string rootPath, string entryPath)
         {
-            string fullRoot = Path.GetFullPath(rootPath).TrimEnd('\\') + "\\";
+            string fullRoot = Path.GetFullPath(rootPath).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
             string fullPath = Path.GetFullPath(entryPath);
 
-            if (!(fullPath.TrimEnd('\\') + "\\").StartsWith(fullRoot, StringComparison.OrdinalIgnoreCase))
+            if (!(fullPath.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar).StartsWith(fullRoot, StringComparison.OrdinalIgnoreCase))
             {
                 throw new ZipException(String.Format("Элемент архива {0} находится вне каталога распаковки", entryPath));
             }
