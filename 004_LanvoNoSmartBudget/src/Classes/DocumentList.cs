@@ -133,19 +133,44 @@ namespace LanvoNo.SmartBudget.Classes
 				return;
 			}
 			DataRow row = list.NewRow();
-			if (values != null && values.Tables.Contains(HEADER_TABLE) && values.Tables[HEADER_TABLE].Rows.Count > 0)
+			FillFromHeader(row, values);
+			SetCellValue(row, list.Columns[m_schema.CloseCode], link);
+			list.Rows.Add(row);
+		}
+
+		/// <summary>
+		/// Колонки строки списка из строки заголовка документа: таблица hdr, иначе таблица
+		/// первого алиаса (orders = 1)
+		/// </summary>
+		private static void FillFromHeader(DataRow row, DataSet values)
+		{
+			DataTable header = null;
+			if (values != null && values.Tables.Contains(HEADER_TABLE))
 			{
-				DataRow header = values.Tables[HEADER_TABLE].Rows[0];
-				foreach (DataColumn column in list.Columns)
+				header = values.Tables[HEADER_TABLE];
+			}
+			else if (values != null && values.Tables.Contains("alias"))
+			{
+				foreach (DataRow alias in values.Tables["alias"].Rows)
 				{
-					if (header.Table.Columns.Contains(column.ColumnName) && header[column.ColumnName] != DBNull.Value)
+					string name = alias["calias"].ToString().Trim();
+					if (alias["orders"].ToString().Trim() == "1" && values.Tables.Contains(name))
 					{
-						SetCellValue(row, column, header[column.ColumnName]);
+						header = values.Tables[name];
 					}
 				}
 			}
-			SetCellValue(row, list.Columns[m_schema.CloseCode], link);
-			list.Rows.Add(row);
+			if (header == null || header.Rows.Count == 0)
+			{
+				return;
+			}
+			foreach (DataColumn column in row.Table.Columns)
+			{
+				if (header.Columns.Contains(column.ColumnName) && header.Rows[0][column.ColumnName] != DBNull.Value)
+				{
+					SetCellValue(row, column, header.Rows[0][column.ColumnName]);
+				}
+			}
 		}
 
 		private static void SetCellValue(DataRow row, DataColumn column, object value)
@@ -342,17 +367,9 @@ namespace LanvoNo.SmartBudget.Classes
 				}
 				IDocument document = documents[pair[0]] as IDocument;
 				DataRow row = list.m_serverDocList.NewRow();
-				if (document != null && document.Data != null && document.Data.Values != null
-					&& document.Data.Values.Tables.Contains(HEADER_TABLE) && document.Data.Values.Tables[HEADER_TABLE].Rows.Count > 0)
+				if (document != null && document.Data != null)
 				{
-					DataRow header = document.Data.Values.Tables[HEADER_TABLE].Rows[0];
-					foreach (DataColumn column in list.m_serverDocList.Columns)
-					{
-						if (header.Table.Columns.Contains(column.ColumnName) && header[column.ColumnName] != DBNull.Value)
-						{
-							SetCellValue(row, column, header[column.ColumnName]);
-						}
-					}
+					FillFromHeader(row, document.Data.Values);
 				}
 				SetCellValue(row, list.m_serverDocList.Columns[list.m_schema.CloseCode], pair[1]);
 				list.m_serverDocList.Rows.Add(row);
