@@ -67,11 +67,23 @@ namespace Infragistics.Win.UltraWinGrid
 			m_view.CellFormatting += View_CellFormatting;
 			m_view.CellBeginEdit += delegate(object sender, DataGridViewCellCancelEventArgs e)
 			{
-				UltraGridCell cell = CellAt(e.RowIndex, e.ColumnIndex);
+				UltraGridCell cell;
+				if (IsListCell(e.RowIndex, e.ColumnIndex, out cell))
+				{
+					e.Cancel = true;
+					BeginInvoke(new MethodInvoker(delegate { ShowListEditor(cell); }));
+					return;
+				}
 				e.Cancel = cell != null && cell.Row.Activation != Activation.AllowEdit;
 			};
+			m_view.CellClick += delegate(object sender, DataGridViewCellEventArgs e)
+			{
+				UltraGridCell cell;
+				if (IsListCell(e.RowIndex, e.ColumnIndex, out cell))
+					ShowListEditor(cell);
+			};
 			m_view.DataError += delegate(object sender, DataGridViewDataErrorEventArgs e) { e.ThrowException = false; };
-			m_view.Scroll += delegate { m_footer.Invalidate(); };
+			m_view.Scroll += delegate { m_footer.Invalidate(); HideListEditor(); };
 			m_view.KeyDown += View_KeyDown;
 			m_view.KeyPress += delegate(object sender, KeyPressEventArgs e) { OnKeyPress(e); };
 			m_view.KeyUp += delegate(object sender, KeyEventArgs e) { OnKeyUp(e); };
@@ -622,7 +634,8 @@ namespace Infragistics.Win.UltraWinGrid
 			if (IsDisposed)
 				return;
 			UltraGridBand band = m_layout.Bands[0];
-			List<UltraGridColumn> columns = new List<UltraGridColumn>(band.Columns);
+			// The view's columns are made in display order.
+			List<UltraGridColumn> columns = band.Columns.InDisplayOrder(true);
 			System.Text.StringBuilder signature = new System.Text.StringBuilder();
 			foreach (UltraGridColumn column in columns)
 			{
@@ -648,13 +661,6 @@ namespace Infragistics.Win.UltraWinGrid
 							case "check":
 							case "check3":
 								viewColumn = new DataGridViewCheckBoxColumn { ThreeState = CellKind(column) == "check3" };
-								break;
-							case "list":
-								DataGridViewComboBoxColumn combo = new DataGridViewComboBoxColumn();
-								combo.DisplayStyle = DataGridViewComboBoxDisplayStyle.ComboBox;
-								foreach (ValueListItem item in ((ValueList)column.ValueList).ValueListItems)
-									combo.Items.Add(item.DisplayText);
-								viewColumn = combo;
 								break;
 							default:
 								viewColumn = new DataGridViewTextBoxColumn();
@@ -724,22 +730,12 @@ namespace Infragistics.Win.UltraWinGrid
 				if (column.Style == ColumnStyle.Double || column.Style == ColumnStyle.DecimalWithInt || IsNumeric(column.DataType))
 					viewColumn.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleRight;
 			}
-			for (int i = 0; i < order.Count; i++)
-				if (order[i].ViewIndex < m_view.Columns.Count && m_viewColumns.Contains(order[i]))
-					m_view.Columns[order[i].ViewIndex].DisplayIndex = i;
 		}
 
-		// Reads back what the user changed in the view (widths, column order).
+		// Brings the view up to date before the layout is read.
 		internal void ReadViewLayout()
 		{
 			ApplyLayoutNow();
-			List<UltraGridColumn> byDisplay = new List<UltraGridColumn>(m_viewColumns);
-			byDisplay.Sort(delegate(UltraGridColumn a, UltraGridColumn b)
-			{
-				return m_view.Columns[a.ViewIndex].DisplayIndex.CompareTo(m_view.Columns[b.ViewIndex].DisplayIndex);
-			});
-			for (int i = 0; i < byDisplay.Count; i++)
-				byDisplay[i].VisibleIndex = i;
 		}
 
 		internal void RefreshRow(UltraGridRow row)
@@ -799,7 +795,12 @@ namespace Infragistics.Win.UltraWinGrid
 			UltraGridCell cell = CellAt(e.RowIndex, e.ColumnIndex);
 			if (cell == null)
 				return;
-			object value = e.Value;
+			PushViewValue(cell, e.Value);
+		}
+
+		// A value the user gave in the view: a list's display text becomes its data value.
+		private void PushViewValue(UltraGridCell cell, object value)
+		{
 			ValueList valueList = cell.Column.ValueList as ValueList;
 			if (valueList != null && value is string)
 			{
@@ -819,6 +820,81 @@ namespace Infragistics.Win.UltraWinGrid
 				if (!RaiseDataError())
 					MessageBox.Show("Не удалось изменить значение ячейки: " + ex.Message, "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
+		}
+
+		// The drop-down of a list cell: a combo box over the cell, listing the value list's texts.
+		private ComboBox m_listEditor;
+		private UltraGridCell m_listCell;
+		private bool m_fillingList;
+
+		private void ShowListEditor(UltraGridCell cell)
+		{
+			ValueList valueList = cell.Column.ValueList as ValueList;
+			if (valueList == null || cell.Row.Index < 0 || !m_viewColumns.Contains(cell.Column))
+				return;
+			Rectangle bounds = m_view.GetCellDisplayRectangle(m_viewColumns.IndexOf(cell.Column), cell.Row.Index, false);
+			if (bounds.Width <= 0)
+				return;
+			if (m_listEditor == null)
+			{
+				m_listEditor = new ComboBox();
+				m_listEditor.DropDownStyle = ComboBoxStyle.DropDownList;
+				m_listEditor.Visible = false;
+				m_listEditor.SelectedIndexChanged += ListEditor_SelectedIndexChanged;
+				m_listEditor.Leave += delegate { HideListEditor(); };
+				m_listEditor.KeyDown += delegate(object sender, KeyEventArgs e)
+				{
+					if (e.KeyCode == Keys.Escape || e.KeyCode == Keys.Enter)
+					{
+						HideListEditor();
+						m_view.Focus();
+						e.Handled = true;
+					}
+				};
+				m_view.Controls.Add(m_listEditor);
+			}
+			m_fillingList = true;
+			try
+			{
+				m_listEditor.Items.Clear();
+				foreach (ValueListItem item in valueList.ValueListItems)
+					m_listEditor.Items.Add(item.DisplayText);
+				m_listEditor.SelectedIndex = m_listEditor.Items.IndexOf(cell.Text);
+			}
+			finally
+			{
+				m_fillingList = false;
+			}
+			m_listCell = cell;
+			m_listEditor.Bounds = bounds;
+			m_listEditor.Visible = true;
+			m_listEditor.Focus();
+			m_listEditor.DroppedDown = true;
+		}
+
+		private void HideListEditor()
+		{
+			if (m_listEditor == null || !m_listEditor.Visible)
+				return;
+			m_listEditor.Visible = false;
+			m_listCell = null;
+		}
+
+		// A list item picked by the user is written at once, then CellChange is raised.
+		private void ListEditor_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			UltraGridCell cell = m_listCell;
+			if (m_fillingList || cell == null || m_listEditor.SelectedItem == null || cell.Text == m_listEditor.SelectedItem.ToString())
+				return;
+			PushViewValue(cell, m_listEditor.SelectedItem.ToString());
+			if (CellChange != null)
+				CellChange(this, new CellEventArgs(cell));
+		}
+
+		private bool IsListCell(int rowIndex, int columnIndex, out UltraGridCell cell)
+		{
+			cell = CellAt(rowIndex, columnIndex);
+			return cell != null && CellKind(cell.Column) == "list" && !m_view.Columns[columnIndex].ReadOnly && cell.Row.Activation == Activation.AllowEdit;
 		}
 
 		// Raises CellDataError; true when a handler took over the message.
