@@ -60,17 +60,18 @@ namespace LanvoNo.SmartBudget.Classes
 		}
 
 		/// <summary>
-		/// Справочник контрола: значения - колонки DictionaryColumnList, строки отбираются по
-		/// введенному тексту (начало значения первой колонки) и DictionaryAddParameter
+		/// Справочник контрола: значения - поля справочника DictionaryFieldsList (для колонок
+		/// DictionaryColumnList контрола), строки отбираются по введенному тексту (начало значения
+		/// первого поля) и DictionaryAddParameter
 		/// </summary>
 		public Dictionary(ControlTemplate control, string text)
 			: this(control.DictionaryCode)
 		{
 			m_control = control;
 			m_text = text;
-			if (!string.IsNullOrEmpty(control.DictionaryColumnList))
+			if (!string.IsNullOrEmpty(control.DictionaryFieldsList))
 			{
-				m_fieldList = control.DictionaryColumnList.Split(',');
+				m_fieldList = control.DictionaryFieldsList.Split(',');
 				for (int i = 0; i < m_fieldList.Length; i++)
 				{
 					m_fieldList[i] = m_fieldList[i].Trim();
