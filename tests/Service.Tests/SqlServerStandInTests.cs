@@ -1,0 +1,70 @@
+using System;
+using System.Data;
+using KSCommon.Services;
+using ObjectSerializer = LanvoNo.SmartBudget.WelraLor.ObjectSerializer;
+using SchemaTransferObject = LanvoNo.SmartBudget.WelraLor.SchemaTransferObject;
+using Zipper = LanvoNo.SmartBudget.WelraLor.Zipper;
+using Xunit;
+
+namespace Service.Tests
+{
+    /// <summary>
+    /// Web methods that run T-SQL, called over SOAP through the running host against the SQL Server stand-in
+    /// (scripts/services.sh start: stubs/SqlServer on 127.0.0.1:1433, port SQLSTANDIN_PORT) and its seed data.
+    /// </summary>
+    public class SqlServerStandInTests
+    {
+        internal static string ConnectionString(string password)
+        {
+            string port = Environment.GetEnvironmentVariable("SQLSTANDIN_PORT");
+            return string.Format("Data Source=127.0.0.1{0};Initial Catalog=BUDGET;User ID=admin;Password={1};Connect Timeout=10",
+                string.IsNullOrEmpty(port) ? "" : "," + port, password);
+        }
+
+        static T Unpack<T>(ServerQueryResult result)
+        {
+            Assert.True(result.Success, result.UserMessage);
+            return (T)ObjectSerializer.Deserialize(Zipper.Decompress((byte[])result.Data), typeof(T));
+        }
+
+        [Fact]
+        public void TestSqlConnection_StandInLogin_Success()
+        {
+            SqlConnectResultTransferObject result = WebServiceTests.Service().TestSqlConnection(ConnectionString("admin"));
+
+            Assert.Equal(SqlConnectResult.Success, result.Result);
+        }
+
+        [Fact]
+        public void TestSqlConnection_WrongPassword_IsLoginError()
+        {
+            SqlConnectResultTransferObject result = WebServiceTests.Service().TestSqlConnection(ConnectionString("wrong"));
+
+            Assert.Equal(SqlConnectResult.LoginError, result.Result);
+        }
+
+        [Fact]
+        public void GetDocumentSchema_PaymentOrder_PropertiesFieldsTemplateRowAndColumnTypes()
+        {
+            SchemaTransferObject schema = Unpack<SchemaTransferObject>(WebServiceTests.Service().GetDocumentSchema(ConnectionString("admin"), "DOCUMENTS_PP"));
+
+            Assert.Equal("DOCUMENTS_PP", schema.ObjectProperties.Tables["ObjectProperties"].Rows[0]["CODE"]);
+            Assert.Equal(5, schema.ObjectFields.Tables["view"].Rows.Count);
+            Assert.Equal("TITLE", schema.ObjectFields.Tables["property"].Rows[0]["PROP_CODE"]);
+            DataRow template = schema.DocumentValues.Tables["pp"].Rows[0];
+            Assert.Equal(-1, template["link"]);
+            Assert.Equal(new DateTime(2026, 3, 15), template["date_doc"]);
+            DataRow summa = schema.SchemaTables.Tables["1"].Select("ColumnName = 'summa'")[0];
+            Assert.Equal("money", summa["DataTypeName"]);
+        }
+
+        [Fact]
+        public void GetDocumentsList_Gate_DocumentsOfItsObjectInThePeriod()
+        {
+            DataTable list = Unpack<DataTable>(WebServiceTests.Service().GetDocumentsList(ConnectionString("admin"), "100"));
+
+            Assert.Equal(new object[] { "1", "2", "3" }, Array.ConvertAll(list.Select("", "LINK"), r => (object)r["NUM_DOC"]));
+            Assert.Equal(23000m, list.Rows[1]["SUMMA"]);
+        }
+    }
+}
