@@ -3,7 +3,6 @@ using System.Data;
 using Infragistics.Win.UltraWinToolbars;
 using KSCommon.Services;
 using LanvoNo.SmartBudget.WelraLor;
-using ServerQueryResult = KSCommon.Services.ServerQueryResult;
 
 namespace LanvoNo.SmartBudget.KSCommon
 {

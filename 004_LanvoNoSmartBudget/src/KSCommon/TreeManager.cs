@@ -4,7 +4,6 @@ using System.Data;
 using Infragistics.Win.UltraWinTree;
 using KSCommon.Services;
 using LanvoNo.SmartBudget.WelraLor;
-using ServerQueryResult = KSCommon.Services.ServerQueryResult;
 
 namespace LanvoNo.SmartBudget.KSCommon
 {

@@ -7,8 +7,6 @@ using System.Windows.Forms;
 using KSCommon.Services;
 using LanvoNo.SmartBudget.Classes;
 using LanvoNo.SmartBudget.WelraLor;
-using ServerResult = KSCommon.Services.ServerResult;
-using ServerQueryResult = KSCommon.Services.ServerQueryResult;
 
 namespace LanvoNo.SmartBudget.KSCommon
 {
