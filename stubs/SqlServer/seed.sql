@@ -93,3 +93,43 @@ INSERT INTO s_doc_str (link_up, kbk, summa) VALUES
  (1, '90101040000000000244', 1500.50), (2, '90101040000000000244', 23000), (3, '90101040000000000112', 780.25)
 
 -- ===== Seed blocks added by later issues go below this line (one block per job, marked with its issue) =====
+
+-- ===== issue 7 (client core): navigator tree (web_navigator) and toolbars (GET_DOC_MENU) =====
+-- Navigator nodes: groups have their own links (1..99), leaves use the link of their gate (name from the gate).
+INSERT INTO gate (link, object, object_var, name) VALUES (104, 3, NULL, N'Настройки документов')
+CREATE TABLE web_nav (link int, link_up int, name varchar(255), orders int)
+INSERT INTO web_nav (link, link_up, name, orders) VALUES
+ (1, NULL, N'Документы', 1),
+ (100, 1, NULL, 2),
+ (101, 1, NULL, 3),
+ (2, NULL, N'Запросы', 4),
+ (102, 2, NULL, 5),
+ (103, 2, NULL, 6),
+ (3, NULL, N'Настройки', 7),
+ (104, 3, NULL, 8)
+-- Toolbar tools: TAG is the plugin call string, ACCESS the rights a tool needs (bits of the object's access mask),
+-- visibility 1 = the object's toolbar.
+CREATE TABLE doc_menu (code varchar(100), orders int, tool_key varchar(50), parent_key varchar(50), caption varchar(100),
+  tool_type varchar(10), tag varchar(200), icon varchar(50), access int, first_in_group int, visibility int, object_var int)
+INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, tag, icon, access, first_in_group, visibility, object_var) VALUES
+ ('MAIN_MENU_WEB', 1, 'NAV_SETTINGS', NULL, N'Настройки', 'BUTTON', 'SmartBudget.Settings()', 'edit', 0, 0, 1, NULL),
+ ('MAIN_MENU_WEB', 2, 'NAV_EXIT', NULL, N'Выход из комплекса', 'BUTTON', 'SmartBudget.ExitComplecs(FORM)', 'exit', 0, 1, 1, NULL),
+ ('DOCUMENTS_PP', 1, 'DOC_NEW', NULL, N'Создать', 'BUTTON', 'SmartBudget.NewDocument(DOC_SCHEMA,DOC_LIST)', 'doc', 2, 0, 1, NULL),
+ ('DOCUMENTS_PP', 2, 'DOC_EDIT', NULL, N'Открыть', 'BUTTON', 'SmartBudget.EditDocument(DOC_SCHEMA,LINK,DOC_LIST)', 'edit', 4, 0, 1, NULL),
+ ('DOCUMENTS_PP', 3, 'DOC_DELETE', NULL, N'Удалить', 'BUTTON', 'SmartBudget.DeleteDocuments(DOC_SCHEMA,LINK,LINKS,DOC_LIST,FORM)', 'doc_del', 8, 0, 1, NULL),
+ ('DOCUMENTS_PP', 4, 'DOC_MARK', NULL, N'Отметка', 'POPUP', NULL, NULL, 0, 1, 1, NULL),
+ ('DOCUMENTS_PP', 5, 'DOC_MARK_ALL', 'DOC_MARK', N'Отметить все', 'BUTTON', 'SmartBudget.GridSelectAll(GRID)', NULL, 0, 0, 1, NULL),
+ ('DOCUMENTS_PP', 6, 'DOC_UNMARK_ALL', 'DOC_MARK', N'Снять отметку', 'BUTTON', 'SmartBudget.GridUnSelectAll(GRID)', NULL, 0, 0, 1, NULL),
+ ('DOCUMENTS_PP', 7, 'DOC_MARK_INVERSE', 'DOC_MARK', N'Инвертировать отметку', 'BUTTON', 'SmartBudget.GridSelectInverse(GRID)', NULL, 0, 0, 1, NULL),
+ ('DOCUMENTS_PP', 8, 'DOC_REESTR', NULL, N'Реестр', 'BUTTON', 'SmartBudget.PrintReestr(LINK,LINKS,DOC_SCHEMA)', NULL, 1, 1, 1, NULL),
+ ('DOCUMENTS_PP', 9, 'DOC_EXCEL', NULL, N'В Excel', 'BUTTON', 'SmartBudget.ExportListToExcell(GRID,DOC_SCHEMA)', NULL, 1, 0, 1, NULL),
+ ('DOCUMENTS_PP', 10, 'DOC_SAVE_VIEW', NULL, N'Сохранить вид', 'BUTTON', 'SmartBudget.SaveGridSettings(GRID,CODE)', NULL, 0, 0, 1, NULL),
+ ('DOCUMENTS_PP', 11, 'DOC_REFRESH', NULL, N'Обновить', 'BUTTON', 'SmartBudget.GetServerDocumentsList(FORM)', NULL, 1, 1, 1, NULL),
+ ('DOCUMENTS_PP', 12, 'DOC_SETTINGS', NULL, N'Настройка', 'BUTTON', 'SmartBudget.Settings()', NULL, 0, 0, 1, NULL),
+ ('DOCUMENTS_ZR', 1, 'DOC_NEW', NULL, N'Создать', 'BUTTON', 'SmartBudget.NewDocument(DOC_SCHEMA,DOC_LIST)', 'doc', 2, 0, 1, NULL),
+ ('DOCUMENTS_ZR', 2, 'DOC_EDIT', NULL, N'Открыть', 'BUTTON', 'SmartBudget.EditDocument(DOC_SCHEMA,LINK,DOC_LIST)', 'edit', 4, 0, 1, NULL),
+ ('DOCUMENTS_ZR', 3, 'DOC_DELETE', NULL, N'Удалить', 'BUTTON', 'SmartBudget.DeleteDocuments(DOC_SCHEMA,LINK,LINKS,DOC_LIST,FORM)', 'doc_del', 8, 0, 1, NULL),
+ ('DOCUMENTS_ZR', 4, 'DOC_REFRESH', NULL, N'Обновить', 'BUTTON', 'SmartBudget.GetServerDocumentsList(FORM)', NULL, 1, 1, 1, NULL),
+ ('DOCUMENTS_ZR', 5, 'DOC_SETTINGS', NULL, N'Настройка', 'BUTTON', 'SmartBudget.Settings()', NULL, 0, 0, 1, NULL),
+ ('SQUERY_USER', 1, 'REP_PRINT', NULL, N'Сформировать', 'BUTTON', 'SmartBudget.PrintReport(FORM)', NULL, 0, 0, 1, NULL),
+ ('SQUERY_USER', 2, 'REP_SETTINGS', NULL, N'Настройка', 'BUTTON', 'SmartBudget.Settings()', NULL, 0, 1, 1, NULL)
