@@ -1,8 +1,8 @@
 // Stand-in for the Infragistics WinForms controls (Infragistics.Win.UltraWinTabControl): the tab
 // control and the tab strip on a System.Windows.Forms.TabControl. Each visible tab is a TabPage
 // holding the tab's page control; hiding a tab takes its TabPage out. The shared controls page is
-// shown with the active tab: its controls join the tab's page, or the page itself fills a tab that
-// has no page of its own (the tab strip).
+// shown with the active tab: its controls join the tab's page behind the page's own controls, or
+// the page itself fills a tab that has no page of its own (the tab strip).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -273,7 +273,7 @@ namespace Infragistics.Win.UltraWinTabControl
 					foreach (Control control in m_sharedControls)
 					{
 						active.TabPage.Controls.Add(control);
-						control.BringToFront();
+						control.SendToBack();
 					}
 				}
 				else
