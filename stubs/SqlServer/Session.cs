@@ -315,13 +315,13 @@ namespace SqlServerStandIn
             throw new SqlError(137, 15, 2, "Must declare the scalar variable \"" + name + "\".");
         }
 
-        void DoneStatement(long count, bool withCount)
+        void DoneStatement(long count, bool withCount, bool select = false)
         {
             rowCount = count;
             if (capture != null) return;
             ushort status = TokenWriter.DoneMore;
             if (withCount && !noCount) status |= TokenWriter.DoneCount;
-            output.Done(depth > 0 ? (byte)0xFF : (byte)0xFD, status, count);
+            output.Done(depth > 0 ? (byte)0xFF : (byte)0xFD, status, count, select ? (ushort)0xC1 : (ushort)0xC5);
         }
 
         // ---------------- expressions ----------------
@@ -406,7 +406,7 @@ namespace SqlServerStandIn
                 for (int i = 0; i < cols.Count; i++) r[i] = cols[i].Type.Store(r[i]);
             output.ColMetadata(cols);
             foreach (var r in rows) output.Row(cols, r);
-            DoneStatement(rows.Count, true);
+            DoneStatement(rows.Count, true, true);
         }
 
         // ---------------- DML / DDL ----------------

@@ -58,6 +58,7 @@ namespace SqlServerStandIn
                     break;
                 case "varchar": case "nvarchar": case "char": case "nchar": case "varbinary": case "binary":
                     t.Length = a.Length == 0 ? 1 : a[0].Trim() == "max" ? -1 : int.Parse(a[0].Trim());
+                    if (t.Length > 8000) t.Length = -1;
                     break;
                 default: return null;
             }

@@ -36,9 +36,9 @@ namespace SqlServerStandIn
 
         public const ushort DoneMore = 0x01, DoneError = 0x02, DoneCount = 0x10, DoneAttn = 0x20;
 
-        public void Done(byte token, ushort status, long count)
+        public void Done(byte token, ushort status, long count, ushort curCmd = 0xC1)
         {
-            W.Write(token); W.Write(status); W.Write((ushort)0xC1); W.Write(count);
+            W.Write(token); W.Write(status); W.Write(curCmd); W.Write(count);
         }
 
         public void Error(SqlError e, bool info = false)

@@ -33,7 +33,7 @@ namespace SqlServerStandIn
             return sb.ToString();
         }
 
-        public static string Decl(SqlType t) => t + (t.IsString ? " COLLATE CI" : "");
+        public static string Decl(SqlType t) => (t.Length < 0 ? t.Name + "(2147483647)" : t.ToString()) + (t.IsString ? " COLLATE CI" : "");
 
         static SqlError NotSupported(TSqlFragment f) =>
             new SqlError(40000, 16, 1, "The SQL Server stand-in does not support " + f.GetType().Name + " (" + Text(f) + ").");
