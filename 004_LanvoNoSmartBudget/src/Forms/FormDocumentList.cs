@@ -16,7 +16,6 @@ using LanvoNo.SmartBudget.Classes;
 using LanvoNo.SmartBudget.KSCommon;
 using LanvoNo.SmartBudget.WelraLor;
 using KSCommon.Services;
-using ServerResult = KSCommon.Services.ServerResult;
 namespace LanvoNo.SmartBudget.Forms
 {
 	public class FormDocumentList : BaseMDIChildForm

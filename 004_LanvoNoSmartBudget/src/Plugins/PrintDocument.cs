@@ -8,6 +8,8 @@ namespace LanvoNo.SmartBudget.Plugins
     using LanvoNo.SmartBudget.Forms;
     using LanvoNo.SmartBudget.KSCommon;
     using LanvoNo.SmartBudget.WelraLor;
+    using ServerResult = global::KSCommon.Services.ServerResult;
+    using ServerQueryResult = global::KSCommon.Services.ServerQueryResult;
     using LanvoNo.SmartBudget.Plugin;
 
 	/// <summary>

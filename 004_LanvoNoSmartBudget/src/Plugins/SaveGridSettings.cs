@@ -36,8 +36,8 @@ namespace LanvoNo.SmartBudget.Plugins
 
             // For code "ABC" the file is grid_view_ABC.xml inside the folder from
             // Mapper.LayoutPath("ABC").
-            grid.DisplayLayout.SaveAsXml(string.Format("{0}\\grid_view_{1}.xml",
-                                         Mapper.LayoutPath(code), code));
+            grid.DisplayLayout.SaveAsXml(System.IO.Path.Combine(Mapper.LayoutPath(code),
+                                         string.Format("grid_view_{0}.xml", code)));
             MessageBox.Show("Настройки списка сохранены.", "Сообщение.",
                     MessageBoxButtons.OK, MessageBoxIcon.Information);
             return null;
