@@ -241,8 +241,6 @@ namespace Infragistics.Win.UltraWinGrid
 			if (InitializeLayout != null)
 				InitializeLayout(this, new InitializeLayoutEventArgs(m_layout));
 			SyncRows();
-			if (m_rows.Count > 0)
-				ActiveRow = m_rows[0];
 		}
 
 		private void Tables_CollectionChanged(object sender, CollectionChangeEventArgs e)
@@ -298,10 +296,13 @@ namespace Infragistics.Win.UltraWinGrid
 					gone.Add(pair.Key);
 			foreach (DataRow dataRow in gone)
 				m_rowByData.Remove(dataRow);
+			int activeIndex = m_activeRow == null ? 0 : m_activeRow.Index;
 			m_rows = rows;
 			SortList();
+			UltraGridRow lost = null;
 			if (m_activeRow != null && !kept.Contains(m_activeRow))
 			{
+				lost = m_activeRow;
 				m_activeRow = null;
 				m_activeCell = null;
 			}
@@ -309,6 +310,10 @@ namespace Infragistics.Win.UltraWinGrid
 			foreach (UltraGridRow row in created)
 				if (InitializeRow != null)
 					InitializeRow(this, new InitializeRowEventArgs(row, false));
+			// Like the binding's current position: when the active row goes, or the first row comes,
+			// the row at that position becomes active.
+			if (m_activeRow == null && m_rows.Count > 0 && (lost != null || activeIndex == 0))
+				ActiveRow = m_rows[Math.Min(Math.Max(activeIndex, 0), m_rows.Count - 1)];
 		}
 
 		private void SortList()
@@ -417,7 +422,7 @@ namespace Infragistics.Win.UltraWinGrid
 			m_activeRow = row;
 			m_activeCell = cell;
 			SyncViewCurrentCell();
-			if (previous != row && AfterRowActivate != null)
+			if (previous != row && row != null && AfterRowActivate != null)
 				AfterRowActivate(this, EventArgs.Empty);
 		}
 
