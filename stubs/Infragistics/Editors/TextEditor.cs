@@ -168,6 +168,13 @@ namespace Infragistics.Win.UltraWinEditors
 			m_textBox.Focus();
 		}
 
+		// The text box inside takes part in tabbing only while the editor does.
+		protected override void OnTabStopChanged(EventArgs e)
+		{
+			base.OnTabStopChanged(e);
+			m_textBox.TabStop = TabStop;
+		}
+
 		public void BeginInit() { }
 
 		public void EndInit() { }
