@@ -269,7 +269,7 @@ namespace SqlServerStandIn
             var from = u.FromClause?.TableReferences.ToList() ?? new List<TableReference>();
             var own = from.OfType<NamedTableReference>().FirstOrDefault(n =>
                 string.Equals(n.Alias?.Value, target, StringComparison.OrdinalIgnoreCase)
-                || n.Alias == null && string.Equals(n.SchemaObject.BaseIdentifier.Value, target, StringComparison.OrdinalIgnoreCase));
+                || string.Equals(n.SchemaObject.BaseIdentifier.Value, target, StringComparison.OrdinalIgnoreCase));
             if (own != null) { real = own.SchemaObject.BaseIdentifier.Value; alias = own.Alias?.Value; from.Remove(own); }
             B.Append("UPDATE " + Quote(real) + (alias != null ? " AS " + Quote(alias) : "") + " SET ");
             for (int i = 0; i < u.SetClauses.Count; i++)
