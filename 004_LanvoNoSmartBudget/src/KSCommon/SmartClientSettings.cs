@@ -344,13 +344,16 @@ namespace LanvoNo.SmartBudget.KSCommon
 			XmlNode node = root.SelectSingleNode( name );
 			if(node == null)
 				node = root.AppendChild( root.OwnerDocument.CreateElement( name ) );
-			node.InnerText = value ?? "";
+			if(String.IsNullOrEmpty( value ))
+				((XmlElement)node).IsEmpty = true;
+			else
+				node.InnerText = value;
 		}
 
 		private static string ReadString( XmlElement root, string name, string defaultValue )
 		{
 			XmlNode node = root.SelectSingleNode( name );
-			return node == null ? defaultValue : node.InnerText;
+			return node == null ? defaultValue : node.InnerText.Trim();
 		}
 
 		private static int ReadInt( XmlElement root, string name, int defaultValue )
