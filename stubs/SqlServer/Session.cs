@@ -371,7 +371,7 @@ namespace SqlServerStandIn
         {
             var spec = Translator.FirstSpec(s.QueryExpression);
             bool assign = spec != null && spec.SelectElements.Count > 0 && spec.SelectElements.All(x => x is SelectSetVariable);
-            var t = new Translator(this, sc) { Assigning = assign };
+            var t = new Translator(this, sc) { Assigning = assign, ForXmlAllowed = true };
             if (s.WithCtesAndXmlNamespaces != null) t.With(s.WithCtesAndXmlNamespaces);
             t.Query(s.QueryExpression);
             if (assign)
@@ -387,6 +387,12 @@ namespace SqlServerStandIn
             List<Column> cols = null;
             Query(t.Sql, t.Args.ToArray(), (names, decls) => cols = t.Columns(s.QueryExpression, names, decls), r => rows.Add(r));
             Translator.FixTypes(cols, rows);
+            if (spec?.ForClause is XmlForClause forXml)
+            {
+                string xml = ForXml(forXml, cols, rows, spec);
+                cols = new List<Column> { new Column { Name = "XML_F52E2B61-18A1-11d1-B105-00805F49916B", Type = new SqlType("xml") } };
+                rows = new List<object[]> { new object[] { xml } };
+            }
             if (s.Into != null)
             {
                 string name = s.Into.BaseIdentifier.Value;
@@ -397,6 +403,54 @@ namespace SqlServerStandIn
                 return;
             }
             EmitResult(cols, rows);
+        }
+
+        /// <summary>FOR XML RAW / AUTO / PATH with ELEMENTS and ROOT: one XML text built from the rows.</summary>
+        static string ForXml(XmlForClause clause, List<Column> cols, List<object[]> rows, QuerySpecification spec)
+        {
+            string mode = "raw", rowName = null, root = null;
+            bool elements = false;
+            foreach (var o in clause.Options)
+            {
+                string value = (o.Value as StringLiteral)?.Value;
+                switch (o.OptionKind)
+                {
+                    case XmlForClauseOptions.Raw: mode = "raw"; rowName = value ?? "row"; break;
+                    case XmlForClauseOptions.Auto: mode = "auto"; break;
+                    case XmlForClauseOptions.Path: mode = "path"; rowName = value ?? "row"; elements = true; break;
+                    case XmlForClauseOptions.Elements: case XmlForClauseOptions.ElementsXsiNil: case XmlForClauseOptions.ElementsAbsent: elements = true; break;
+                    case XmlForClauseOptions.Root: root = value ?? "root"; break;
+                }
+            }
+            if (mode == "auto")
+                rowName = (spec.FromClause?.TableReferences.FirstOrDefault() as NamedTableReference) is NamedTableReference n
+                    ? n.Alias?.Value ?? n.SchemaObject.BaseIdentifier.Value : "row";
+            var sb = new StringBuilder();
+            var settings = new System.Xml.XmlWriterSettings { OmitXmlDeclaration = true, ConformanceLevel = System.Xml.ConformanceLevel.Fragment };
+            using (var w = System.Xml.XmlWriter.Create(sb, settings))
+            {
+                if (root != null) w.WriteStartElement(root);
+                foreach (var r in rows)
+                {
+                    if (rowName != "") w.WriteStartElement(rowName);
+                    for (int i = 0; i < cols.Count; i++)
+                    {
+                        object v = cols[i].Type.Store(r[i]);
+                        if (v == null) continue;
+                        string text = v is double d ? d.ToString(cols[i].Type.IsExact ? "F" + (cols[i].Type.Name.EndsWith("money") ? 4 : cols[i].Type.Scale) : "R", System.Globalization.CultureInfo.InvariantCulture)
+                            : v is byte[] b ? Convert.ToBase64String(b) : Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture);
+                        if (cols[i].Type.IsDate && SqlType.TryParseDate(v, out DateTime dt)) text = dt.ToString("yyyy-MM-ddTHH:mm:ss.fff");
+                        string name = cols[i].Name;
+                        if (name.StartsWith("@")) w.WriteAttributeString(name.Substring(1), text);
+                        else if (name == "" || name == "*") { if (cols[i].Type.Name == "xml") w.WriteRaw(text); else w.WriteString(text); }
+                        else if (elements) w.WriteElementString(name, text);
+                        else w.WriteAttributeString(name, text);
+                    }
+                    if (rowName != "") w.WriteEndElement();
+                }
+                if (root != null) w.WriteEndElement();
+            }
+            return sb.ToString();
         }
 
         internal void EmitResult(List<Column> cols, List<object[]> rows)

@@ -18,6 +18,8 @@ namespace SqlServerStandIn
         /// <summary>Values written into the SQL text (DDL defaults), not bound.</summary>
         public bool InlineValues;
         public readonly List<Var> Live = new List<Var>();
+        /// <summary>The statement's own FOR XML clause (top level only) is run by the session.</summary>
+        public bool ForXmlAllowed;
         Dictionary<string, Func<bool>> inline;
 
         public Translator(Session s, Scope sc) { this.s = s; this.sc = sc; }
@@ -102,7 +104,8 @@ namespace SqlServerStandIn
 
         void Spec(QuerySpecification qs)
         {
-            if (qs.ForClause != null) throw NotSupported(qs.ForClause);
+            if (qs.ForClause != null && !(qs.ForClause is XmlForClause && ForXmlAllowed)) throw NotSupported(qs.ForClause);
+            ForXmlAllowed = false;
             var savedAssigned = assignedNames;
             if (Assigning && assignedNames == null)
                 assignedNames = new HashSet<string>(qs.SelectElements.OfType<SelectSetVariable>().Select(x => x.Variable.Name), StringComparer.OrdinalIgnoreCase);
