@@ -678,7 +678,7 @@ namespace Infragistics.Win.UltraWinGrid
 					}
 				}
 				UpdateViewColumns(band);
-				m_view.RowCount = m_viewColumns.Count == 0 ? 0 : m_rows.Count;
+				m_view.RowCount = m_viewColumns.Count == 0 ? 0 : m_rows.Count + (HasTemplateRow ? 1 : 0);
 			}
 			finally
 			{
@@ -750,27 +750,37 @@ namespace Infragistics.Win.UltraWinGrid
 			m_footer.Invalidate();
 		}
 
+		// The view catches up with the rows once the current batch of changes is over.
 		private void RefreshView()
 		{
-			if (m_layoutPending || m_viewSignature == null)
-			{
+			if (IsHandleCreated)
+				LayoutChanged();
+			else
 				ApplyLayoutNow();
-				return;
-			}
-			m_syncing++;
-			try
+		}
+
+		// The add-row under the rows, where what the user enters makes a new row.
+		private bool HasTemplateRow
+		{
+			get
 			{
-				m_view.RowCount = m_viewColumns.Count == 0 ? 0 : m_rows.Count;
-				UpdateViewColumns(m_layout.Bands[0]);
+				AllowAddNew allow = m_layout.Override.AllowAddNew;
+				return m_list != null && allow != AllowAddNew.Default && allow != AllowAddNew.No && allow != AllowAddNew.Yes
+					&& m_layout.Override.AllowUpdate != DefaultableBoolean.False;
 			}
-			finally
-			{
-				m_syncing--;
-			}
-			SyncViewCurrentCell();
-			m_view.Invalidate();
-			m_footer.Visible = m_layout.Bands[0].Summaries.Count > 0;
-			m_footer.Invalidate();
+		}
+
+		// A value entered in the add-row: adds the row and writes the value into it.
+		private bool PushTemplateValue(int rowIndex, int columnIndex, object value)
+		{
+			if (!HasTemplateRow || rowIndex != m_rows.Count || columnIndex < 0 || columnIndex >= m_viewColumns.Count)
+				return false;
+			if (value == null || value == DBNull.Value || (value is string && ((string)value).Length == 0) || (value is bool && !(bool)value))
+				return true;
+			UltraGridRow row = AddNewRow();
+			if (row != null)
+				PushViewValue(row.Cells[m_viewColumns[columnIndex]], value);
+			return true;
 		}
 
 		private UltraGridCell CellAt(int rowIndex, int columnIndex)
@@ -797,6 +807,8 @@ namespace Infragistics.Win.UltraWinGrid
 
 		private void View_CellValuePushed(object sender, DataGridViewCellValueEventArgs e)
 		{
+			if (PushTemplateValue(e.RowIndex, e.ColumnIndex, e.Value))
+				return;
 			UltraGridCell cell = CellAt(e.RowIndex, e.ColumnIndex);
 			if (cell == null)
 				return;
@@ -951,6 +963,9 @@ namespace Infragistics.Win.UltraWinGrid
 		{
 			if (m_view.CurrentCell == null)
 				return;
+			if (m_view.CurrentCell is DataGridViewCheckBoxCell && m_view.IsCurrentCellInEditMode
+				&& PushTemplateValue(m_view.CurrentCell.RowIndex, m_view.CurrentCell.ColumnIndex, ((DataGridViewCheckBoxCell)m_view.CurrentCell).EditingCellFormattedValue))
+				return;
 			UltraGridCell cell = CellAt(m_view.CurrentCell.RowIndex, m_view.CurrentCell.ColumnIndex);
 			if (cell == null || CellKind(cell.Column) == "text")
 				return;
@@ -1023,6 +1038,8 @@ namespace Infragistics.Win.UltraWinGrid
 
 		private void View_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
 		{
+			if (e.RowIndex == m_rows.Count && HasTemplateRow)
+				e.CellStyle.BackColor = SystemColors.Info;
 			if (e.RowIndex < 0 || e.RowIndex >= m_rows.Count || e.ColumnIndex < 0 || e.ColumnIndex >= m_viewColumns.Count)
 				return;
 			UltraGridCell cell = m_rows[e.RowIndex].Cells.Find(m_viewColumns[e.ColumnIndex]);
