@@ -266,16 +266,16 @@ namespace Infragistics.Excel
 				{
 					sheetNumber++;
 					w.WriteStartElement("", "Worksheet", Ss);
-					w.WriteAttributeString("Name", Ss, string.IsNullOrEmpty(sheet.Name) ? "Sheet" + sheetNumber : sheet.Name);
+					w.WriteAttributeString("ss", "Name", Ss, string.IsNullOrEmpty(sheet.Name) ? "Sheet" + sheetNumber : sheet.Name);
 					w.WriteStartElement("", "Table", Ss);
 					int nextColumn = 0;
 					foreach (KeyValuePair<int, WorksheetColumn> pair in sheet.Columns.Used)
 					{
 						w.WriteStartElement("", "Column", Ss);
 						if (pair.Key != nextColumn)
-							w.WriteAttributeString("Index", Ss, (pair.Key + 1).ToString());
+							w.WriteAttributeString("ss", "Index", Ss, (pair.Key + 1).ToString());
 						// 1/256 of a character, about 5.25 points for the default font.
-						w.WriteAttributeString("Width", Ss, (pair.Value.Width / 256.0 * 5.25).ToString("0.##", CultureInfo.InvariantCulture));
+						w.WriteAttributeString("ss", "Width", Ss, (pair.Value.Width / 256.0 * 5.25).ToString("0.##", CultureInfo.InvariantCulture));
 						w.WriteEndElement();
 						nextColumn = pair.Key + 1;
 					}
@@ -285,18 +285,18 @@ namespace Infragistics.Excel
 						WorksheetRow row = rowPair.Value;
 						w.WriteStartElement("", "Row", Ss);
 						if (row.Index != nextRow)
-							w.WriteAttributeString("Index", Ss, (row.Index + 1).ToString());
+							w.WriteAttributeString("ss", "Index", Ss, (row.Index + 1).ToString());
 						nextRow = row.Index + 1;
 						int nextCell = 0;
 						foreach (KeyValuePair<int, WorksheetCell> pair in row.Cells.Used)
 						{
 							w.WriteStartElement("", "Cell", Ss);
 							if (pair.Key != nextCell)
-								w.WriteAttributeString("Index", Ss, (pair.Key + 1).ToString());
+								w.WriteAttributeString("ss", "Index", Ss, (pair.Key + 1).ToString());
 							nextCell = pair.Key + 1;
 							string style;
 							if (cellStyles.TryGetValue(pair.Value, out style))
-								w.WriteAttributeString("StyleID", Ss, style);
+								w.WriteAttributeString("ss", "StyleID", Ss, style);
 							WriteData(w, pair.Value.Value);
 							w.WriteEndElement();
 						}
@@ -313,17 +313,7 @@ namespace Infragistics.Excel
 		private static void WriteStyle(XmlWriter w, string id, WorksheetCellFormat format, bool isDate)
 		{
 			w.WriteStartElement("", "Style", Ss);
-			w.WriteAttributeString("ID", Ss, id);
-			IWorkbookFont font = format.Font;
-			if (font.Bold == ExcelDefaultableBoolean.True || font.Height > 0)
-			{
-				w.WriteStartElement("", "Font", Ss);
-				if (font.Bold == ExcelDefaultableBoolean.True)
-					w.WriteAttributeString("Bold", Ss, "1");
-				if (font.Height > 0)
-					w.WriteAttributeString("Size", Ss, (font.Height / 20.0).ToString("0.##", CultureInfo.InvariantCulture));
-				w.WriteEndElement();
-			}
+			w.WriteAttributeString("ss", "ID", Ss, id);
 			string[] positions = { "Bottom", "Left", "Right", "Top" };
 			CellBorderLineStyle[] borders = { format.BottomBorderStyle, format.LeftBorderStyle, format.RightBorderStyle, format.TopBorderStyle };
 			bool anyBorder = false;
@@ -337,26 +327,36 @@ namespace Infragistics.Excel
 					if (borders[i] == CellBorderLineStyle.Default || borders[i] == CellBorderLineStyle.None)
 						continue;
 					w.WriteStartElement("", "Border", Ss);
-					w.WriteAttributeString("Position", Ss, positions[i]);
-					w.WriteAttributeString("LineStyle", Ss, borders[i] == CellBorderLineStyle.Dashed ? "Dash" : borders[i] == CellBorderLineStyle.Dotted ? "Dot"
+					w.WriteAttributeString("ss", "Position", Ss, positions[i]);
+					w.WriteAttributeString("ss", "LineStyle", Ss, borders[i] == CellBorderLineStyle.Dashed ? "Dash" : borders[i] == CellBorderLineStyle.Dotted ? "Dot"
 						: borders[i] == CellBorderLineStyle.Double ? "Double" : "Continuous");
-					w.WriteAttributeString("Weight", Ss, borders[i] == CellBorderLineStyle.Thick ? "3" : borders[i] == CellBorderLineStyle.Medium ? "2" : "1");
+					w.WriteAttributeString("ss", "Weight", Ss, borders[i] == CellBorderLineStyle.Thick ? "3" : borders[i] == CellBorderLineStyle.Medium ? "2" : "1");
 					w.WriteEndElement();
 				}
+				w.WriteEndElement();
+			}
+			IWorkbookFont font = format.Font;
+			if (font.Bold == ExcelDefaultableBoolean.True || font.Height > 0)
+			{
+				w.WriteStartElement("", "Font", Ss);
+				if (font.Bold == ExcelDefaultableBoolean.True)
+					w.WriteAttributeString("ss", "Bold", Ss, "1");
+				if (font.Height > 0)
+					w.WriteAttributeString("ss", "Size", Ss, (font.Height / 20.0).ToString("0.##", CultureInfo.InvariantCulture));
 				w.WriteEndElement();
 			}
 			if (format.FillPattern == FillPatternStyle.Solid)
 			{
 				Color color = format.FillPatternForegroundColor.IsEmpty ? Color.White : format.FillPatternForegroundColor;
 				w.WriteStartElement("", "Interior", Ss);
-				w.WriteAttributeString("Color", Ss, string.Format("#{0:X2}{1:X2}{2:X2}", color.R, color.G, color.B));
-				w.WriteAttributeString("Pattern", Ss, "Solid");
+				w.WriteAttributeString("ss", "Color", Ss, string.Format("#{0:X2}{1:X2}{2:X2}", color.R, color.G, color.B));
+				w.WriteAttributeString("ss", "Pattern", Ss, "Solid");
 				w.WriteEndElement();
 			}
 			if (isDate)
 			{
 				w.WriteStartElement("", "NumberFormat", Ss);
-				w.WriteAttributeString("Format", Ss, "Short Date");
+				w.WriteAttributeString("ss", "Format", Ss, "Short Date");
 				w.WriteEndElement();
 			}
 			w.WriteEndElement();
@@ -390,7 +390,7 @@ namespace Infragistics.Excel
 				text = value.ToString();
 			}
 			w.WriteStartElement("", "Data", Ss);
-			w.WriteAttributeString("Type", Ss, type);
+			w.WriteAttributeString("ss", "Type", Ss, type);
 			w.WriteString(text);
 			w.WriteEndElement();
 		}
