@@ -133,3 +133,42 @@ INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, ta
  ('DOCUMENTS_ZR', 5, 'DOC_SETTINGS', NULL, N'Настройка', 'BUTTON', 'SmartBudget.Settings()', NULL, 0, 0, 1, NULL),
  ('SQUERY_USER', 1, 'REP_PRINT', NULL, N'Сформировать', 'BUTTON', 'SmartBudget.PrintReport(FORM)', NULL, 0, 0, 1, NULL),
  ('SQUERY_USER', 2, 'REP_SETTINGS', NULL, N'Настройка', 'BUTTON', 'SmartBudget.Settings()', NULL, 0, 1, 1, NULL)
+
+-- ===== issue 8 (client core: dictionaries, BK fields, document deletion): begin =====
+-- Dictionaries the client caches (SMART_DICTIONARY_UPDATE) and opens as pickers; each is an object with a schema
+INSERT INTO s_objects (link, code, name, object, type) VALUES
+ (4, 'DICTIONARY_CLASS', N'Справочники', NULL, 'CLASS'),
+ (40, 'DICTIONARY_KBK', N'Коды бюджетной классификации', 4, 'DICTIONARY'),
+ (41, 'DICTIONARY_PERSONAL_ACCOUNT', N'Лицевые счета', 4, 'DICTIONARY')
+INSERT INTO s_obj_methods (object, select_sql, remove_sql, close_code, access) VALUES
+ (40, NULL, NULL, 'LINK', 0),
+ (41, NULL, NULL, 'LINK', 0)
+INSERT INTO s_obj_fields (object, kind, orders, field_data, title, visible, data_type, width) VALUES
+ (40, 'view', 1, 'CODE', N'Код', 1, 'varchar', 160),
+ (40, 'view', 2, 'NAME', N'Наименование', 1, 'varchar', 300),
+ (41, 'view', 1, 'CACCOUNT', N'Лицевой счет', 1, 'varchar', 120),
+ (41, 'view', 2, 'NAME', N'Наименование', 1, 'varchar', 300)
+CREATE TABLE s_kbk (link int, code varchar(20), name varchar(255))
+INSERT INTO s_kbk (link, code, name) VALUES
+ (1, '90101040000000000112', N'Прочие выплаты персоналу'),
+ (2, '90101040000000000244', N'Прочая закупка товаров, работ и услуг'),
+ (3, '90101130000000000852', N'Уплата прочих налогов, сборов')
+CREATE TABLE s_pers_account (link int, account varchar(20), name varchar(255))
+INSERT INTO s_pers_account (link, account, name) VALUES
+ (1, '03901000010', N'Администрация муниципального образования'),
+ (2, '03901000020', N'Финансовое управление')
+
+-- Budget classification fields (get_bk_fields): the KBK column of the payment order's lines
+CREATE TABLE s_bk_fields (tab int, orders int, obj_code varchar(100), field_alias varchar(100), field_data varchar(100), title varchar(255), asp_type varchar(30), dictionary_code varchar(100), dictionary_column_list varchar(255), dictionary_fields_list varchar(255))
+INSERT INTO s_bk_fields (tab, orders, obj_code, field_alias, field_data, title, asp_type, dictionary_code, dictionary_column_list, dictionary_fields_list) VALUES
+ (0, 1, 'COLUMN_BK_KBK', 'PP_STR', 'kbk', N'КБК', 'gc_textbox', 'DICTIONARY_KBK', 'kbk', 'CODE'),
+ (0, 2, 'COLUMN_BK_SUMMA', 'PP_STR', 'summa', N'Сумма', 'gc_moneybox', NULL, NULL, NULL)
+
+-- Deleting documents (DeleteDocuments): the removal SQL also reports per link whether it was deleted (del) and an
+-- HTML report (htmlcode)
+UPDATE s_obj_methods SET remove_sql =
+ 'delete s_doc_str where link_up in (select link from #t_doc_links) delete s_doc where link in (select link from #t_doc_links) '
+ + 'select t.link, CASE WHEN EXISTS (select 1 from s_doc d where d.link = t.link) THEN 0 ELSE 1 END AS del from #t_doc_links t '
+ + 'select N''<html><body>Удалено документов: '' + CONVERT(varchar(10), (select count(*) from #t_doc_links)) + N''</body></html>'' AS htmlcode'
+WHERE object IN (10, 11)
+-- ===== issue 8: end =====

@@ -1,0 +1,17 @@
+-- Stands in for the product's procedure SMART_DICTIONARY_UPDATE on Microsoft SQL Server: 'getlist' gives the
+-- dictionaries the client caches (CODE, NAME); 'getdict' gives the rows of one dictionary (@cObj).
+CREATE PROCEDURE SMART_DICTIONARY_UPDATE @cMode varchar(20), @cObj varchar(100) = NULL, @nAccess int = NULL
+AS
+IF @cMode = 'getlist'
+BEGIN
+    SELECT code AS CODE, name AS NAME FROM s_objects WHERE object = dbo.obj_id('DICTIONARY_CLASS') ORDER BY code
+    RETURN 0
+END
+IF @cObj = 'DICTIONARY_KBK'
+    SELECT CONVERT(int, NULL) AS CHECKED, link AS LINK, code AS CODE, name AS NAME FROM s_kbk ORDER BY code
+ELSE IF @cObj = 'DICTIONARY_PERSONAL_ACCOUNT'
+    SELECT CONVERT(int, NULL) AS CHECKED, link AS LINK, link AS ACCOUNT, account AS CACCOUNT, name AS NAME
+    FROM s_pers_account ORDER BY account
+ELSE
+    RAISERROR('#MSG#Справочник %s не найден#', 16, 1, @cObj)
+RETURN 0
