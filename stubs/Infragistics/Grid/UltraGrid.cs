@@ -169,6 +169,19 @@ namespace Infragistics.Win.UltraWinGrid
 
 		#endregion
 
+		// The view inside takes the focus and shows the grid's context menu.
+		protected override void OnGotFocus(EventArgs e)
+		{
+			base.OnGotFocus(e);
+			m_view.Focus();
+		}
+
+		protected override void OnContextMenuStripChanged(EventArgs e)
+		{
+			base.OnContextMenuStripChanged(e);
+			m_view.ContextMenuStrip = ContextMenuStrip;
+		}
+
 		#region ISupportInitialize
 
 		public void BeginInit()

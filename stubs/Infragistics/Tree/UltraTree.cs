@@ -106,6 +106,19 @@ namespace Infragistics.Win.UltraWinTree
 			}
 		}
 
+		// The tree view inside takes the focus and shows the tree's context menu.
+		protected override void OnGotFocus(EventArgs e)
+		{
+			base.OnGotFocus(e);
+			m_view.Focus();
+		}
+
+		protected override void OnContextMenuStripChanged(EventArgs e)
+		{
+			base.OnContextMenuStripChanged(e);
+			m_view.ContextMenuStrip = ContextMenuStrip;
+		}
+
 		public void BeginInit()
 		{
 		}
