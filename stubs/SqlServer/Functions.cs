@@ -88,6 +88,9 @@ namespace SqlServerStandIn
                 if (id != null) return n.StartsWith("#") ? -(long)id : (long)id;
                 return server.Routines.ContainsKey(n) ? (long)(StringComparer.OrdinalIgnoreCase.GetHashCode(n) & 0x3FFFFFFF) : null;
             });
+            F("t_divisor", a => a[0] != null && Convert.ToDouble(a[0], CultureInfo.InvariantCulture) == 0 ? throw new SqlError(8134, 16, 1, "Divide by zero error encountered.") : a[0]);
+            F("t_error_message", a => caught?.Message);
+            F("t_error_number", a => (long?)caught?.Number);
             F("like", a => Functions.Like(S(a[0]), S(a[1]), a.Length > 2 ? S(a[2]) : null));
             foreach (var r in server.Routines.Values) RegisterRoutine(r);
         }

@@ -61,6 +61,8 @@ namespace SqlServerStandIn
         string currentProc = "";
         int currentLine;
         internal readonly List<Var> LiveVars = new List<Var>();
+        internal SqlError caught;
+        int tryDepth;
 
         public Session(Server server, string user, string database)
         {
@@ -254,6 +256,16 @@ namespace SqlServerStandIn
                 case TruncateTableStatement tt:
                     Exec("DELETE FROM " + Translator.Quote(tt.TableName.BaseIdentifier.Value));
                     return Flow.Next;
+                case TryCatchStatement tc:
+                    {
+                        SqlError error = null;
+                        tryDepth++;
+                        try { return RunList(tc.TryStatements, sc); }
+                        catch (SqlError e) { error = e; }
+                        finally { tryDepth--; }
+                        caught = error;
+                        return RunList(tc.CatchStatements, sc);
+                    }
                 case RaiseErrorStatement re:
                     RaiseError(re, sc);
                     return Flow.Next;
@@ -361,6 +373,7 @@ namespace SqlServerStandIn
             int k = 0;
             text = Regex.Replace(text, "%[-+ 0#]*[0-9]*(\\.[0-9]+)?[dislouxX]", m => k < args.Count ? Convert.ToString(args[k++]) : m.Value);
             var err = new SqlError(msg is long l ? (int)l : 50000, severity, state, text) { Procedure = sc.Routine?.Name ?? "", Line = re.StartLine };
+            if (severity >= 11 && tryDepth > 0) throw err;
             if (severity >= 11) output.Error(err); else output.Error(err, true);
             lastError = err.Number;
         }
@@ -376,10 +389,12 @@ namespace SqlServerStandIn
             t.Query(s.QueryExpression);
             if (assign)
             {
+                var saved = LiveVars.ToList();
                 LiveVars.Clear();
                 LiveVars.AddRange(t.Live);
-                long n = Query(t.Sql, t.Args.ToArray(), null, null);
-                LiveVars.Clear();
+                long n = 0;
+                try { Query(t.Sql, t.Args.ToArray(), null, r => n++); }
+                finally { LiveVars.Clear(); LiveVars.AddRange(saved); }
                 rowCount = n;
                 return;
             }
@@ -612,6 +627,22 @@ namespace SqlServerStandIn
                 if (p.IsOutput && p.ParameterValue is VariableReference vr) a.Target = GetVar(sc, vr.Name);
                 args.Add(a);
             }
+            if (name.Equals("sp_prepare", StringComparison.OrdinalIgnoreCase))
+            {
+                prepared.Add((string)args[2].Value);
+                if (args[0].Target != null) args[0].Target.Value = (long)prepared.Count;
+                return;
+            }
+            if (name.Equals("sp_execute", StringComparison.OrdinalIgnoreCase))
+            {
+                int handle = Convert.ToInt32(args[0].Value);
+                if (handle < 1 || handle > prepared.Count) throw new SqlError(8179, 16, 2, "Could not find prepared statement with handle " + handle + ".");
+                var inner = new Scope();
+                depth++;
+                try { foreach (var st in Parse(prepared[handle - 1])) if (Run(st, inner) == Flow.Return) break; }
+                finally { depth--; }
+                return;
+            }
             if (name.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase))
             {
                 var inner = new Scope();
@@ -632,6 +663,7 @@ namespace SqlServerStandIn
         }
 
         static readonly object DefaultMarker = new object();
+        readonly List<string> prepared = new List<string>();
 
         static List<(string, SqlType)> ParseDeclarations(string decl)
         {
@@ -704,6 +736,11 @@ namespace SqlServerStandIn
             }
             depth++;
             try { RunList(r.Body, scope); }
+            catch (SqlError e)
+            {
+                if (string.IsNullOrEmpty(e.Procedure)) e.Procedure = r.Name;
+                throw;
+            }
             finally { depth--; }
             return r.Returns.Store(scope.FunctionResult);
         }

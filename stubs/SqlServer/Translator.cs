@@ -384,7 +384,7 @@ namespace SqlServerStandIn
                     {
                         case BinaryExpressionType.Subtract: B.Append(" - "); break;
                         case BinaryExpressionType.Multiply: B.Append(" * "); break;
-                        case BinaryExpressionType.Divide: B.Append(" / "); break;
+                        case BinaryExpressionType.Divide: B.Append(" / t_divisor("); Expr(b.SecondExpression); B.Append("))"); return;
                         case BinaryExpressionType.Modulo: B.Append(" % "); break;
                         case BinaryExpressionType.BitwiseAnd: B.Append(" & "); break;
                         case BinaryExpressionType.BitwiseOr: B.Append(" | "); break;
@@ -445,6 +445,7 @@ namespace SqlServerStandIn
             ["count"] = "count", ["sum"] = "sum", ["max"] = "max", ["min"] = "min", ["avg"] = "avg", ["user_id"] = "t_user_id",
             ["user_name"] = "t_user_name", ["suser_sname"] = "t_user_name", ["db_name"] = "t_db_name", ["object_id"] = "t_object_id",
             ["replicate"] = "t_replicate", ["space"] = "t_space", ["isnumeric"] = "t_isnumeric", ["scope_identity"] = "last_insert_rowid",
+            ["error_message"] = "t_error_message", ["error_number"] = "t_error_number",
             ["year"] = "t_year", ["month"] = "t_month", ["day"] = "t_day", ["newid"] = "t_newid",
         };
 
@@ -629,6 +630,8 @@ namespace SqlServerStandIn
                             case "replicate": case "space": return SqlType.VarChar(8000);
                             case "getdate": return new SqlType("datetime");
                             case "user_name": case "suser_sname": case "db_name": return SqlType.NVarChar(128);
+                            case "error_message": return SqlType.NVarChar(2048);
+                            case "error_number": return SqlType.Int;
                             case "newid": return SqlType.NVarChar(36);
                             case "datalength": case "len": case "count": case "charindex": case "user_id": case "object_id": case "isnumeric":
                             case "year": case "month": case "day":
