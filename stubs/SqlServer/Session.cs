@@ -152,7 +152,7 @@ namespace SqlServerStandIn
         void WriteError(SqlError e)
         {
             if (e.Line == 0) e.Line = currentLine;
-            if (capture == null || true) output.Error(e);
+            output.Error(e);
             lastError = e.Number;
         }
 
@@ -161,7 +161,14 @@ namespace SqlServerStandIn
             var parser = new TSql160Parser(true);
             var frag = parser.Parse(new StringReader(sql), out IList<ParseError> errors);
             if (errors.Count > 0)
-                throw new SqlError(102, 15, 1, errors[0].Message) { Line = errors[0].Line };
+            {
+                // 'select.dbo.f()' (a name with an empty database part) is T-SQL that ScriptDom does not read
+                string mended = Regex.Replace(sql, @"\bselect\.(?=\w)", "select ", RegexOptions.IgnoreCase);
+                IList<ParseError> errors2 = null;
+                var again = mended == sql ? null : parser.Parse(new StringReader(mended), out errors2);
+                if (again == null || errors2.Count > 0) throw new SqlError(102, 15, 1, errors[0].Message) { Line = errors[0].Line };
+                frag = again;
+            }
             foreach (var b in ((TSqlScript)frag).Batches)
                 foreach (var st in b.Statements) yield return st;
         }
@@ -230,7 +237,7 @@ namespace SqlServerStandIn
                     RunSelect(s, sc);
                     return Flow.Next;
                 case ExecuteStatement e:
-                    RunExecute(e.ExecuteSpecification, sc, null);
+                    RunExecute(e.ExecuteSpecification, sc);
                     return Flow.Next;
                 case InsertStatement ins:
                     RunInsert(ins.InsertSpecification, sc);
@@ -499,7 +506,7 @@ namespace SqlServerStandIn
                 var saved = capture;
                 capture = new List<List<object[]>>();
                 List<List<object[]>> sets;
-                try { RunExecute(ex.Execute, sc, null); }
+                try { RunExecute(ex.Execute, sc); }
                 finally { sets = capture; capture = saved; }
                 var rows = sets.SelectMany(x => x).ToList();
                 InsertRows(table, cols, rows);
@@ -602,7 +609,7 @@ namespace SqlServerStandIn
             throw new SqlError(2812, 16, 62, "Could not find stored procedure '" + name + "'.");
         }
 
-        void RunExecute(ExecuteSpecification spec, Scope sc, object unused)
+        void RunExecute(ExecuteSpecification spec, Scope sc)
         {
             if (spec.ExecutableEntity is ExecutableStringList sl)
             {
