@@ -469,6 +469,7 @@ namespace LanvoNo.SmartBudget.Classes
 			}
 			m_boundList = list;
 			m_grid.DataSource = list;
+			ApplyViewFields();
 
 			string layout = Path.Combine(Mapper.LayoutPath(m_schema.ObjectProperties.Code),
 				string.Format("grid_view_{0}.xml", m_schema.ObjectProperties.Code));
@@ -481,6 +482,39 @@ namespace LanvoNo.SmartBudget.Classes
 				catch (Exception e)
 				{
 					ClientLogger.Error(string.Format("Ошибка загрузки настроек списка [{0}]", layout), e);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Заголовки, ширина и видимость колонок по полям списка схемы (view: FIELD_DATA, TITLE,
+		/// VISIBLE, WIDTH); колонки, которых нет среди полей, скрываются
+		/// </summary>
+		private void ApplyViewFields()
+		{
+			DataTable fields = m_schema.ViewFields;
+			if (fields == null || fields.Rows.Count == 0 || m_grid.DisplayLayout.Bands.Count == 0)
+			{
+				return;
+			}
+			foreach (UltraGridColumn column in m_grid.DisplayLayout.Bands[0].Columns)
+			{
+				column.Hidden = true;
+			}
+			foreach (DataRow field in fields.Rows)
+			{
+				string key = field["FIELD_DATA"].ToString().Trim();
+				if (m_grid.DisplayLayout.Bands[0].Columns.IndexOf(key) < 0)
+				{
+					continue;
+				}
+				UltraGridColumn column = m_grid.DisplayLayout.Bands[0].Columns[key];
+				column.Header.Caption = field["TITLE"].ToString();
+				column.Hidden = fields.Columns.Contains("VISIBLE") && field["VISIBLE"].ToString().Trim() == "0";
+				int width;
+				if (fields.Columns.Contains("WIDTH") && int.TryParse(field["WIDTH"].ToString(), out width) && width > 0)
+				{
+					column.Width = width;
 				}
 			}
 		}
