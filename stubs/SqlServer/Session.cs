@@ -418,7 +418,7 @@ namespace SqlServerStandIn
             if (s.Into != null)
             {
                 string name = s.Into.BaseIdentifier.Value;
-                if (TableExists(name) && !name.StartsWith("#") ) throw new SqlError(2714, 16, 6, "There is already an object named '" + name + "' in the database.");
+                if (TableExists(name)) throw new SqlError(2714, 16, 6, "There is already an object named '" + name + "' in the database.");
                 CreateTable(name, cols.Select(c => Translator.Quote(c.Name == "" ? "Column" : c.Name) + " " + Translator.Decl(c.Type)), cols, sc);
                 InsertRows(name, cols.Select(c => c.Name).ToList(), rows);
                 DoneStatement(rows.Count, true);
@@ -578,7 +578,7 @@ namespace SqlServerStandIn
 
         void CreateTable(string name, IEnumerable<string> defs, IEnumerable<Column> cols, Scope sc)
         {
-            bool temp = name.StartsWith("#");
+            bool temp = name.StartsWith("#") && !name.StartsWith("##");   // ##global tables are seen by every session
             string t = Translator.Quote(name), kind = temp ? "TEMP " : "";
             Exec("CREATE " + kind + "TABLE " + t + " (" + string.Join(", ", defs) + ")");
             // datetime values are kept as 'yyyy-MM-dd HH:mm:ss.fff' whatever text was stored, so that they compare as dates

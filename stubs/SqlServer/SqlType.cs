@@ -166,7 +166,7 @@ namespace SqlServerStandIn
                     }
                 case "varbinary": case "binary":
                     if (v is byte[]) return v;
-                    return Encoding.Unicode.GetBytes(Convert.ToString(v, Inv));
+                    return (from != null && from.IsUnicode ? Encoding.Unicode : Cp1251).GetBytes(Convert.ToString(v, Inv));
                 case "xml": return Convert.ToString(v, Inv);
                 default:
                     {
