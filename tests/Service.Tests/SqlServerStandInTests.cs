@@ -66,5 +66,32 @@ namespace Service.Tests
             Assert.Equal(new object[] { "1", "2", "3" }, Array.ConvertAll(list.Select("", "LINK"), r => (object)r["NUM_DOC"]));
             Assert.Equal(23000m, list.Rows[1]["SUMMA"]);
         }
+
+        [Fact]
+        public void GetBksVersion_ReleaseNumberOfTheProjectSetting()
+        {
+            ServerQueryResult result = WebServiceTests.Service().GetBksVersion(ConnectionString("admin"));
+
+            Assert.Equal("7.12.3", result.Data);
+        }
+
+        [Fact]
+        public void GetDates_PeriodOfTheSettingsAsJson()
+        {
+            ServerQueryResult result = WebServiceTests.Service().GetDates(ConnectionString("admin"));
+
+            string json = System.Text.Encoding.Unicode.GetString(Zipper.Decompress((byte[])result.Data));
+            Assert.Equal("{\"current\":\"20260315\",\"begin\":\"20260101\",\"end\":\"20261231\",\"cded\":1,\"list\":1}", json);
+        }
+
+        [Fact]
+        public void GetUserSqueryAccess_OwnQueryOnlyForItsOwner()
+        {
+            KSSmartService service = WebServiceTests.Service();
+
+            Assert.True(service.GetUserSqueryAccess("103", ConnectionString("admin"), "admin").Success);
+            Assert.False(service.GetUserSqueryAccess("103", ConnectionString("admin"), "buh").Success);
+            Assert.True(service.GetUserSqueryAccess("102", ConnectionString("admin"), "buh").Success);
+        }
     }
 }
