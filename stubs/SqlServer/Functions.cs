@@ -67,14 +67,7 @@ namespace SqlServerStandIn
                 string s = Convert.ToDouble(a[0], CultureInfo.InvariantCulture).ToString("F" + dec, CultureInfo.InvariantCulture);
                 return s.Length > len ? new string('*', len) : s.PadLeft(len);
             });
-            F("t_replicate", a => a[0] == null || a[1] == null ? null : string.Concat(Enumerable.Repeat(S(a[0]), Math.Max(Convert.ToInt32(a[1]), 0))));
-            F("t_space", a => a[0] == null ? null : new string(' ', Math.Max(Convert.ToInt32(a[0]), 0)));
-            F("t_isnumeric", a => a[0] is long || a[0] is double || double.TryParse(S(a[0]), NumberStyles.Float, CultureInfo.InvariantCulture, out _) ? 1L : 0L);
             F("t_getdate", a => SqlType.FormatDate(DateTime.Now));
-            F("t_year", a => SqlType.TryParseDate(a[0], out DateTime d) ? d.Year : (object)null);
-            F("t_month", a => SqlType.TryParseDate(a[0], out DateTime d) ? d.Month : (object)null);
-            F("t_day", a => SqlType.TryParseDate(a[0], out DateTime d) ? d.Day : (object)null);
-            F("t_newid", a => Guid.NewGuid().ToString().ToUpperInvariant());
             F("t_user_id", a => Scalar("SELECT uid FROM sysusers WHERE name = ? COLLATE CI", a.Length > 0 && a[0] != null ? S(a[0]) : User));
             F("t_user_name", a => a.Length > 0 && a[0] != null ? Scalar("SELECT name FROM sysusers WHERE uid = ?", a[0]) : User);
             F("t_db_name", a => Database);
@@ -89,8 +82,6 @@ namespace SqlServerStandIn
                 return server.Routines.ContainsKey(n) ? (long)(StringComparer.OrdinalIgnoreCase.GetHashCode(n) & 0x3FFFFFFF) : null;
             });
             F("t_divisor", a => a[0] != null && Convert.ToDouble(a[0], CultureInfo.InvariantCulture) == 0 ? throw new SqlError(8134, 16, 1, "Divide by zero error encountered.") : a[0]);
-            F("t_error_message", a => caught?.Message);
-            F("t_error_number", a => (long?)caught?.Number);
             F("like", a => Functions.Like(S(a[0]), S(a[1]), a.Length > 2 ? S(a[2]) : null));
             foreach (var r in server.Routines.Values) RegisterRoutine(r);
         }

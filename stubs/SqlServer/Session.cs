@@ -61,8 +61,6 @@ namespace SqlServerStandIn
         string currentProc = "";
         int currentLine;
         internal readonly List<Var> LiveVars = new List<Var>();
-        internal SqlError caught;
-        int tryDepth;
 
         public Session(Server server, string user, string database)
         {
@@ -263,16 +261,6 @@ namespace SqlServerStandIn
                 case TruncateTableStatement tt:
                     Exec("DELETE FROM " + Translator.Quote(tt.TableName.BaseIdentifier.Value));
                     return Flow.Next;
-                case TryCatchStatement tc:
-                    {
-                        SqlError error = null;
-                        tryDepth++;
-                        try { return RunList(tc.TryStatements, sc); }
-                        catch (SqlError e) { error = e; }
-                        finally { tryDepth--; }
-                        caught = error;
-                        return RunList(tc.CatchStatements, sc);
-                    }
                 case RaiseErrorStatement re:
                     RaiseError(re, sc);
                     return Flow.Next;
@@ -380,7 +368,6 @@ namespace SqlServerStandIn
             int k = 0;
             text = Regex.Replace(text, "%[-+ 0#]*[0-9]*(\\.[0-9]+)?[dislouxX]", m => k < args.Count ? Convert.ToString(args[k++]) : m.Value);
             var err = new SqlError(msg is long l ? (int)l : 50000, severity, state, text) { Procedure = sc.Routine?.Name ?? "", Line = re.StartLine };
-            if (severity >= 11 && tryDepth > 0) throw err;
             if (severity >= 11) output.Error(err); else output.Error(err, true);
             lastError = err.Number;
         }

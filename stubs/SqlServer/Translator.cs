@@ -444,9 +444,7 @@ namespace SqlServerStandIn
             ["charindex"] = "t_charindex", ["str"] = "t_str", ["getdate"] = "t_getdate", ["abs"] = "abs", ["round"] = "round",
             ["count"] = "count", ["sum"] = "sum", ["max"] = "max", ["min"] = "min", ["avg"] = "avg", ["user_id"] = "t_user_id",
             ["user_name"] = "t_user_name", ["suser_sname"] = "t_user_name", ["db_name"] = "t_db_name", ["object_id"] = "t_object_id",
-            ["replicate"] = "t_replicate", ["space"] = "t_space", ["isnumeric"] = "t_isnumeric", ["scope_identity"] = "last_insert_rowid",
-            ["error_message"] = "t_error_message", ["error_number"] = "t_error_number",
-            ["year"] = "t_year", ["month"] = "t_month", ["day"] = "t_day", ["newid"] = "t_newid",
+            ["scope_identity"] = "last_insert_rowid",
         };
 
         void Function(FunctionCall f)
@@ -627,14 +625,9 @@ namespace SqlServerStandIn
                             case "ltrim": case "rtrim": case "upper": case "lower": case "replace": case "substring":
                                 return Infer(f.Parameters[0], ctx) is SqlType t3 && t3.IsString ? t3 : SqlType.VarChar(8000);
                             case "str": return SqlType.VarChar(10);
-                            case "replicate": case "space": return SqlType.VarChar(8000);
                             case "getdate": return new SqlType("datetime");
                             case "user_name": case "suser_sname": case "db_name": return SqlType.NVarChar(128);
-                            case "error_message": return SqlType.NVarChar(2048);
-                            case "error_number": return SqlType.Int;
-                            case "newid": return SqlType.NVarChar(36);
-                            case "datalength": case "len": case "count": case "charindex": case "user_id": case "object_id": case "isnumeric":
-                            case "year": case "month": case "day":
+                            case "datalength": case "len": case "count": case "charindex": case "user_id": case "object_id":
                                 return SqlType.Int;
                             case "scope_identity": return new SqlType("numeric", 0, 38, 0);
                         }
