@@ -52,7 +52,7 @@ namespace LanvoNo.SmartBudget.Forms
 			this.buttonPanel.Controls.Add(this.okButton);
 			this.buttonPanel.Controls.Add(this.cancelButton);
 			this.buttonPanel.Dock = System.Windows.Forms.DockStyle.Bottom;
-			this.buttonPanel.Height = 40;
+			this.buttonPanel.Size = new System.Drawing.Size(600, 40);
 			this.buttonPanel.Name = "buttonPanel";
 			// 
 			// markAllButton

@@ -61,7 +61,7 @@ namespace LanvoNo.SmartBudget.Forms
 			this.buttonPanel.Controls.Add(this.loadButton);
 			this.buttonPanel.Controls.Add(this.cancelButton);
 			this.buttonPanel.Dock = System.Windows.Forms.DockStyle.Bottom;
-			this.buttonPanel.Height = 40;
+			this.buttonPanel.Size = new System.Drawing.Size(504, 40);
 			this.buttonPanel.Name = "buttonPanel";
 			// 
 			// loadButton
