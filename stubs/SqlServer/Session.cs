@@ -58,8 +58,6 @@ namespace SqlServerStandIn
         bool noCount;
         long rowCount;
         int lastError;
-        string currentProc = "";
-        int currentLine;
         internal readonly List<Var> LiveVars = new List<Var>();
 
         public Session(Server server, string user, string database)
@@ -142,14 +140,17 @@ namespace SqlServerStandIn
         public void RunScript(string sql, string file)
         {
             output = new TokenWriter();
-            currentProc = file;
             var scope = new Scope();
-            foreach (var st in Parse(sql)) Run(st, scope);
+            try { foreach (var st in Parse(sql)) Run(st, scope); }
+            catch (SqlError e)
+            {
+                if (string.IsNullOrEmpty(e.Procedure)) e.Procedure = file;
+                throw;
+            }
         }
 
         void WriteError(SqlError e)
         {
-            if (e.Line == 0) e.Line = currentLine;
             output.Error(e);
             lastError = e.Number;
         }
@@ -175,8 +176,6 @@ namespace SqlServerStandIn
 
         Flow Run(TSqlStatement st, Scope sc)
         {
-            int savedLine = currentLine;
-            currentLine = st.StartLine;
             try
             {
                 return Dispatch(st, sc);
@@ -695,8 +694,6 @@ namespace SqlServerStandIn
                 else throw new SqlError(201, 16, 4, "Procedure or function '" + r.Name + "' expects parameter '" + p.VariableName.Value + "', which was not supplied.") { Procedure = r.Name };
                 scope.Vars[p.VariableName.Value] = new Var(type, type.Store(v));
             }
-            string savedProc = currentProc;
-            currentProc = r.Name;
             depth++;
             try
             {
@@ -710,7 +707,6 @@ namespace SqlServerStandIn
             finally
             {
                 depth--;
-                currentProc = savedProc;
                 foreach (var t in scope.TempTables) if (TableExists(t)) Exec("DROP TABLE temp." + Translator.Quote(t));
             }
             for (int i = 0; i < r.Params.Count; i++)
