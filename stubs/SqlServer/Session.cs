@@ -99,6 +99,7 @@ namespace SqlServerStandIn
                 foreach (var st in Parse(sql)) if (Run(st, scope) == Flow.Return) break;
             }
             catch (SqlError e) { WriteError(e); status = TokenWriter.DoneError; }
+            catch (Exception e) { WriteError(Internal(e)); status = TokenWriter.DoneError; }
             w.Done(0xFD, status, 0);
         }
 
@@ -133,6 +134,7 @@ namespace SqlServerStandIn
                 }
             }
             catch (SqlError e) { WriteError(e); status = TokenWriter.DoneError; }
+            catch (Exception e) { WriteError(Internal(e)); status = TokenWriter.DoneError; }
             w.Done(0xFE, status, 0);
         }
 
@@ -147,6 +149,13 @@ namespace SqlServerStandIn
                 if (string.IsNullOrEmpty(e.Procedure)) e.Procedure = file;
                 throw;
             }
+        }
+
+        /// <summary>A fault of the stand-in itself reaches the client as an error, the session goes on.</summary>
+        static SqlError Internal(Exception e)
+        {
+            Console.Error.WriteLine("stand-in fault: " + e);
+            return new SqlError(50000, 16, 1, "SQL Server stand-in: " + e.Message);
         }
 
         void WriteError(SqlError e)
