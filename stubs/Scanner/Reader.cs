@@ -6,6 +6,8 @@ using System.IO;
 using System.Reflection;
 using System.Text;
 
+[assembly: AssemblyVersion("1.0.0.0")]
+
 namespace ApsReader
 {
     public static class Reader
