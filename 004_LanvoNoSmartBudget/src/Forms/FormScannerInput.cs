@@ -188,11 +188,11 @@ namespace LanvoNo.SmartBudget.Forms
                 m_lastScannedData = userStr;
 
                 // The file is written as a new temporary file with the PPA extension, and the
-                // editor opens it by path. Encoding.Default writes in the system ANSI code page.
+                // editor opens it by path. It is written in windows-1251, the code page the parsers read.
                 string tempFileName = Path.GetTempFileName();
                 tempFileName = Path.ChangeExtension(tempFileName, "PPA");
                 Stream fileStream = File.OpenWrite(tempFileName);
-                byte[] byteData = Encoding.Default.GetBytes(userStr);
+                byte[] byteData = Encoding.GetEncoding("windows-1251").GetBytes(userStr);
                 fileStream.Write(byteData, 0, byteData.Length);
                 fileStream.Close();
 
