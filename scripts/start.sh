@@ -6,12 +6,13 @@
 # Usage: scripts/start.sh
 set -u
 cd "$(dirname "$0")/.."
+ROOT=$(pwd)
 EXE=004_LanvoNoSmartBudget/bin/Release/net48/SmartBudget.exe
 if [ ! -f "$EXE" ] || [ ! -f 001_LanvoNoSmartBudgetServices/bin/Release/net48/LanvoNo.SmartBudget.Services.dll ]; then
   dotnet build SmartBudget.slnx -c Release || exit 1
 fi
 bash scripts/services.sh start || exit 1
-trap 'bash scripts/services.sh stop' EXIT
+trap 'bash "$ROOT/scripts/services.sh" stop' EXIT
 echo "Вход: пользователь admin, пароль admin; Параметры: SQL-сервер 127.0.0.1, база BUDGET."
 cd "$(dirname "$EXE")"
 if [ -n "${DISPLAY:-}" ]; then
