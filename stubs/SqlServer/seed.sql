@@ -172,3 +172,40 @@ UPDATE s_obj_methods SET remove_sql =
  + 'select N''<html><body>Удалено документов: '' + CONVERT(varchar(10), (select count(*) from #t_doc_links)) + N''</body></html>'' AS htmlcode'
 WHERE object IN (10, 11)
 -- ===== issue 8: end =====
+
+-- ===== issue 9 (client document engine: document card, edit-window toolbar): begin =====
+-- Controls of a document card (GET_OBJECT_FIELDS "edit" set, in display order): ASP_TYPE textbox/datetime/moneybox/
+-- checkbox/combobox/grid, gc_* = a column of the grid with the same FIELD_ALIAS (a DOC_EDIT table); the value is
+-- FIELD_DATA of that table (FIELD_KEY takes the link picked from DICTIONARY_CODE); pp/zr = the header (DOC_EDIT's ALIAS)
+CREATE TABLE s_obj_controls (object int, orders int, obj_code varchar(100), asp_type varchar(30), field_alias varchar(100),
+  field_data varchar(100), field_key varchar(100), title varchar(255), visible int, read_only int, dictionary_code varchar(255),
+  dictionary_column_list varchar(1000), dictionary_fields_list varchar(1000))
+INSERT INTO s_obj_controls (object, orders, obj_code, asp_type, field_alias, field_data, field_key, title, visible, read_only,
+  dictionary_code, dictionary_column_list, dictionary_fields_list) VALUES
+ (10, 1, 'column_doc_pp_num_doc', 'textbox', 'pp', 'NUM_DOC', '', N'Номер', 1, 0, '', '', ''),
+ (10, 2, 'column_doc_pp_date_doc', 'datetime', 'pp', 'DATE_DOC', '', N'Дата', 1, 0, '', '', ''),
+ (10, 3, 'column_doc_pp_summa', 'moneybox', 'pp', 'SUMMA', '', N'Сумма', 1, 0, '', '', ''),
+ (10, 4, 'column_doc_pp_note', 'textbox', 'pp', 'NOTE', '', N'Назначение платежа', 1, 0, '', '', ''),
+ (10, 5, 'grid_doc_pp_str', 'grid', 'pp_str', '', '', N'Расшифровка', 1, 0, '', '', ''),
+ (10, 6, 'column_doc_pp_str_kbk', 'gc_textbox', 'pp_str', 'KBK', '', N'КБК', 1, 0, '', '', ''),
+ (10, 7, 'column_doc_pp_str_summa', 'gc_moneybox', 'pp_str', 'SUMMA', '', N'Сумма', 1, 0, '', '', ''),
+ (11, 1, 'column_doc_zr_num_doc', 'textbox', 'zr', 'NUM_DOC', '', N'Номер', 1, 0, '', '', ''),
+ (11, 2, 'column_doc_zr_date_doc', 'datetime', 'zr', 'DATE_DOC', '', N'Дата', 1, 0, '', '', ''),
+ (11, 3, 'column_doc_zr_summa', 'moneybox', 'zr', 'SUMMA', '', N'Сумма', 1, 0, '', '', ''),
+ (11, 4, 'column_doc_zr_note', 'textbox', 'zr', 'NOTE', '', N'Основание', 1, 0, '', '', ''),
+ (11, 5, 'grid_doc_zr_str', 'grid', 'zr_str', '', '', N'Расшифровка', 1, 0, '', '', ''),
+ (11, 6, 'column_doc_zr_str_kbk', 'gc_textbox', 'zr_str', 'KBK', '', N'КБК', 1, 0, '', '', ''),
+ (11, 7, 'column_doc_zr_str_summa', 'gc_moneybox', 'zr_str', 'SUMMA', '', N'Сумма', 1, 0, '', '', '')
+-- Tools of the document edit window (FormEdit asks GET_DOC_MENU with visibility 2, 32)
+INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, tag, icon, access, first_in_group, visibility, object_var) VALUES
+ ('DOCUMENTS_PP', 101, 'EDIT_SAVE', NULL, N'Сохранить', 'BUTTON', 'SmartBudget.SaveDocument(FORM)', NULL, 0, 0, 2, NULL),
+ ('DOCUMENTS_PP', 102, 'EDIT_EXECUTE', NULL, N'Сохранить и закрыть', 'BUTTON', 'SmartBudget.ExecuteDocument(FORM)', NULL, 0, 0, 2, NULL),
+ ('DOCUMENTS_PP', 103, 'EDIT_ADD_LINE', NULL, N'Добавить строку', 'BUTTON', 'SmartBudget.AddLine(DOCUMENT)', NULL, 0, 1, 2, NULL),
+ ('DOCUMENTS_PP', 104, 'EDIT_DEL_LINE', NULL, N'Удалить строку', 'BUTTON', 'SmartBudget.DelLine(DOCUMENT)', NULL, 0, 0, 2, NULL),
+ ('DOCUMENTS_PP', 105, 'EDIT_CLOSE', NULL, N'Закрыть', 'BUTTON', 'SmartBudget.CloseDocument(FORM)', NULL, 0, 1, 2, NULL),
+ ('DOCUMENTS_ZR', 101, 'EDIT_SAVE', NULL, N'Сохранить', 'BUTTON', 'SmartBudget.SaveDocument(FORM)', NULL, 0, 0, 2, NULL),
+ ('DOCUMENTS_ZR', 102, 'EDIT_EXECUTE', NULL, N'Сохранить и закрыть', 'BUTTON', 'SmartBudget.ExecuteDocument(FORM)', NULL, 0, 0, 2, NULL),
+ ('DOCUMENTS_ZR', 103, 'EDIT_ADD_LINE', NULL, N'Добавить строку', 'BUTTON', 'SmartBudget.AddLine(DOCUMENT)', NULL, 0, 1, 2, NULL),
+ ('DOCUMENTS_ZR', 104, 'EDIT_DEL_LINE', NULL, N'Удалить строку', 'BUTTON', 'SmartBudget.DelLine(DOCUMENT)', NULL, 0, 0, 2, NULL),
+ ('DOCUMENTS_ZR', 105, 'EDIT_CLOSE', NULL, N'Закрыть', 'BUTTON', 'SmartBudget.CloseDocument(FORM)', NULL, 0, 1, 2, NULL)
+-- ===== issue 9: end =====

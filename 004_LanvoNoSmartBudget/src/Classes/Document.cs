@@ -23,7 +23,7 @@ namespace LanvoNo.SmartBudget.Classes
 		private const string ALIAS_TABLE = "alias";
 		private const string LINK_COLUMN = "link";
 		private const string LINK_UP_COLUMN = "link_up";
-		private const string NUMBER_COLUMN = "num";
+		private const string NUMBER_COLUMN = "num_doc";
 
 		private readonly DocumentSchema m_schema;
 		private readonly DocumentList m_documentList;
@@ -95,7 +95,7 @@ namespace LanvoNo.SmartBudget.Classes
 		}
 
 		/// <summary>
-		/// Номер документа (колонка num заголовка), без него - линк
+		/// Номер документа (колонка num_doc заголовка), без него - линк
 		/// </summary>
 		public string Number
 		{
@@ -127,9 +127,9 @@ namespace LanvoNo.SmartBudget.Classes
 		{
 			get
 			{
-				if (m_data == null || !m_data.Values.Tables.Contains(DocumentData.HEADER_TABLE))
+				DataTable header = m_data == null ? null : m_data.HeaderTable;
+				if (header == null)
 					return null;
-				DataTable header = m_data.Values.Tables[DocumentData.HEADER_TABLE];
 				if (header.Rows.Count == 0)
 					header.Rows.Add(header.NewRow());
 				return header.Rows[0];
@@ -294,7 +294,7 @@ namespace LanvoNo.SmartBudget.Classes
 		#region Изменение данных
 
 		/// <summary>
-		/// Запись значения в колонку заголовка (hdr) документа
+		/// Запись значения в колонку заголовка документа
 		/// </summary>
 		public void SetValueToHdrTable(string field, string value)
 		{
@@ -533,7 +533,7 @@ namespace LanvoNo.SmartBudget.Classes
 			script.AppendLine();
 			foreach (DataTable table in m_data.Values.Tables)
 			{
-				if (table.TableName == ALIAS_TABLE || table.Columns.Count == 0)
+				if (table.TableName == ALIAS_TABLE || table.Columns.Count == 0 || !IsAliasTable(table.TableName))
 					continue;
 				StringBuilder columns = new StringBuilder();
 				foreach (DataColumn column in table.Columns)
@@ -550,6 +550,19 @@ namespace LanvoNo.SmartBudget.Classes
 				}
 			}
 			return script.ToString();
+		}
+
+		/// <summary>
+		/// Таблица названа в списке алиасов (для нее схема создает #таблицу)
+		/// </summary>
+		private bool IsAliasTable(string tableName)
+		{
+			if (!m_data.Values.Tables.Contains(ALIAS_TABLE))
+				return true;
+			foreach (DataRow row in m_data.Values.Tables[ALIAS_TABLE].Rows)
+				if (WelraLor.Misc.IsStringsEqual(row["calias"], tableName))
+					return true;
+			return false;
 		}
 
 		/// <summary>

@@ -182,8 +182,15 @@ namespace LanvoNo.SmartBudget.KSCommon
 				string s = value.ToString().Trim();
 				return s == "1" || s.Equals("true", StringComparison.InvariantCultureIgnoreCase);
 			}
-			return Convert.ChangeType(value.ToString().Replace(" ", "").Replace(',', '.'), column.DataType,
-				System.Globalization.CultureInfo.InvariantCulture);
+			string text = value.ToString().Replace(" ", "").Replace("\u00a0", "");
+			try
+			{
+				return Convert.ChangeType(text, column.DataType, System.Globalization.CultureInfo.CurrentCulture);
+			}
+			catch (FormatException)
+			{
+				return Convert.ChangeType(text.Replace(',', '.'), column.DataType, System.Globalization.CultureInfo.InvariantCulture);
+			}
 		}
 
 		#endregion

@@ -5,12 +5,14 @@ using LanvoNo.SmartBudget.WelraLor;
 namespace LanvoNo.SmartBudget.KSCommon
 {
 	/// <summary>
-	/// Данные документа: таблицы DOC_EDIT, названные по алиасам (alias - список алиасов, hdr -
-	/// заголовок, остальные - табличные части со ссылкой link_up на заголовок).
+	/// Данные документа: таблицы DOC_EDIT, названные по алиасам (alias - список алиасов с номерами
+	/// таблиц, заголовок - hdr или таблица номер 1, остальные - табличные части со ссылкой link_up на
+	/// заголовок).
 	/// </summary>
 	public class DocumentData
 	{
-		public const string HEADER_TABLE = "hdr";
+		private const string HEADER_TABLE = "hdr";
+		private const string ALIAS_TABLE = "alias";
 		private const string LINK_COLUMN = "link";
 		private const string LINK_UP_COLUMN = "link_up";
 
@@ -26,6 +28,34 @@ namespace LanvoNo.SmartBudget.KSCommon
 		public DataSet Values
 		{
 			get { return m_values; }
+		}
+
+		/// <summary>
+		/// Таблица заголовка (null, если ее нет)
+		/// </summary>
+		public DataTable HeaderTable
+		{
+			get { return GetHeaderTable(m_values); }
+		}
+
+		/// <summary>
+		/// Заголовок данных документа: таблица hdr, без нее - таблица номер 1 списка алиасов
+		/// </summary>
+		public static DataTable GetHeaderTable(DataSet values)
+		{
+			if (values == null)
+				return null;
+			if (values.Tables.Contains(HEADER_TABLE))
+				return values.Tables[HEADER_TABLE];
+			if (!values.Tables.Contains(ALIAS_TABLE))
+				return null;
+			foreach (DataRow alias in values.Tables[ALIAS_TABLE].Rows)
+			{
+				string name = alias["calias"].ToString().Trim();
+				if (alias["orders"].ToString().Trim() == "1" && values.Tables.Contains(name))
+					return values.Tables[name];
+			}
+			return null;
 		}
 
 		/// <summary>
@@ -52,8 +82,9 @@ namespace LanvoNo.SmartBudget.KSCommon
 		{
 			if (m_relationHandlersSet)
 				return;
+			DataTable header = HeaderTable;
 			foreach (DataTable table in m_values.Tables)
-				if (table.TableName != HEADER_TABLE && table.Columns.Contains(LINK_UP_COLUMN))
+				if (table != header && table.Columns.Contains(LINK_UP_COLUMN))
 					table.TableNewRow += Table_TableNewRow;
 			m_relationHandlersSet = true;
 		}
@@ -67,10 +98,10 @@ namespace LanvoNo.SmartBudget.KSCommon
 
 		private void Table_TableNewRow(object sender, DataTableNewRowEventArgs e)
 		{
-			if (!m_values.Tables.Contains(HEADER_TABLE) || m_values.Tables[HEADER_TABLE].Rows.Count == 0
-				|| !m_values.Tables[HEADER_TABLE].Columns.Contains(LINK_COLUMN))
+			DataTable header = HeaderTable;
+			if (header == null || header.Rows.Count == 0 || !header.Columns.Contains(LINK_COLUMN))
 				return;
-			object link = m_values.Tables[HEADER_TABLE].Rows[0][LINK_COLUMN];
+			object link = header.Rows[0][LINK_COLUMN];
 			if (!Misc.IsStringEmpty(link))
 				e.Row[LINK_UP_COLUMN] = ControlTemplate.ToColumnValue(e.Row.Table.Columns[LINK_UP_COLUMN], link);
 		}

@@ -113,7 +113,8 @@ namespace LanvoNo.SmartBudget.KSCommon
 			}
 			else if (m_textBox != null)
 			{
-				m_textBox.Text = Text;
+				object value = Value;
+				m_textBox.Text = AspType == "moneybox" && value is decimal ? ((decimal)value).ToString("0.00") : Text;
 				m_textChanged = false;
 			}
 		}

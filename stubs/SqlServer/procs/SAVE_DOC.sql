@@ -1,21 +1,25 @@
 -- Stands in for the product's procedure SAVE_DOC on Microsoft SQL Server: stores the document the client sent in the
--- temp tables #hdr (header; link > 0 updates that document, otherwise a new one) and #<alias>_str (its lines, which
--- replace the stored ones). Result 0 is the document's link, result 1 the save protocol (htmlcode).
+-- temp tables #<alias> (header; link of an existing document updates it, otherwise a new one) and #<alias>_str (its
+-- lines, which replace the stored ones), alias = the object's ALIAS property. Result 0 is the document's link,
+-- result 1 the save protocol (htmlcode).
 CREATE PROCEDURE SAVE_DOC @cObjCode varchar(100)
 AS
 DECLARE @nObj int, @cAlias varchar(100), @nLink int, @cNum varchar(20), @cLink varchar(20)
 SET @nObj = dbo.obj_id(@cObjCode)
 SELECT @cAlias = value FROM s_obj_props WHERE object = @nObj AND prop_code = 'ALIAS'
-SELECT @nLink = link, @cNum = num_doc FROM #hdr
+CREATE TABLE #save_doc_hdr (link int, num_doc varchar(20), date_doc datetime, summa money, note varchar(210))
+EXEC('INSERT INTO #save_doc_hdr (link, num_doc, date_doc, summa, note) SELECT link, num_doc, date_doc, summa, note FROM #' + @cAlias)
+SELECT @nLink = link, @cNum = num_doc FROM #save_doc_hdr
 IF EXISTS (SELECT 1 FROM s_doc WHERE link = @nLink AND object = @nObj)
     UPDATE s_doc SET num_doc = h.num_doc, date_doc = h.date_doc, summa = h.summa, note = h.note
-    FROM #hdr h WHERE s_doc.link = @nLink
+    FROM #save_doc_hdr h WHERE s_doc.link = @nLink
 ELSE
 BEGIN
     INSERT INTO s_doc (object, num_doc, date_doc, summa, note, users)
-    SELECT @nObj, num_doc, date_doc, summa, note, user_id() FROM #hdr
+    SELECT @nObj, num_doc, date_doc, summa, note, user_id() FROM #save_doc_hdr
     SET @nLink = SCOPE_IDENTITY()
 END
+DROP TABLE #save_doc_hdr
 DELETE s_doc_str WHERE link_up = @nLink
 SET @cLink = CONVERT(varchar(20), @nLink)
 EXEC('INSERT INTO s_doc_str (link_up, kbk, summa) SELECT ' + @cLink + ', kbk, summa FROM #' + @cAlias + '_STR')
