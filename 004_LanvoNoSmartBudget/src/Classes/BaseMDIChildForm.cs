@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Forms;
 
 namespace LanvoNo.SmartBudget.Classes
@@ -21,6 +22,18 @@ namespace LanvoNo.SmartBudget.Classes
 			Form mainForm = Application.OpenForms["FormMain"];
 			if(mainForm != null && mainForm.IsMdiContainer)
 				MdiParent = mainForm;
+		}
+
+		/// <summary>
+		/// Если окно при закрытии завершает программу (Application.Exit), Mono успевает закрыть
+		/// главное окно раньше него, и удаление уже закрытого дочернего окна из главного падает.
+		/// Тогда окно, которого уже нет в главном окне, закрывается без этого удаления.
+		/// </summary>
+		protected override void OnClosed( EventArgs e )
+		{
+			if(MdiParent != null && Parent == null)
+				return;
+			base.OnClosed( e );
 		}
 	}
 }
