@@ -206,7 +206,7 @@ namespace LanvoNo.SmartBudget.Forms
 			{
 				// The build timestamp is the last write time of SmartBudget.exe in the startup
 				// folder. A missing file or status panel is logged, not shown.
-				FileInfo fi = new FileInfo(string.Format("{0}\\SmartBudget.exe", Application.StartupPath));
+				FileInfo fi = new FileInfo(Path.Combine(Application.StartupPath, "SmartBudget.exe"));
 				string buildInfo = string.Format("{0} от {1}/{2}", Application.ProductVersion,
 					fi.LastWriteTime.ToShortDateString(), fi.LastWriteTime.ToShortTimeString());
 				usbLogin.Panels[0].Text = buildInfo;
