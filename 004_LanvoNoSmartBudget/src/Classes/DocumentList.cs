@@ -17,7 +17,6 @@ namespace LanvoNo.SmartBudget.Classes
 	public class DocumentList : IManagableObject
 	{
 		private const string LOCAL_DOCUMENTS_DIR = "LOCALDOCS";
-		private const string HEADER_TABLE = "hdr";
 
 		private ObjectManagerParams m_managerParams;
 		private DocumentSchema m_schema;
@@ -139,27 +138,11 @@ namespace LanvoNo.SmartBudget.Classes
 		}
 
 		/// <summary>
-		/// Колонки строки списка из строки заголовка документа: таблица hdr, иначе таблица
-		/// первого алиаса (orders = 1)
+		/// Колонки строки списка из строки заголовка документа (DocumentData.GetHeaderTable)
 		/// </summary>
 		private static void FillFromHeader(DataRow row, DataSet values)
 		{
-			DataTable header = null;
-			if (values != null && values.Tables.Contains(HEADER_TABLE))
-			{
-				header = values.Tables[HEADER_TABLE];
-			}
-			else if (values != null && values.Tables.Contains("alias"))
-			{
-				foreach (DataRow alias in values.Tables["alias"].Rows)
-				{
-					string name = alias["calias"].ToString().Trim();
-					if (alias["orders"].ToString().Trim() == "1" && values.Tables.Contains(name))
-					{
-						header = values.Tables[name];
-					}
-				}
-			}
+			DataTable header = DocumentData.GetHeaderTable(values);
 			if (header == null || header.Rows.Count == 0)
 			{
 				return;
