@@ -163,27 +163,16 @@ namespace LanvoNo.SmartBudget.Classes
 
 		public object GetFromFileCache()
 		{
-			ClientLogger.Debug(string.Format("Пытаемся загрузить справочник из кэша [{0}].", m_managerParams.fileName));
-			try
-			{
-				m_viewData = WelraLor.ObjectSerializer.Deserialize(m_managerParams.fileName, typeof(DataSet)) as DataSet;
-				return m_viewData;
-			}
-			catch (Exception e)
-			{
-				ClientLogger.Error(string.Format("Ошибка при загрузке справочника из кэша, возвращаем null [{0}].", m_managerParams.fileName), e);
-				return null;
-			}
+			m_viewData = ObjectManager.ReadCache(m_managerParams, typeof(DataSet)) as DataSet;
+			return m_viewData;
 		}
 
 		public object GetFromWebService(KSSmartService service)
 		{
 			ClientLogger.Debug(string.Format("Подготовка справочника {0} на сервисе.", m_code));
 			ServerResult result = service.PrepareDictionary(m_managerParams.connectionString, m_code);
-			if (!result.Success)
+			if (!ObjectManager.CheckServiceResult(m_managerParams, result, "подготовке справочника"))
 			{
-				ClientLogger.Error("Ошибка на сервисе при подготовке справочника. " + result.LogMessage);
-				m_managerParams.Result = result;
 				return null;
 			}
 			string path = m_managerParams.isCacheable ? m_managerParams.fileName : Path.GetTempFileName();

@@ -539,17 +539,8 @@ namespace LanvoNo.SmartBudget.Classes
 
 		public object GetFromFileCache()
 		{
-			ClientLogger.Debug(string.Format("Пытаемся загрузить список документов из кэша [{0}].", m_managerParams.fileName));
-			try
-			{
-				m_serverDocList = WelraLor.ObjectSerializer.Deserialize(m_managerParams.fileName, typeof(DataTable)) as DataTable;
-				return m_serverDocList;
-			}
-			catch (Exception e)
-			{
-				ClientLogger.Error(string.Format("Ошибка при загрузке списка документов из кэша, возвращаем null [{0}].", m_managerParams.fileName), e);
-				return null;
-			}
+			m_serverDocList = ObjectManager.ReadCache(m_managerParams, typeof(DataTable)) as DataTable;
+			return m_serverDocList;
 		}
 
 		public object GetFromWebService(KSSmartService service)
@@ -558,10 +549,8 @@ namespace LanvoNo.SmartBudget.Classes
 			ServerResult result = m_schema.IsPrimaryDocumentSchema
 				? service.GetPrimaryDocumentsList(m_managerParams.connectionString, service.Url, m_navigatorLink)
 				: service.GetDocumentsList(m_managerParams.connectionString, m_navigatorLink);
-			if (!result.Success)
+			if (!ObjectManager.CheckServiceResult(m_managerParams, result, "получении списка документов"))
 			{
-				ClientLogger.Error("Ошибка на сервисе при получении списка документов. " + result.LogMessage);
-				m_managerParams.Result = result;
 				return null;
 			}
 			m_serverDocList = Utils.UnPackData<DataTable>((result as ServerQueryResult).Data as byte[]);

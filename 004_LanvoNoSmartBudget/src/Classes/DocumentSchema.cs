@@ -59,33 +59,16 @@ namespace LanvoNo.SmartBudget.Classes
 
 		public object GetFromFileCache()
 		{
-			ClientLogger.Debug(string.Format("Пытаемся загрузить схему документа из кэша [{0}].", m_managerParams.fileName));
-			try
-			{
-				WelraLor.SchemaTransferObject schema = WelraLor.ObjectSerializer.Deserialize(m_managerParams.fileName, typeof(WelraLor.SchemaTransferObject)) as WelraLor.SchemaTransferObject;
-				if (!InitSchema(schema))
-				{
-					ClientLogger.Debug("Схема в кэше пуста, возвращаем null.");
-					return null;
-				}
-				ClientLogger.Debug("Схема документа загружена из кэша.");
-				return schema;
-			}
-			catch (Exception e)
-			{
-				ClientLogger.Error(string.Format("Ошибка при загрузке схемы документа из кэша, возвращаем null [{0}].", m_managerParams.fileName), e);
-				return null;
-			}
+			WelraLor.SchemaTransferObject schema = ObjectManager.ReadCache(m_managerParams, typeof(WelraLor.SchemaTransferObject)) as WelraLor.SchemaTransferObject;
+			return InitSchema(schema) ? schema : null;
 		}
 
 		public object GetFromWebService(KSSmartService service)
 		{
 			ClientLogger.Debug(string.Format("Получение схемы документа {0} через сервис.", m_code));
 			ServerResult result = service.GetDocumentSchema(m_managerParams.connectionString, m_code);
-			if (!result.Success)
+			if (!ObjectManager.CheckServiceResult(m_managerParams, result, "получении схемы документа"))
 			{
-				ClientLogger.Error("Ошибка на сервисе при получении схемы документа. " + result.LogMessage);
-				m_managerParams.Result = result;
 				return null;
 			}
 			WelraLor.SchemaTransferObject schema = Utils.UnPackData<WelraLor.SchemaTransferObject>((result as ServerQueryResult).Data as byte[]);

@@ -37,27 +37,16 @@ namespace LanvoNo.SmartBudget.KSCommon
 
 		public object GetFromFileCache()
 		{
-			ClientLogger.Debug(string.Format("Пытаемся загрузить схему БК из кэша [{0}].", m_managerParams.fileName));
-			try
-			{
-				m_fields = WelraLor.ObjectSerializer.Deserialize(m_managerParams.fileName, typeof(DataSet)) as DataSet;
-				return m_fields;
-			}
-			catch (Exception e)
-			{
-				ClientLogger.Error(string.Format("Ошибка при загрузке схемы БК из кэша, возвращаем null [{0}].", m_managerParams.fileName), e);
-				return null;
-			}
+			m_fields = ObjectManager.ReadCache(m_managerParams, typeof(DataSet)) as DataSet;
+			return m_fields;
 		}
 
 		public object GetFromWebService(KSSmartService service)
 		{
 			ClientLogger.Debug("Получение схемы БК через сервис.");
 			ServerResult result = service.GetBKFields(m_managerParams.connectionString);
-			if (!result.Success)
+			if (!ObjectManager.CheckServiceResult(m_managerParams, result, "получении схемы БК"))
 			{
-				ClientLogger.Error("Ошибка на сервисе при получении схемы БК. " + result.LogMessage);
-				m_managerParams.Result = result;
 				return null;
 			}
 			m_fields = Utils.UnPackData<DataSet>((result as ServerQueryResult).Data as byte[]);

@@ -105,27 +105,16 @@ namespace LanvoNo.SmartBudget.KSCommon
 
 		public object GetFromFileCache()
 		{
-			ClientLogger.Debug(string.Format("Пытаемся загрузить расчетный период из кэша [{0}].", m_managerParams.fileName));
-			try
-			{
-				string dates = WelraLor.ObjectSerializer.Deserialize(m_managerParams.fileName, typeof(string)) as string;
-				return InitDates(dates) ? dates : null;
-			}
-			catch (Exception e)
-			{
-				ClientLogger.Error(string.Format("Ошибка при загрузке расчетного периода из кэша, возвращаем null [{0}].", m_managerParams.fileName), e);
-				return null;
-			}
+			string dates = ObjectManager.ReadCache(m_managerParams, typeof(string)) as string;
+			return InitDates(dates) ? dates : null;
 		}
 
 		public object GetFromWebService(KSSmartService service)
 		{
 			ClientLogger.Debug("Получение расчетного периода через сервис");
 			ServerResult result = service.GetDates(m_managerParams.connectionString);
-			if (!result.Success)
+			if (!ObjectManager.CheckServiceResult(m_managerParams, result, "получении расчетного периода"))
 			{
-				ClientLogger.Error("Ошибка на сервисе при получении расчетного периода. " + result.LogMessage);
-				m_managerParams.Result = result;
 				return null;
 			}
 			string dates = Encoding.Unicode.GetString(WelraLor.Zipper.Decompress((result as ServerQueryResult).Data as byte[]));

@@ -30,7 +30,7 @@ namespace LanvoNo.SmartBudget.KSCommon
 
 		public object GetFromFileCache()
 		{
-			return WelraLor.ObjectSerializer.Deserialize(m_objectManagerParams.fileName, typeof(DataSet)) as DataSet;
+			return ObjectManager.ReadCache(m_objectManagerParams, typeof(DataSet)) as DataSet;
 		}
 
 		public object GetFromWebService(KSSmartService service)
@@ -46,10 +46,8 @@ namespace LanvoNo.SmartBudget.KSCommon
 			{
 				res = service.GetNewReportVariant(m_objectManagerParams.connectionString, args[0], args[1], args[2]);
 			}
-			if (!res.Success)
+			if (!ObjectManager.CheckServiceResult(m_objectManagerParams, res, "получении отчета"))
 			{
-				ClientLogger.Error("Ошибка на сервисе при получении отчета. " + res.LogMessage);
-				m_objectManagerParams.Result = res;
 				return null;
 			}
 			byte[] bData = (res as ServerQueryResult).Data as byte[];

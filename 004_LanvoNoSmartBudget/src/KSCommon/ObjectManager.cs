@@ -132,6 +132,37 @@ namespace LanvoNo.SmartBudget.KSCommon
 			OnObjectRecieved(result);
 		}
 
+		/// <summary>
+		/// Объект из файла кэша managerParams.fileName; null при ошибке чтения (в журнал)
+		/// </summary>
+		internal static object ReadCache(ObjectManagerParams managerParams, Type type)
+		{
+			ClientLogger.Debug(string.Format("Загрузка объекта из кэша [{0}].", managerParams.fileName));
+			try
+			{
+				return WelraLor.ObjectSerializer.Deserialize(managerParams.fileName, type);
+			}
+			catch (Exception e)
+			{
+				ClientLogger.Error(string.Format("Ошибка при загрузке объекта из кэша, возвращаем null [{0}].", managerParams.fileName), e);
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// Успешен ли ответ сервиса; ошибка пишется в журнал и в managerParams.Result
+		/// </summary>
+		internal static bool CheckServiceResult(ObjectManagerParams managerParams, ServerResult result, string operation)
+		{
+			if (result.Success)
+			{
+				return true;
+			}
+			ClientLogger.Error(string.Format("Ошибка на сервисе при {0}. {1}", operation, result.LogMessage));
+			managerParams.Result = result;
+			return false;
+		}
+
 		private void OnObjectRecieved(object result)
 		{
 			if (ObjectRecieved != null)
