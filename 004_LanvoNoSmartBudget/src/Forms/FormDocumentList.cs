@@ -755,13 +755,13 @@ namespace LanvoNo.SmartBudget.Forms
 					ultraGridColumn = ultraGridColumn.GetRelatedVisibleColumn(VisibleRelation.Next);
 					num++;
 				}
-				string text = Environment.GetEnvironmentVariable("temp");
-				string fileName = $"{text}\\temp.xls";
+				string text = Path.GetTempPath();
+				string fileName = Path.Combine(text, "temp.xls");
 				// Retries with a suffix of ticks modulo 1,000,000, for example temp123456.xls,
 				// until the name is free.
 				while (File.Exists(fileName))
 				{
-					fileName = $"{text}\\temp{DateTime.Now.Ticks % 1000000}.xls";
+					fileName = Path.Combine(text, $"temp{DateTime.Now.Ticks % 1000000}.xls");
 				}
 				BIFF8Writer.WriteWorkbookToFile(workbook, fileName);
 				ExcelWrapper.OpenFile(fileName);

@@ -49,7 +49,7 @@ namespace LanvoNo.SmartBudget.Plugins
 
 			// The file is named after the schema, so a second export of the same schema into the
 			// same folder writes to the same path.
-			string pathXLS = string.Format("{0}\\{1}.xls", dlg.SelectedPath, schema.ObjectProperties.Name);
+			string pathXLS = System.IO.Path.Combine(dlg.SelectedPath, string.Format("{0}.xls", schema.ObjectProperties.Name));
 			UltraGridExcelExporter exporter = new UltraGridExcelExporter();
 			try
 			{
