@@ -119,7 +119,7 @@ namespace LanvoNo.SmartBudget.Classes
 		/// <summary>
 		/// Поля объекта: таблицы view, edit, select, property
 		/// </summary>
-		public DataSet ObjectFields
+		private DataSet ObjectFields
 		{
 			get { return m_transferObject == null ? null : m_transferObject.ObjectFields; }
 		}

@@ -19,11 +19,6 @@ namespace LanvoNo.SmartBudget.Classes
 			m_values = values;
 		}
 
-		public DataSet SchemaTables
-		{
-			get { return m_schemaTables; }
-		}
-
 		/// <summary>
 		/// create table #[calias] (...) для каждой строки таблицы alias (calias, orders = номер набора)
 		/// </summary>
