@@ -54,7 +54,7 @@ namespace Client.Tests
             // A draft saved in LOCALDOCS is listed with its negative link and deleted only locally.
             DataSet draft = schema.ValuesSchema.Copy();
             draft.Tables["pp"].Rows[0]["num_doc"] = "Черновик";
-            string link = list.GetNewLocalLink();
+            string link = DocumentList.GetNewLocalLink("DOCUMENTS_PP");
             string path = DocumentList.GetLocalDocumentPath("DOCUMENTS_PP", link);
             LanvoNo.SmartBudget.WelraLor.ObjectSerializer.Serialize(path, draft);
             list.RefreshLocalDocuments();

@@ -83,11 +83,6 @@ namespace LanvoNo.SmartBudget.Classes
 			return (minLink - 1).ToString();
 		}
 
-		public string GetNewLocalLink()
-		{
-			return GetNewLocalLink(m_schema.ObjectProperties.Code);
-		}
-
 		/// <summary>
 		/// Линки локальных документов объекта
 		/// </summary>
