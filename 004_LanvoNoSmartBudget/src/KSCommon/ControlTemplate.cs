@@ -182,15 +182,9 @@ namespace LanvoNo.SmartBudget.KSCommon
 				string s = value.ToString().Trim();
 				return s == "1" || s.Equals("true", StringComparison.InvariantCultureIgnoreCase);
 			}
-			string text = value.ToString().Replace(" ", "").Replace("\u00a0", "");
-			try
-			{
-				return Convert.ChangeType(text, column.DataType, System.Globalization.CultureInfo.CurrentCulture);
-			}
-			catch (FormatException)
-			{
-				return Convert.ChangeType(text.Replace(',', '.'), column.DataType, System.Globalization.CultureInfo.InvariantCulture);
-			}
+			// Числа вводятся с запятой или точкой, без разделителей разрядов
+			string text = value.ToString().Replace(" ", "").Replace("\u00a0", "").Replace(',', '.');
+			return Convert.ChangeType(text, column.DataType, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		#endregion
