@@ -196,13 +196,19 @@ INSERT INTO s_obj_controls (object, orders, obj_code, asp_type, field_alias, fie
  (11, 5, 'grid_doc_zr_str', 'grid', 'zr_str', '', '', N'Расшифровка', 1, 0, '', '', ''),
  (11, 6, 'column_doc_zr_str_kbk', 'gc_textbox', 'zr_str', 'KBK', '', N'КБК', 1, 0, '', '', ''),
  (11, 7, 'column_doc_zr_str_summa', 'gc_moneybox', 'zr_str', 'SUMMA', '', N'Сумма', 1, 0, '', '', '')
+-- Tools of the payment orders' list for the document jobs: copy (J12) and transfer of drafts to the server (J13)
+INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, tag, icon, access, first_in_group, visibility, object_var) VALUES
+ ('DOCUMENTS_PP', 13, 'DOC_COPY', NULL, N'Копировать', 'BUTTON', 'SmartBudget.CopyDocuments(FORM, LINK)', NULL, 2, 1, 1, NULL),
+ ('DOCUMENTS_PP', 14, 'DOC_COPY_DRAFT', NULL, N'Копировать в черновики', 'BUTTON', 'SmartBudget.CopyToDraft(LINK, LINKS, FORM)', NULL, 2, 0, 1, NULL),
+ ('DOCUMENTS_PP', 15, 'DOC_TRANSFER', NULL, N'Передать на сервер', 'BUTTON', 'SmartBudget.TransferToServer(DOC_SCHEMA, LINK, LINKS, GRID, FORM, DOC_LIST)', NULL, 2, 0, 1, NULL)
 -- Tools of the document edit window (FormEdit asks GET_DOC_MENU with visibility 2, 32)
 INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, tag, icon, access, first_in_group, visibility, object_var) VALUES
  ('DOCUMENTS_PP', 101, 'EDIT_SAVE', NULL, N'Сохранить', 'BUTTON', 'SmartBudget.SaveDocument(FORM)', NULL, 0, 0, 2, NULL),
  ('DOCUMENTS_PP', 102, 'EDIT_EXECUTE', NULL, N'Сохранить и закрыть', 'BUTTON', 'SmartBudget.ExecuteDocument(FORM)', NULL, 0, 0, 2, NULL),
  ('DOCUMENTS_PP', 103, 'EDIT_ADD_LINE', NULL, N'Добавить строку', 'BUTTON', 'SmartBudget.AddLine(DOCUMENT)', NULL, 0, 1, 2, NULL),
  ('DOCUMENTS_PP', 104, 'EDIT_DEL_LINE', NULL, N'Удалить строку', 'BUTTON', 'SmartBudget.DelLine(DOCUMENT)', NULL, 0, 0, 2, NULL),
- ('DOCUMENTS_PP', 105, 'EDIT_CLOSE', NULL, N'Закрыть', 'BUTTON', 'SmartBudget.CloseDocument(FORM)', NULL, 0, 1, 2, NULL),
+ ('DOCUMENTS_PP', 105, 'EDIT_BK', NULL, N'Бюджетная классификация', 'BUTTON', 'SmartBudget.ShowBK(1, 1)', NULL, 0, 1, 2, NULL),
+ ('DOCUMENTS_PP', 106, 'EDIT_CLOSE', NULL, N'Закрыть', 'BUTTON', 'SmartBudget.CloseDocument(FORM)', NULL, 0, 1, 2, NULL),
  ('DOCUMENTS_ZR', 101, 'EDIT_SAVE', NULL, N'Сохранить', 'BUTTON', 'SmartBudget.SaveDocument(FORM)', NULL, 0, 0, 2, NULL),
  ('DOCUMENTS_ZR', 102, 'EDIT_EXECUTE', NULL, N'Сохранить и закрыть', 'BUTTON', 'SmartBudget.ExecuteDocument(FORM)', NULL, 0, 0, 2, NULL),
  ('DOCUMENTS_ZR', 103, 'EDIT_ADD_LINE', NULL, N'Добавить строку', 'BUTTON', 'SmartBudget.AddLine(DOCUMENT)', NULL, 0, 1, 2, NULL),
