@@ -36,6 +36,8 @@ namespace Client.Tests
             Assert.True(document.Load().Success);
             document.SetValueToHdrTable("num_doc", number);
             document.SetValueToHdrTable("summa", summa);
+            // Out of the lists' period: tests running at the same time see the seed's documents only.
+            document.SetValueToHdrTable("date_doc", new DateTime(2025, 12, 31));
             document.Controls.DocumentGridsList[0].DataSource.Rows.Add(null, null, "90101040000000000244", 300m);
             return document;
         }
@@ -68,7 +70,6 @@ namespace Client.Tests
             }
             finally
             {
-                // The other tests see the seed's documents only.
                 DocumentList.PrepareDocumentList(schema, "100", new UltraGrid(), false).DeleteDocument(result.Link);
             }
         }
