@@ -265,7 +265,7 @@ namespace LanvoNo.SmartBudget.Forms
         /// Создать форму печати
         /// </summary>
         /// <param name="text">код html страницы</param>
-        public FormPrint(string text)
+        public FormPrint(string text) : base(true)
         {
             InitializeComponent();
 
