@@ -216,3 +216,12 @@ INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, ta
  ('DOCUMENTS_ZR', 104, 'EDIT_DEL_LINE', NULL, N'Удалить строку', 'BUTTON', 'SmartBudget.DelLine(DOCUMENT)', NULL, 0, 0, 2, NULL),
  ('DOCUMENTS_ZR', 105, 'EDIT_CLOSE', NULL, N'Закрыть', 'BUTTON', 'SmartBudget.CloseDocument(FORM)', NULL, 0, 1, 2, NULL)
 -- ===== issue 9: end =====
+
+-- ===== issue 11 (settings window: default personal account): begin =====
+-- The default personal account is a table field (USED_VALUES_02) of the setting NASTR_DEFAULT_PERSONAL_ACCOUNT: its
+-- records are links of DICTIONARY_PERSONAL_ACCOUNT rows, per user (get_val_rec_user, SET_TFD)
+INSERT INTO s_objects (link, code, name, object, type) VALUES
+ (36, 'NASTR_DEFAULT_PERSONAL_ACCOUNT', N'Лицевой счет по умолчанию', 3, 'NASTR')
+CREATE TABLE s_settings_rec (object int, field varchar(100), users int, record int)
+INSERT INTO s_settings_rec (object, field, users, record) VALUES (36, 'USED_VALUES_02', 5, 1)
+-- ===== issue 11: end =====

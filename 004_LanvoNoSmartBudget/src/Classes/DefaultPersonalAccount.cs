@@ -280,7 +280,7 @@ namespace LanvoNo.SmartBudget.Classes
 
 			if (result)
 			{
-				this.OnSaved(OperationResult.Completed);
+				this.OnSaved(OperationResult.Success);
 				return;
 			}
 
