@@ -71,6 +71,21 @@ namespace Client.Tests
         }
 
         [Fact]
+        public void DocumentList_TickAll_LinksAreTheTickedRows()
+        {
+            // "Отметка -> Отметить все" (GridSelectAll) ticks the list's CHECKED column; LINKS are the ticked rows.
+            Login();
+            UltraGrid grid = new UltraGrid();
+            DocumentList list = DocumentList.PrepareDocumentList(LoadSchema("DOCUMENTS_PP"), "100", grid, true);
+            Assert.NotNull(ObjectManager.PrepareManager(list).GetManagedObject());
+            list.BindGrid();
+            Assert.Equal("", GridUtilities.GetSelectedLinks(list, grid));
+
+            new LanvoNo.SmartBudget.Plugins.GridSelectAll().Execute(new object[] { grid });
+            Assert.Equal(GridUtilities.GetAllLinks(list, grid), GridUtilities.GetSelectedLinks(list, grid));
+        }
+
+        [Fact]
         public void OfflineDatabase_TakesObjectsFromCacheOnly()
         {
             Login();

@@ -433,7 +433,7 @@ namespace LanvoNo.SmartBudget.Classes
 		#endregion
 
 		/// <summary>
-		/// Привязка строк (сервер + черновики) к гриду и восстановление сохраненной раскладки колонок
+		/// Привязка строк (сервер + черновики, колонка отметки CHECKED) к гриду и восстановление сохраненной раскладки колонок
 		/// </summary>
 		public void BindGrid()
 		{
@@ -445,9 +445,16 @@ namespace LanvoNo.SmartBudget.Classes
 					AddLocalDocumentRow(list, link);
 				}
 			}
+			list.Columns.Add(GridUtilities.CHECK_COLUMN, typeof(bool)).SetOrdinal(0);
 			m_boundList = list;
 			m_grid.DataSource = list;
 			ApplyViewFields();
+			UltraGridColumn check = m_grid.DisplayLayout.Bands[0].Columns[GridUtilities.CHECK_COLUMN];
+			check.Hidden = false;
+			check.Style = ColumnStyle.CheckBox;
+			check.CellClickAction = CellClickAction.Edit;
+			check.Header.Caption = "";
+			check.Width = 20;
 
 			string layout = Path.Combine(Mapper.LayoutPath(m_schema.ObjectProperties.Code),
 				string.Format("grid_view_{0}.xml", m_schema.ObjectProperties.Code));

@@ -12,7 +12,7 @@ namespace LanvoNo.SmartBudget.Classes
 	/// </summary>
 	public static class GridUtilities
 	{
-		private const string CHECK_COLUMN = "CHECKED";
+		internal const string CHECK_COLUMN = "CHECKED";
 
 		/// <summary>
 		/// Русские тексты сообщений грида
