@@ -18,11 +18,7 @@ namespace Client.Tests
     {
         private static void Login()
         {
-            SmartClientSettings.AppServer = Environment.GetEnvironmentVariable("CLIENT_TEST_APPSERVER") ?? "http://127.0.0.1:1428/KSSmartService/KSSmartService.asmx";
-            SmartClientSettings.SqlServer = Environment.GetEnvironmentVariable("CLIENT_TEST_SQLSERVER") ?? "127.0.0.1";
-            SmartClientSettings.DataBase = "BUDGET";
-            SmartClientSettings.UserName = "admin";
-            SmartClientSettings.Password = "admin";
+            TestLogin.As("admin", "admin");
         }
 
         private static DocumentSchema LoadSchema(string code)

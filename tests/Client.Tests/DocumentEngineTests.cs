@@ -20,11 +20,7 @@ namespace Client.Tests
     {
         private static DocumentSchema PaymentOrderSchema()
         {
-            SmartClientSettings.AppServer = Environment.GetEnvironmentVariable("CLIENT_TEST_APPSERVER") ?? "http://127.0.0.1:1428/KSSmartService/KSSmartService.asmx";
-            SmartClientSettings.SqlServer = Environment.GetEnvironmentVariable("CLIENT_TEST_SQLSERVER") ?? "127.0.0.1";
-            SmartClientSettings.DataBase = "BUDGET";
-            SmartClientSettings.UserName = "buh";
-            SmartClientSettings.Password = "buh";
+            TestLogin.As("buh", "buh");
             DocumentSchema schema = DocumentSchema.PrepareSchema("DOCUMENTS_PP");
             Assert.NotNull(ObjectManager.PrepareManager(schema).GetManagedObject());
             return schema;

@@ -16,19 +16,9 @@ namespace Client.Tests
     /// </summary>
     public class LoginNavigatorTests
     {
-        // The addresses scripts/services.sh starts; CLIENT_TEST_APPSERVER / CLIENT_TEST_SQLSERVER point elsewhere on 127.0.0.1.
-        private static string Setting(string name, string value)
-        {
-            return Environment.GetEnvironmentVariable(name) ?? value;
-        }
-
         private static void LoginAs(string user, string password)
         {
-            SmartClientSettings.AppServer = Setting("CLIENT_TEST_APPSERVER", "http://127.0.0.1:1428/KSSmartService/KSSmartService.asmx");
-            SmartClientSettings.SqlServer = Setting("CLIENT_TEST_SQLSERVER", "127.0.0.1");
-            SmartClientSettings.DataBase = "BUDGET";
-            SmartClientSettings.UserName = user;
-            SmartClientSettings.Password = password;
+            TestLogin.As(user, password);
         }
 
         [Fact]

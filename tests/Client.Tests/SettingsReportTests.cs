@@ -15,11 +15,7 @@ namespace Client.Tests
         [Fact]
         public void DefaultPersonalAccount_LoadedFromServer_ShowsTheUsersAccount()
         {
-            SmartClientSettings.AppServer = Environment.GetEnvironmentVariable("CLIENT_TEST_APPSERVER") ?? "http://127.0.0.1:1428/KSSmartService/KSSmartService.asmx";
-            SmartClientSettings.SqlServer = Environment.GetEnvironmentVariable("CLIENT_TEST_SQLSERVER") ?? "127.0.0.1";
-            SmartClientSettings.DataBase = "BUDGET";
-            SmartClientSettings.UserName = "admin";
-            SmartClientSettings.Password = "admin";
+            TestLogin.As("admin", "admin");
             // FormSettings' DefaultPersonalAccount (internal): loaded through the web service.
             Type type = typeof(FormSettings).Assembly.GetType("LanvoNo.SmartBudget.Classes.DefaultPersonalAccount");
             IManagableObject account = (IManagableObject)Activator.CreateInstance(type, true);

@@ -19,11 +19,7 @@ namespace Client.Tests
     {
         private static void LoginAs(string user)
         {
-            SmartClientSettings.AppServer = Environment.GetEnvironmentVariable("CLIENT_TEST_APPSERVER") ?? "http://127.0.0.1:1428/KSSmartService/KSSmartService.asmx";
-            SmartClientSettings.SqlServer = Environment.GetEnvironmentVariable("CLIENT_TEST_SQLSERVER") ?? "127.0.0.1";
-            SmartClientSettings.DataBase = "BUDGET";
-            SmartClientSettings.UserName = user;
-            SmartClientSettings.Password = "admin";
+            TestLogin.As(user, "admin");
         }
 
         [Fact]

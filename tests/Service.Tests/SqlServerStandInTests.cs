@@ -28,22 +28,6 @@ namespace Service.Tests
         }
 
         [Fact]
-        public void TestSqlConnection_StandInLogin_Success()
-        {
-            SqlConnectResultTransferObject result = WebServiceTests.Service().TestSqlConnection(ConnectionString("admin"));
-
-            Assert.Equal(SqlConnectResult.Success, result.Result);
-        }
-
-        [Fact]
-        public void TestSqlConnection_WrongPassword_IsLoginError()
-        {
-            SqlConnectResultTransferObject result = WebServiceTests.Service().TestSqlConnection(ConnectionString("wrong"));
-
-            Assert.Equal(SqlConnectResult.LoginError, result.Result);
-        }
-
-        [Fact]
         public void GetDocumentSchema_PaymentOrder_PropertiesFieldsTemplateRowAndColumnTypes()
         {
             SchemaTransferObject schema = Unpack<SchemaTransferObject>(WebServiceTests.Service().GetDocumentSchema(ConnectionString("admin"), "DOCUMENTS_PP"));

@@ -43,7 +43,8 @@ namespace LanvoNo.SmartBudget.KSCommon
 		#region Ссылки документов
 
 		/// <summary>
-		/// Ссылки документов, с которыми работает команда: отмеченные, а если их нет - текущая.
+		/// Ссылки документов, с которыми работает команда: отмеченные, а если их нет - текущая;
+		/// null, когда нет ни тех, ни другой.
 		/// </summary>
 		public static string[] EvalLinks( string[] links, string link )
 		{
@@ -54,7 +55,7 @@ namespace LanvoNo.SmartBudget.KSCommon
 						result.Add( l.Trim() );
 			if(result.Count == 0 && !Misc.IsStringEmpty( link ))
 				result.Add( link.Trim() );
-			return result.ToArray();
+			return result.Count == 0 ? null : result.ToArray();
 		}
 
 		/// <summary>
