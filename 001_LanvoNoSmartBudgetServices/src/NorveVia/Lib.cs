@@ -1,4 +1,3 @@
-using System;
 using Microsoft.ApplicationBlocks.Data;
 
 namespace NorveVia
@@ -11,7 +10,6 @@ namespace NorveVia
         /// <summary>
         /// Таймаут команд SQL, секунд
         /// </summary>
-        [Obsolete("Используйте SqlHelper.SqlCommandTimeout")]
         public static int cmdTimeout
         {
             get { return SqlHelper.SqlCommandTimeout; }
