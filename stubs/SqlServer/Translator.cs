@@ -581,9 +581,10 @@ namespace SqlServerStandIn
                 case TryConvertCall c: return Session.TypeOf(c.DataType);
                 case LeftFunctionCall l: return Infer(l.Parameters[0], ctx) is SqlType t1 && t1.IsString ? t1 : SqlType.VarChar(8000);
                 case RightFunctionCall r: return Infer(r.Parameters[0], ctx) is SqlType t2 && t2.IsString ? t2 : SqlType.VarChar(8000);
-                case SearchedCaseExpression sce: return sce.WhenClauses.Select(w => Infer(w.ThenExpression, ctx)).FirstOrDefault(t => t != null) ?? (sce.ElseExpression != null ? Infer(sce.ElseExpression, ctx) : null);
-                case SimpleCaseExpression sic: return sic.WhenClauses.Select(w => Infer(w.ThenExpression, ctx)).FirstOrDefault(t => t != null) ?? (sic.ElseExpression != null ? Infer(sic.ElseExpression, ctx) : null);
-                case CoalesceExpression co: return co.Expressions.Select(x => Infer(x, ctx)).FirstOrDefault(t => t != null);
+                // Like SQL Server: the branch type of highest precedence, strings as long as the longest branch
+                case SearchedCaseExpression sce: return Widest(sce.WhenClauses.Select(w => w.ThenExpression).Append(sce.ElseExpression), ctx);
+                case SimpleCaseExpression sic: return Widest(sic.WhenClauses.Select(w => w.ThenExpression).Append(sic.ElseExpression), ctx);
+                case CoalesceExpression co: return Widest(co.Expressions, ctx);
                 case ScalarSubquery sq:
                     {
                         var spec = FirstSpec(sq.QueryExpression);
@@ -635,6 +636,16 @@ namespace SqlServerStandIn
                     }
                 default: return null;
             }
+        }
+
+        SqlType Widest(IEnumerable<ScalarExpression> es, QuerySpecification ctx)
+        {
+            SqlType r = null;
+            foreach (SqlType t in es.Where(x => x != null).Select(x => Infer(x, ctx)).Where(t => t != null))
+                r = r == null ? t : r.IsString && t.IsString
+                    ? new SqlType(r.IsUnicode || t.IsUnicode ? "nvarchar" : "varchar", r.Length < 0 || t.Length < 0 ? -1 : Math.Max(r.Length, t.Length))
+                    : t.Precedence > r.Precedence ? t : r;
+            return r;
         }
 
         SqlType ColumnType(ColumnReferenceExpression cr, QuerySpecification ctx)
