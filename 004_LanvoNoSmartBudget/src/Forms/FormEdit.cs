@@ -63,6 +63,7 @@ namespace LanvoNo.SmartBudget.Forms
 		}
 
 		private FormEdit(Document document, bool readOnly, string parentLink)
+			: base(readOnly)
 		{
 			if (document == null || document.Schema == null)
 			{
