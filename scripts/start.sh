@@ -15,6 +15,8 @@ bash scripts/services.sh start || exit 1
 trap 'bash "$ROOT/scripts/services.sh" stop' EXIT
 echo "Вход: пользователь admin, пароль admin; Параметры: SQL-сервер 127.0.0.1, база BUDGET."
 cd "$(dirname "$EXE")"
+# The product works with Russian regional settings (dd.MM.yyyy dates, a decimal comma).
+export LANG=ru_RU.UTF-8 MONO_IOMAP=all
 if [ -n "${DISPLAY:-}" ]; then
   mono SmartBudget.exe
 else

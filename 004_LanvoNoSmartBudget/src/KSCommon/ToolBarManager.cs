@@ -7,7 +7,7 @@ using LanvoNo.SmartBudget.WelraLor;
 namespace LanvoNo.SmartBudget.KSCommon
 {
 	/// <summary>
-	/// Панель инструментов объекта из GET_DOC_MENU (кэш Toolbars\toolbar_&lt;code&gt;.xml).
+	/// Панель инструментов объекта из GET_DOC_MENU (кэш Toolbars\Toolbar_&lt;code&gt;\toolbar.xml, папка на объект, как ее показывает менеджер кэша).
 	/// Строки меню: TOOL_KEY, PARENT_KEY (подменю), CAPTION, TOOL_TYPE (BUTTON или POPUP),
 	/// TAG (строка вызова плагина), ICON, ACCESS (нужные права), FIRST_IN_GROUP.
 	/// operationArguments: код меню, visibility1, visibility2.
@@ -33,9 +33,9 @@ namespace LanvoNo.SmartBudget.KSCommon
 			ObjectManagerParams managerParams = new ObjectManagerParams();
 			managerParams.connectionString = SmartClientSettings.ConnectionString;
 			string fileName = Misc.IsStringEmpty( navigatorLink )
-				? String.Format( "toolbar_{0}.xml", code )
-				: String.Format( "toolbar_{0}_{1}.xml", code, navigatorLink );
-			managerParams.fileName = Mapper.DirPath( "Toolbars\\" ) + fileName;
+				? "toolbar.xml"
+				: String.Format( "toolbar_{0}.xml", navigatorLink );
+			managerParams.fileName = Mapper.DirPath( String.Format( "Toolbars\\Toolbar_{0}\\", code ) ) + fileName;
 			managerParams.isDownloadForced = forceDownload || SmartClientSettings.ForceToolbar;
 			managerParams.operationArguments = new string[] { code, "1", "16" };
 			return new ToolBarManager( managerParams, navigatorLink );
