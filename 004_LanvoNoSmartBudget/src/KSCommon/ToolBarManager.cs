@@ -48,17 +48,8 @@ namespace LanvoNo.SmartBudget.KSCommon
 
 		public object GetFromFileCache()
 		{
-			ClientLogger.Debug( String.Format( "Загрузка панели инструментов из кэша [{0}].", m_managerParams.fileName ) );
-			try
-			{
-				m_menu = ObjectSerializer.Deserialize( m_managerParams.fileName, typeof( DataSet ) ) as DataSet;
-				return m_menu;
-			}
-			catch(Exception ex)
-			{
-				ClientLogger.Error( String.Format( "Ошибка загрузки панели инструментов из кэша [{0}].", m_managerParams.fileName ), ex );
-				return null;
-			}
+			m_menu = ObjectManager.ReadCache( m_managerParams, typeof( DataSet ) ) as DataSet;
+			return m_menu;
 		}
 
 		public object GetFromWebService( KSSmartService service )
@@ -66,12 +57,8 @@ namespace LanvoNo.SmartBudget.KSCommon
 			string[] args = m_managerParams.operationArguments;
 			ClientLogger.Debug( String.Format( "Получение панели инструментов [{0}] через Web-сервис.", args[0] ) );
 			ServerQueryResult result = service.GetToolbar( m_managerParams.connectionString, args[0], args[1], args[2], m_navigatorLink );
-			if(!result.Success)
-			{
-				ClientLogger.Error( String.Format( "Ошибка на сервисе при получении панели инструментов. {0}", result.LogMessage ) );
-				m_managerParams.Result = result;
+			if(!ObjectManager.CheckServiceResult( m_managerParams, result, "получении панели инструментов" ))
 				return null;
-			}
 			m_menu = Utils.UnPackData<DataSet>( result.Data as byte[] );
 			return m_menu;
 		}

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using Infragistics.Win.UltraWinTree;
 using KSCommon.Services;
-using LanvoNo.SmartBudget.WelraLor;
 
 namespace LanvoNo.SmartBudget.KSCommon
 {
@@ -33,29 +32,16 @@ namespace LanvoNo.SmartBudget.KSCommon
 
 		public object GetFromFileCache()
 		{
-			ClientLogger.Debug( String.Format( "Загрузка навигатора из кэша [{0}].", m_managerParams.fileName ) );
-			try
-			{
-				m_tree = ObjectSerializer.Deserialize( m_managerParams.fileName, typeof( DataTable ) ) as DataTable;
-				return m_tree;
-			}
-			catch(Exception ex)
-			{
-				ClientLogger.Error( String.Format( "Ошибка загрузки навигатора из кэша [{0}].", m_managerParams.fileName ), ex );
-				return null;
-			}
+			m_tree = ObjectManager.ReadCache( m_managerParams, typeof( DataTable ) ) as DataTable;
+			return m_tree;
 		}
 
 		public object GetFromWebService( KSSmartService service )
 		{
 			ClientLogger.Debug( "Получение навигатора через Web-сервис." );
 			ServerQueryResult result = service.GetNavigatorTree( m_managerParams.connectionString );
-			if(!result.Success)
-			{
-				ClientLogger.Error( String.Format( "Ошибка на сервисе при получении навигатора. {0}", result.LogMessage ) );
-				m_managerParams.Result = result;
+			if(!ObjectManager.CheckServiceResult( m_managerParams, result, "получении навигатора" ))
 				return null;
-			}
 			m_tree = Utils.UnPackData<DataTable>( result.Data as byte[] );
 			return m_tree;
 		}
