@@ -32,20 +32,8 @@ namespace LanvoNo.SmartBudget.Forms
 		private void FormDocumentSettingsFmtPrim_Load(object sender, EventArgs e)
 		{
 			Cursor = Cursors.WaitCursor;
-			ServerResult res;
-			try
-			{
-				res = SettingsManager.LoadSettingsObject(m_property);
-			}
-			catch (Exception ex)
-			{
-				ClientLogger.Error("Ошибка загрузки формата строки", ex);
-				res = ServiceWrapper.GetResultObject(null, ex);
-			}
-			finally
-			{
-				Cursor = Cursors.Default;
-			}
+			ServerResult res = SettingsManager.LoadSettingsObject(m_property);
+			Cursor = Cursors.Default;
 			if (Utils.ShowErrMsg(res, "Ошибка загрузки формата строки. ") ||
 				!m_property.RenderData(formatTree, fieldsCombo, funcCombo))
 			{
@@ -228,20 +216,8 @@ namespace LanvoNo.SmartBudget.Forms
 		private bool Save()
 		{
 			Cursor = Cursors.WaitCursor;
-			ServerResult res;
-			try
-			{
-				res = SettingsManager.SaveSettingsObject(m_property);
-			}
-			catch (Exception ex)
-			{
-				ClientLogger.Error("Ошибка сохранения формата строки", ex);
-				res = ServiceWrapper.GetResultObject(null, ex);
-			}
-			finally
-			{
-				Cursor = Cursors.Default;
-			}
+			ServerResult res = SettingsManager.SaveSettingsObject(m_property);
+			Cursor = Cursors.Default;
 			if (Utils.ShowErrMsg(res, "Ошибка сохранения формата строки. "))
 			{
 				return false;

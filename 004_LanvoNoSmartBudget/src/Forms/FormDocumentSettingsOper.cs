@@ -56,21 +56,7 @@ namespace LanvoNo.SmartBudget.Forms
 		private void LoadData()
 		{
 			m_loaded = false;
-			Cursor = Cursors.WaitCursor;
-			ServerResult res;
-			try
-			{
-				res = SettingsManager.LoadSettingsObject(m_property);
-			}
-			catch (Exception ex)
-			{
-				ClientLogger.Error("Ошибка загрузки операций", ex);
-				res = ServiceWrapper.GetResultObject(null, ex);
-			}
-			finally
-			{
-				Cursor = Cursors.Default;
-			}
+			ServerResult res = RunServer(delegate { return SettingsManager.LoadSettingsObject(m_property); });
 			if (Utils.ShowErrMsg(res, "Ошибка загрузки операций. ") ||
 				!m_property.RenderData(operTree, fieldBox, funcBox, valueBox, dictButton))
 			{
@@ -368,11 +354,6 @@ namespace LanvoNo.SmartBudget.Forms
 			try
 			{
 				return call();
-			}
-			catch (Exception ex)
-			{
-				ClientLogger.Error("Ошибка операции с автоматом", ex);
-				return ServiceWrapper.GetResultObject(null, ex);
 			}
 			finally
 			{

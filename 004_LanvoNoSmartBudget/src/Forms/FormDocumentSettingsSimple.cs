@@ -167,20 +167,8 @@ namespace LanvoNo.SmartBudget.Forms
 			}
 			m_property.PropertyDescription[m_baseLength] = newValue;
 			Cursor = Cursors.WaitCursor;
-			ServerResult res;
-			try
-			{
-				res = SettingsManager.SaveSettingsObject(m_property);
-			}
-			catch (Exception ex)
-			{
-				ClientLogger.Error("Ошибка сохранения простой настройки", ex);
-				res = ServiceWrapper.GetResultObject(null, ex);
-			}
-			finally
-			{
-				Cursor = Cursors.Default;
-			}
+			ServerResult res = SettingsManager.SaveSettingsObject(m_property);
+			Cursor = Cursors.Default;
 			if (Utils.ShowErrMsg(res, "Ошибка сохранения настройки. "))
 			{
 				m_property.PropertyDescription[m_baseLength] = oldValue;
