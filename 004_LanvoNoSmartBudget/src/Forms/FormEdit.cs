@@ -156,7 +156,7 @@ namespace LanvoNo.SmartBudget.Forms
 		{
 			string code = m_document.Schema.ObjectProperties.Code;
 			ToolBarManager tbManager = ToolBarManager.PrepareToolBarManager(code, false, "");
-			tbManager.ManagerParams.fileName = Path.Combine(Mapper.DirPath(String.Format("Toolbars\\Toolbar_{0}", code)), "toolbar_edit.xml");
+			tbManager.ManagerParams.fileName = Path.Combine(Path.GetDirectoryName(tbManager.ManagerParams.fileName), "toolbar_edit.xml");
 			tbManager.ManagerParams.operationArguments = new string[] { code, "2", "32" };
 			ObjectManager objectManager = ObjectManager.PrepareManager(tbManager);
 			if (objectManager == null)
