@@ -16,11 +16,6 @@ namespace Client.Tests
     /// </summary>
     public class ClientCoreCacheTests
     {
-        private static void Login()
-        {
-            TestLogin.As("admin", "admin");
-        }
-
         private static DocumentSchema LoadSchema(string code)
         {
             DocumentSchema schema = DocumentSchema.PrepareSchema(code);
@@ -29,17 +24,24 @@ namespace Client.Tests
             return schema;
         }
 
+        /// <summary>
+        /// FormDocumentList's chain: schema, list of the gate, BindGrid.
+        /// </summary>
+        private static DocumentList BoundGateList(UltraGrid grid)
+        {
+            TestLogin.As("admin", "admin");
+            DocumentList list = DocumentList.PrepareDocumentList(LoadSchema("DOCUMENTS_PP"), "100", grid, true);
+            Assert.NotNull(ObjectManager.PrepareManager(list).GetManagedObject());
+            list.BindGrid();
+            return list;
+        }
+
         [Fact]
         public void DocumentList_OfGate_ShowsServerRowsAndLocalDrafts()
         {
-            // FormDocumentList's chain: schema, list of the gate, BindGrid.
-            Login();
-            DocumentSchema schema = LoadSchema("DOCUMENTS_PP");
             UltraGrid grid = new UltraGrid();
-            DocumentList list = DocumentList.PrepareDocumentList(schema, "100", grid, true);
-
-            Assert.NotNull(ObjectManager.PrepareManager(list).GetManagedObject());
-            list.BindGrid();
+            DocumentList list = BoundGateList(grid);
+            DocumentSchema schema = list.Schema;
 
             Assert.True(list.IsCached);
             Assert.True(list.ServerDocList.Rows.Count > 0);
@@ -70,11 +72,8 @@ namespace Client.Tests
         public void DocumentList_TickAll_LinksAreTheTickedRows()
         {
             // "Отметка -> Отметить все" (GridSelectAll) ticks the list's CHECKED column; LINKS are the ticked rows.
-            Login();
             UltraGrid grid = new UltraGrid();
-            DocumentList list = DocumentList.PrepareDocumentList(LoadSchema("DOCUMENTS_PP"), "100", grid, true);
-            Assert.NotNull(ObjectManager.PrepareManager(list).GetManagedObject());
-            list.BindGrid();
+            DocumentList list = BoundGateList(grid);
             Assert.Equal("", GridUtilities.GetSelectedLinks(list, grid));
 
             new LanvoNo.SmartBudget.Plugins.GridSelectAll().Execute(new object[] { grid });
@@ -84,7 +83,7 @@ namespace Client.Tests
         [Fact]
         public void OfflineDatabase_TakesObjectsFromCacheOnly()
         {
-            Login();
+            TestLogin.As("admin", "admin");
             LoadSchema("DOCUMENTS_PP");
             ObjectManager.State = ObjectManagerState.OfflineDatabase;
             try
@@ -106,7 +105,7 @@ namespace Client.Tests
         [Fact]
         public void DeleteDocumentsFromServer_RemovesDocumentAndReturnsReport()
         {
-            Login();
+            TestLogin.As("admin", "admin");
             BackgroundQuery query = new BackgroundQuery();
             query.GetData("insert into s_doc (object, num_doc, date_doc, summa, note, users) values (11, 'DEL', '2025-06-01', 1, N'к удалению', 5) select max(link) AS link from s_doc");
             string link = query.ResultDataSet.Tables[0].Rows[0]["link"].ToString();
@@ -124,7 +123,7 @@ namespace Client.Tests
         public void Dictionaries_UpdatedFromServer_AndFilteredToOneRow()
         {
             // FormDictionaryUpdate: list with CRCs, download of a dictionary, then its CRC matches.
-            Login();
+            TestLogin.As("admin", "admin");
             ServerResult listResult = Dictionary.GetDictionaryListFromService();
             Assert.True(listResult.Success, listResult.LogMessage);
             DataRow kbk = ((DataTable)((ServerQueryResult)listResult).Data).Select("CODE = 'DICTIONARY_KBK'")[0];
