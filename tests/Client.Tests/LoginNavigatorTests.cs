@@ -16,38 +16,24 @@ namespace Client.Tests
     /// </summary>
     public class LoginNavigatorTests
     {
-        private static void LoginAs(string user, string password)
+        [Theory]
+        [InlineData("admin", SqlConnectResult.Success)]
+        // FormLogin answers LoginError with "Неверное имя пользователя или пароль" and offers no offline mode.
+        [InlineData("wrong", SqlConnectResult.LoginError)]
+        public void Login_StandInUser_PasswordChecked(string password, SqlConnectResult expected)
         {
-            TestLogin.As(user, password);
-        }
-
-        [Fact]
-        public void Login_StandInUser_Succeeds()
-        {
-            LoginAs("admin", "admin");
+            TestLogin.As("admin", password);
 
             LoginResult res = LoginManager.TestConnection();
 
             Assert.True(res.WebServiceAccessible, res.WebServiceAccessErrorMessage);
-            Assert.Equal(SqlConnectResult.Success, res.SqlConnectResult);
-        }
-
-        [Fact]
-        public void Login_WrongPassword_IsLoginError()
-        {
-            // FormLogin answers LoginError with "Неверное имя пользователя или пароль" and offers no offline mode.
-            LoginAs("admin", "wrong");
-
-            LoginResult res = LoginManager.TestConnection();
-
-            Assert.True(res.WebServiceAccessible, res.WebServiceAccessErrorMessage);
-            Assert.Equal(SqlConnectResult.LoginError, res.SqlConnectResult);
+            Assert.Equal(expected, res.SqlConnectResult);
         }
 
         [Fact]
         public void Navigator_IsBuiltFromServerTree()
         {
-            LoginAs("admin", "admin");
+            TestLogin.As("admin", "admin");
             Assert.Equal(SqlConnectResult.Success, LoginManager.TestConnection().SqlConnectResult);
             File.Delete(Mapper.FilePath("navigator.xml"));
 

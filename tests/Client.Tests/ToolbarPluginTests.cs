@@ -17,16 +17,11 @@ namespace Client.Tests
     /// </summary>
     public class ToolbarPluginTests
     {
-        private static void LoginAs(string user)
-        {
-            TestLogin.As(user, "admin");
-        }
-
         [Fact]
         public void DocumentListToolbar_FromServer_DisablesToolsWithoutRights()
         {
             // FormDocumentList: PrepareToolBarManager(code, false, gate link), then BuildToolBar(utm, schema.ObjectAccess).
-            LoginAs("admin");
+            TestLogin.As("admin", "admin");
             ToolBarManager manager = ToolBarManager.PrepareToolBarManager("DOCUMENTS_PP", true, "100");
             Assert.NotNull(ObjectManager.PrepareManager(manager).GetManagedObject());
             UltraToolbarsManager utm = new UltraToolbarsManager(new Container());
@@ -57,7 +52,7 @@ namespace Client.Tests
         [Fact]
         public void Login_ServiceNotAnswering_OffersOfflineOnlyWithCachedNavigator()
         {
-            LoginAs("offline_check");
+            TestLogin.As("offline_check", "admin");
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
