@@ -14,11 +14,11 @@ namespace Service.Tests
     /// </summary>
     public class SqlServerStandInTests
     {
-        internal static string ConnectionString(string password)
+        internal static string ConnectionString()
         {
             string port = Environment.GetEnvironmentVariable("SQLSTANDIN_PORT");
-            return string.Format("Data Source=127.0.0.1{0};Initial Catalog=BUDGET;User ID=admin;Password={1};Connect Timeout=10",
-                string.IsNullOrEmpty(port) ? "" : "," + port, password);
+            return string.Format("Data Source=127.0.0.1{0};Initial Catalog=BUDGET;User ID=admin;Password=admin;Connect Timeout=10",
+                string.IsNullOrEmpty(port) ? "" : "," + port);
         }
 
         static T Unpack<T>(ServerQueryResult result)
@@ -30,7 +30,7 @@ namespace Service.Tests
         [Fact]
         public void GetDocumentSchema_PaymentOrder_PropertiesFieldsTemplateRowAndColumnTypes()
         {
-            SchemaTransferObject schema = Unpack<SchemaTransferObject>(WebServiceTests.Service().GetDocumentSchema(ConnectionString("admin"), "DOCUMENTS_PP"));
+            SchemaTransferObject schema = Unpack<SchemaTransferObject>(WebServiceTests.Service().GetDocumentSchema(ConnectionString(), "DOCUMENTS_PP"));
 
             Assert.Equal("DOCUMENTS_PP", schema.ObjectProperties.Tables["ObjectProperties"].Rows[0]["CODE"]);
             Assert.Equal(5, schema.ObjectFields.Tables["view"].Rows.Count);
@@ -45,7 +45,7 @@ namespace Service.Tests
         [Fact]
         public void GetDocumentsList_Gate_DocumentsOfItsObjectInThePeriod()
         {
-            DataTable list = Unpack<DataTable>(WebServiceTests.Service().GetDocumentsList(ConnectionString("admin"), "100"));
+            DataTable list = Unpack<DataTable>(WebServiceTests.Service().GetDocumentsList(ConnectionString(), "100"));
 
             Assert.Equal(new object[] { "1", "2", "3" }, Array.ConvertAll(list.Select("", "LINK"), r => (object)r["NUM_DOC"]));
             Assert.Equal(23000m, list.Rows[1]["SUMMA"]);
@@ -54,7 +54,7 @@ namespace Service.Tests
         [Fact]
         public void GetBksVersion_ReleaseNumberOfTheProjectSetting()
         {
-            ServerQueryResult result = WebServiceTests.Service().GetBksVersion(ConnectionString("admin"));
+            ServerQueryResult result = WebServiceTests.Service().GetBksVersion(ConnectionString());
 
             Assert.Equal("7.12.3", result.Data);
         }
@@ -62,7 +62,7 @@ namespace Service.Tests
         [Fact]
         public void GetDates_PeriodOfTheSettingsAsJson()
         {
-            ServerQueryResult result = WebServiceTests.Service().GetDates(ConnectionString("admin"));
+            ServerQueryResult result = WebServiceTests.Service().GetDates(ConnectionString());
 
             string json = System.Text.Encoding.Unicode.GetString(Zipper.Decompress((byte[])result.Data));
             Assert.Equal("{\"current\":\"20260315\",\"begin\":\"20260101\",\"end\":\"20261231\",\"cded\":1,\"list\":1}", json);
@@ -73,9 +73,9 @@ namespace Service.Tests
         {
             KSSmartService service = WebServiceTests.Service();
 
-            Assert.True(service.GetUserSqueryAccess("103", ConnectionString("admin"), "admin").Success);
-            Assert.False(service.GetUserSqueryAccess("103", ConnectionString("admin"), "buh").Success);
-            Assert.True(service.GetUserSqueryAccess("102", ConnectionString("admin"), "buh").Success);
+            Assert.True(service.GetUserSqueryAccess("103", ConnectionString(), "admin").Success);
+            Assert.False(service.GetUserSqueryAccess("103", ConnectionString(), "buh").Success);
+            Assert.True(service.GetUserSqueryAccess("102", ConnectionString(), "buh").Success);
         }
     }
 }
