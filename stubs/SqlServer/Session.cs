@@ -95,8 +95,7 @@ namespace SqlServerStandIn
             ushort status = 0;
             try
             {
-                var scope = new Scope();
-                foreach (var st in Parse(sql)) if (Run(st, scope) == Flow.Return) break;
+                RunText(sql, new Scope());
             }
             catch (SqlError e) { WriteError(e); status = TokenWriter.DoneError; }
             catch (Exception e) { WriteError(Internal(e)); status = TokenWriter.DoneError; }
@@ -115,7 +114,7 @@ namespace SqlServerStandIn
                     for (int i = 2; i < pars.Count; i++) scope.Vars[pars[i].Name] = new Var(pars[i].Type, pars[i].Value);
                     try
                     {
-                        foreach (var st in Parse((string)pars[0].Value)) if (Run(st, scope) == Flow.Return) break;
+                        RunText((string)pars[0].Value, scope);
                     }
                     finally
                     {
@@ -179,6 +178,20 @@ namespace SqlServerStandIn
             }
             foreach (var b in ((TSqlScript)frag).Batches)
                 foreach (var st in b.Statements) yield return st;
+        }
+
+        /// <summary>Runs the statements of a T-SQL text up to a RETURN.</summary>
+        void RunText(string sql, Scope sc)
+        {
+            foreach (var st in Parse(sql)) if (Run(st, sc) == Flow.Return) break;
+        }
+
+        /// <summary>Runs a T-SQL text one level down (EXEC of a string, sp_execute, sp_executesql).</summary>
+        void RunNested(string sql, Scope sc)
+        {
+            depth++;
+            try { RunText(sql, sc); }
+            finally { depth--; }
         }
 
         // ---------------- statements ----------------
@@ -608,11 +621,7 @@ namespace SqlServerStandIn
         {
             if (spec.ExecutableEntity is ExecutableStringList sl)
             {
-                string text = string.Concat(sl.Strings.Select(x => Convert.ToString(Eval(x, sc))));
-                depth++;
-                var scope = new Scope();
-                try { foreach (var st in Parse(text)) if (Run(st, scope) == Flow.Return) break; }
-                finally { depth--; }
+                RunNested(string.Concat(sl.Strings.Select(x => Convert.ToString(Eval(x, sc)))), new Scope());
                 return;
             }
             var pr = (ExecutableProcedureReference)spec.ExecutableEntity;
@@ -639,10 +648,7 @@ namespace SqlServerStandIn
             {
                 int handle = Convert.ToInt32(args[0].Value);
                 if (handle < 1 || handle > prepared.Count) throw new SqlError(8179, 16, 2, "Could not find prepared statement with handle " + handle + ".");
-                var inner = new Scope();
-                depth++;
-                try { foreach (var st in Parse(prepared[handle - 1])) if (Run(st, inner) == Flow.Return) break; }
-                finally { depth--; }
+                RunNested(prepared[handle - 1], new Scope());
                 return;
             }
             if (name.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase))
@@ -654,9 +660,7 @@ namespace SqlServerStandIn
                     var (dn, dt) = args[i].Name != null ? declared.First(x => x.Item1.Equals(args[i].Name, StringComparison.OrdinalIgnoreCase)) : declared[i - 2];
                     inner.Vars[dn] = new Var(dt, dt.Store(args[i].Value));
                 }
-                depth++;
-                try { foreach (var st in Parse((string)args[0].Value)) if (Run(st, inner) == Flow.Return) break; }
-                finally { depth--; }
+                RunNested((string)args[0].Value, inner);
                 return;
             }
             int rs = Call(FindRoutine(name), args);
