@@ -707,19 +707,9 @@ namespace SqlServerStandIn
                 else throw new SqlError(201, 16, 4, "Procedure or function '" + r.Name + "' expects parameter '" + p.VariableName.Value + "', which was not supplied.") { Procedure = r.Name };
                 scope.Vars[p.VariableName.Value] = new Var(type, type.Store(v));
             }
-            depth++;
-            try
-            {
-                RunList(r.Body, scope);
-            }
-            catch (SqlError e)
-            {
-                if (string.IsNullOrEmpty(e.Procedure)) e.Procedure = r.Name;
-                throw;
-            }
+            try { RunBody(r, scope); }
             finally
             {
-                depth--;
                 foreach (var t in scope.TempTables) if (TableExists(t)) Exec("DROP TABLE temp." + Translator.Quote(t));
             }
             for (int i = 0; i < r.Params.Count; i++)
@@ -737,6 +727,13 @@ namespace SqlServerStandIn
                 object v = i < args.Length ? args[i] : r.Params[i].Value != null ? Eval(r.Params[i].Value, scope) : null;
                 scope.Vars[r.Params[i].VariableName.Value] = new Var(type, type.Store(v));
             }
+            RunBody(r, scope);
+            return r.Returns.Store(scope.FunctionResult);
+        }
+
+        /// <summary>Runs a routine's body one level down; an error that names no procedure is given the routine's name.</summary>
+        void RunBody(Routine r, Scope scope)
+        {
             depth++;
             try { RunList(r.Body, scope); }
             catch (SqlError e)
@@ -745,7 +742,6 @@ namespace SqlServerStandIn
                 throw;
             }
             finally { depth--; }
-            return r.Returns.Store(scope.FunctionResult);
         }
 
         // ---------------- SQLite ----------------
