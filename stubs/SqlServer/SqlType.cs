@@ -238,10 +238,9 @@ namespace SqlServerStandIn
             }
         }
 
-        /// <summary>Writes a value (as SQLite keeps it) in this type's TDS row format.</summary>
+        /// <summary>Writes a value already converted to this type (Store) in this type's TDS row format.</summary>
         public void WriteValue(BinaryWriter w, object v)
         {
-            v = Store(v);
             switch (Name)
             {
                 case "int": case "bigint": case "smallint": case "tinyint":

@@ -64,7 +64,7 @@ namespace SqlServerStandIn
         {
             W.Write((byte)0xAC); W.Write((ushort)ordinal); BVarChar(name); W.Write((byte)0x01);
             W.Write(0u); W.Write((ushort)0x0009);
-            type.WriteTypeInfo(W); type.WriteValue(W, value);
+            type.WriteTypeInfo(W); type.WriteValue(W, type.Store(value));
         }
 
         public byte[] Bytes() { W.Flush(); return ms.ToArray(); }
