@@ -499,8 +499,7 @@ namespace SqlServerStandIn
         {
             var t = new Translator(this, sc);
             build(t);
-            Query(t.Sql, t.Args.ToArray(), null, null);
-            DoneStatement(raw.sqlite3_changes(db), true);
+            DoneStatement(Query(t.Sql, t.Args.ToArray(), null, null), true);
         }
 
         void RunInsert(InsertSpecification ins, Scope sc)
