@@ -67,7 +67,6 @@ namespace SqlServerStandIn
 
         public bool IsString => Name == "varchar" || Name == "nvarchar" || Name == "char" || Name == "nchar";
         public bool IsUnicode => Name == "nvarchar" || Name == "nchar";
-        public bool IsInteger => Name == "int" || Name == "bigint" || Name == "smallint" || Name == "tinyint" || Name == "bit";
         public bool IsDate => Name == "datetime" || Name == "smalldatetime" || Name == "date";
         public bool IsExact => Name == "decimal" || Name == "numeric" || Name == "money" || Name == "smallmoney";
 
