@@ -141,11 +141,7 @@ namespace SqlServerStandIn
             if (qs.FromClause != null)
             {
                 B.Append(" FROM ");
-                for (int i = 0; i < qs.FromClause.TableReferences.Count; i++)
-                {
-                    if (i > 0) B.Append(", ");
-                    Table(qs.FromClause.TableReferences[i]);
-                }
+                Tables(qs.FromClause.TableReferences);
             }
             if (qs.WhereClause != null) { B.Append(" WHERE "); Bool(qs.WhereClause.SearchCondition); }
             if (qs.GroupByClause != null)
@@ -209,6 +205,11 @@ namespace SqlServerStandIn
             }
         }
 
+        void Tables(IList<TableReference> ts)
+        {
+            for (int i = 0; i < ts.Count; i++) { if (i > 0) B.Append(", "); Table(ts[i]); }
+        }
+
         /// <summary>Writes a function body in place, its parameters standing for the caller's argument expressions.</summary>
         void InlineRoutine(Routine r, IList<ScalarExpression> args, Action body)
         {
@@ -254,8 +255,7 @@ namespace SqlServerStandIn
                     {
                         if (i > 0) B.Append(", ");
                         B.Append("(");
-                        var cv = vals.RowValues[i].ColumnValues;
-                        for (int k = 0; k < cv.Count; k++) { if (k > 0) B.Append(", "); Expr(cv[k]); }
+                        List(vals.RowValues[i].ColumnValues);
                         B.Append(")");
                     }
                     break;
@@ -287,7 +287,7 @@ namespace SqlServerStandIn
             if (from.Count > 0)
             {
                 B.Append(" FROM ");
-                for (int i = 0; i < from.Count; i++) { if (i > 0) B.Append(", "); Table(from[i]); }
+                Tables(from);
             }
             if (u.WhereClause != null) { B.Append(" WHERE "); Bool(u.WhereClause.SearchCondition); }
         }
@@ -305,7 +305,7 @@ namespace SqlServerStandIn
                 string.Equals(n.Alias?.Value, target, StringComparison.OrdinalIgnoreCase) || string.Equals(n.SchemaObject.BaseIdentifier.Value, target, StringComparison.OrdinalIgnoreCase));
             string real = own?.SchemaObject.BaseIdentifier.Value ?? target;
             B.Append("DELETE FROM " + Quote(real) + " WHERE rowid IN (SELECT " + Quote(target) + ".rowid FROM ");
-            for (int i = 0; i < d.FromClause.TableReferences.Count; i++) { if (i > 0) B.Append(", "); Table(d.FromClause.TableReferences[i]); }
+            Tables(d.FromClause.TableReferences);
             if (d.WhereClause != null) { B.Append(" WHERE "); Bool(d.WhereClause.SearchCondition); }
             B.Append(")");
         }
