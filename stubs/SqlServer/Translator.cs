@@ -266,13 +266,17 @@ namespace SqlServerStandIn
             }
         }
 
+        /// <summary>The table of a FROM list that an UPDATE/DELETE target names, by its alias or its name.</summary>
+        static NamedTableReference OwnTable(IEnumerable<TableReference> from, string target) =>
+            from.OfType<NamedTableReference>().FirstOrDefault(n =>
+                string.Equals(n.Alias?.Value, target, StringComparison.OrdinalIgnoreCase)
+                || string.Equals(n.SchemaObject.BaseIdentifier.Value, target, StringComparison.OrdinalIgnoreCase));
+
         public void Update(UpdateSpecification u)
         {
             string target = TargetName(u.Target), real = target, alias = null;
             var from = u.FromClause?.TableReferences.ToList() ?? new List<TableReference>();
-            var own = from.OfType<NamedTableReference>().FirstOrDefault(n =>
-                string.Equals(n.Alias?.Value, target, StringComparison.OrdinalIgnoreCase)
-                || string.Equals(n.SchemaObject.BaseIdentifier.Value, target, StringComparison.OrdinalIgnoreCase));
+            var own = OwnTable(from, target);
             if (own != null) { real = own.SchemaObject.BaseIdentifier.Value; alias = own.Alias?.Value; from.Remove(own); }
             B.Append("UPDATE " + Quote(real) + (alias != null ? " AS " + Quote(alias) : "") + " SET ");
             for (int i = 0; i < u.SetClauses.Count; i++)
@@ -301,8 +305,7 @@ namespace SqlServerStandIn
                 if (d.WhereClause != null) { B.Append(" WHERE "); Bool(d.WhereClause.SearchCondition); }
                 return;
             }
-            var own = d.FromClause.TableReferences.OfType<NamedTableReference>().FirstOrDefault(n =>
-                string.Equals(n.Alias?.Value, target, StringComparison.OrdinalIgnoreCase) || string.Equals(n.SchemaObject.BaseIdentifier.Value, target, StringComparison.OrdinalIgnoreCase));
+            var own = OwnTable(d.FromClause.TableReferences, target);
             string real = own?.SchemaObject.BaseIdentifier.Value ?? target;
             B.Append("DELETE FROM " + Quote(real) + " WHERE rowid IN (SELECT " + Quote(target) + ".rowid FROM ");
             Tables(d.FromClause.TableReferences);
