@@ -206,7 +206,7 @@ namespace SqlServerStandIn
 
         // ---------- TDS encoding ----------
 
-        static readonly byte[] Collation = { 0x19, 0x04, 0xD0, 0x00, 0x00 };   // LCID 1049, case-insensitive, code page 1251
+        internal static readonly byte[] Collation = { 0x19, 0x04, 0xD0, 0x00, 0x00 };   // LCID 1049, case-insensitive, code page 1251
 
         public bool IsPlp => (IsString || Name == "varbinary" || Name == "binary") && (Length < 0 || Length > (IsUnicode ? 4000 : 8000)) || Name == "xml";
 

@@ -219,7 +219,7 @@ namespace SqlServerStandIn
             session = new Session(server, user, database);
             w.EnvChange(1, database, "master");
             var coll = new TokenWriter();
-            coll.W.Write((byte)7); coll.W.Write((byte)5); coll.W.Write(new byte[] { 0x19, 0x04, 0xD0, 0x00, 0x00 }); coll.W.Write((byte)0);
+            coll.W.Write((byte)7); coll.W.Write((byte)5); coll.W.Write(SqlType.Collation); coll.W.Write((byte)0);
             byte[] cb = coll.Bytes();
             w.W.Write((byte)0xE3); w.W.Write((ushort)cb.Length); w.W.Write(cb);
             w.EnvChange(2, "us_english", "");
