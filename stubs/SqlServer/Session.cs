@@ -274,8 +274,11 @@ namespace SqlServerStandIn
                     foreach (var o in dt.Objects)
                     {
                         string n = o.BaseIdentifier.Value;
-                        if (dt.IsIfExists && !TableExists(n)) continue;
-                        if (!TableExists(n)) throw new SqlError(3701, 11, 5, "Cannot drop the table '" + n + "', because it does not exist or you do not have permission.");
+                        if (!TableExists(n))
+                        {
+                            if (dt.IsIfExists) continue;
+                            throw new SqlError(3701, 11, 5, "Cannot drop the table '" + n + "', because it does not exist or you do not have permission.");
+                        }
                         Exec("DROP TABLE " + Translator.Quote(n));
                     }
                     return Flow.Next;
