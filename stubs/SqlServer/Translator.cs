@@ -582,8 +582,8 @@ namespace SqlServerStandIn
                 case ConvertCall c: return Session.TypeOf(c.DataType);
                 case TryCastCall c: return Session.TypeOf(c.DataType);
                 case TryConvertCall c: return Session.TypeOf(c.DataType);
-                case LeftFunctionCall l: return Infer(l.Parameters[0], ctx) is SqlType t1 && t1.IsString ? t1 : SqlType.VarChar(8000);
-                case RightFunctionCall r: return Infer(r.Parameters[0], ctx) is SqlType t2 && t2.IsString ? t2 : SqlType.VarChar(8000);
+                case LeftFunctionCall l: return StringOf(l.Parameters[0], ctx);
+                case RightFunctionCall r: return StringOf(r.Parameters[0], ctx);
                 // Like SQL Server: the branch type of highest precedence, strings as long as the longest branch
                 case SearchedCaseExpression sce: return Widest(sce.WhenClauses.Select(w => w.ThenExpression).Append(sce.ElseExpression), ctx);
                 case SimpleCaseExpression sic: return Widest(sic.WhenClauses.Select(w => w.ThenExpression).Append(sic.ElseExpression), ctx);
@@ -627,7 +627,7 @@ namespace SqlServerStandIn
                                     return t;
                                 }
                             case "ltrim": case "rtrim": case "upper": case "lower": case "replace": case "substring":
-                                return Infer(f.Parameters[0], ctx) is SqlType t3 && t3.IsString ? t3 : SqlType.VarChar(8000);
+                                return StringOf(f.Parameters[0], ctx);
                             case "str": return SqlType.VarChar(10);
                             case "getdate": return new SqlType("datetime");
                             case "user_name": case "suser_sname": case "db_name": return SqlType.NVarChar(128);
@@ -640,6 +640,9 @@ namespace SqlServerStandIn
                 default: return null;
             }
         }
+
+        /// <summary>Type of a string function: its first argument's string type, else varchar(8000).</summary>
+        SqlType StringOf(ScalarExpression e, QuerySpecification ctx) => Infer(e, ctx) is SqlType t && t.IsString ? t : SqlType.VarChar(8000);
 
         SqlType Widest(IEnumerable<ScalarExpression> es, QuerySpecification ctx)
         {
