@@ -46,16 +46,21 @@ namespace SqlServerStandIn
             var b = new TokenWriter();
             b.W.Write(e.Number); b.W.Write((byte)e.State); b.W.Write((byte)e.Class);
             b.UsVarChar(e.Message); b.BVarChar(Server.ServerName); b.BVarChar(e.Procedure); b.W.Write(e.Line);
-            byte[] body = b.Bytes();
-            W.Write((byte)(info ? 0xAB : 0xAA)); W.Write((ushort)body.Length); W.Write(body);
+            Token((byte)(info ? 0xAB : 0xAA), b);
         }
 
         public void EnvChange(byte type, string newValue, string oldValue)
         {
             var b = new TokenWriter();
             b.W.Write(type); b.BVarChar(newValue); b.BVarChar(oldValue);
-            byte[] body = b.Bytes();
-            W.Write((byte)0xE3); W.Write((ushort)body.Length); W.Write(body);
+            Token(0xE3, b);
+        }
+
+        /// <summary>A token with a two-byte length: ERROR/INFO, ENVCHANGE, LOGINACK.</summary>
+        public void Token(byte type, TokenWriter body)
+        {
+            byte[] b = body.Bytes();
+            W.Write(type); W.Write((ushort)b.Length); W.Write(b);
         }
 
         public void ReturnStatus(int value) { W.Write((byte)0x79); W.Write(value); }
@@ -220,14 +225,12 @@ namespace SqlServerStandIn
             w.EnvChange(1, database, "master");
             var coll = new TokenWriter();
             coll.W.Write((byte)7); coll.W.Write((byte)5); coll.W.Write(SqlType.Collation); coll.W.Write((byte)0);
-            byte[] cb = coll.Bytes();
-            w.W.Write((byte)0xE3); w.W.Write((ushort)cb.Length); w.W.Write(cb);
+            w.Token(0xE3, coll);
             w.EnvChange(2, "us_english", "");
             var ack = new TokenWriter();
             ack.W.Write((byte)1); ack.W.Write(new byte[] { 0x74, 0x00, 0x00, 0x04 });
             ack.BVarChar("Microsoft SQL Server"); ack.W.Write(new byte[] { 15, 0, 0x07, 0xD0 });
-            byte[] ab = ack.Bytes();
-            w.W.Write((byte)0xAD); w.W.Write((ushort)ab.Length); w.W.Write(ab);
+            w.Token(0xAD, ack);
             if (requested >= 512 && requested <= 32767) packetSize = requested;
             w.EnvChange(4, packetSize.ToString(), "4096");
             w.Done(0xFD, 0, 0);
