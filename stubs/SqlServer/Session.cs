@@ -76,7 +76,7 @@ namespace SqlServerStandIn
         /// <summary>What sp_reset_connection does: drops the session's temp tables and SET options.</summary>
         public void Reset()
         {
-            foreach (var t in TempTableNames()) Exec("DROP TABLE temp.\"" + t + "\"");
+            foreach (var t in TempTableNames()) Exec("DROP TABLE temp." + Translator.Quote(t));
             noCount = false;
         }
 
