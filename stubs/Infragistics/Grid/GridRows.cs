@@ -73,8 +73,6 @@ namespace Infragistics.Win.UltraWinGrid
 		public int Index { get; internal set; }
 		public UltraGridBand Band { get { return m_grid.DisplayLayout.Bands[0]; } }
 		public ShowExpansionIndicator ExpansionIndicator { get; set; }
-		// Whether the user may edit the row's cells (the code still can).
-		public Activation Activation { get; set; }
 
 		public CellsCollection Cells
 		{

@@ -5,7 +5,6 @@ using System.ComponentModel;
 
 namespace Infragistics.Win.UltraWinGrid
 {
-	public enum Activation { AllowEdit, ActivateOnly, NoEdit, Disabled }
 	public enum AllowAddNew { Default, No, Yes, TemplateOnBottom, TemplateOnTop, TemplateOnTopWithTabRepeat, FixedAddRowOnTop, FixedAddRowOnBottom }
 	public enum AllowColMoving { Default, NotAllowed, WithinBand, WithinGroup }
 	public enum AllowColSizing { Default, None, Free, Synchronized }

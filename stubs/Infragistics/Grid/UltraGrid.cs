@@ -74,7 +74,6 @@ namespace Infragistics.Win.UltraWinGrid
 					BeginInvoke(new MethodInvoker(delegate { ShowListEditor(cell); }));
 					return;
 				}
-				e.Cancel = cell != null && cell.Row.Activation != Activation.AllowEdit;
 			};
 			m_view.CellClick += delegate(object sender, DataGridViewCellEventArgs e)
 			{
@@ -924,7 +923,7 @@ namespace Infragistics.Win.UltraWinGrid
 		private bool IsListCell(int rowIndex, int columnIndex, out UltraGridCell cell)
 		{
 			cell = CellAt(rowIndex, columnIndex);
-			return cell != null && CellKind(cell.Column) == "list" && !m_view.Columns[columnIndex].ReadOnly && cell.Row.Activation == Activation.AllowEdit;
+			return cell != null && CellKind(cell.Column) == "list" && !m_view.Columns[columnIndex].ReadOnly;
 		}
 
 		// Raises CellDataError; true when a handler took over the message.
