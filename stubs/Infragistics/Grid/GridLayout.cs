@@ -337,8 +337,6 @@ namespace Infragistics.Win.UltraWinGrid
 			get { return m_visiblePosition < 0 ? m_column.Index : m_visiblePosition; }
 			set { m_visiblePosition = value; m_column.OnChanged(); }
 		}
-
-		internal bool HasVisiblePosition { get { return m_visiblePosition >= 0; } }
 	}
 
 	public class UltraGridColumn
@@ -369,8 +367,6 @@ namespace Infragistics.Win.UltraWinGrid
 		internal DataColumn DataColumn { get; set; }
 		// Where an unbound column was inserted (-1: after the bound ones).
 		internal int InsertIndex { get; set; }
-		// The view's column index showing this column.
-		internal int ViewIndex { get; set; }
 		// Position among the columns in display order.
 		internal int VisibleIndex { get; set; }
 

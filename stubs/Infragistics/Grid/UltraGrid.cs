@@ -727,7 +727,6 @@ namespace Infragistics.Win.UltraWinGrid
 			{
 				UltraGridColumn column = m_viewColumns[i];
 				DataGridViewColumn viewColumn = m_view.Columns[i];
-				column.ViewIndex = i;
 				viewColumn.HeaderText = column.Header.Caption;
 				viewColumn.Visible = !column.Hidden;
 				viewColumn.MinimumWidth = Math.Max(2, column.MinWidth);
