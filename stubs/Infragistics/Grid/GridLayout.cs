@@ -679,37 +679,21 @@ namespace Infragistics.Win.UltraWinGrid
 		public SummaryType SummaryType { get; private set; }
 		public UltraGridColumn SourceColumn { get; private set; }
 		public string DisplayFormat { get; set; }
-		public ICustomSummaryCalculator CustomSummaryCalculator { get; set; }
 
 		// The summary over the given rows, formatted with DisplayFormat.
 		internal string Compute(IList<UltraGridRow> rows)
 		{
-			object value;
-			if (SummaryType == SummaryType.Custom && CustomSummaryCalculator != null)
+			decimal sum = 0;
+			foreach (UltraGridRow row in rows)
 			{
-				CustomSummaryCalculator.BeginCustomSummary(this, null);
-				foreach (UltraGridRow row in rows)
-					CustomSummaryCalculator.AggregateCustomSummary(this, row);
-				value = CustomSummaryCalculator.EndCustomSummary(this, null);
+				object v = row.Cells[SourceColumn].Value;
+				if (v == null || v == DBNull.Value)
+					continue;
+				decimal d;
+				if (v is IConvertible && decimal.TryParse(Convert.ToString(v), out d))
+					sum += d;
 			}
-			else
-			{
-				decimal sum = 0;
-				int count = 0;
-				foreach (UltraGridRow row in rows)
-				{
-					object v = row.Cells[SourceColumn].Value;
-					if (v == null || v == DBNull.Value)
-						continue;
-					decimal d;
-					if (v is IConvertible && decimal.TryParse(Convert.ToString(v), out d))
-					{
-						sum += d;
-						count++;
-					}
-				}
-				value = SummaryType == SummaryType.Count ? (object)rows.Count : sum;
-			}
+			object value = SummaryType == SummaryType.Count ? (object)rows.Count : sum;
 			return string.Format(DisplayFormat ?? "{0}", value);
 		}
 	}
