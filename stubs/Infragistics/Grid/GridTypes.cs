@@ -46,9 +46,8 @@ namespace Infragistics.Win.UltraWinGrid
 
 	public class CellDataErrorEventArgs : EventArgs
 	{
-		public CellDataErrorEventArgs() { RaiseErrorEvent = true; StayInEditMode = true; }
+		public CellDataErrorEventArgs() { RaiseErrorEvent = true; }
 		public bool RaiseErrorEvent { get; set; }
-		public bool StayInEditMode { get; set; }
 	}
 
 	public class BeforeRowsDeletedEventArgs : CancelEventArgs
@@ -72,9 +71,8 @@ namespace Infragistics.Win.UltraWinGrid
 
 	public class InitializeRowEventArgs : EventArgs
 	{
-		public InitializeRowEventArgs(UltraGridRow row, bool reInitialize) { Row = row; ReInitialize = reInitialize; }
+		public InitializeRowEventArgs(UltraGridRow row) { Row = row; }
 		public UltraGridRow Row { get; private set; }
-		public bool ReInitialize { get; private set; }
 	}
 
 	public delegate void CellEventHandler(object sender, CellEventArgs e);

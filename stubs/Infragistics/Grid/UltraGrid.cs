@@ -321,7 +321,7 @@ namespace Infragistics.Win.UltraWinGrid
 			RefreshView();
 			foreach (UltraGridRow row in created)
 				if (InitializeRow != null)
-					InitializeRow(this, new InitializeRowEventArgs(row, false));
+					InitializeRow(this, new InitializeRowEventArgs(row));
 			// Like the binding's current position: when the active row goes, or the first row comes,
 			// the row at that position becomes active.
 			if (m_activeRow == null && m_rows.Count > 0 && (lost != null || activeIndex == 0))

@@ -21,8 +21,6 @@ namespace Infragistics.Win.UltraWinTree
 
 	public class SelectEventArgs : EventArgs
 	{
-		public SelectEventArgs(SelectedNodesCollection newSelections) { NewSelections = newSelections; }
-		public SelectedNodesCollection NewSelections { get; private set; }
 	}
 
 	public delegate void AfterNodeChangedEventHandler(object sender, NodeEventArgs e);

@@ -304,7 +304,7 @@ namespace Infragistics.Win.UltraWinTree
 			else
 				m_selected.Remove(node);
 			if (AfterSelect != null)
-				AfterSelect(this, new SelectEventArgs(m_selected));
+				AfterSelect(this, new SelectEventArgs());
 		}
 
 		internal void OnAfterCheck(UltraTreeNode node)
@@ -447,7 +447,7 @@ namespace Infragistics.Win.UltraWinTree
 			m_activeNode = node;
 			m_selected.Set(node);
 			if (AfterSelect != null)
-				AfterSelect(this, new SelectEventArgs(m_selected));
+				AfterSelect(this, new SelectEventArgs());
 		}
 
 		private void View_MouseDown(object sender, MouseEventArgs e)
