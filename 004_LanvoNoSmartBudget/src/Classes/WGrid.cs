@@ -78,7 +78,6 @@ namespace LanvoNo.SmartBudget.Classes
 				if (ultraColumn == null)
 					continue;
 				ultraColumn.Hidden = !column.Visible;
-				ultraColumn.Header.Caption = column.Title;
 				switch (column.AspType)
 				{
 					case "gc_datetime":
