@@ -139,7 +139,7 @@ namespace LanvoNo.SmartBudget.Classes
 		/// </summary>
 		private static void Download(KSSmartService service, string code, string targetPath)
 		{
-			string userName = new System.Data.SqlClient.SqlConnectionStringBuilder(SmartClientSettings.ConnectionString).UserID;
+			string userName = SmartClientSettings.UserName;
 			string url = string.Format("{0}/temp/dicts/{1}/{2}_view.zip",
 				service.Url.Substring(0, service.Url.LastIndexOf("/")), userName, code);
 			string zipPath = targetPath + ".zip";
