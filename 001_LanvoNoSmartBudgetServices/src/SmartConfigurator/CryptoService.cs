@@ -78,11 +78,6 @@ namespace LanvoNo.SmartBudget.WelraLor.SmartConfigurator
                 }
                 result.Success = true;
             }
-            catch (SqlException e)
-            {
-                Logger.Error("Ошибка сохранения ЭЦП", e);
-                result.ErrorMessage = e.Message;
-            }
             catch (Exception e)
             {
                 Logger.Error("Ошибка сохранения ЭЦП", e);
