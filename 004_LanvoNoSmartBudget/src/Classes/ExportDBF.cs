@@ -90,7 +90,7 @@ namespace LanvoNo.SmartBudget.Forms
 			sb.AppendLine(string.Format("C2={0}", pathDbf));
 			// Запрос данных всегда к c_data.dbf, как в серверной выгрузке.
 			sb.AppendLine(string.Format("D2={0}", "select * from c_data.dbf"));
-			File.WriteAllText(Path.Combine(pathDbf.Replace('\\', Path.DirectorySeparatorChar), "v_report.ini"), sb.ToString(), Encoding.Default);
+			File.WriteAllText(Path.Combine(pathDbf, "v_report.ini"), sb.ToString(), Encoding.Default);
 		}
 
 		#region Запись dbf
