@@ -119,8 +119,6 @@ namespace Infragistics.Win.UltraWinDataSource
 			m_owner = owner;
 		}
 
-		public int Count { get { return m_columns.Count; } }
-
 		public UltraDataColumn this[int index] { get { return m_columns[index]; } }
 
 		public UltraDataColumn this[string key]
@@ -192,10 +190,6 @@ namespace Infragistics.Win.UltraWinDataSource
 		{
 			m_owner = owner;
 		}
-
-		public int Count { get { return m_rows.Count; } }
-
-		public UltraDataRow this[int index] { get { return m_rows[index]; } }
 
 		public UltraDataRow Add()
 		{

@@ -91,10 +91,6 @@ namespace Infragistics.Excel
 	{
 		private readonly List<Worksheet> m_sheets = new List<Worksheet>();
 
-		public int Count { get { return m_sheets.Count; } }
-
-		public Worksheet this[int index] { get { return m_sheets[index]; } }
-
 		public Worksheet Add(string name)
 		{
 			Worksheet sheet = new Worksheet(name);

@@ -488,11 +488,6 @@ namespace Infragistics.Win.UltraWinGrid
 			return m_columns.IndexOf(column);
 		}
 
-		public bool Exists(string key)
-		{
-			return IndexOf(key) >= 0;
-		}
-
 		// A column of the grid's own (filled by the code), or a preset for a data column of this key.
 		public UltraGridColumn Add(string key, string caption)
 		{
@@ -618,8 +613,6 @@ namespace Infragistics.Win.UltraWinGrid
 
 		public int Count { get { return m_columns.Count; } }
 
-		public UltraGridColumn this[int index] { get { return m_columns[index]; } }
-
 		public int Add(UltraGridColumn column, bool descending)
 		{
 			column.SetSortIndicator(descending ? SortIndicator.Descending : SortIndicator.Ascending);
@@ -709,8 +702,6 @@ namespace Infragistics.Win.UltraWinGrid
 		}
 
 		public int Count { get { return m_items.Count; } }
-
-		public SummarySettings this[int index] { get { return m_items[index]; } }
 
 		public SummarySettings Add(string key, SummaryType summaryType, UltraGridColumn sourceColumn)
 		{

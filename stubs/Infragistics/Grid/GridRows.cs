@@ -25,11 +25,6 @@ namespace Infragistics.Win.UltraWinGrid
 
 		public UltraGridRow this[int index] { get { return List[index]; } }
 
-		public int IndexOf(UltraGridRow row)
-		{
-			return List.IndexOf(row);
-		}
-
 		public IEnumerable GetRowEnumerator(GridRowType rowType, UltraGridBand band, UltraGridBand parentBand)
 		{
 			return new List<UltraGridRow>(List);
@@ -138,8 +133,6 @@ namespace Infragistics.Win.UltraWinGrid
 		}
 
 		private ColumnsCollection Columns { get { return m_row.Band.Columns; } }
-
-		public int Count { get { return Columns.Count; } }
 
 		public UltraGridCell this[int index] { get { return this[Columns[index]]; } }
 
@@ -331,8 +324,6 @@ namespace Infragistics.Win.UltraWinGrid
 		}
 
 		public int Count { get { return m_grid.GetSelectedRows().Count; } }
-
-		public UltraGridRow this[int index] { get { return m_grid.GetSelectedRows()[index]; } }
 
 		public IEnumerator<UltraGridRow> GetEnumerator()
 		{

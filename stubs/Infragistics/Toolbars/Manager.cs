@@ -96,12 +96,6 @@ namespace Infragistics.Win.UltraWinToolbars
 			m_manager = manager;
 		}
 
-		// The toolbar with the key, or null.
-		public UltraToolbar this[string key]
-		{
-			get { return List.Find(t => t.Key == key); }
-		}
-
 		public int Add(UltraToolbar toolbar)
 		{
 			toolbar.Manager = m_manager;

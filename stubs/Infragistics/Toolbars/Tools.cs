@@ -58,7 +58,6 @@ namespace Infragistics.Win.UltraWinToolbars
 					m_appearance = new Infragistics.Win.Appearance();
 				return m_appearance;
 			}
-			set { m_appearance = value; }
 		}
 	}
 
@@ -314,11 +313,6 @@ namespace Infragistics.Win.UltraWinToolbars
 				int index = IndexOf(key);
 				return index < 0 ? null : List[index];
 			}
-		}
-
-		public bool Exists(string key)
-		{
-			return IndexOf(key) >= 0;
 		}
 
 		public int IndexOf(string key)

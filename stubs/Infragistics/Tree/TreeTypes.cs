@@ -113,12 +113,6 @@ namespace Infragistics.Win.UltraWinTree
 			return m_images.Count - 1;
 		}
 
-		public void Clear()
-		{
-			m_images.Clear();
-			OnChanged();
-		}
-
 		private void OnChanged()
 		{
 			if (Changed != null)

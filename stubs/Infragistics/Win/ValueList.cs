@@ -74,11 +74,6 @@ namespace Infragistics.Win
 			OnChanged();
 		}
 
-		public int IndexOf(ValueListItem item)
-		{
-			return List.IndexOf(item);
-		}
-
 		private void OnChanged()
 		{
 			if (Changed != null)
