@@ -1,5 +1,5 @@
 // Stand-in for the payment-order scanner reader library (native vendor DLL, no scanner here).
-// The "paper tray" is a folder under the user's profile: each read takes the oldest *.xml file
+// The "paper tray" is a folder under the user's profile: each read takes the first *.xml file by name
 // from ApsReader/in (the recognised document as the reader returns it) and moves it to ApsReader/done.
 using System;
 using System.IO;
