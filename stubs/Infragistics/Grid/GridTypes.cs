@@ -52,15 +52,12 @@ namespace Infragistics.Win.UltraWinGrid
 
 	public class BeforeRowsDeletedEventArgs : CancelEventArgs
 	{
-		public BeforeRowsDeletedEventArgs(UltraGridRow[] rows, bool displayPromptMsg) { Rows = rows; DisplayPromptMsg = displayPromptMsg; }
-		public UltraGridRow[] Rows { get; private set; }
+		public BeforeRowsDeletedEventArgs(bool displayPromptMsg) { DisplayPromptMsg = displayPromptMsg; }
 		public bool DisplayPromptMsg { get; set; }
 	}
 
 	public class DoubleClickCellEventArgs : EventArgs
 	{
-		public DoubleClickCellEventArgs(UltraGridCell cell) { Cell = cell; }
-		public UltraGridCell Cell { get; private set; }
 	}
 
 	public class InitializeLayoutEventArgs : EventArgs

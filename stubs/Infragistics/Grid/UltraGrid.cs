@@ -401,7 +401,7 @@ namespace Infragistics.Win.UltraWinGrid
 
 		internal bool DeleteRows(UltraGridRow[] rows, bool displayPrompt)
 		{
-			BeforeRowsDeletedEventArgs args = new BeforeRowsDeletedEventArgs(rows, displayPrompt);
+			BeforeRowsDeletedEventArgs args = new BeforeRowsDeletedEventArgs(displayPrompt);
 			if (BeforeRowsDeleted != null)
 				BeforeRowsDeleted(this, args);
 			if (args.Cancel)
@@ -1022,9 +1022,8 @@ namespace Infragistics.Win.UltraWinGrid
 
 		private void View_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
 		{
-			UltraGridCell cell = CellAt(e.RowIndex, e.ColumnIndex);
-			if (cell != null && DoubleClickCell != null)
-				DoubleClickCell(this, new DoubleClickCellEventArgs(cell));
+			if (DoubleClickCell != null && CellAt(e.RowIndex, e.ColumnIndex) != null)
+				DoubleClickCell(this, new DoubleClickCellEventArgs());
 		}
 
 		private void View_ColumnHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
