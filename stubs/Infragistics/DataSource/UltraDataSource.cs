@@ -105,7 +105,6 @@ namespace Infragistics.Win.UltraWinDataSource
 		internal DataColumn DataColumn { get; private set; }
 
 		public string Key { get { return DataColumn.ColumnName; } }
-		public Type DataType { get { return DataColumn.DataType; } }
 		public DefaultableBoolean ReadOnly { get; set; }
 	}
 
