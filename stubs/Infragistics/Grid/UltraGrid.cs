@@ -147,7 +147,7 @@ namespace Infragistics.Win.UltraWinGrid
 		public UltraGridRow ActiveRow
 		{
 			get { return m_activeRow; }
-			set { Activate(value, value == null ? null : FirstVisibleCell(value)); }
+			set { Activate(value, value == null ? null : FirstVisibleCell(value), true); }
 		}
 
 		public UltraGridCell ActiveCell
@@ -162,7 +162,7 @@ namespace Infragistics.Win.UltraWinGrid
 					m_activeCell = null;
 					return;
 				}
-				Activate(value.Row, value);
+				Activate(value.Row, value, true);
 			}
 		}
 
@@ -426,14 +426,16 @@ namespace Infragistics.Win.UltraWinGrid
 			return true;
 		}
 
-		private void Activate(UltraGridRow row, UltraGridCell cell)
+		// Makes the row and cell active; syncView moves the view's current cell there too.
+		private void Activate(UltraGridRow row, UltraGridCell cell, bool syncView)
 		{
 			UltraGridRow previous = m_activeRow;
 			if (previous != null && previous != row && UpdateMode != UpdateMode.OnUpdate)
 				previous.Update();
 			m_activeRow = row;
 			m_activeCell = cell;
-			SyncViewCurrentCell();
+			if (syncView)
+				SyncViewCurrentCell();
 			if (previous != row && row != null && AfterRowActivate != null)
 				AfterRowActivate(this, EventArgs.Empty);
 		}
@@ -1009,15 +1011,8 @@ namespace Infragistics.Win.UltraWinGrid
 			if (m_syncing > 0 || m_view.CurrentCell == null)
 				return;
 			UltraGridCell cell = CellAt(m_view.CurrentCell.RowIndex, m_view.CurrentCell.ColumnIndex);
-			if (cell == null)
-				return;
-			UltraGridRow previous = m_activeRow;
-			if (previous != null && previous != cell.Row && UpdateMode != UpdateMode.OnUpdate)
-				previous.Update();
-			m_activeRow = cell.Row;
-			m_activeCell = cell;
-			if (previous != cell.Row && AfterRowActivate != null)
-				AfterRowActivate(this, EventArgs.Empty);
+			if (cell != null)
+				Activate(cell.Row, cell, false);
 		}
 
 		private void View_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
