@@ -385,7 +385,7 @@ namespace Infragistics.Win.UltraWinGrid
 				dataRow = m_list.Table.NewRow();
 				foreach (UltraGridColumn column in m_layout.Bands[0].Columns)
 					if (column.DataColumn != null && column.DefaultCellValue != null)
-						dataRow[column.DataColumn] = ConvertValue(column.DefaultCellValue, column.DataType, column.ValueList);
+						dataRow[column.DataColumn] = ConvertValue(column.DefaultCellValue, column.DataType);
 				m_list.Table.Rows.Add(dataRow);
 			}
 			UltraGridRow row;
@@ -505,7 +505,7 @@ namespace Infragistics.Win.UltraWinGrid
 
 		internal void SetCellValue(UltraGridCell cell, object value, bool fromUser)
 		{
-			object newValue = ConvertValue(value, cell.Column.DataType, null);
+			object newValue = ConvertValue(value, cell.Column.DataType);
 			if (object.Equals(newValue, cell.RawValue) && fromUser)
 				return;
 			BeforeCellUpdateEventArgs args = new BeforeCellUpdateEventArgs(cell, newValue);
@@ -526,7 +526,7 @@ namespace Infragistics.Win.UltraWinGrid
 
 		// Converts a value to the column's type: "True"/"False" and 1/0 for check boxes, the culture's
 		// formats for text; null and empty text become DBNull.
-		internal static object ConvertValue(object value, Type type, IValueList valueList)
+		internal static object ConvertValue(object value, Type type)
 		{
 			if (value == null || value == DBNull.Value)
 				return DBNull.Value;
@@ -947,7 +947,7 @@ namespace Infragistics.Win.UltraWinGrid
 			Type type = cell.EffectiveStyle == ColumnStyle.DateTime || cell.EffectiveStyle == ColumnStyle.Date ? typeof(DateTime) : cell.Column.DataType;
 			try
 			{
-				ConvertValue(text, type, null);
+				ConvertValue(text, type);
 			}
 			catch (Exception)
 			{
