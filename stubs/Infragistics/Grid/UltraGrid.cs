@@ -988,15 +988,7 @@ namespace Infragistics.Win.UltraWinGrid
 				object value = checkCell.EditingCellFormattedValue;
 				if (object.Equals(value, checkCell.Value))
 					return;
-				try
-				{
-					SetCellValue(cell, value, true);
-				}
-				catch (Exception ex)
-				{
-					if (!RaiseDataError())
-						MessageBox.Show("Не удалось изменить значение ячейки: " + ex.Message, "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Error);
-				}
+				PushViewValue(cell, value);
 			}
 			else if (m_view.IsCurrentCellDirty)
 				m_view.CommitEdit(DataGridViewDataErrorContexts.Commit);
