@@ -691,7 +691,7 @@ namespace Infragistics.Win.UltraWinGrid
 						m_viewColumns.Add(column);
 					}
 				}
-				UpdateViewColumns(band);
+				UpdateViewColumns(band, columns);
 				m_view.RowCount = m_viewColumns.Count == 0 ? 0 : m_rows.Count + (HasTemplateRow ? 1 : 0);
 			}
 			finally
@@ -704,7 +704,8 @@ namespace Infragistics.Win.UltraWinGrid
 			m_footer.Invalidate();
 		}
 
-		private void UpdateViewColumns(UltraGridBand band)
+		// Sets the view from the band; order: the band's columns in display order, hidden ones too.
+		private void UpdateViewColumns(UltraGridBand band, List<UltraGridColumn> order)
 		{
 			DataGridViewSelectionMode selection = band.EffectiveCellClickAction == CellClickAction.RowSelect
 				? DataGridViewSelectionMode.FullRowSelect : DataGridViewSelectionMode.RowHeaderSelect;
@@ -717,7 +718,6 @@ namespace Infragistics.Win.UltraWinGrid
 			m_view.AutoSizeColumnsMode = m_layout.AutoFitStyle == AutoFitStyle.ResizeAllColumns
 				? DataGridViewAutoSizeColumnsMode.Fill : DataGridViewAutoSizeColumnsMode.None;
 			bool gridReadOnly = m_layout.Override.AllowUpdate == DefaultableBoolean.False;
-			List<UltraGridColumn> order = band.Columns.InDisplayOrder(true);
 			UltraGridColumn last = null;
 			for (int i = 0; i < order.Count; i++)
 			{
