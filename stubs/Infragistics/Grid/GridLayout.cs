@@ -145,7 +145,7 @@ namespace Infragistics.Win.UltraWinGrid
 		public void SaveAsXml(string fileName)
 		{
 			if (m_grid != null)
-				m_grid.ReadViewLayout();
+				m_grid.ApplyLayoutNow();
 			XmlDocument doc = new XmlDocument();
 			XmlElement root = doc.CreateElement("GridLayout");
 			doc.AppendChild(root);

@@ -750,12 +750,6 @@ namespace Infragistics.Win.UltraWinGrid
 			}
 		}
 
-		// Brings the view up to date before the layout is read.
-		internal void ReadViewLayout()
-		{
-			ApplyLayoutNow();
-		}
-
 		internal void RefreshRow(UltraGridRow row)
 		{
 			if (row.Index >= 0 && row.Index < m_view.RowCount)
