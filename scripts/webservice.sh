@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# Starts or stops the web service (001) in its host: nginx-light on 127.0.0.1:1428 in front of
+# Starts or stops the web service (001) in its host: nginx-light on 127.0.0.1:1428 (WEBSERVICE_PORT) in front of
 # mono-fastcgi-server4 (127.0.0.1, port WEBSERVICE_FCGI_PORT, default 9428), virtual path /KSSmartService.
 # Builds nothing: lays the site out from 001's Release build under run/web (git-ignored).
 # Usage: scripts/webservice.sh start|stop
@@ -9,7 +9,7 @@ ROOT=$(pwd)
 SITE="$ROOT/run/web"
 STATE="$ROOT/run/webservice"
 BIN="$ROOT/001_LanvoNoSmartBudgetServices/bin/Release/net48"
-PORT=1428
+PORT=${WEBSERVICE_PORT:-1428}
 FCGI_PORT=${WEBSERVICE_FCGI_PORT:-9428}
 URL="http://127.0.0.1:$PORT/KSSmartService/KSSmartService.asmx"
 

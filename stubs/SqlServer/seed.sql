@@ -55,7 +55,7 @@ INSERT INTO s_obj_fields (object, kind, orders, field_data, title, visible, data
 -- Properties of an object (GET_OBJECT_FIELDS' fourth set)
 CREATE TABLE s_obj_props (object int, prop_code varchar(100), value varchar(255))
 INSERT INTO s_obj_props (object, prop_code, value) VALUES
- (10, 'TITLE', N'Платежное поручение'), (10, 'ALIAS', 'PP'),
+ (10, 'TITLE', N'Платежное поручение'), (10, 'ALIAS', 'PLAT'),
  (11, 'TITLE', N'Заявка на расход'), (11, 'ALIAS', 'ZR'),
  (30, 'TITLE', N'Бюджет муниципального образования')
 
@@ -161,8 +161,8 @@ INSERT INTO s_pers_account (link, account, name) VALUES
 -- Budget classification fields (get_bk_fields): the KBK column of the payment order's lines
 CREATE TABLE s_bk_fields (tab int, orders int, obj_code varchar(100), field_alias varchar(100), field_data varchar(100), title varchar(255), asp_type varchar(30), dictionary_code varchar(100), dictionary_column_list varchar(255), dictionary_fields_list varchar(255))
 INSERT INTO s_bk_fields (tab, orders, obj_code, field_alias, field_data, title, asp_type, dictionary_code, dictionary_column_list, dictionary_fields_list) VALUES
- (0, 1, 'COLUMN_BK_KBK', 'PP_STR', 'kbk', N'КБК', 'gc_textbox', 'DICTIONARY_KBK', 'kbk', 'CODE'),
- (0, 2, 'COLUMN_BK_SUMMA', 'PP_STR', 'summa', N'Сумма', 'gc_moneybox', NULL, NULL, NULL)
+ (0, 1, 'COLUMN_BK_KBK', 'PLAT_STR', 'kbk', N'КБК', 'gc_textbox', 'DICTIONARY_KBK', 'kbk', 'CODE'),
+ (0, 2, 'COLUMN_BK_SUMMA', 'PLAT_STR', 'summa', N'Сумма', 'gc_moneybox', NULL, NULL, NULL)
 
 -- Deleting documents (DeleteDocuments): the removal SQL also reports per link whether it was deleted (del) and an
 -- HTML report (htmlcode)
@@ -182,13 +182,13 @@ CREATE TABLE s_obj_controls (object int, orders int, obj_code varchar(100), asp_
   dictionary_column_list varchar(1000), dictionary_fields_list varchar(1000))
 INSERT INTO s_obj_controls (object, orders, obj_code, asp_type, field_alias, field_data, field_key, title, visible, read_only,
   dictionary_code, dictionary_column_list, dictionary_fields_list) VALUES
- (10, 1, 'column_doc_pp_num_doc', 'textbox', 'pp', 'NUM_DOC', '', N'Номер', 1, 0, '', '', ''),
- (10, 2, 'column_doc_pp_date_doc', 'datetime', 'pp', 'DATE_DOC', '', N'Дата', 1, 0, '', '', ''),
- (10, 3, 'column_doc_pp_summa', 'moneybox', 'pp', 'SUMMA', '', N'Сумма', 1, 0, '', '', ''),
- (10, 4, 'column_doc_pp_note', 'textbox', 'pp', 'NOTE', '', N'Назначение платежа', 1, 0, '', '', ''),
- (10, 5, 'grid_doc_pp_str', 'grid', 'pp_str', '', '', N'Расшифровка', 1, 0, '', '', ''),
- (10, 6, 'column_doc_pp_str_kbk', 'gc_textbox', 'pp_str', 'KBK', '', N'КБК', 1, 0, '', '', ''),
- (10, 7, 'column_doc_pp_str_summa', 'gc_moneybox', 'pp_str', 'SUMMA', '', N'Сумма', 1, 0, '', '', ''),
+ (10, 1, 'column_doc_pp_num_doc', 'textbox', 'plat', 'NUM_DOC', '', N'Номер', 1, 0, '', '', ''),
+ (10, 2, 'column_doc_pp_date_doc', 'datetime', 'plat', 'DATE_DOC', '', N'Дата', 1, 0, '', '', ''),
+ (10, 3, 'column_doc_pp_summa', 'moneybox', 'plat', 'SUMMA', '', N'Сумма', 1, 0, '', '', ''),
+ (10, 4, 'column_doc_pp_note', 'textbox', 'plat', 'NOTE', '', N'Назначение платежа', 1, 0, '', '', ''),
+ (10, 5, 'grid_doc_pp_str', 'grid', 'plat_str', '', '', N'Расшифровка', 1, 0, '', '', ''),
+ (10, 6, 'column_doc_pp_str_kbk', 'gc_textbox', 'plat_str', 'KBK', '', N'КБК', 1, 0, '', '', ''),
+ (10, 7, 'column_doc_pp_str_summa', 'gc_moneybox', 'plat_str', 'SUMMA', '', N'Сумма', 1, 0, '', '', ''),
  (11, 1, 'column_doc_zr_num_doc', 'textbox', 'zr', 'NUM_DOC', '', N'Номер', 1, 0, '', '', ''),
  (11, 2, 'column_doc_zr_date_doc', 'datetime', 'zr', 'DATE_DOC', '', N'Дата', 1, 0, '', '', ''),
  (11, 3, 'column_doc_zr_summa', 'moneybox', 'zr', 'SUMMA', '', N'Сумма', 1, 0, '', '', ''),

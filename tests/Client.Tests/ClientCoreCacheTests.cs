@@ -51,7 +51,7 @@ namespace Client.Tests
 
             // A draft saved in LOCALDOCS is listed with its negative link and deleted only locally.
             DataSet draft = schema.ValuesSchema.Copy();
-            draft.Tables["pp"].Rows[0]["num_doc"] = "Черновик";
+            draft.Tables["plat"].Rows[0]["num_doc"] = "Черновик";
             string link = DocumentList.GetNewLocalLink("DOCUMENTS_PP");
             string path = DocumentList.GetLocalDocumentPath("DOCUMENTS_PP", link);
             LanvoNo.SmartBudget.WelraLor.ObjectSerializer.Serialize(path, draft);

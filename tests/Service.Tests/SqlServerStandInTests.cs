@@ -35,7 +35,7 @@ namespace Service.Tests
             Assert.Equal("DOCUMENTS_PP", schema.ObjectProperties.Tables["ObjectProperties"].Rows[0]["CODE"]);
             Assert.Equal(5, schema.ObjectFields.Tables["view"].Rows.Count);
             Assert.Equal("TITLE", schema.ObjectFields.Tables["property"].Rows[0]["PROP_CODE"]);
-            DataRow template = schema.DocumentValues.Tables["pp"].Rows[0];
+            DataRow template = schema.DocumentValues.Tables["plat"].Rows[0];
             Assert.Equal(-1, template["link"]);
             Assert.Equal(new DateTime(2026, 3, 15), template["date_doc"]);
             DataRow summa = schema.SchemaTables.Tables["1"].Select("ColumnName = 'summa'")[0];
