@@ -31,6 +31,7 @@ layout() {
   cp -f "$BIN"/*.dll "$BIN"/*.pdb "$SITE/bin/"
   cp -f 001_LanvoNoSmartBudgetServices/KSSmartService.asmx 001_LanvoNoSmartBudgetServices/web.config \
         001_LanvoNoSmartBudgetServices/log.config "$SITE/"
+  cp -f 001_LanvoNoSmartBudgetServices/Settings/*.xslt "$SITE/Settings/"
   mkdir -p "$STATE/nginx/logs" "$STATE/nginx/tmp"
   cat > "$STATE/nginx/nginx.conf" <<CONF
 daemon off;

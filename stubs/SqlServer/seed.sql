@@ -225,3 +225,9 @@ INSERT INTO s_objects (link, code, name, object, type) VALUES
 CREATE TABLE s_settings_rec (object int, field varchar(100), users int, record int)
 INSERT INTO s_settings_rec (object, field, users, record) VALUES (36, 'USED_VALUES_02', 5, 1)
 -- ===== issue 11: end =====
+
+-- ===== issue 16 (registry print and EOD file): begin =====
+-- Tool of the payment orders' list: the EOD file ("посылка", J19) of the chosen orders
+INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, tag, icon, access, first_in_group, visibility, object_var) VALUES
+ ('DOCUMENTS_PP', 1600, 'DOC_EOD_TXT', NULL, N'Посылка', 'BUTTON', 'SmartBudget.GetEodFileTxt(DOC_SCHEMA, LINK, LINKS,DOC_LIST)', NULL, 1, 1, 1, NULL)
+-- ===== issue 16: end =====

@@ -69,6 +69,27 @@ namespace Client.Tests
         }
 
         [Fact]
+        public void HasLocalDocuments_DraftOfServerDocument_KeepsItsServerLink()
+        {
+            // PrintReestr warns on the server links left after the negative ones are dropped.
+            DocumentList list = BoundGateList(new UltraGrid());
+            string link = list.ServerDocList.Select("NUM_DOC = '2'")[0]["LINK"].ToString();
+            string other = list.ServerDocList.Select("NUM_DOC = '3'")[0]["LINK"].ToString();
+            Document draft = new Document(list.Schema, link, list);
+            draft.SaveToLocal(false);
+            try
+            {
+                Assert.True(Utils.HasLocalDocuments(list.Schema, new[] { other, link }));
+                Assert.True(Utils.HasLocalDocuments(list.Schema, new[] { draft.Link }));
+                Assert.False(Utils.HasLocalDocuments(list.Schema, new[] { other }));
+            }
+            finally
+            {
+                draft.DeleteFromCache();
+            }
+        }
+
+        [Fact]
         public void DocumentList_TickAll_LinksAreTheTickedRows()
         {
             // "Отметка -> Отметить все" (GridSelectAll) ticks the list's CHECKED column; LINKS are the ticked rows.

@@ -86,7 +86,7 @@ namespace LanvoNo.SmartBudget.Classes
 		/// <summary>
 		/// Линки локальных документов объекта
 		/// </summary>
-		private static List<string> GetLocalLinks(string objectCode)
+		internal static List<string> GetLocalLinks(string objectCode)
 		{
 			List<string> links = new List<string>();
 			string prefix = objectCode + "#";

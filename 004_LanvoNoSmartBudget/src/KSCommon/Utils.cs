@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Data;
 using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
@@ -89,11 +90,25 @@ namespace LanvoNo.SmartBudget.KSCommon
 		}
 
 		/// <summary>
-		/// Есть ли среди ссылок локальные документы списка.
+		/// Есть ли среди документов версия в локальном кэше схемы, еще не сохраненная на сервер: черновик
+		/// (отрицательная ссылка) или черновик документа сервера (его ссылка в колонке link заголовка черновика).
 		/// </summary>
 		public static bool HasLocalDocuments( DocumentSchema schema, string[] links )
 		{
-			return HasNegativeLinks( links );
+			if(links == null)
+				return false;
+			string code = schema.ObjectProperties.Code;
+			foreach(string localLink in DocumentList.GetLocalLinks( code ))
+			{
+				if(Array.IndexOf( links, localLink ) >= 0)
+					return true;
+				DataTable header = DocumentData.GetHeaderTable( ObjectSerializer.Deserialize(
+					DocumentList.GetLocalDocumentPath( code, localLink ), typeof( DataSet ) ) as DataSet );
+				if(header != null && header.Rows.Count > 0 && header.Columns.Contains( "link" )
+					&& Array.IndexOf( links, header.Rows[0]["link"].ToString() ) >= 0)
+					return true;
+			}
+			return false;
 		}
 
 		#endregion
