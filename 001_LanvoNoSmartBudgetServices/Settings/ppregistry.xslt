@@ -6,7 +6,7 @@
   <xsl:output method="html" encoding="utf-8"/>
   <xsl:template match="/reestr">
     <html>
-      <head><meta http-equiv="Content-Type" content="text/html; charset=utf-8"/><title>Реестр платежных документов</title></head>
+      <head><title>Реестр платежных документов</title></head>
       <body>
         <h3>Реестр платежных документов</h3>
         <table border="1" cellspacing="0" cellpadding="3">
