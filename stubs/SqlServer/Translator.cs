@@ -101,9 +101,12 @@ namespace SqlServerStandIn
         }
 
         HashSet<string> assignedNames;
+        QuerySpecification spec;   // the query being written: CONVERT finds its source column's type there
 
         void Spec(QuerySpecification qs)
         {
+            var savedSpec = spec;
+            spec = qs;
             if (qs.ForClause != null && !(qs.ForClause is XmlForClause && ForXmlAllowed)) throw NotSupported(qs.ForClause);
             ForXmlAllowed = false;
             var savedAssigned = assignedNames;
@@ -157,6 +160,7 @@ namespace SqlServerStandIn
             if (qs.HavingClause != null) { B.Append(" HAVING "); Bool(qs.HavingClause.SearchCondition); }
             OrderBy(qs.OrderByClause);
             if (qs.TopRowFilter != null) { B.Append(" LIMIT "); Expr(qs.TopRowFilter.Expression); }
+            spec = savedSpec;
         }
 
         int LiveIndex(string name)
@@ -437,7 +441,7 @@ namespace SqlServerStandIn
             Expr(value);
             B.Append(", '" + Session.TypeOf(type) + "', ");
             if (style != null) Expr(style); else B.Append("0");
-            B.Append(", '" + (Infer(value, null)?.ToString() ?? "") + "')");
+            B.Append(", '" + (Infer(value, spec)?.ToString() ?? "") + "')");
         }
 
         static readonly Dictionary<string, string> Builtins = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)

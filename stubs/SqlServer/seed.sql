@@ -225,3 +225,34 @@ INSERT INTO s_objects (link, code, name, object, type) VALUES
 CREATE TABLE s_settings_rec (object int, field varchar(100), users int, record int)
 INSERT INTO s_settings_rec (object, field, users, record) VALUES (36, 'USED_VALUES_02', 5, 1)
 -- ===== issue 11: end =====
+
+-- ===== issue 22 (analytic signs and break reasons): begin =====
+-- Analytic signs: the kinds a document object has (s_analitic), the signs a document carries (s_doc_analitic; auto = 1
+-- when the automat set it, so its undo takes only those back) and the automat's rules (s_analitic_rule: the sign goes to
+-- the object's documents whose sum reaches min_summa and whose purpose is like note_like, each where given)
+CREATE TABLE s_analitic (link int, object int, name varchar(255))
+INSERT INTO s_analitic (link, object, name) VALUES
+ (2201, 10, N'Крупный платеж'),
+ (2202, 10, N'Расходы на связь'),
+ (2203, 10, N'Проверено казначейством'),
+ (2204, 11, N'Первоочередная заявка')
+CREATE TABLE s_doc_analitic (link_doc int, analitic int, auto int)
+INSERT INTO s_doc_analitic (link_doc, analitic, auto) VALUES (1, 2203, 0), (3, 2203, 0)
+CREATE TABLE s_analitic_rule (automat varchar(100), analitic int, min_summa money, note_like varchar(100))
+INSERT INTO s_analitic_rule (automat, analitic, min_summa, note_like) VALUES
+ ('AUTOMAT_ANALITIC', 2201, 10000, NULL),
+ ('AUTOMAT_ANALITIC', 2202, NULL, N'%связи%')
+-- Break reasons of documents: who (s_users.uid) and when
+CREATE TABLE s_doc_break (link_doc int, reason varchar(255), users int, date_break datetime)
+INSERT INTO s_doc_break (link_doc, reason, users, date_break) VALUES
+ (2, N'Превышен лимит бюджетных обязательств', 5, '2026-02-11'),
+ (3, N'Неверный код бюджетной классификации', 6, '2026-03-02'),
+ (3, N'Не указано основание платежа', 5, '2026-03-03')
+INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, tag, icon, access, first_in_group, visibility, object_var) VALUES
+ ('DOCUMENTS_PP', 2200, 'DOC_ANALITIC', NULL, N'Аналитические признаки', 'POPUP', NULL, NULL, 0, 1, 1, NULL),
+ ('DOCUMENTS_PP', 2201, 'DOC_ANALITIC_SET', 'DOC_ANALITIC', N'Установить признаки', 'BUTTON', 'SmartBudget.SetAnaliticSigns(LINK, LINKS, FORM, CODE)', NULL, 2, 0, 1, NULL),
+ ('DOCUMENTS_PP', 2202, 'DOC_ANALITIC_RUN', 'DOC_ANALITIC', N'Проставить автоматически', 'BUTTON', 'SmartBudget.RunAnaliticSigns(LINK, LINKS, FORM, DOC_LIST)', NULL, 2, 0, 1, NULL),
+ ('DOCUMENTS_PP', 2203, 'DOC_ANALITIC_UNDO', 'DOC_ANALITIC', N'Отменить автоматическую простановку', 'BUTTON', 'SmartBudget.UndoAnaliticSigns(LINK, LINKS, FORM, DOC_LIST)', NULL, 2, 0, 1, NULL),
+ ('DOCUMENTS_PP', 2204, 'DOC_ANALITIC_RESET', 'DOC_ANALITIC', N'Сбросить признаки', 'BUTTON', 'SmartBudget.ResetAnaliticSigns(LINK, LINKS, FORM, DOC_LIST)', NULL, 2, 0, 1, NULL),
+ ('DOCUMENTS_PP', 2205, 'DOC_BREAK_REASON', NULL, N'Причины браковки', 'BUTTON', 'SmartBudget.ViewBreakReason(LINK, LINKS)', NULL, 1, 0, 1, NULL)
+-- ===== issue 22: end =====
