@@ -231,6 +231,7 @@ INSERT INTO s_settings_rec (object, field, users, record) VALUES (36, 'USED_VALU
 INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, tag, icon, access, first_in_group, visibility, object_var) VALUES
  ('DOCUMENTS_PP', 1600, 'DOC_EOD_TXT', NULL, N'Посылка', 'BUTTON', 'SmartBudget.GetEodFileTxt(DOC_SCHEMA, LINK, LINKS,DOC_LIST)', NULL, 1, 1, 1, NULL)
 -- ===== issue 16: end =====
+
 -- ===== issue 22 (analytic signs and break reasons): begin =====
 -- Analytic signs: the kinds a document object has (s_analitic), the signs a document carries (s_doc_analitic; auto = 1
 -- when the automat set it, so its undo takes only those back) and the automat's rules (s_analitic_rule: the sign goes to
