@@ -225,3 +225,49 @@ INSERT INTO s_objects (link, code, name, object, type) VALUES
 CREATE TABLE s_settings_rec (object int, field varchar(100), users int, record int)
 INSERT INTO s_settings_rec (object, field, users, record) VALUES (36, 'USED_VALUES_02', 5, 1)
 -- ===== issue 11: end =====
+
+-- ===== issue 24 (document settings: window, users, settings tree, simple and reference properties): begin =====
+-- The list's and the report's "Настройка" tools carry the tag FormDocumentList / FormNewReport turn into the document
+-- settings; the navigator offers the settings of single NASTR objects too.
+UPDATE doc_menu SET tag = 'SmartBudget.Settings' WHERE tool_key IN ('DOC_SETTINGS', 'REP_SETTINGS')
+INSERT INTO gate (link, object, object_var, name) VALUES
+ (2401, 31, NULL, N'Текущая дата'),
+ (2402, 36, NULL, N'Лицевой счет по умолчанию')
+INSERT INTO web_nav (link, link_up, name, orders) VALUES (2401, 3, NULL, 2401), (2402, 3, NULL, 2402)
+-- Rights of the users: system administrator (adm_sys), administrator of the workplace (adm_arm)
+CREATE TABLE s_user_roles (uid int, adm_sys int, adm_arm int)
+INSERT INTO s_user_roles (uid, adm_sys, adm_arm) VALUES (5, 1, 1), (6, 0, 0)
+-- Fields of the payment order with settings of their own: children of the document in its settings tree
+INSERT INTO s_objects (link, code, name, object, type) VALUES
+ (2410, 'COLUMN_DOC_PP_NUM_DOC', N'Номер', 10, 'COLUMN'),
+ (2411, 'COLUMN_DOC_PP_SUMMA', N'Сумма', 10, 'COLUMN')
+-- Property descriptions (admin_Obj_Prop_Value): code = the field its values have in s_settings (users 0 = the
+-- common value), type (VARCHAR, INT, BIT, DATETIME, CASE with its '#'-separated options, REFER with the dictionary
+-- object obj_dict), allow 2 = a common value only, 4 = users may have their own; grp = the group it is shown under
+CREATE TABLE s_obj_prop_desc (object int, code varchar(100), name varchar(255), data_type varchar(30), options varchar(1000),
+  obj_dict int, allow int, grp varchar(255))
+INSERT INTO s_obj_prop_desc (object, code, name, data_type, options, obj_dict, allow, grp) VALUES
+ (10, 'NUM_PREFIX', N'Префикс номера', 'VARCHAR', NULL, NULL, 4, NULL),
+ (10, 'PRINT_COPIES', N'Число экземпляров', 'INT', NULL, NULL, 4, N'Печать'),
+ (10, 'SIGN_MODE', N'Подписи', 'CASE', N'Одна подпись#Две подписи', NULL, 4, N'Печать'),
+ (2410, 'AUTO_NUMBER', N'Нумеровать автоматически', 'BIT', NULL, NULL, 2, NULL),
+ (2411, 'REQUIRED', N'Обязательное поле', 'BIT', NULL, NULL, 2, NULL),
+ (31, 'DATE_VALUE', N'Текущая дата', 'DATETIME', NULL, NULL, 4, NULL),
+ (34, 'BIT_VALUE', N'Менять текущую дату', 'BIT', NULL, NULL, 2, NULL),
+ (36, 'USED_VALUES_02', N'Лицевые счета', 'REFER', NULL, 41, 4, NULL)
+INSERT INTO s_settings (object, field, users, value) VALUES
+ (10, 'PRINT_COPIES', 0, '2'),
+ (10, 'SIGN_MODE', 0, '2'),
+ (2410, 'AUTO_NUMBER', 0, '1'),
+ (2411, 'REQUIRED', 0, '1'),
+ (36, 'USED_VALUES_02', 5, N'03901000010 Администрация муниципального образования'),
+ (41, 'CLOSE_CODE', 0, 'LINK'),
+ (41, 'MSG_SEL_NONE', 0, N'"Не выбрано"'),
+ (41, 'MSG_SEL_ONE', 0, N'caccount+[ ]+name'),
+ (41, 'MSG_SEL_SOME', 0, N'"Выбрано счетов: "'),
+ (41, 'MSG_SEL_ALL', 0, N'"Все счета"')
+-- The personal accounts as a reference property shows them: the fields with flag 8, the tick first
+UPDATE s_obj_fields SET visible = 9 WHERE object = 41 AND kind = 'view'
+INSERT INTO s_obj_fields (object, kind, orders, field_data, title, visible, data_type, width) VALUES
+ (41, 'view', 0, 'CHECKED', '', 8, 'int', 30)
+-- ===== issue 24: end =====
