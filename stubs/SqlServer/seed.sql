@@ -260,7 +260,6 @@ INSERT INTO s_settings (object, field, users, value) VALUES
  (10, 'SIGN_MODE', 0, '2'),
  (2410, 'AUTO_NUMBER', 0, '1'),
  (2411, 'REQUIRED', 0, '1'),
- (36, 'USED_VALUES_02', 5, N'03901000010 Администрация муниципального образования'),
  (41, 'CLOSE_CODE', 0, 'LINK'),
  (41, 'MSG_SEL_NONE', 0, N'"Не выбрано"'),
  (41, 'MSG_SEL_ONE', 0, N'caccount+[ ]+name'),
