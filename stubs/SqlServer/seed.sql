@@ -262,6 +262,7 @@ INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, ta
  ('DOCUMENTS_PP', 2204, 'DOC_ANALITIC_RESET', 'DOC_ANALITIC', N'Сбросить признаки', 'BUTTON', 'SmartBudget.ResetAnaliticSigns(LINK, LINKS, FORM, DOC_LIST)', NULL, 2, 0, 1, NULL),
  ('DOCUMENTS_PP', 2205, 'DOC_BREAK_REASON', NULL, N'Причины браковки', 'BUTTON', 'SmartBudget.ViewBreakReason(LINK, LINKS)', NULL, 1, 0, 1, NULL)
 -- ===== issue 22: end =====
+
 -- ===== issue 24 (document settings: window, users, settings tree, simple and reference properties): begin =====
 -- The list's and the report's "Настройка" tools carry the tag FormDocumentList / FormNewReport turn into the document
 -- settings; the navigator offers the settings of single NASTR objects too.
