@@ -27,10 +27,12 @@ stop_pid() {
 
 layout() {
   [ -f "$BIN/LanvoNo.SmartBudget.Services.dll" ] || { echo "webservice: $BIN is not built (dotnet build SmartBudget.slnx -c Release)"; return 1; }
-  mkdir -p "$SITE/bin" "$SITE/NEW_REP/MODULES" "$SITE/TEMP/OUT" "$SITE/Settings" "$SITE/uploads" "$SITE/temp/dicts" "$SITE/logs"
+  mkdir -p "$SITE/bin" "$SITE/TEMP/OUT" "$SITE/Settings" "$SITE/uploads" "$SITE/temp/dicts" "$SITE/logs"
   cp -f "$BIN"/*.dll "$BIN"/*.pdb "$SITE/bin/"
   cp -f 001_LanvoNoSmartBudgetServices/KSSmartService.asmx 001_LanvoNoSmartBudgetServices/web.config \
         001_LanvoNoSmartBudgetServices/log.config "$SITE/"
+  # Report templates, the report generator workbook and its modules (NEW_REP), zipped for the client on request
+  cp -rf 001_LanvoNoSmartBudgetServices/NEW_REP "$SITE/"
   mkdir -p "$STATE/nginx/logs" "$STATE/nginx/tmp"
   cat > "$STATE/nginx/nginx.conf" <<CONF
 daemon off;
@@ -50,6 +52,8 @@ http {
   fastcgi_read_timeout 3600s;
   server {
     listen 127.0.0.1:$PORT;
+    # IIS finds files whatever their case: the client downloads modules.zip, which PrepareModules writes as MODULES.zip
+    location = /KSSmartService/TEMP/OUT/modules.zip { alias $SITE/TEMP/OUT/MODULES.zip; }
     location /KSSmartService/ {
       fastcgi_pass 127.0.0.1:$FCGI_PORT;
       include /etc/nginx/fastcgi_params;

@@ -1383,7 +1383,7 @@ namespace LanvoNo.SmartBudget.Services
           DataSet dataSet = new DataSet();
           try
           {
-             using (SqlConnection con = new SqlConnection(connectionString.ToLower().Replace("connect timeout=1", "connect timeout=1000000")))
+             using (SqlConnection con = new SqlConnection(System.Text.RegularExpressions.Regex.Replace(connectionString.ToLower(), "connect timeout=1(?!\\d)", "connect timeout=1000000")))
              {
                 con.Open();
                 SqlDataAdapter sda = new SqlDataAdapter(strComm, con);

@@ -225,3 +225,121 @@ INSERT INTO s_objects (link, code, name, object, type) VALUES
 CREATE TABLE s_settings_rec (object int, field varchar(100), users int, record int)
 INSERT INTO s_settings_rec (object, field, users, record) VALUES (36, 'USED_VALUES_02', 5, 1)
 -- ===== issue 11: end =====
+
+-- ===== issue 17 (reports and queries, printing a document): begin =====
+-- Kinds of query rows and their properties: object_var rows of a query (link_self = the query) are settings
+-- (SQUERY_NASTR), filters (SQUERY_OTBOR), a user's filter set (SQUERY_FILTER with SQUERY_USER_OTBOR rows, link_state
+-- = the filter) and variants (SQUERY_USER_VARIANT); their properties are object_var_values rows, the records a
+-- filter holds are object_var_records rows. SQUERY_SQL is the query's text: {1}, {2}, ... stand for the values
+-- M_EXEC_SQUERY gets in order (the settings sorted by code, then one user filter link per filter, 0 = none chosen).
+INSERT INTO s_objects (link, code, name, object, type) VALUES
+ (1700, 'SQUERY_FILTER', N'Пользовательский фильтр', NULL, 'PROPERTY'),
+ (1701, 'SQUERY_OTBOR', N'Отбор запроса', NULL, 'PROPERTY'),
+ (1702, 'SQUERY_USER_OTBOR', N'Отбор пользователя', NULL, 'PROPERTY'),
+ (1703, 'SQUERY_OTBOR_CHECK', N'Отбор задан', NULL, 'PROPERTY'),
+ (1704, 'SQUERY_OTBOR_VALUE', N'Значение отбора', NULL, 'PROPERTY'),
+ (1705, 'SQUERY_USER_VARIANT', N'Вариант запроса', NULL, 'PROPERTY'),
+ (1706, 'SQUERY_USE_VARIANT', N'Использовать варианты', NULL, 'PROPERTY'),
+ (1707, 'SQUERY_REPORT', N'Шаблон отчета', NULL, 'PROPERTY'),
+ (1708, 'QUERY_REPORT', N'Шаблон отчета (старый конструктор)', NULL, 'PROPERTY'),
+ (1709, 'SQUERY_NASTR', N'Настройка запроса', NULL, 'PROPERTY'),
+ (1710, 'SQUERY_NASTR_CODE', N'Параметр настройки', NULL, 'PROPERTY'),
+ (1711, 'SQUERY_NASTR_OBJECT', N'Элемент настройки', NULL, 'PROPERTY'),
+ (1712, 'SQUERY_NASTR_VALUE', N'Значение настройки', NULL, 'PROPERTY'),
+ (1713, 'SQUERY_NASTR_SAVE', N'Сохранять значение', NULL, 'PROPERTY'),
+ (1714, 'SQUERY_KEY', N'Параметр отбора', NULL, 'PROPERTY'),
+ (1715, 'SQUERY_OTBOR_DICTIONARY', N'Справочник отбора', NULL, 'PROPERTY'),
+ (1716, 'SQUERY_SQL', N'Текст запроса', NULL, 'PROPERTY'),
+ (1717, 'SQUERY_FIELD_CODE', N'Поле группировки', NULL, 'PROPERTY'),
+ (1720, 'QUERY_PP_REGISTRY', N'Реестр платежных поручений', 2, 'QUERY')
+
+-- Balances of the personal accounts by budget classification code: the data of the query "Остатки на счетах"
+CREATE TABLE s_rest (account int, kbk varchar(20), date_rest datetime, summa money)
+INSERT INTO s_rest (account, kbk, date_rest, summa) VALUES
+ (1, '90101040000000000244', '2026-01-01', 120000), (1, '90101040000000000244', '2026-02-03', -1500.50),
+ (1, '90101040000000000112', '2026-01-01', 45000), (1, '90101040000000000112', '2026-03-01', -780.25),
+ (2, '90101130000000000852', '2026-01-01', 8000), (2, '90101040000000000244', '2026-02-10', 60000)
+
+-- The queries: the two of the navigator's "Запросы" get their rows here, and a third one is reached by a QUERY leaf
+-- (gate 1700, its object_var's code is the leaf's code) and by printing payment orders
+INSERT INTO object_var (object, name, code, orders, users, link_self, link_state) VALUES
+ (20, N'Реестр платежных поручений', 'QUERY_PP_REGISTRY', 3, NULL, NULL, NULL)
+INSERT INTO gate (link, object, object_var, name) SELECT 1700, 1720, link, N'Реестр платежных поручений' FROM object_var WHERE code = 'QUERY_PP_REGISTRY'
+INSERT INTO object_var (object, name, code, orders, users, link_self, link_state)
+SELECT k.object, k.name, k.code, k.orders, NULL, q.link, NULL
+FROM object_var q JOIN (
+ SELECT 'SYS_REST' AS q, 1709 AS object, N'На дату' AS name, 'REST_DATE' AS code, 1 AS orders
+ UNION ALL SELECT 'SYS_REST', 1701, N'Лицевой счет', 'REST_ACC', 2
+ UNION ALL SELECT 'SYS_REST', 1701, N'КБК', 'REST_KBK', 3
+ UNION ALL SELECT 'USER_PAYMENTS', 1709, N'Начало периода', 'PAY_BEG', 1
+ UNION ALL SELECT 'USER_PAYMENTS', 1709, N'Конец периода', 'PAY_END', 2
+ UNION ALL SELECT 'USER_PAYMENTS', 1701, N'КБК', 'PAY_KBK', 3
+ UNION ALL SELECT 'QUERY_PP_REGISTRY', 1709, N'Начало периода', 'REG_BEG', 1
+ UNION ALL SELECT 'QUERY_PP_REGISTRY', 1709, N'Конец периода', 'REG_END', 2
+ UNION ALL SELECT 'QUERY_PP_REGISTRY', 1701, N'КБК', 'REG_KBK', 3) k ON k.q = q.code
+CREATE TABLE object_var_values (link_up int, property int, value varchar(7900), users int)
+CREATE TABLE object_var_records (link_up int, record int)
+CREATE TABLE object_var_tree (link int IDENTITY(1, 1), link_up int, name varchar(254), record int, link_self int, orders int, checked int)
+INSERT INTO object_var_values (link_up, property, value, users)
+SELECT v.link, p.link, x.value, NULL
+FROM object_var v JOIN (
+ SELECT 'SYS_REST' AS v, 'SQUERY_REPORT' AS p, '"rest.xls"' AS value
+ UNION ALL SELECT 'SYS_REST', 'SQUERY_SQL', 'SELECT a.account AS caccount, a.name AS acc_name, r.kbk, SUM(r.summa) AS summa FROM s_rest r JOIN s_pers_account a ON a.link = r.account '
+  + 'WHERE r.date_rest <= CONVERT(datetime, {1}) AND r.account IN (SELECT record FROM object_var_records WHERE link_up = {2}) '
+  + 'AND ({3} = 0 OR r.kbk IN (SELECT k.code FROM s_kbk k JOIN object_var_records o ON o.record = k.link WHERE o.link_up = {3})) '
+  + 'GROUP BY a.account, a.name, r.kbk ORDER BY a.account, r.kbk'
+ UNION ALL SELECT 'REST_DATE', 'SQUERY_NASTR_CODE', '@date_rest'
+ UNION ALL SELECT 'REST_DATE', 'SQUERY_NASTR_OBJECT', 'DATEBOX'
+ UNION ALL SELECT 'REST_DATE', 'SQUERY_NASTR_VALUE', N'Расчетная дата'
+ UNION ALL SELECT 'REST_ACC', 'SQUERY_KEY', '@acc'
+ UNION ALL SELECT 'REST_ACC', 'SQUERY_OTBOR_DICTIONARY', 'DICTIONARY_PERSONAL_ACCOUNT'
+ UNION ALL SELECT 'REST_KBK', 'SQUERY_KEY', '@kbk'
+ UNION ALL SELECT 'REST_KBK', 'SQUERY_OTBOR_DICTIONARY', 'DICTIONARY_KBK'
+ UNION ALL SELECT 'USER_PAYMENTS', 'SQUERY_REPORT', '"payments.xls"'
+ UNION ALL SELECT 'USER_PAYMENTS', 'SQUERY_USE_VARIANT', '1'
+ UNION ALL SELECT 'USER_PAYMENTS', 'SQUERY_SQL', 'SELECT d.num_doc, d.date_doc, s.kbk, s.summa, d.note FROM s_doc d JOIN s_doc_str s ON s.link_up = d.link '
+  + 'WHERE d.object = 10 AND d.date_doc BETWEEN CONVERT(datetime, {1}) AND CONVERT(datetime, {2}) '
+  + 'AND ({3} = 0 OR s.kbk IN (SELECT k.code FROM s_kbk k JOIN object_var_records o ON o.record = k.link WHERE o.link_up = {3})) ORDER BY d.date_doc, d.num_doc'
+ UNION ALL SELECT 'PAY_BEG', 'SQUERY_NASTR_CODE', '@date_beg'
+ UNION ALL SELECT 'PAY_BEG', 'SQUERY_NASTR_OBJECT', 'DATEBOX'
+ UNION ALL SELECT 'PAY_BEG', 'SQUERY_NASTR_VALUE', N'Начало периода'
+ UNION ALL SELECT 'PAY_END', 'SQUERY_NASTR_CODE', '@date_end'
+ UNION ALL SELECT 'PAY_END', 'SQUERY_NASTR_OBJECT', 'DATEBOX'
+ UNION ALL SELECT 'PAY_END', 'SQUERY_NASTR_VALUE', N'Конец периода'
+ UNION ALL SELECT 'PAY_KBK', 'SQUERY_KEY', '@kbk'
+ UNION ALL SELECT 'PAY_KBK', 'SQUERY_OTBOR_DICTIONARY', 'DICTIONARY_KBK'
+ UNION ALL SELECT 'QUERY_PP_REGISTRY', 'SQUERY_REPORT', '"pp_registry.xls"'
+ UNION ALL SELECT 'QUERY_PP_REGISTRY', 'SQUERY_SQL', 'SELECT d.link, d.num_doc, d.date_doc, d.summa, d.note FROM s_doc d '
+  + 'WHERE d.object = 10 AND d.date_doc BETWEEN CONVERT(datetime, {1}) AND CONVERT(datetime, {2}) AND ({3} = 0 OR EXISTS (SELECT 1 FROM s_doc_str s '
+  + 'JOIN s_kbk k ON k.code = s.kbk JOIN object_var_records o ON o.record = k.link WHERE s.link_up = d.link AND o.link_up = {3})) ORDER BY d.date_doc, d.num_doc'
+ UNION ALL SELECT 'REG_BEG', 'SQUERY_NASTR_CODE', '@date_beg'
+ UNION ALL SELECT 'REG_BEG', 'SQUERY_NASTR_OBJECT', 'DATEBOX'
+ UNION ALL SELECT 'REG_BEG', 'SQUERY_NASTR_VALUE', N'Начало периода'
+ UNION ALL SELECT 'REG_END', 'SQUERY_NASTR_CODE', '@date_end'
+ UNION ALL SELECT 'REG_END', 'SQUERY_NASTR_OBJECT', 'DATEBOX'
+ UNION ALL SELECT 'REG_END', 'SQUERY_NASTR_VALUE', N'Конец периода'
+ UNION ALL SELECT 'REG_KBK', 'SQUERY_KEY', '@kbk'
+ UNION ALL SELECT 'REG_KBK', 'SQUERY_OTBOR_DICTIONARY', 'DICTIONARY_KBK') x ON x.v = v.code
+JOIN s_objects p ON p.code = x.p
+
+-- The navigator: the QUERY leaf under "Запросы", and a group "Справочники" with the KBK dictionary as a list
+INSERT INTO gate (link, object, object_var, name) VALUES (1701, 40, NULL, N'Коды бюджетной классификации')
+INSERT INTO web_nav (link, link_up, name, orders) VALUES
+ (1700, 2, NULL, 1700),
+ (1702, NULL, N'Справочники', 1701),
+ (1701, 1702, NULL, 1702)
+
+-- Printing: payment orders print through the registry query, spending requests by their own select and template
+INSERT INTO s_settings (object, field, users, value) VALUES
+ (10, 'PRINT_OBJECT_METHOD', 0, 'm_print_sq([m.TempTable],"QUERY_PP_REGISTRY")'),
+ (11, 'PRINT_SELECT_RECORDS_SQL', 0, 'select d.link, d.num_doc, d.date_doc, d.summa, d.note, s.kbk, s.summa AS str_summa '
+  + 'from [m.TempTable] t join s_doc d on d.link = t.link left join s_doc_str s on s.link_up = d.link order by t.REC_ORDER, s.link'),
+ (11, 'NASTR_XL_SHABLON', 0, '[zr.xls]')
+INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, tag, icon, access, first_in_group, visibility, object_var) VALUES
+ ('DOCUMENTS_PP', 1700, 'DOC_PRINT', NULL, N'Печать', 'BUTTON', 'SmartBudget.PrintDocument(CODE, LINK, GRID, FORM, LINKS)', NULL, 1, 1, 1, NULL),
+ ('DOCUMENTS_ZR', 1701, 'DOC_MARK_ALL', NULL, N'Отметить все', 'BUTTON', 'SmartBudget.GridSelectAll(GRID)', NULL, 0, 1, 1, NULL),
+ ('DOCUMENTS_ZR', 1702, 'DOC_PRINT', NULL, N'Печать', 'BUTTON', 'SmartBudget.PrintDocument(CODE, LINK, GRID, FORM, LINKS)', NULL, 1, 0, 1, NULL),
+ ('DICTIONARY_KBK', 1703, 'DOC_MARK_ALL', NULL, N'Отметить все', 'BUTTON', 'SmartBudget.GridSelectAll(GRID)', NULL, 0, 0, 1, NULL),
+ ('DICTIONARY_KBK', 1704, 'DOC_PRINT', NULL, N'Печать', 'BUTTON', 'SmartBudget.PrintDocument(CODE, LINK, GRID, FORM, LINKS)', NULL, 0, 1, 1, NULL),
+ ('QUERY_PP_REGISTRY', 1705, 'REP_PRINT', NULL, N'Сформировать', 'BUTTON', 'SmartBudget.PrintReport(FORM)', NULL, 0, 0, 1, NULL)
+-- ===== issue 17: end =====

@@ -253,7 +253,7 @@ namespace LanvoNo.SmartBudget.Forms
                 // This is the folder of the executable without the trailing backslash, so
                 // appending "DBF" gives a sibling name. For example, "C:\App\bin" becomes
                 // "C:\App\binDBF", not a subfolder.
-                string path = Application.ExecutablePath.Substring(0, Application.ExecutablePath.LastIndexOf(@"\"));
+                string path = Path.GetDirectoryName(Application.ExecutablePath);
 
                 byte[] zipTreeResult = null;
 
@@ -909,7 +909,7 @@ namespace LanvoNo.SmartBudget.Forms
 
             btn.Click += new System.EventHandler(Exec_Report);
 
-            string path = Application.ExecutablePath.Substring(0, Application.ExecutablePath.LastIndexOf(@"\"));
+            string path = Path.GetDirectoryName(Application.ExecutablePath);
             byte[] zipTreeResult = null;
 
             ReportArg rArg = new ReportArg(LanvoNo.SmartBudget.KSCommon.SmartClientSettings.UserName, LanvoNo.SmartBudget.KSCommon.SmartClientSettings.ConnectionString, repCode, "", LanvoNo.SmartBudget.KSCommon.Mapper.RepPath(), path + "DBF", zipTreeResult, null, repLink);
