@@ -225,3 +225,23 @@ INSERT INTO s_objects (link, code, name, object, type) VALUES
 CREATE TABLE s_settings_rec (object int, field varchar(100), users int, record int)
 INSERT INTO s_settings_rec (object, field, users, record) VALUES (36, 'USED_VALUES_02', 5, 1)
 -- ===== issue 11: end =====
+
+-- ===== issue 21 (signing documents, J23): begin =====
+-- Electronic signature settings: NASTR_USE_EDS (CASE_VALUE starting with 1 = signing on, FormCrypto enables
+-- "Подписать"), the key (certificate) id and the crypto provider (GetCryptoSettings). An empty key id = the user
+-- picks the certificate (XCrypt10.ocx SelectCertificate)
+INSERT INTO s_objects (link, code, name, object, type) VALUES
+ (2100, 'NASTR_USE_EDS', N'Использовать ЭЦП', 3, 'NASTR'),
+ (2101, 'NASTR_EDS_CERT_ID', N'Идентификатор ключа ЭЦП', 3, 'NASTR'),
+ (2102, 'NASTR_EDS_PROVIDER', N'Криптопровайдер ЭЦП', 3, 'NASTR')
+INSERT INTO s_settings (object, field, users, value) VALUES
+ (2100, 'CASE_VALUE', 0, '1'),
+ (2101, 'CHAR_VALUE', 0, ''),
+ (2102, 'CHAR_VALUE', 0, '75')
+-- Signatures of documents (web_eds_signatures): the document's object code and link, the signature, who and when
+CREATE TABLE s_eds_sign (link int IDENTITY(1, 1), obj_code varchar(100), doc_link int, sign varchar(max), users int, date_sign datetime)
+-- The signing tool of the payment orders' list and of the primary images' list (DOCUMENT_MODE_PRIMARY_IMAGE)
+INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, tag, icon, access, first_in_group, visibility, object_var) VALUES
+ ('DOCUMENTS_PP', 2100, 'DOC_SIGN', NULL, N'Подписать ЭЦП', 'BUTTON', 'SmartBudget.SignDocumentList(DOC_SCHEMA, LINK, LINKS, DOC_LIST, FORM)', NULL, 4, 1, 1, NULL),
+ ('DOCUMENT_MODE_PRIMARY_IMAGE', 2100, 'DOC_SIGN', NULL, N'Подписать ЭЦП', 'BUTTON', 'SmartBudget.SignDocumentList(DOC_SCHEMA, LINK, LINKS, DOC_LIST, FORM)', NULL, 4, 1, 1, NULL)
+-- ===== issue 21: end =====
