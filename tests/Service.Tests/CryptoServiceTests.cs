@@ -38,8 +38,8 @@ namespace Service.Tests
             Assert.Contains("№ 1 от 03.02.2026", result.Html);
 
             DataTable stored = SqlServerStandInTests.Unpack<DataSet>(service.GetSignaturesInfo(cs, "DOCUMENTS_PP", links)).Tables[0];
-            Assert.Equal(signatures[0], stored.Select("link = " + links[0])[0]["Подпись"]);
-            Assert.Equal(signatures[1], stored.Select("link = " + links[1])[0]["Подпись"]);
+            Assert.Equal(signatures, Array.ConvertAll(stored.Select(), r => r["Подпись"].ToString()));
+            Assert.Equal("Администратор", stored.Rows[1]["Подписал"]);
         }
 
         [Fact]

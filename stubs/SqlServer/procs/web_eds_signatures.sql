@@ -1,9 +1,10 @@
 -- Stands in for the product's procedure web_eds_signatures on Microsoft SQL Server: electronic signatures of the
 -- documents of object @cObjCode whose links (and signatures) are in the temp table named by @cTable (link, sign).
--- 'list': result 0 the stored signatures of these documents (link hidden), result 1 the rows to sign (link, text:
--- the document as text, what the client signs). 'set': stores the signatures (the user's earlier signature of a
--- document is replaced) and returns the HTML report (htmlcode) naming the signed documents. (The dates go through
--- CONVERT(datetime, ...) before the style 104 text: the stand-in knows a value's type there, not a column's.)
+-- 'list': result 0 these documents with their stored signatures, if any (link hidden), result 1 the rows to sign
+-- (link, text: the document as text, what the client signs). 'set': stores the signatures (the user's earlier
+-- signature of a document is replaced) and returns the HTML report (htmlcode) naming the signed documents. (The
+-- dates go through CONVERT(datetime, ...) before the style 104 text: the stand-in knows a value's type there, not a
+-- column's.)
 CREATE PROCEDURE web_eds_signatures @cMode varchar(10), @cObjCode varchar(100), @cTable varchar(100)
 AS
 DECLARE @cHtml nvarchar(4000), @nCount int
@@ -26,13 +27,12 @@ BEGIN
 END
 ELSE
 BEGIN
-    SELECT s.doc_link AS link, ISNULL(d.num_doc, CONVERT(varchar(20), s.doc_link)) AS [Документ],
-           d.date_doc AS [Дата документа], ISNULL(u.name, CONVERT(varchar(10), s.users)) AS [Подписал],
-           s.date_sign AS [Дата подписи], s.sign AS [Подпись]
-    FROM s_eds_sign s LEFT JOIN s_doc d ON d.link = s.doc_link AND d.object = dbo.obj_id(@cObjCode)
+    SELECT e.link, ISNULL(d.num_doc, CONVERT(varchar(20), e.link)) AS [Документ], d.date_doc AS [Дата документа],
+           u.name AS [Подписал], s.date_sign AS [Дата подписи], s.sign AS [Подпись]
+    FROM #eds_in e LEFT JOIN s_doc d ON d.link = e.link AND d.object = dbo.obj_id(@cObjCode)
+        LEFT JOIN s_eds_sign s ON s.obj_code = @cObjCode AND s.doc_link = e.link
         LEFT JOIN s_users u ON u.uid = s.users
-    WHERE s.obj_code = @cObjCode AND s.doc_link IN (SELECT link FROM #eds_in)
-    ORDER BY s.doc_link, s.date_sign
+    ORDER BY e.orders, s.date_sign
     SELECT e.link, ISNULL(o.name + N' № ' + d.num_doc + N' от ' + CONVERT(varchar(10), CONVERT(datetime, d.date_doc), 104)
            + N' на сумму ' + CONVERT(varchar(30), d.summa) + N': ' + ISNULL(d.note, ''), CONVERT(varchar(20), e.link)) AS text
     FROM #eds_in e LEFT JOIN s_doc d ON d.link = e.link AND d.object = dbo.obj_id(@cObjCode)
