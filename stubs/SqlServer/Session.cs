@@ -270,6 +270,9 @@ namespace SqlServerStandIn
                 case CreateTableStatement ct:
                     CreateTable(ct, sc);
                     return Flow.Next;
+                case AlterTableAddTableElementStatement at:
+                    AddColumns(at);
+                    return Flow.Next;
                 case DropTableStatement dt:
                     foreach (var o in dt.Objects)
                     {
@@ -599,6 +602,20 @@ namespace SqlServerStandIn
                 Exec("CREATE " + kind + "TRIGGER " + Translator.Quote(name + "$" + c.Name + "$u") + " AFTER UPDATE OF " + col + " ON " + t + " WHEN new." + col + " IS NOT NULL" + set);
             }
             if (temp && depth > 0) sc.TempTables.Add(name);
+        }
+
+        // ALTER TABLE ... ADD <columns>: new columns of a table (NULL in the rows it already has)
+        void AddColumns(AlterTableAddTableElementStatement at)
+        {
+            string name = at.SchemaObjectName.BaseIdentifier.Value;
+            if (!TableExists(name)) throw new SqlError(4902, 16, 1, "Cannot find the object \"" + name + "\" because it does not exist or you do not have permissions.");
+            if (at.Definition.TableConstraints.Count > 0) throw new SqlError(40000, 16, 1, "The stand-in adds columns only.");
+            foreach (var c in at.Definition.ColumnDefinitions)
+            {
+                var type = TypeOf(c.DataType);
+                if (type.IsDate) throw new SqlError(40000, 16, 1, "The stand-in adds columns of other types than dates only.");
+                Exec("ALTER TABLE " + Translator.Quote(name) + " ADD COLUMN " + Translator.Quote(c.ColumnIdentifier.Value) + " " + Translator.Decl(type));
+            }
         }
 
         // ---------------- EXEC ----------------

@@ -225,3 +225,109 @@ INSERT INTO s_objects (link, code, name, object, type) VALUES
 CREATE TABLE s_settings_rec (object int, field varchar(100), users int, record int)
 INSERT INTO s_settings_rec (object, field, users, record) VALUES (36, 'USED_VALUES_02', 5, 1)
 -- ===== issue 11: end =====
+
+-- ===== issue 15 (child documents and the edit window's tools: J9, J10): begin =====
+-- Document header columns: link_up - the parent document (a child document made from a list), corr - the
+-- correspondent (DICTIONARY_CORR) with its name and INN, and the extra attributes of the correspondent that the
+-- edit window's SetAddAttr fills (BOSS, BUH_FIO from s_corr_app; ISP_* from the NASTR_REPORT_USER_* settings: the
+-- service reads the executor's name from _DOL, the official, and the position from _MAKER)
+ALTER TABLE s_doc ADD link_up int, corr int, corr_name varchar(250), corr_inn varchar(13), boss varchar(254),
+  buh_fio varchar(254), isp_fio varchar(254), isp_dol varchar(254), isp_phone varchar(254)
+-- Correspondents and their application values (s_corr_app: value of the column object for the correspondent link_up)
+INSERT INTO s_objects (link, code, name, object, type) VALUES
+ (1500, 'DOCUMENTS_UT', N'Уведомление об уточнении', 1, 'DOCUMENT'),
+ (1501, 'DICTIONARY_CORR', N'Корреспонденты', 4, 'DICTIONARY'),
+ (1502, 'COLUMN_DICT_CORR_FIO_BOSS', N'Руководитель', NULL, 'COLUMN'),
+ (1503, 'COLUMN_DICT_CORR_FIO_BUH', N'Главный бухгалтер', NULL, 'COLUMN'),
+ (1504, 'NASTR_REPORT_USER_DOL', N'Исполнитель (должностное лицо)', 3, 'NASTR'),
+ (1505, 'NASTR_REPORT_USER_MAKER', N'Должность исполнителя', 3, 'NASTR'),
+ (1506, 'NASTR_REPORT_USER_PHONE', N'Телефон исполнителя', 3, 'NASTR')
+CREATE TABLE s_corr (link int, name varchar(250), inn varchar(13))
+INSERT INTO s_corr (link, name, inn) VALUES
+ (1501, N'ООО "Связьинформ"', '7202123456'),
+ (1502, N'АО "Снабсервис"', '7203654321')
+CREATE TABLE s_corr_app (link_up int, value varchar(7900), object int)
+INSERT INTO s_corr_app (link_up, value, object) VALUES
+ (1501, N'Петров Сергей Иванович', 1502), (1501, N'Кузнецова Анна Павловна', 1503),
+ (1502, N'Сидоров Олег Викторович', 1502), (1502, N'Орлова Мария Андреевна', 1503)
+INSERT INTO s_settings (object, field, users, value) VALUES
+ (1504, 'CHAR_VALUE', 0, N'Иванова Наталья Петровна'),
+ (1505, 'CHAR_VALUE', 0, N'Главный специалист'),
+ (1506, 'CHAR_VALUE', 0, '(3452) 12-34-56')
+INSERT INTO s_obj_methods (object, select_sql, remove_sql, close_code, access) VALUES
+ (1500, 'select link, num_doc, date_doc, summa, note from s_doc where object = dbo.obj_id(''DOCUMENTS_UT'')',
+      'delete s_doc_str where link_up in (select link from #t_doc_links) delete s_doc where link in (select link from #t_doc_links) '
+      + 'select t.link, CASE WHEN EXISTS (select 1 from s_doc d where d.link = t.link) THEN 0 ELSE 1 END AS del from #t_doc_links t '
+      + 'select N''<html><body>Удалено документов: '' + CONVERT(varchar(10), (select count(*) from #t_doc_links)) + N''</body></html>'' AS htmlcode',
+      'LINK', 15),
+ (1501, NULL, NULL, 'LINK', 0)
+INSERT INTO s_obj_fields (object, kind, orders, field_data, title, visible, data_type, width) VALUES
+ (1500, 'view', 1, 'NUM_DOC', N'Номер', 1, 'varchar', 80),
+ (1500, 'view', 2, 'DATE_DOC', N'Дата', 1, 'datetime', 90),
+ (1500, 'view', 3, 'SUMMA', N'Сумма', 1, 'money', 120),
+ (1500, 'view', 4, 'NOTE', N'Основание', 1, 'varchar', 300),
+ (1500, 'view', 5, 'LINK', N'Ссылка', 0, 'int', 0),
+ (1500, 'select', 1, 'NUM_DOC', N'Номер', 1, 'varchar', 80),
+ (1501, 'view', 1, 'NAME', N'Наименование', 1, 'varchar', 300),
+ (1501, 'view', 2, 'INN', N'ИНН', 1, 'varchar', 120)
+INSERT INTO s_obj_props (object, prop_code, value) VALUES
+ (1500, 'TITLE', N'Уведомление об уточнении'), (1500, 'ALIAS', 'UT')
+-- The notices' list in the navigator
+INSERT INTO gate (link, object, object_var, name) VALUES (1500, 1500, NULL, N'Уведомления об уточнении')
+INSERT INTO web_nav (link, link_up, name, orders) VALUES (1500, 1, NULL, 1500)
+-- Cards: the correspondent (picked from DICTIONARY_CORR: name shown, link in CORR) and its INN on the payment order
+-- and the spending request, the parent document on the payment order, the extra attributes on the spending request;
+-- the notice has two grids: the candidate lines (UT_CAND) and its own lines (UT_STR)
+INSERT INTO s_obj_controls (object, orders, obj_code, asp_type, field_alias, field_data, field_key, title, visible, read_only,
+  dictionary_code, dictionary_column_list, dictionary_fields_list) VALUES
+ (10, 1501, 'column_doc_pp_corr', 'textbox', 'plat', 'CORR_NAME', 'CORR', N'Получатель', 1, 0, 'DICTIONARY_CORR', '', 'NAME'),
+ (10, 1502, 'column_doc_pp_corr_inn', 'textbox', 'plat', 'CORR_INN', '', N'ИНН получателя', 1, 0, '', '', ''),
+ (10, 1503, 'column_doc_pp_link_up', 'textbox', 'plat', 'LINK_UP', '', N'Родительский документ', 1, 1, '', '', ''),
+ (11, 1510, 'column_doc_zr_corr', 'textbox', 'zr', 'CORR_NAME', 'CORR', N'Получатель', 1, 0, 'DICTIONARY_CORR', '', 'NAME'),
+ (11, 1511, 'column_doc_zr_corr_inn', 'textbox', 'zr', 'CORR_INN', '', N'ИНН получателя', 1, 0, '', '', ''),
+ (11, 1512, 'column_doc_zr_boss', 'textbox', 'zr', 'BOSS', '', N'Руководитель получателя', 1, 0, '', '', ''),
+ (11, 1513, 'column_doc_zr_buh_fio', 'textbox', 'zr', 'BUH_FIO', '', N'Главный бухгалтер получателя', 1, 0, '', '', ''),
+ (11, 1514, 'column_doc_zr_isp_fio', 'textbox', 'zr', 'ISP_FIO', '', N'Исполнитель', 1, 0, '', '', ''),
+ (11, 1515, 'column_doc_zr_isp_dol', 'textbox', 'zr', 'ISP_DOL', '', N'Должность исполнителя', 1, 0, '', '', ''),
+ (11, 1516, 'column_doc_zr_isp_phone', 'textbox', 'zr', 'ISP_PHONE', '', N'Телефон исполнителя', 1, 0, '', '', ''),
+ (1500, 1, 'column_doc_ut_num_doc', 'textbox', 'ut', 'NUM_DOC', '', N'Номер', 1, 0, '', '', ''),
+ (1500, 2, 'column_doc_ut_date_doc', 'datetime', 'ut', 'DATE_DOC', '', N'Дата', 1, 0, '', '', ''),
+ (1500, 3, 'column_doc_ut_summa', 'moneybox', 'ut', 'SUMMA', '', N'Сумма', 1, 0, '', '', ''),
+ (1500, 4, 'column_doc_ut_note', 'textbox', 'ut', 'NOTE', '', N'Основание', 1, 0, '', '', ''),
+ (1500, 5, 'column_doc_ut_corr', 'textbox', 'ut', 'CORR_NAME', 'CORR', N'Получатель', 1, 0, 'DICTIONARY_CORR', '', 'NAME'),
+ (1500, 6, 'grid_doc_ut_cand', 'grid', 'ut_cand', '', '', N'Строки платежных поручений получателя', 1, 0, '', '', ''),
+ (1500, 7, 'column_doc_ut_cand_kbk', 'gc_textbox', 'ut_cand', 'KBK', '', N'КБК', 1, 1, '', '', ''),
+ (1500, 8, 'column_doc_ut_cand_summa', 'gc_moneybox', 'ut_cand', 'SUMMA', '', N'Сумма', 1, 1, '', '', ''),
+ (1500, 9, 'grid_doc_ut_str', 'grid', 'ut_str', '', '', N'Уточняемые строки', 1, 0, '', '', ''),
+ (1500, 10, 'column_doc_ut_str_kbk', 'gc_textbox', 'ut_str', 'KBK', '', N'КБК', 1, 0, '', '', ''),
+ (1500, 11, 'column_doc_ut_str_summa', 'gc_moneybox', 'ut_str', 'SUMMA', '', N'Сумма', 1, 0, '', '', '')
+-- Correspondents of the seed's payment orders, and one notice
+UPDATE s_doc SET corr = 1501, corr_name = N'ООО "Связьинформ"' WHERE object = 10 AND num_doc IN ('1', '3')
+UPDATE s_doc SET corr = 1502, corr_name = N'АО "Снабсервис"' WHERE object = 10 AND num_doc = '2'
+INSERT INTO s_doc (object, num_doc, date_doc, summa, note, users, corr, corr_name) VALUES
+ (1500, N'У-1', '2026-03-10', 780.25, N'Уточнение КБК командировочных расходов', 5, 1501, N'ООО "Связьинформ"')
+-- Tools: a child document on the payment orders' list; in the edit windows the lines' KBK from the dictionary
+-- (EditDocAlias), deleting a line of a named grid (DelDocAlias), the INN from the correspondent's dictionary row
+-- (BindDictDS), the correspondent's attributes (SetAddAttr), the candidate lines of the correspondent (BindGrid)
+-- and moving lines between the notice's grids (MoveCandidates)
+INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, tag, icon, access, first_in_group, visibility, object_var) VALUES
+ ('DOCUMENTS_PP', 1500, 'DOC_NEW_CHILD', NULL, N'Создать подчиненный', 'BUTTON', 'SmartBudget.NewChildNodeDocument(DOC_SCHEMA,DOC_LIST,LINK)', 'doc', 2, 0, 1, NULL),
+ ('DOCUMENTS_UT', 1501, 'DOC_NEW', NULL, N'Создать', 'BUTTON', 'SmartBudget.NewDocument(DOC_SCHEMA,DOC_LIST)', 'doc', 2, 0, 1, NULL),
+ ('DOCUMENTS_UT', 1502, 'DOC_EDIT', NULL, N'Открыть', 'BUTTON', 'SmartBudget.EditDocument(DOC_SCHEMA,LINK,DOC_LIST)', 'edit', 4, 0, 1, NULL),
+ ('DOCUMENTS_UT', 1503, 'DOC_DELETE', NULL, N'Удалить', 'BUTTON', 'SmartBudget.DeleteDocuments(DOC_SCHEMA,LINK,LINKS,DOC_LIST,FORM)', 'doc_del', 8, 0, 1, NULL),
+ ('DOCUMENTS_UT', 1504, 'DOC_TRANSFER', NULL, N'Передать на сервер', 'BUTTON', 'SmartBudget.TransferToServer(DOC_SCHEMA, LINK, LINKS, GRID, FORM, DOC_LIST)', NULL, 2, 1, 1, NULL),
+ ('DOCUMENTS_UT', 1505, 'DOC_REFRESH', NULL, N'Обновить', 'BUTTON', 'SmartBudget.GetServerDocumentsList(FORM)', NULL, 1, 0, 1, NULL),
+ ('DOCUMENTS_PP', 1510, 'EDIT_EDIT_KBK', NULL, N'КБК строки из справочника', 'BUTTON', 'SmartBudget.EditDocAlias(grid_doc_pp_str, DICTIONARY_KBK, KBK, CODE, , )', NULL, 0, 1, 2, NULL),
+ ('DOCUMENTS_PP', 1511, 'EDIT_DEL_ALIAS', NULL, N'Удалить строку КБК', 'BUTTON', 'SmartBudget.DelDocAlias(grid_doc_pp_str)', NULL, 0, 0, 2, NULL),
+ ('DOCUMENTS_PP', 1512, 'EDIT_CORR_INN', NULL, N'ИНН получателя', 'BUTTON', 'SmartBudget.BindDictDS(DICTIONARY_CORR, plat, CORR_INN, INN, LINK={column_doc_pp_corr})', NULL, 0, 1, 2, NULL),
+ ('DOCUMENTS_ZR', 1520, 'EDIT_CORR_INN', NULL, N'ИНН получателя', 'BUTTON', 'SmartBudget.BindDictDS(DICTIONARY_CORR, zr, CORR_INN, INN, LINK={column_doc_zr_corr})', NULL, 0, 1, 2, NULL),
+ ('DOCUMENTS_ZR', 1521, 'EDIT_ADD_ATTR', NULL, N'Подписи получателя', 'BUTTON', 'SmartBudget.SetAddAttr(column_doc_zr_corr, zr)', NULL, 0, 0, 2, NULL),
+ ('DOCUMENTS_UT', 1530, 'EDIT_SAVE', NULL, N'Сохранить', 'BUTTON', 'SmartBudget.SaveDocument(FORM)', NULL, 0, 0, 2, NULL),
+ ('DOCUMENTS_UT', 1531, 'EDIT_EXECUTE', NULL, N'Сохранить и закрыть', 'BUTTON', 'SmartBudget.ExecuteDocument(FORM)', NULL, 0, 0, 2, NULL),
+ ('DOCUMENTS_UT', 1532, 'EDIT_CAND', NULL, N'Строки получателя', 'BUTTON', 'SmartBudget.BindGrid(grid_doc_ut_cand, select s.* from s_doc_str s join s_doc d on d.link = s.link_up where d.object = dbo.obj_id(''DOCUMENTS_PP'') and d.corr = {column_doc_ut_corr})', NULL, 0, 1, 2, NULL),
+ ('DOCUMENTS_UT', 1533, 'EDIT_MOVE_IN', NULL, N'Включить строки', 'BUTTON', 'SmartBudget.MoveCandidates(grid_doc_ut_cand, grid_doc_ut_str)', NULL, 0, 0, 2, NULL),
+ ('DOCUMENTS_UT', 1534, 'EDIT_MOVE_OUT', NULL, N'Исключить строки', 'BUTTON', 'SmartBudget.MoveCandidates(grid_doc_ut_str, grid_doc_ut_cand)', NULL, 0, 0, 2, NULL),
+ ('DOCUMENTS_UT', 1535, 'EDIT_EDIT_KBK', NULL, N'КБК строки из справочника', 'BUTTON', 'SmartBudget.EditDocAlias(grid_doc_ut_str, DICTIONARY_KBK, KBK, CODE, , )', NULL, 0, 1, 2, NULL),
+ ('DOCUMENTS_UT', 1536, 'EDIT_DEL_ALIAS', NULL, N'Удалить строку', 'BUTTON', 'SmartBudget.DelDocAlias(grid_doc_ut_str)', NULL, 0, 0, 2, NULL),
+ ('DOCUMENTS_UT', 1537, 'EDIT_CLOSE', NULL, N'Закрыть', 'BUTTON', 'SmartBudget.CloseDocument(FORM)', NULL, 0, 1, 2, NULL)
+-- ===== issue 15: end =====

@@ -7,6 +7,7 @@ using KSCommon.Services;
 using LanvoNo.SmartBudget.Classes;
 using LanvoNo.SmartBudget.Forms;
 using LanvoNo.SmartBudget.KSCommon;
+using LanvoNo.SmartBudget.Plugins;
 using Xunit;
 
 namespace Client.Tests
@@ -20,8 +21,13 @@ namespace Client.Tests
     {
         private static DocumentSchema PaymentOrderSchema()
         {
+            return Schema("DOCUMENTS_PP");
+        }
+
+        private static DocumentSchema Schema(string code)
+        {
             TestLogin.As("buh", "buh");
-            DocumentSchema schema = DocumentSchema.PrepareSchema("DOCUMENTS_PP");
+            DocumentSchema schema = DocumentSchema.PrepareSchema(code);
             Assert.NotNull(ObjectManager.PrepareManager(schema).GetManagedObject());
             return schema;
         }
@@ -116,6 +122,107 @@ namespace Client.Tests
                     return found;
             }
             return null;
+        }
+
+        /// <summary>
+        /// Shows the window and waits until its document is drawn and its toolbar has the tool caption
+        /// </summary>
+        private static ToolStripItem WaitForTool(FormEdit form, string caption)
+        {
+            ToolStripItem tool = null;
+            for (int i = 0; i < 300 && tool == null; i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(50);
+                tool = FindTool(form, caption);
+            }
+            Assert.NotNull(tool);
+            return tool;
+        }
+
+        [Fact]
+        public void NewChildNodeDocument_ChildOfPaymentOrder_ParentLinkReachesSavedRow()
+        {
+            DocumentSchema schema = PaymentOrderSchema();
+            new NewChildNodeDocument().Execute(new object[] { schema, null, "2" });
+            FormEdit form = (FormEdit)Application.OpenForms[Application.OpenForms.Count - 1];
+            string link = null;
+            try
+            {
+                WaitForTool(form, "Сохранить");
+                Document child = (Document)form.Document;
+                Assert.Equal(2, child.Data.HeaderTable.Rows[0]["link_up"]);
+                child.SetValueToHdrTable("num_doc", "T-15");
+                child.SetValueToHdrTable("summa", "300");
+                child.SetValueToHdrTable("date_doc", new DateTime(2025, 12, 31));
+                Assert.True(form.SaveToLocal());
+
+                Document cached = new Document(schema, child.Link, null);
+                cached.LoadFromCache();
+                link = cached.SaveToServer().Link;
+                cached.DeleteFromCache();
+                Assert.False(string.IsNullOrEmpty(link));
+
+                Document saved = new Document(schema, link, null);
+                Assert.True(saved.Load().Success);
+                Assert.Equal(2, saved.Data.HeaderTable.Rows[0]["link_up"]);
+            }
+            finally
+            {
+                form.Close();
+                if (link != null)
+                    DocumentList.PrepareDocumentList(schema, "100", new UltraGrid(), false).DeleteDocument(link);
+            }
+        }
+
+        [Fact]
+        public void SpendingRequestTools_Correspondent_InnFromItsDictionaryRowAndSignersFromTheServer()
+        {
+            Document request = new Document(Schema("DOCUMENTS_ZR"), null, null);
+            Assert.True(request.Load().Success);
+            request.Controls["column_doc_zr_corr"].Value = 1502;
+
+            // "ИНН получателя" = BindDictDS(DICTIONARY_CORR, zr, CORR_INN, INN, LINK={column_doc_zr_corr}),
+            // "Подписи получателя" = SetAddAttr(column_doc_zr_corr, zr)
+            new BindDictDS().Execute(new object[] { request, new string[] { "DICTIONARY_CORR", "zr", "CORR_INN", "INN", "LINK={column_doc_zr_corr}" } });
+            new SetAddAttr().Execute(new object[] { request, new string[] { "column_doc_zr_corr", "zr" } });
+
+            DataRow header = request.Data.HeaderTable.Rows[0];
+            Assert.Equal("7203654321", header["corr_inn"]);
+            Assert.Equal("Сидоров Олег Викторович", header["boss"]);
+            Assert.Equal("Иванова Наталья Петровна", header["isp_fio"]);
+        }
+
+        [Fact]
+        public void NoticeTools_CandidateLinesOfTheCorrespondentMovedIntoTheNotice()
+        {
+            FormEdit form = new FormEdit(Schema("DOCUMENTS_UT"), (DocumentList)null);
+            form.Show();
+            try
+            {
+                ToolStripItem candidates = WaitForTool(form, "Строки получателя");
+                form.Document.Controls["column_doc_ut_corr"].Value = 1501;
+
+                // BindGrid: the lines of the correspondent's payment orders (seed orders 1 and 3)
+                candidates.PerformClick();
+                WGrid source = (WGrid)form.Document.Controls["grid_doc_ut_cand"];
+                WGrid lines = (WGrid)form.Document.Controls["grid_doc_ut_str"];
+                Assert.Equal(2, source.DataSource.Rows.Count);
+                Assert.Equal(2280.75m, (decimal)source.DataSource.Compute("sum(summa)", ""));
+
+                // MoveCandidates: the current candidate line goes into the notice's own lines
+                UltraGrid grid = (UltraGrid)source.ThisControl;
+                grid.ActiveRow = grid.Rows[1];
+                string kbk = grid.Rows[1].Cells["kbk"].Value.ToString();
+                FindTool(form, "Включить строки").PerformClick();
+                Assert.Equal(1, source.DataSource.Select().Length);
+                Assert.Equal(1, lines.DataSource.Rows.Count);
+                Assert.Equal(kbk, lines.DataSource.Rows[0]["kbk"]);
+            }
+            finally
+            {
+                form.Close();
+            }
         }
 
         [Fact]

@@ -77,5 +77,18 @@ namespace Service.Tests
             Assert.False(service.GetUserSqueryAccess("103", ConnectionString(), "buh").Success);
             Assert.True(service.GetUserSqueryAccess("102", ConnectionString(), "buh").Success);
         }
+
+        [Fact]
+        public void SetAddAttr_Correspondent_SignersFromItsCardAndExecutorFromTheSettings()
+        {
+            DataTable attributes = Unpack<DataTable>(WebServiceTests.Service().SetAddAttr(ConnectionString(), "1502"));
+
+            DataRow row = attributes.Rows[0];
+            Assert.Equal("Сидоров Олег Викторович", row["BOSS"]);
+            Assert.Equal("Орлова Мария Андреевна", row["BUH_FIO"]);
+            Assert.Equal("Иванова Наталья Петровна", row["ISP_FIO"]);
+            Assert.Equal("Главный специалист", row["ISP_DOL"]);
+            Assert.Equal("(3452) 12-34-56", row["ISP_PHONE"]);
+        }
     }
 }

@@ -1,23 +1,40 @@
 -- Stands in for the product's procedure DOC_EDIT on Microsoft SQL Server: a document's tables for its card.
--- Result 0 names the tables (calias, orders); result 1 is the header, result 2 the lines. @nLink = -1 gives a
--- typed template row for a new document (current date from the settings).
+-- Result 0 names the tables (calias, orders); result 1 is the header (link_up - the parent document, corr - the
+-- correspondent and its attributes), result 2 the lines; a card with a grid on <alias>_CAND also gets result 3, the
+-- candidate lines, empty until the card fills them. @nLink = -1 gives a typed template row for a new document
+-- (current date from the settings).
 CREATE PROCEDURE DOC_EDIT @nLink int, @cObjCode varchar(100)
 AS
-DECLARE @cAlias varchar(100)
+DECLARE @cAlias varchar(100), @nCand int
 SELECT @cAlias = value FROM s_obj_props WHERE object = dbo.obj_id(@cObjCode) AND prop_code = 'ALIAS'
 IF @cAlias IS NULL
 BEGIN
     RAISERROR('#MSG#Объект %s не является документом#', 16, 1, @cObjCode)
     RETURN 1
 END
-SELECT @cAlias AS calias, 1 AS orders
-UNION ALL
-SELECT @cAlias + '_STR', 2
-IF @nLink = -1
-    SELECT -1 AS link, CONVERT(varchar(20), '') AS num_doc,
-           CONVERT(datetime, dbo.get_val('NASTR_RASH_DATE', 'DATE_VALUE', NULL)) AS date_doc,
-           CONVERT(money, 0) AS summa, CONVERT(varchar(210), '') AS note
+SELECT @nCand = COUNT(*) FROM s_obj_controls
+WHERE object = dbo.obj_id(@cObjCode) AND asp_type = 'grid' AND field_alias = @cAlias + '_CAND'
+IF @nCand = 0
+    SELECT @cAlias AS calias, 1 AS orders
+    UNION ALL
+    SELECT @cAlias + '_STR', 2
 ELSE
-    SELECT link, num_doc, date_doc, summa, note FROM s_doc WHERE link = @nLink
+    SELECT @cAlias AS calias, 1 AS orders
+    UNION ALL
+    SELECT @cAlias + '_STR', 2
+    UNION ALL
+    SELECT @cAlias + '_CAND', 3
+IF @nLink = -1
+    SELECT -1 AS link, CONVERT(int, NULL) AS link_up, CONVERT(varchar(20), '') AS num_doc,
+           CONVERT(datetime, dbo.get_val('NASTR_RASH_DATE', 'DATE_VALUE', NULL)) AS date_doc,
+           CONVERT(money, 0) AS summa, CONVERT(varchar(210), '') AS note,
+           CONVERT(int, NULL) AS corr, CONVERT(varchar(250), NULL) AS corr_name, CONVERT(varchar(13), NULL) AS corr_inn,
+           CONVERT(varchar(254), NULL) AS boss, CONVERT(varchar(254), NULL) AS buh_fio, CONVERT(varchar(254), NULL) AS isp_fio,
+           CONVERT(varchar(254), NULL) AS isp_dol, CONVERT(varchar(254), NULL) AS isp_phone
+ELSE
+    SELECT link, link_up, num_doc, date_doc, summa, note, corr, corr_name, corr_inn, boss, buh_fio, isp_fio, isp_dol, isp_phone
+    FROM s_doc WHERE link = @nLink
 SELECT link, link_up, kbk, summa FROM s_doc_str WHERE link_up = @nLink
+IF @nCand > 0
+    SELECT link, link_up, kbk, summa FROM s_doc_str WHERE 1 = 0
 RETURN 0

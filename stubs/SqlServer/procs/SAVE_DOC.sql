@@ -1,22 +1,29 @@
 -- Stands in for the product's procedure SAVE_DOC on Microsoft SQL Server: stores the document the client sent in the
--- temp tables #<alias> (header; link of an existing document updates it, otherwise a new one) and #<alias>_str (its
--- lines, which replace the stored ones), alias = the object's ALIAS property. Result 0 is the document's link,
--- result 1 the save protocol (htmlcode).
+-- temp tables #<alias> (header with its parent link_up and correspondent attributes; link of an existing document
+-- updates it, otherwise a new one) and #<alias>_str (its lines, which replace the stored ones), alias = the object's
+-- ALIAS property. Result 0 is the document's link, result 1 the save protocol (htmlcode).
 CREATE PROCEDURE SAVE_DOC @cObjCode varchar(100)
 AS
 DECLARE @nObj int, @cAlias varchar(100), @nLink int, @cNum varchar(20), @cLink varchar(20)
 SET @nObj = dbo.obj_id(@cObjCode)
 SELECT @cAlias = value FROM s_obj_props WHERE object = @nObj AND prop_code = 'ALIAS'
-CREATE TABLE #save_doc_hdr (link int, num_doc varchar(20), date_doc datetime, summa money, note varchar(210))
-EXEC('INSERT INTO #save_doc_hdr (link, num_doc, date_doc, summa, note) SELECT link, num_doc, date_doc, summa, note FROM #' + @cAlias)
+CREATE TABLE #save_doc_hdr (link int, link_up int, num_doc varchar(20), date_doc datetime, summa money, note varchar(210),
+  corr int, corr_name varchar(250), corr_inn varchar(13), boss varchar(254), buh_fio varchar(254), isp_fio varchar(254),
+  isp_dol varchar(254), isp_phone varchar(254))
+EXEC('INSERT INTO #save_doc_hdr (link, link_up, num_doc, date_doc, summa, note, corr, corr_name, corr_inn, boss, buh_fio, isp_fio, isp_dol, isp_phone) '
+   + 'SELECT link, link_up, num_doc, date_doc, summa, note, corr, corr_name, corr_inn, boss, buh_fio, isp_fio, isp_dol, isp_phone FROM #' + @cAlias)
 SELECT @nLink = link, @cNum = num_doc FROM #save_doc_hdr
 IF EXISTS (SELECT 1 FROM s_doc WHERE link = @nLink AND object = @nObj)
-    UPDATE s_doc SET num_doc = h.num_doc, date_doc = h.date_doc, summa = h.summa, note = h.note
+    UPDATE s_doc SET link_up = h.link_up, num_doc = h.num_doc, date_doc = h.date_doc, summa = h.summa, note = h.note,
+           corr = h.corr, corr_name = h.corr_name, corr_inn = h.corr_inn, boss = h.boss, buh_fio = h.buh_fio,
+           isp_fio = h.isp_fio, isp_dol = h.isp_dol, isp_phone = h.isp_phone
     FROM #save_doc_hdr h WHERE s_doc.link = @nLink
 ELSE
 BEGIN
-    INSERT INTO s_doc (object, num_doc, date_doc, summa, note, users)
-    SELECT @nObj, num_doc, date_doc, summa, note, user_id() FROM #save_doc_hdr
+    INSERT INTO s_doc (object, link_up, num_doc, date_doc, summa, note, corr, corr_name, corr_inn, boss, buh_fio, isp_fio,
+                       isp_dol, isp_phone, users)
+    SELECT @nObj, link_up, num_doc, date_doc, summa, note, corr, corr_name, corr_inn, boss, buh_fio, isp_fio, isp_dol,
+           isp_phone, user_id() FROM #save_doc_hdr
     SET @nLink = SCOPE_IDENTITY()
 END
 DROP TABLE #save_doc_hdr

@@ -12,6 +12,8 @@ IF @cObj = 'DICTIONARY_KBK'
 ELSE IF @cObj = 'DICTIONARY_PERSONAL_ACCOUNT'
     SELECT CONVERT(int, NULL) AS CHECKED, link AS LINK, link AS ACCOUNT, account AS CACCOUNT, name AS NAME
     FROM s_pers_account ORDER BY account
+ELSE IF @cObj = 'DICTIONARY_CORR'
+    SELECT CONVERT(int, NULL) AS CHECKED, link AS LINK, name AS NAME, inn AS INN FROM s_corr ORDER BY name
 ELSE
     RAISERROR('#MSG#Справочник %s не найден#', 16, 1, @cObj)
 RETURN 0
