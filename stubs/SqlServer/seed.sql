@@ -425,6 +425,7 @@ INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, ta
  ('DICTIONARY_KBK', 1704, 'DOC_PRINT', NULL, N'Печать', 'BUTTON', 'SmartBudget.PrintDocument(CODE, LINK, GRID, FORM, LINKS)', NULL, 0, 1, 1, NULL),
  ('QUERY_PP_REGISTRY', 1705, 'REP_PRINT', NULL, N'Сформировать', 'BUTTON', 'SmartBudget.PrintReport(FORM)', NULL, 0, 0, 1, NULL)
 -- ===== issue 17: end =====
+
 -- ===== issue 21 (signing documents, J23): begin =====
 -- Electronic signature settings: NASTR_USE_EDS (CASE_VALUE starting with 1 = signing on, FormCrypto enables
 -- "Подписать"), the key (certificate) id and the crypto provider (GetCryptoSettings). An empty key id = the user
@@ -444,6 +445,7 @@ INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, ta
  ('DOCUMENTS_PP', 2100, 'DOC_SIGN', NULL, N'Подписать ЭЦП', 'BUTTON', 'SmartBudget.SignDocumentList(DOC_SCHEMA, LINK, LINKS, DOC_LIST, FORM)', NULL, 4, 1, 1, NULL),
  ('DOCUMENT_MODE_PRIMARY_IMAGE', 2100, 'DOC_SIGN', NULL, N'Подписать ЭЦП', 'BUTTON', 'SmartBudget.SignDocumentList(DOC_SCHEMA, LINK, LINKS, DOC_LIST, FORM)', NULL, 4, 1, 1, NULL)
 -- ===== issue 21: end =====
+
 -- ===== issue 15 (child documents and the edit window's tools: J9, J10): begin =====
 -- Document header columns: link_up - the parent document (a child document made from a list), corr - the
 -- correspondent (DICTIONARY_CORR) with its name and INN, and the extra attributes of the correspondent that the
