@@ -59,12 +59,13 @@ namespace Service.Tests
         {
             KSSmartService service = WebServiceTests.Service();
             string cs = SqlServerStandInTests.ConnectionString();
-            string[] prop = { "NASTR_DEFAULT_PERSONAL_ACCOUNT", "USED_VALUES_02", "REFER", "41", "5" };
+            string[] prop = { "NASTR_DEFAULT_PERSONAL_ACCOUNT", "USED_VALUES_02", "REFER", "41", "6" };
             string[][][] data = Unpack<string[][][]>(service.GetReferData(cs, prop));
-            Assert.Equal(new[] { "1" }, data[2][1]);
-            Assert.Equal(new[] { "True", "03901000010", "Администрация муниципального образования", "1" }, data[1][0]);
+            Assert.Empty(data[2][1]);
+            Assert.Equal(new[] { "False", "03901000010", "Администрация муниципального образования", "1" }, data[1][0]);
 
-            Assert.True(service.SaveRefers(cs, prop, "DICTIONARY_PERSONAL_ACCOUNT", new[] { "2" }, new[] { "1" }, "03901000020 Финансовое управление").Success);
+            Assert.True(service.SaveRefers(cs, prop, "DICTIONARY_PERSONAL_ACCOUNT", new[] { "1", "2" }, new string[0], "Все счета").Success);
+            Assert.True(service.SaveRefers(cs, prop, "DICTIONARY_PERSONAL_ACCOUNT", new string[0], new[] { "1" }, "03901000020 Финансовое управление").Success);
 
             Assert.Equal(new[] { "2" }, Unpack<string[][][]>(service.GetReferData(cs, prop))[2][1]);
         }
