@@ -29,6 +29,19 @@ namespace LanvoNo.SmartBudget.WelraLor
 
         #region Статические методы
 
+        /// <summary>
+        /// Shows the error box on the thread of the program's windows (these helpers run in background
+        /// workers too), over the window opened last.
+        /// </summary>
+        private static void ShowError(string text)
+        {
+            Form owner = Application.OpenForms.Count > 0 ? Application.OpenForms[Application.OpenForms.Count - 1] : null;
+            if (owner != null && owner.InvokeRequired)
+                owner.Invoke(new MethodInvoker(delegate { MessageBox.Show(owner, text); }));
+            else
+                MessageBox.Show(text);
+        }
+
         #region GetUnZippedCrc32()
 
         /// <summary>
@@ -68,15 +81,15 @@ namespace LanvoNo.SmartBudget.WelraLor
             }
             catch (IOException ex)
             {
-                MessageBox.Show(String.Format("Ошибка открытия файла {0} \r\n {1} ", inputFileName, ex.Message));
+                ShowError(String.Format("Ошибка открытия файла {0} \r\n {1} ", inputFileName, ex.Message));
             }
             catch (System.Security.SecurityException ex)
             {
-                MessageBox.Show(String.Format("Ошибка открытия файла {0} \r\n {1} ", inputFileName, ex.Message));
+                ShowError(String.Format("Ошибка открытия файла {0} \r\n {1} ", inputFileName, ex.Message));
             }
             catch (System.UnauthorizedAccessException ex)
             {
-                MessageBox.Show(String.Format("Ошибка открытия файла {0} \r\n {1} ", inputFileName, ex.Message));
+                ShowError(String.Format("Ошибка открытия файла {0} \r\n {1} ", inputFileName, ex.Message));
             }
 
             return 0;
@@ -130,19 +143,19 @@ namespace LanvoNo.SmartBudget.WelraLor
             }
             catch (IOException ex)
             {
-                MessageBox.Show(String.Format("Ошибка открытия файла {0} \r\n {1} ", zipFileName, ex.Message));
+                ShowError(String.Format("Ошибка открытия файла {0} \r\n {1} ", zipFileName, ex.Message));
             }
             catch (System.Security.SecurityException ex)
             {
-                MessageBox.Show(String.Format("Ошибка открытия файла {0} \r\n {1} ", zipFileName, ex.Message));
+                ShowError(String.Format("Ошибка открытия файла {0} \r\n {1} ", zipFileName, ex.Message));
             }
             catch (System.UnauthorizedAccessException ex)
             {
-                MessageBox.Show(String.Format("Ошибка открытия файла {0} \r\n {1} ", zipFileName, ex.Message));
+                ShowError(String.Format("Ошибка открытия файла {0} \r\n {1} ", zipFileName, ex.Message));
             }
             catch (ZipException ex)
             {
-                MessageBox.Show(String.Format("Ошибка открытия файла {0} \r\n {1} ", zipFileName, ex.Message));
+                ShowError(String.Format("Ошибка открытия файла {0} \r\n {1} ", zipFileName, ex.Message));
             }
             finally
             {
@@ -273,7 +286,7 @@ namespace LanvoNo.SmartBudget.WelraLor
             }
             catch (Exception ex)
             {
-                MessageBox.Show(String.Format("Ошибка сжатия каталога {0}, {1}  \r\n {2} ", dirPath, zipFileName, ex.Message));
+                ShowError(String.Format("Ошибка сжатия каталога {0}, {1}  \r\n {2} ", dirPath, zipFileName, ex.Message));
 
                 return false;
             }
@@ -369,7 +382,7 @@ namespace LanvoNo.SmartBudget.WelraLor
             }
             catch (Exception ex)
             {
-                MessageBox.Show(String.Format("Ошибка распаковки файла {0}, {1}  \r\n {2} ", zipFileName, dirPath, ex.Message));
+                ShowError(String.Format("Ошибка распаковки файла {0}, {1}  \r\n {2} ", zipFileName, dirPath, ex.Message));
                 return false;
             }
         }

@@ -225,3 +225,10 @@ INSERT INTO s_objects (link, code, name, object, type) VALUES
 CREATE TABLE s_settings_rec (object int, field varchar(100), users int, record int)
 INSERT INTO s_settings_rec (object, field, users, record) VALUES (36, 'USED_VALUES_02', 5, 1)
 -- ===== issue 11: end =====
+
+-- ===== issue 14 (the payment orders' "Отметка" popup: ticks between, from the start, till the end): begin =====
+INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, tag, icon, access, first_in_group, visibility, object_var) VALUES
+ ('DOCUMENTS_PP', 1400, 'DOC_MARK_BETWEEN', 'DOC_MARK', N'Отметить между отмеченными', 'BUTTON', 'SmartBudget.GridCheckBeetwenSelected(GRID)', NULL, 0, 1, 1, NULL),
+ ('DOCUMENTS_PP', 1401, 'DOC_MARK_TILL_CURRENT', 'DOC_MARK', N'Отметить с первой до текущей', 'BUTTON', 'SmartBudget.GridCheckFromStartTillCurrent(GRID)', NULL, 0, 0, 1, NULL),
+ ('DOCUMENTS_PP', 1402, 'DOC_MARK_FROM_CURRENT', 'DOC_MARK', N'Отметить с текущей до последней', 'BUTTON', 'SmartBudget.GridCheckFromCurrenttTillEnd(GRID)', NULL, 0, 0, 1, NULL)
+-- ===== issue 14: end =====

@@ -33,7 +33,7 @@ namespace Client.Tests
             Assert.Equal("SmartBudget.NewDocument(DOC_SCHEMA,DOC_LIST)", utm.Tools["DOC_NEW"].Tag);
             Assert.True(utm.Tools["DOC_NEW"].SharedProps.Enabled);
             Assert.False(utm.Tools["DOC_DELETE"].SharedProps.Enabled);
-            Assert.Equal(3, ((PopupMenuTool)utm.Tools["DOC_MARK"]).Tools.Count);
+            Assert.Equal(6, ((PopupMenuTool)utm.Tools["DOC_MARK"]).Tools.Count);
             Assert.True(File.Exists(manager.ManagerParams.fileName), "панель не сохранена в кэш");
         }
 

@@ -714,7 +714,7 @@ namespace Infragistics.Win.UltraWinGrid
 		public int IndexOf(string key)
 		{
 			for (int i = 0; i < m_items.Count; i++)
-				if (m_items[i].Key == key)
+				if (string.Equals(m_items[i].Key, key, StringComparison.OrdinalIgnoreCase))
 					return i;
 			return -1;
 		}

@@ -86,7 +86,14 @@ namespace Infragistics.Win.UltraWinGrid
 			m_view.KeyDown += View_KeyDown;
 			m_view.KeyPress += delegate(object sender, KeyPressEventArgs e) { OnKeyPress(e); };
 			m_view.KeyUp += delegate(object sender, KeyEventArgs e) { OnKeyUp(e); };
-			m_view.MouseDown += delegate(object sender, MouseEventArgs e) { OnMouseDown(e); };
+			m_view.MouseDown += delegate(object sender, MouseEventArgs e)
+			{
+				// A click on a row's selector makes that row active, as a click on its cells does.
+				DataGridView.HitTestInfo hit = m_view.HitTest(e.X, e.Y);
+				if (hit.Type == DataGridViewHitTestType.RowHeader && hit.RowIndex >= 0 && hit.RowIndex < m_rows.Count)
+					Activate(m_rows[hit.RowIndex], FirstVisibleCell(m_rows[hit.RowIndex]), true);
+				OnMouseDown(e);
+			};
 			m_view.MouseUp += delegate(object sender, MouseEventArgs e) { OnMouseUp(e); };
 			m_view.MouseClick += delegate(object sender, MouseEventArgs e) { OnMouseClick(e); };
 			m_view.Click += delegate(object sender, EventArgs e) { OnClick(e); };
@@ -965,7 +972,8 @@ namespace Infragistics.Win.UltraWinGrid
 		}
 
 		// A check box changed by the user is written at once (the view does not always mark the cell
-		// dirty), a changed list cell is committed; then CellChange is raised.
+		// dirty) and leaves edit mode, so that values the code sets later are not overwritten by it;
+		// a changed list cell is committed; then CellChange is raised.
 		private void CommitChoice()
 		{
 			if (m_view.CurrentCell == null)
@@ -983,6 +991,7 @@ namespace Infragistics.Win.UltraWinGrid
 				if (object.Equals(value, checkCell.Value))
 					return;
 				PushViewValue(cell, value);
+				m_view.EndEdit();
 			}
 			else if (m_view.IsCurrentCellDirty)
 				m_view.CommitEdit(DataGridViewDataErrorContexts.Commit);

@@ -1,7 +1,7 @@
 // Stand-in for the Infragistics WinForms controls (Infragistics.Win.UltraWinToolbars): the toolbars
 // manager. It builds one ToolStrip per toolbar (a MenuStrip for the main menu bar) in its Top dock
 // area, keeps the strip items in step with the tools' SharedProps and raises ToolClick when a
-// button or menu item is clicked.
+// button, menu item or the button part of a segmented popup is clicked.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -138,7 +138,7 @@ namespace Infragistics.Win.UltraWinToolbars
 		// The option set with the key, or null.
 		public OptionSet this[string key]
 		{
-			get { return List.Find(o => o.Key == key); }
+			get { return List.Find(o => string.Equals(o.Key, key, StringComparison.OrdinalIgnoreCase)); }
 		}
 	}
 
@@ -314,7 +314,10 @@ namespace Infragistics.Win.UltraWinToolbars
 			PopupMenuTool popup = tool as PopupMenuTool;
 			if (popup != null)
 			{
-				ToolStripDropDownItem dropDown = onToolbar ? (ToolStripDropDownItem)new ToolStripDropDownButton() : new ToolStripMenuItem();
+				ToolStripDropDownItem dropDown = !onToolbar ? new ToolStripMenuItem()
+					: popup.Segmented ? (ToolStripDropDownItem)new ToolStripSplitButton() : new ToolStripDropDownButton();
+				if (dropDown is ToolStripSplitButton)
+					((ToolStripSplitButton)dropDown).ButtonClick += delegate { OnToolClick(tool); };
 				AddItems(dropDown.DropDownItems, popup.ShownTools, false);
 				return dropDown;
 			}
@@ -368,7 +371,7 @@ namespace Infragistics.Win.UltraWinToolbars
 		{
 			foreach (KeyValuePair<ToolBase, ToolStripItem> pair in m_items)
 			{
-				if (key != null && pair.Key.Key != key)
+				if (key != null && !string.Equals(pair.Key.Key, key, StringComparison.OrdinalIgnoreCase))
 					continue;
 				SharedProps props = pair.Key.SharedProps;
 				ToolStripItem item = pair.Value;
@@ -378,7 +381,7 @@ namespace Infragistics.Win.UltraWinToolbars
 				item.Enabled = props.Enabled;
 				item.Visible = props.Visible;
 				item.Image = image;
-				bool onToolbar = item is ToolStripButton || item is ToolStripDropDownButton;
+				bool onToolbar = item is ToolStripButton || item is ToolStripDropDownButton || item is ToolStripSplitButton;
 				switch (props.DisplayStyle)
 				{
 					case ToolDisplayStyle.ImageOnlyOnToolbars:

@@ -1,7 +1,8 @@
 // Stand-in for the Infragistics WinForms controls (Infragistics.Win.UltraWinToolbars): tools and
 // their collections. A tool added to the manager's Tools is a root tool; a tool with the same key
 // in a toolbar or popup menu is an instance that shares the root tool's SharedProps (matched by
-// key when read, so designers may add instances before the root tools). Tag is per tool.
+// key when read, so designers may add instances before the root tools). Tag is per tool; keys are
+// compared without regard to case.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -264,6 +265,12 @@ namespace Infragistics.Win.UltraWinToolbars
 		public PopupMenuSettings Settings { get { return m_settings; } }
 		public DropDownArrowStyle DropDownArrowStyle { get; set; }
 
+		// The button part raises ToolClick: the root popup's style, which the designers set.
+		internal bool Segmented
+		{
+			get { return ((Root as PopupMenuTool) ?? this).DropDownArrowStyle == DropDownArrowStyle.Segmented; }
+		}
+
 		// The tools shown: the root popup's, which the designers fill.
 		internal ToolsCollection ShownTools
 		{
@@ -318,7 +325,7 @@ namespace Infragistics.Win.UltraWinToolbars
 		public int IndexOf(string key)
 		{
 			for (int i = 0; i < List.Count; i++)
-				if (List[i].Key == key)
+				if (string.Equals(List[i].Key, key, StringComparison.OrdinalIgnoreCase))
 					return i;
 			return -1;
 		}
