@@ -3,7 +3,9 @@ using System.ComponentModel;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using Infragistics.Win.UltraWinToolbars;
+using LanvoNo.SmartBudget.Forms;
 using LanvoNo.SmartBudget.KSCommon;
 using LanvoNo.SmartBudget.Plugin;
 using LanvoNo.SmartBudget.Plugins;
@@ -35,6 +37,19 @@ namespace Client.Tests
             Assert.False(utm.Tools["DOC_DELETE"].SharedProps.Enabled);
             Assert.Equal(6, ((PopupMenuTool)utm.Tools["DOC_MARK"]).Tools.Count);
             Assert.True(File.Exists(manager.ManagerParams.fileName), "панель не сохранена в кэш");
+        }
+
+        [Fact]
+        public void OperationTreeToolbar_ToolKeyInOtherCase_IsFound()
+        {
+            // InitToolbar asks for "newlistButton"; the designer's key is "newListButton".
+            using (FormOperationTree form = new FormOperationTree("1"))
+            {
+                typeof(FormOperationTree).GetMethod("InitToolbar", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null);
+                UltraToolbarsManager utm = (UltraToolbarsManager)typeof(FormOperationTree).GetField("utm", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+
+                Assert.False(utm.Tools["newListButton"].SharedProps.Enabled);
+            }
         }
 
         [Fact]
