@@ -551,6 +551,7 @@ INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, ta
  ('DOCUMENTS_UT', 1536, 'EDIT_DEL_ALIAS', NULL, N'Удалить строку', 'BUTTON', 'SmartBudget.DelDocAlias(grid_doc_ut_str)', NULL, 0, 0, 2, NULL),
  ('DOCUMENTS_UT', 1537, 'EDIT_CLOSE', NULL, N'Закрыть', 'BUTTON', 'SmartBudget.CloseDocument(FORM)', NULL, 0, 1, 2, NULL)
 -- ===== issue 15: end =====
+
 -- ===== issue 14 (the payment orders' "Отметка" popup: ticks between, from the start, till the end): begin =====
 INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, tag, icon, access, first_in_group, visibility, object_var) VALUES
  ('DOCUMENTS_PP', 1400, 'DOC_MARK_BETWEEN', 'DOC_MARK', N'Отметить между отмеченными', 'BUTTON', 'SmartBudget.GridCheckBeetwenSelected(GRID)', NULL, 0, 1, 1, NULL),
