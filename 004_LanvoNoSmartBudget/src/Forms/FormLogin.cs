@@ -248,11 +248,12 @@ namespace LanvoNo.SmartBudget.Forms
 		{
 			// Closing without an OK result, whether by the Close button, the title bar or a failed
 			// login, saves settings with false and ends the whole application. The success paths
-			// therefore must set DialogResult before calling Close.
+			// therefore must set DialogResult before calling Close. Environment.Exit, not
+			// Application.Exit: under Mono that raises FormClosing here again without end.
 			if (DialogResult != DialogResult.OK)
 			{
 				SmartClientSettings.Save(false);
-				Application.Exit();
+				Environment.Exit(0);
 			}
 		}
 
