@@ -34,7 +34,8 @@ namespace LanvoNo.SmartBudget.WelraLor.SmartConfigurator
             SqlConnectResultTransferObject result = new SqlConnectResultTransferObject();
             try
             {
-                using (SqlConnection connection = new SqlConnection(connectionString))
+                // Без пула: соединение из пула открывается и тогда, когда SQL-сервер уже остановлен
+                using (SqlConnection connection = new SqlConnection(new SqlConnectionStringBuilder(connectionString) { Pooling = false }.ConnectionString))
                 {
                     connection.Open();
                 }
