@@ -251,6 +251,8 @@ namespace LanvoNo.SmartBudget.KSCommon
 						Directory.CreateDirectory(dir);
 					}
 					WelraLor.ObjectSerializer.Serialize(p.fileName, data);
+					// Полученное с сервиса передается объекту через кэш, как при следующем входе
+					data = m_managedObject.GetFromFileCache() ?? data;
 				}
 				catch (Exception e)
 				{
