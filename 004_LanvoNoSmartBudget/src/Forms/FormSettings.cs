@@ -204,8 +204,8 @@ namespace LanvoNo.SmartBudget.Forms
 			DisableControlsEventHandling();
 
 			uceChangeDateEveryDay.Checked = m_userDate.ChangeDateEveryDay;
-			// Items are added without clearing, so each refresh from the server appends the list
-			// again.
+			// The list is cleared first, so a refresh from the server does not append it again.
+			uceShowFor.Items.Clear();
 			foreach (string item in m_userDate.ShowForList)
 				uceShowFor.Items.Add(item);
 			// ShowFor is one-based while the combo index is zero-based; ShowFor 1 selects the
