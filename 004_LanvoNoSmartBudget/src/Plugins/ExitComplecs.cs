@@ -1,7 +1,6 @@
 using LanvoNo.SmartBudget.Plugin;
 using System.Windows.Forms;
 using System.Diagnostics;
-using System.ComponentModel;
 
 namespace LanvoNo.SmartBudget.Plugins
 {
@@ -21,11 +20,12 @@ namespace LanvoNo.SmartBudget.Plugins
         {
             if(callParameters[0] is Form)
             {
-                CancelEventArgs cancel = new CancelEventArgs();
-                // Exit can be cancelled by open forms. The restart only runs when nothing
-                // cancelled it.
-                Application.Exit(cancel);
-                if(!cancel.Cancel)
+                Form form = (Form)callParameters[0];
+                // The calling form is closed first: its FormClosing may cancel the exit or end the
+                // application. Mono's Application.Exit(cancel) would close the main window before the
+                // navigator asks. The restart only runs when the form did close.
+                form.Close();
+                if(form.IsDisposed)
                 {
                     // The new process is started by a bare file name, which resolves against the
                     // current working directory.
