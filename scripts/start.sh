@@ -17,8 +17,12 @@ echo "Вход: пользователь admin, пароль admin; Параме
 cd "$(dirname "$EXE")"
 # The product works with Russian regional settings (dd.MM.yyyy dates, a decimal comma).
 export LANG=ru_RU.UTF-8 MONO_IOMAP=all
+# Host programs the client starts (notepad.exe, regsvr32, xdg-open) are the stand-ins in stubs/Shell.
+export PATH="$ROOT/stubs/Shell:$PATH"
 if [ -n "${DISPLAY:-}" ]; then
   mono SmartBudget.exe
 else
   xvfb-run -a mono SmartBudget.exe
 fi
+# "Выход из комплекса" starts a new client (in this process group) as the old one ends: the services stay while it runs.
+while pgrep -g "$(ps -o pgid= $$ | tr -d ' ')" -f SmartBudget.exe >/dev/null; do sleep 2; done
