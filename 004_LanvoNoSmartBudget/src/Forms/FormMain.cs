@@ -28,7 +28,9 @@ namespace LanvoNo.SmartBudget.Forms
         private delegate void SetFormTitleDelegate( string title );
 
         /// <summary>
-        /// Holds the unprefixed title; the getter returns this, not the caption actually shown.
+        /// Holds the unprefixed title. The getter returns the caption actually shown: Mono draws
+        /// the title bar from the Text getter and sets the caption it read back through the setter,
+        /// which therefore drops the prefix it finds.
         /// </summary>
         private string m_text;
 
@@ -58,10 +60,11 @@ namespace LanvoNo.SmartBudget.Forms
         /// </summary>
         public override string Text
         {
-            get { return m_text; }
+            get { return base.Text; }
             set 
             {
-                m_text = value;
+                string prefix = String.Format( "{0} : ", ComplexData.Title );
+                m_text = ComplexData.Loaded && value.StartsWith( prefix ) ? value.Substring( prefix.Length ) : value;
 
                 // Before the settings arrive ComplexData.Title is not used, so the caption is set
                 // without a prefix.
