@@ -1,5 +1,9 @@
 using System;
+using System.Diagnostics;
+using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
+using Infragistics.Win.UltraWinEditors;
 using LanvoNo.SmartBudget.Forms;
 using LanvoNo.SmartBudget.KSCommon;
 using Xunit;
@@ -23,6 +27,34 @@ namespace Client.Tests
 
             Assert.NotNull(ObjectManager.PrepareManager(account).GetManagedObject());
             Assert.Equal("03901000010", type.GetProperty("Account").GetValue(account));
+        }
+
+        [Fact]
+        public void PeriodCombo_AfterSecondLoad_ListsEachItemOnce()
+        {
+            TestLogin.As("admin", "admin");
+            using (FormSettings form = new FormSettings())
+            {
+                UltraComboEditor combo = (UltraComboEditor)Field(form, "uceShowFor");
+                form.Show();
+                Stopwatch watch = Stopwatch.StartNew();
+                while (combo.Items.Count == 0 && watch.Elapsed < TimeSpan.FromSeconds(60))
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(50);
+                }
+
+                // "Обновить с сервера" ends in DateRecieved again.
+                object dates = Field(form, "m_userDate");
+                typeof(FormSettings).GetMethod("DateRecieved", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new[] { dates, null });
+
+                Assert.Equal(4, combo.Items.Count);
+            }
+        }
+
+        private static object Field(FormSettings form, string name)
+        {
+            return typeof(FormSettings).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
         }
 
         [Fact]
