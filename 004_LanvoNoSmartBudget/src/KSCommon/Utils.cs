@@ -245,7 +245,12 @@ namespace LanvoNo.SmartBudget.KSCommon
 		{
 			try
 			{
-				Process.Start( fileName );
+				// Mono's shell execute stops at the failed direct start and never runs its xdg-open
+				// handler, so under Unix the file goes to xdg-open itself.
+				if(Environment.OSVersion.Platform == PlatformID.Unix)
+					Process.Start( "xdg-open", "\"" + fileName + "\"" );
+				else
+					Process.Start( fileName );
 			}
 			catch(Exception ex)
 			{
