@@ -453,7 +453,7 @@ namespace LanvoNo.SmartBudget.Forms
         /// <returns>Путь к файлу самого свежего лога</returns>
         private static string DetermineLogPath()
         {
-            string path = String.Format("{0}\\LOGS", Application.StartupPath);
+            string path = Path.Combine(Application.StartupPath, "LOGS");
             string today = String.Format("log{0}{1:00}{2:00}",
                                      DateTime.Now.Year,
                                      DateTime.Now.Month,
