@@ -502,10 +502,10 @@ namespace LanvoNo.SmartBudget.Forms
           initControl(lb4, 150, rcc.Name(), fon, null);
           DateTimePicker dtp = new DateTimePicker();
           dtp.Name = rcc.Code();
+          dtp.Format = DateTimePickerFormat.Short;
           dtp.Text = rcc.Value;
           dtp.Top = lb4.Top;
           dtp.Left = lb4.Left + lb4.Width + tab;
-          dtp.Format = DateTimePickerFormat.Short;
           dtp.Width = 100;
           fon.Controls.Add(dtp);
           dtp.Enabled = rcc.Enabled;

@@ -731,7 +731,7 @@ namespace LanvoNo.SmartBudget.Forms
         {
             // An empty base means the current directory, and a trailing separator is forced so a
             // sibling such as "REPS2" does not match the "REPS" prefix.
-            String basePath = Path.GetFullPath(String.IsNullOrEmpty(baseFolder) ? "." : baseFolder).TrimEnd('\\', '/') + "\\";
+            String basePath = Path.GetFullPath(String.IsNullOrEmpty(baseFolder) ? "." : baseFolder).TrimEnd('\\', '/') + Path.DirectorySeparatorChar;
             String fullPath = Path.GetFullPath(basePath + name);
             // GetFullPath resolves ".." first, so "..\x" fails this check. The comparison ignores
             // case, as Windows paths do.
