@@ -17,6 +17,8 @@ echo "Вход: пользователь admin, пароль admin; Параме
 cd "$(dirname "$EXE")"
 # The product works with Russian regional settings (dd.MM.yyyy dates, a decimal comma).
 export LANG=ru_RU.UTF-8 MONO_IOMAP=all
+# Host programs the client runs by name (stubs/Shell: arj32 for the 28n export)
+export PATH="$ROOT/stubs/Shell:$PATH"
 if [ -n "${DISPLAY:-}" ]; then
   mono SmartBudget.exe
 else

@@ -343,3 +343,54 @@ INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, ta
  ('DICTIONARY_KBK', 1704, 'DOC_PRINT', NULL, N'Печать', 'BUTTON', 'SmartBudget.PrintDocument(CODE, LINK, GRID, FORM, LINKS)', NULL, 0, 1, 1, NULL),
  ('QUERY_PP_REGISTRY', 1705, 'REP_PRINT', NULL, N'Сформировать', 'BUTTON', 'SmartBudget.PrintReport(FORM)', NULL, 0, 0, 1, NULL)
 -- ===== issue 17: end =====
+
+-- ===== issue 18 (export for the tax service, 28n): begin =====
+-- The navigator leaf of the export, and the dictionaries of its filters: the budget accounts (s_account; those sorted
+-- as income accounts by t_acc_dict), the administrative-territorial units (s_ate), all budget classification codes
+-- (s_kbk and the income codes of s_kbk_income) and the tax inspections (s_corr of kind IMNS, their SONO codes in
+-- s_corr_app)
+INSERT INTO s_objects (link, code, name, object, type) VALUES
+ (1800, 'PROTOCOLS_EOD_TAX_OUT', N'Выгрузка для налоговых органов (28н)', 1, 'PROTOCOLS'),
+ (1801, '28n_baccount', N'Счета бюджета (28н)', 4, 'DICTIONARY'),
+ (1802, '28n_ate', N'ОКАТО (28н)', 4, 'DICTIONARY'),
+ (1803, 'DICTIONARY_KBK_ALL', N'Коды бюджетной классификации (все)', 4, 'DICTIONARY'),
+ (1804, '28n_imns', N'Налоговые инспекции (28н)', 4, 'DICTIONARY'),
+ (1805, 'DICTIONARY_ACCOUNT_SORT', N'Виды счетов', NULL, 'DICTIONARY'),
+ (1806, 'REFERENCE_ACC_SORT', N'Вид счета', NULL, 'REFERENCE'),
+ (1807, 'COLUMN_DICT_IMNS_SONO', N'Код СОНО', NULL, 'PROPERTY'),
+ (1808, 'DICTIONARY_BACCOUNT', N'Счета бюджета', NULL, 'DICTIONARY')
+INSERT INTO gate (link, object, object_var, name) VALUES (1800, 1800, NULL, N'Выгрузка для налоговых органов (28н)')
+INSERT INTO web_nav (link, link_up, name, orders) VALUES (1800, 1, NULL, 1800)
+CREATE TABLE s_account (link int, object int, account varchar(20), name varchar(254))
+INSERT INTO s_account (link, object, account, name) VALUES
+ (1801, 1808, '40101810100000010001', N'Доходы, распределяемые органами Федерального казначейства'),
+ (1802, 1808, '40101810100000010002', N'Доходы бюджета муниципального образования'),
+ (1803, 1808, '40302810000000000003', N'Средства во временном распоряжении'),
+ (1804, 1805, 'INCOME_ACCOUNT_REG', N'Счет учета доходов'),
+ (1805, 1805, 'INCOME_EXPEND_ACC', N'Счет доходов и расходов')
+CREATE TABLE t_acc_dict (object int, account int, account_dict int)
+INSERT INTO t_acc_dict (object, account, account_dict) VALUES (1806, 1801, 1804), (1806, 1802, 1805)
+CREATE TABLE s_ate (link int, code varchar(11), name varchar(254))
+INSERT INTO s_ate (link, code, name) VALUES (1801, '45268000000', N'Муниципальный район'), (1802, '45263000000', N'Городской округ')
+CREATE TABLE s_kbk_income (link int, code varchar(20), name varchar(254))
+INSERT INTO s_kbk_income (link, code, name) VALUES
+ (1801, '18210102010011000110', N'Налог на доходы физических лиц'),
+ (1802, '18210601020041000110', N'Налог на имущество физических лиц'),
+ (1803, '18210606032041000110', N'Земельный налог')
+CREATE TABLE s_corr (link int, kind varchar(10), inn varchar(12), name varchar(254))
+INSERT INTO s_corr (link, kind, inn, name) VALUES
+ (1801, 'IMNS', '7701000001', N'ИФНС России № 1'), (1802, 'IMNS', '7702000002', N'ИФНС России № 2'),
+ (1803, 'CORR', '7700000000', N'ООО Поставщик')
+CREATE TABLE s_corr_app (link_up int, object int, value varchar(7900))
+INSERT INTO s_corr_app (link_up, object, value) VALUES (1801, 1807, '0001'), (1802, 1807, '0002')
+-- Income documents on the budget accounts the export reports (doc_type 1 credited, 5 refunded)
+CREATE TABLE s_doc_income (link int, doc_type int, num_doc varchar(20), date_doc datetime, account int, imns int, ate int,
+  kbk int, summa money, payer varchar(254))
+INSERT INTO s_doc_income (link, doc_type, num_doc, date_doc, account, imns, ate, kbk, summa, payer) VALUES
+ (1801, 1, '101', '2026-02-05', 1801, 1801, 1801, 1801, 12500, N'ООО Ромашка'),
+ (1802, 1, '102', '2026-02-20', 1801, 1802, 1802, 1802, 3400, N'Иванов И.И.'),
+ (1803, 1, '103', '2026-03-10', 1802, 1801, 1801, 1803, 870, N'Петров П.П.'),
+ (1804, 5, '501', '2026-03-12', 1801, 1801, 1801, 1801, 500, N'ООО Ромашка'),
+ (1805, 5, '502', '2026-04-02', 1802, 1802, 1802, 1802, 150, N'Иванов И.И.'),
+ (1806, 1, '100', '2025-12-28', 1801, 1801, 1801, 1801, 9000, N'ООО Ромашка')
+-- ===== issue 18: end =====

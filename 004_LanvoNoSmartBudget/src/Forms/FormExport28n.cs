@@ -431,7 +431,7 @@ namespace LanvoNo.SmartBudget.Forms
                 // Only the last extension is replaced: "a.b.txt" gives "a.b.arj", and a name
                 // without a dot gets ".arj" appended.
                 if (file.Name.IndexOf('.') > -1)
-                    archiveFullPath = String.Format("{0}\\{1}.arj", file.DirectoryName, file.Name.Substring(0, file.Name.LastIndexOf('.')));
+                    archiveFullPath = Path.Combine(file.DirectoryName, file.Name.Substring(0, file.Name.LastIndexOf('.')) + ".arj");
                 else
                     archiveFullPath = String.Format("{0}.arj", file.FullName);
                 // запакуем файл

@@ -12,6 +12,16 @@ IF @cObj = 'DICTIONARY_KBK'
 ELSE IF @cObj = 'DICTIONARY_PERSONAL_ACCOUNT'
     SELECT CONVERT(int, NULL) AS CHECKED, link AS LINK, link AS ACCOUNT, account AS CACCOUNT, name AS NAME
     FROM s_pers_account ORDER BY account
+ELSE IF @cObj = 'DICTIONARY_KBK_ALL'
+    SELECT CONVERT(int, NULL) AS CHECKED, link AS LINK, code AS CODE, name AS NAME FROM s_kbk
+    UNION ALL
+    SELECT CONVERT(int, NULL), link, code, name FROM s_kbk_income ORDER BY CODE
+ELSE IF @cObj = '28n_baccount'
+    EXECUTE select_dict_baccount 0, 0, '', '', '', '', ''
+ELSE IF @cObj = '28n_ate'
+    EXECUTE SELECT_DICT_ATE 0, 0, NULL, '', '', '', '', ''
+ELSE IF @cObj = '28n_imns'
+    EXECUTE SELECT_DICT_CORR 0, 0, NULL, '', '', '', '', '', '''IMNS'''
 ELSE
     RAISERROR('#MSG#Справочник %s не найден#', 16, 1, @cObj)
 RETURN 0
