@@ -17,7 +17,7 @@ echo "Вход: пользователь admin, пароль admin; Параме
 cd "$(dirname "$EXE")"
 # The product works with Russian regional settings (dd.MM.yyyy dates, a decimal comma).
 export LANG=ru_RU.UTF-8 MONO_IOMAP=all
-# Host programs the client starts (notepad.exe, regsvr32, xdg-open) are the stand-ins in stubs/Shell.
+# Host programs the client starts (notepad.exe, regsvr32, xdg-open, arj32) are the stand-ins in stubs/Shell.
 export PATH="$ROOT/stubs/Shell:$PATH"
 if [ -n "${DISPLAY:-}" ]; then
   mono SmartBudget.exe
