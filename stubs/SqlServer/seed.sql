@@ -225,3 +225,10 @@ INSERT INTO s_objects (link, code, name, object, type) VALUES
 CREATE TABLE s_settings_rec (object int, field varchar(100), users int, record int)
 INSERT INTO s_settings_rec (object, field, users, record) VALUES (36, 'USED_VALUES_02', 5, 1)
 -- ===== issue 11: end =====
+
+-- ===== issue 19 (electronic intake from a file, scanner input): begin =====
+-- Tools of the payment orders' list: intake of a .PP*/.ZS* file (J21) and of orders read by the scanner (J22)
+INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, tag, icon, access, first_in_group, visibility, object_var) VALUES
+ ('DOCUMENTS_PP', 1900, 'DOC_EDE_LOAD', NULL, N'Электронный прием', 'BUTTON', 'SmartBudget.EDELoadDocument(DOC_SCHEMA, FORM)', NULL, 2, 1, 1, NULL),
+ ('DOCUMENTS_PP', 1901, 'DOC_SCANNER_INPUT', NULL, N'Ввод со сканера', 'BUTTON', 'SmartBudget.ScannerInput(FORM)', NULL, 2, 0, 1, NULL)
+-- ===== issue 19: end =====
