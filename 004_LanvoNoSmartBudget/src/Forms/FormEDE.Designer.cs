@@ -93,7 +93,6 @@ namespace LanvoNo.SmartBudget.Forms
             // 
             this.ubInvertSelection.Anchor = ((System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)); 
             this.ubInvertSelection.ButtonStyle = Infragistics.Win.UIElementButtonStyle.VisualStudio2005Button;
-            this.ubInvertSelection.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.ubInvertSelection.Location = new System.Drawing.Point(118, 398);
             this.ubInvertSelection.Name = "ubInvertSelection";
             this.ubInvertSelection.Size = new System.Drawing.Size(100, 23);
@@ -105,7 +104,6 @@ namespace LanvoNo.SmartBudget.Forms
             // 
             this.ubUncheckAll.Anchor = ((System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)); 
             this.ubUncheckAll.ButtonStyle = Infragistics.Win.UIElementButtonStyle.VisualStudio2005Button;
-            this.ubUncheckAll.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.ubUncheckAll.Location = new System.Drawing.Point(224, 398);
             this.ubUncheckAll.Name = "ubUncheckAll";
             this.ubUncheckAll.Size = new System.Drawing.Size(100, 23);
@@ -117,7 +115,6 @@ namespace LanvoNo.SmartBudget.Forms
             // 
             this.ubCheckAll.Anchor = ((System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)); 
             this.ubCheckAll.ButtonStyle = Infragistics.Win.UIElementButtonStyle.VisualStudio2005Button;
-            this.ubCheckAll.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.ubCheckAll.Location = new System.Drawing.Point(12, 398);
             this.ubCheckAll.Name = "ubCheckAll";
             this.ubCheckAll.Size = new System.Drawing.Size(100, 23);
@@ -130,7 +127,6 @@ namespace LanvoNo.SmartBudget.Forms
             // 
             this.ubOK.Anchor = ((System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)); 
             this.ubOK.ButtonStyle = Infragistics.Win.UIElementButtonStyle.VisualStudio2005Button;
-            this.ubOK.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.ubOK.Location = new System.Drawing.Point(605, 398);
             this.ubOK.Name = "ubOK";
             this.ubOK.Size = new System.Drawing.Size(75, 23);

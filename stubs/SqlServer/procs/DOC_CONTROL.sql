@@ -12,7 +12,8 @@ DECLARE @cAlias varchar(100), @nChk int, @cErrors nvarchar(4000), @cWarnings nva
 SELECT @cAlias = value FROM s_obj_props WHERE object = dbo.obj_id(@cObjCode) AND prop_code = 'ALIAS'
 IF @cTableEodLinks IS NOT NULL
 BEGIN
-    DECLARE @nObj int, @nEod int, @nNew int, @cEod varchar(20), @cNew varchar(20), @cRows nvarchar(max), @nAccepted int
+    DECLARE @nObj int, @nEod int, @nNew int, @cEod varchar(20), @cNew varchar(20), @cRows nvarchar(max), @nAccepted int,
+        @cNum varchar(20), @dDate datetime, @mLines money
     SET @nObj = dbo.obj_id(@cObjCode)
     EXEC CONVERT_ALIAS_FROM_EOD @cObjCode, 0
     CREATE TABLE #doc_control_eod (link int, num_doc varchar(20), date_doc datetime, summa money, note varchar(210),
@@ -42,12 +43,13 @@ BEGIN
             EXEC('INSERT INTO s_doc_str (link_up, kbk, summa) SELECT ' + @cNew + ', kbk, summa FROM #' + @cAlias + '_STR WHERE link_up = ' + @cEod)
             SET @nAccepted = @nAccepted + 1
         END
-        SELECT @cRows = @cRows + N'<tr><td>' + ISNULL(num_doc, '') + N'</td><td>' + ISNULL(CONVERT(varchar(10), date_doc, 104), '')
-             + N'</td><td>' + ISNULL(CONVERT(varchar(30), summa), '') + N'</td><td>'
-             + CASE WHEN new_link IS NULL THEN N'Не принят: ' + errors ELSE N'Принят'
-                    + CASE WHEN lines IS NOT NULL AND lines <> summa THEN N'. Сумма строк расшифровки не равна сумме документа' ELSE '' END END
-             + N'</td></tr>'
+        SELECT @cNum = num_doc, @dDate = date_doc, @mSumma = summa, @mLines = lines, @cErrors = errors, @nNew = new_link
         FROM #doc_control_eod WHERE link = @nEod
+        SET @cRows = @cRows + N'<tr><td>' + ISNULL(@cNum, '') + N'</td><td>' + ISNULL(CONVERT(varchar(10), @dDate, 104), '')
+             + N'</td><td>' + ISNULL(CONVERT(varchar(30), @mSumma), '') + N'</td><td>'
+             + CASE WHEN @nNew IS NULL THEN N'Не принят: ' + @cErrors ELSE N'Принят'
+                    + CASE WHEN @mLines IS NOT NULL AND @mLines <> @mSumma THEN N'. Сумма строк расшифровки не равна сумме документа' ELSE '' END END
+             + N'</td></tr>'
         SELECT @nEod = MIN(link) FROM #doc_control_eod WHERE link > @nEod
     END
     SELECT N'<html><body><h3>Протокол электронного приема</h3><table border="1"><tr><th>Номер</th><th>Дата</th><th>Сумма</th>'
