@@ -606,3 +606,9 @@ INSERT INTO s_doc_income (link, doc_type, num_doc, date_doc, account, imns, ate,
  (1805, 5, '502', '2026-04-02', 1802, 1802, 1802, 1802, 150, N'Иванов И.И.'),
  (1806, 1, '100', '2025-12-28', 1801, 1801, 1801, 1801, 9000, N'ООО Ромашка')
 -- ===== issue 18: end =====
+-- ===== issue 19 (electronic intake from a file, scanner input): begin =====
+-- Tools of the payment orders' list: intake of a .PP*/.ZS* file (J21) and of orders read by the scanner (J22)
+INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, tag, icon, access, first_in_group, visibility, object_var) VALUES
+ ('DOCUMENTS_PP', 1900, 'DOC_EDE_LOAD', NULL, N'Электронный прием', 'BUTTON', 'SmartBudget.EDELoadDocument(DOC_SCHEMA, FORM)', NULL, 2, 1, 1, NULL),
+ ('DOCUMENTS_PP', 1901, 'DOC_SCANNER_INPUT', NULL, N'Ввод со сканера', 'BUTTON', 'SmartBudget.ScannerInput(FORM)', NULL, 2, 0, 1, NULL)
+-- ===== issue 19: end =====
