@@ -225,3 +225,33 @@ INSERT INTO s_objects (link, code, name, object, type) VALUES
 CREATE TABLE s_settings_rec (object int, field varchar(100), users int, record int)
 INSERT INTO s_settings_rec (object, field, users, record) VALUES (36, 'USED_VALUES_02', 5, 1)
 -- ===== issue 11: end =====
+
+-- ===== issue 20 (primary documents: view and attach scans): begin =====
+-- The document type of scans (primary images) of a document: its header (alias PRIMARY_IMAGE) holds the document the
+-- scan belongs to (link_doc), the file's stored name on the server (path), the original file name, a note and a date
+INSERT INTO s_objects (link, code, name, object, type) VALUES
+ (2000, 'DOCUMENT_MODE_PRIMARY_IMAGE', N'Первичные документы', 1, 'DOCUMENT')
+INSERT INTO s_obj_methods (object, select_sql, remove_sql, close_code, access) VALUES
+ (2000, NULL, NULL, 'link', 15)
+INSERT INTO s_obj_props (object, prop_code, value) VALUES
+ (2000, 'TITLE', N'Первичные документы'), (2000, 'ALIAS', 'PRIMARY_IMAGE')
+INSERT INTO s_obj_fields (object, kind, orders, field_data, title, visible, data_type, width) VALUES
+ (2000, 'view', 1, 'filename', N'Файл', 1, 'varchar', 300),
+ (2000, 'view', 2, 'note', N'Примечание', 1, 'varchar', 200),
+ (2000, 'view', 3, 'date', N'Дата', 1, 'datetime', 120),
+ (2000, 'view', 4, 'path', N'Файл на сервере', 0, 'varchar', 0),
+ (2000, 'view', 5, 'link', N'Ссылка', 0, 'int', 0)
+INSERT INTO s_obj_controls (object, orders, obj_code, asp_type, field_alias, field_data, field_key, title, visible, read_only,
+  dictionary_code, dictionary_column_list, dictionary_fields_list) VALUES
+ (2000, 1, 'column_primary_filename', 'textbox', 'primary_image', 'filename', '', N'Файл', 1, 1, '', '', ''),
+ (2000, 2, 'column_primary_note', 'textbox', 'primary_image', 'note', '', N'Примечание', 1, 0, '', '', ''),
+ (2000, 3, 'column_primary_date', 'datetime', 'primary_image', 'date', '', N'Дата', 1, 0, '', '', ''),
+ (2000, 4, 'column_primary_path', 'textbox', 'primary_image', 'path', '', N'Файл на сервере', 0, 1, '', '', '')
+CREATE TABLE s_primary_image (link int IDENTITY(1, 1), link_doc int, path varchar(255), filename varchar(255), note varchar(255), date datetime)
+-- Tools: the scans of a payment order and attaching files (J24); on the scans' list: viewing and transfer (J13)
+INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, tag, icon, access, first_in_group, visibility, object_var) VALUES
+ ('DOCUMENTS_PP', 2000, 'DOC_PRIMARY_VIEW', NULL, N'Первичные документы', 'BUTTON', 'SmartBudget.ViewPrimaryDocument(DOC_SCHEMA, LINK, FORM)', NULL, 1, 1, 1, NULL),
+ ('DOCUMENTS_PP', 2001, 'DOC_PRIMARY_ADD', NULL, N'Прикрепить', 'BUTTON', 'SmartBudget.AddMultiPrimary(DOC_LIST)', NULL, 2, 0, 1, NULL),
+ ('DOCUMENT_MODE_PRIMARY_IMAGE', 2002, 'DOC_PRIMARY_VIEW', NULL, N'Просмотр', 'BUTTON', 'SmartBudget.ViewPrimaryDocument(DOC_SCHEMA, LINK, FORM)', NULL, 1, 0, 1, NULL),
+ ('DOCUMENT_MODE_PRIMARY_IMAGE', 2003, 'DOC_TRANSFER', NULL, N'Передать на сервер', 'BUTTON', 'SmartBudget.TransferToServer(DOC_SCHEMA, LINK, LINKS, GRID, FORM, DOC_LIST)', NULL, 2, 1, 1, NULL)
+-- ===== issue 20: end =====

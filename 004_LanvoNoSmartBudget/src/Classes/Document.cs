@@ -514,6 +514,15 @@ namespace LanvoNo.SmartBudget.Classes
 					return saveResult;
 				}
 				ClientLogger.Debug(String.Format("Сохранение документа {0} [{1}] на сервере", Code, m_link));
+				if (m_schema.IsPrimaryDocumentSchema)
+				{
+					ServerQueryResult fileResult = AddPrimaryFile(serviceResult.Service, connectionString);
+					if (!fileResult.Success)
+					{
+						saveResult.ErrorText = fileResult.UserMessage;
+						return saveResult;
+					}
+				}
 				return serviceResult.Service.SaveDocument(connectionString, Code, GetCreationScript(), true);
 			}
 			catch (Exception e)
@@ -522,6 +531,26 @@ namespace LanvoNo.SmartBudget.Classes
 				saveResult.ErrorText = String.Format("Ошибка сохранения документа [{0}]", e.Message);
 				return saveResult;
 			}
+		}
+
+		/// <summary>
+		/// Файл первичного документа (filename заголовка) - на сервер (AddPrimaryDocument, сжатый при CompressPrimary);
+		/// в заголовок - имя сохраненного файла (path) и линк документа списка (link_doc)
+		/// </summary>
+		private ServerQueryResult AddPrimaryFile(KSSmartService service, string connectionString)
+		{
+			string fileName = Header["filename"].ToString();
+			byte[] bytes = File.ReadAllBytes(fileName);
+			bool compress = SmartClientSettings.CompressPrimary;
+			ServerQueryResult result = service.AddPrimaryDocument(connectionString,
+				compress ? WelraLor.Zipper.Compress(bytes) : bytes, Path.GetFileName(fileName), compress);
+			if (result.Success)
+			{
+				SetHeaderValue("path", result.Data as string);
+				if (m_documentList != null)
+					SetHeaderValue("link_doc", m_documentList.NavigatorLink);
+			}
+			return result;
 		}
 
 		/// <summary>

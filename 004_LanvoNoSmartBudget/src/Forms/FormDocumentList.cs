@@ -866,7 +866,7 @@ namespace LanvoNo.SmartBudget.Forms
 			FileStream fileStream = null;
 			try
 			{
-				string text = Application.StartupPath + "\\primary.html";
+				string text = Path.Combine(Application.StartupPath, "primary.html");
 				StreamReader streamReader = new StreamReader(text);
 				string text2 = streamReader.ReadToEnd();
 				text2 = text2.Replace("%%IMAGE_PATH%%", "file:///" + primaryPath);

@@ -1,12 +1,20 @@
 -- Stands in for the product's procedure SAVE_DOC on Microsoft SQL Server: stores the document the client sent in the
 -- temp tables #<alias> (header; link of an existing document updates it, otherwise a new one) and #<alias>_str (its
 -- lines, which replace the stored ones), alias = the object's ALIAS property. Result 0 is the document's link,
--- result 1 the save protocol (htmlcode).
+-- result 1 the save protocol (htmlcode). A scan (DOCUMENT_MODE_PRIMARY_IMAGE) is added to s_primary_image.
 CREATE PROCEDURE SAVE_DOC @cObjCode varchar(100)
 AS
 DECLARE @nObj int, @cAlias varchar(100), @nLink int, @cNum varchar(20), @cLink varchar(20)
 SET @nObj = dbo.obj_id(@cObjCode)
 SELECT @cAlias = value FROM s_obj_props WHERE object = @nObj AND prop_code = 'ALIAS'
+IF @cObjCode = 'DOCUMENT_MODE_PRIMARY_IMAGE'
+BEGIN
+    EXEC('INSERT INTO s_primary_image (link_doc, path, filename, note, date) SELECT link_doc, path, filename, note, date FROM #' + @cAlias)
+    SET @nLink = @@IDENTITY
+    SELECT @nLink AS link
+    SELECT N'<html><body><h3>Протокол сохранения</h3><p>Первичный документ сохранен</p></body></html>' AS htmlcode
+    RETURN 0
+END
 CREATE TABLE #save_doc_hdr (link int, num_doc varchar(20), date_doc datetime, summa money, note varchar(210))
 EXEC('INSERT INTO #save_doc_hdr (link, num_doc, date_doc, summa, note) SELECT link, num_doc, date_doc, summa, note FROM #' + @cAlias)
 SELECT @nLink = link, @cNum = num_doc FROM #save_doc_hdr
