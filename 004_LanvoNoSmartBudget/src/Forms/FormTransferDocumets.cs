@@ -501,7 +501,7 @@ namespace LanvoNo.SmartBudget.Forms
 			if (saveDocumentResult == null || saveDocumentResult.ControlDocumentResult == null)
 			{
 				ClientLogger.Debug("ControlDocumentResult == null, информация о контроле недоступна.");
-				controlWebBrowser.Url = null;
+				controlWebBrowser.Url = new Uri("about:blank");
 				return;
 			}
 
