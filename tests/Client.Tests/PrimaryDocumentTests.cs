@@ -49,6 +49,7 @@ namespace Client.Tests
             SmartClientSettings.CompressPrimary = true;
             SaveDocumentResult result = cached.SaveToServer();
             cached.DeleteFromCache();
+            File.Delete(file);
             Assert.False(string.IsNullOrEmpty(result.Link), result.ErrorText);
             try
             {
