@@ -2,7 +2,7 @@
 -- Result 0 names the tables (calias, orders); result 1 is the header (link_up - the parent document, corr - the
 -- correspondent and its attributes), result 2 the lines; a card with a grid on <alias>_CAND also gets result 3, the
 -- candidate lines, empty until the card fills them. @nLink = -1 gives a typed template row for a new document
--- (current date from the settings).
+-- (current date from the settings). DOCUMENT_MODE_PRIMARY_IMAGE (a scan) has the header only.
 CREATE PROCEDURE DOC_EDIT @nLink int, @cObjCode varchar(100)
 AS
 DECLARE @cAlias varchar(100), @nCand int
@@ -11,6 +11,12 @@ IF @cAlias IS NULL
 BEGIN
     RAISERROR('#MSG#Объект %s не является документом#', 16, 1, @cObjCode)
     RETURN 1
+END
+IF @cObjCode = 'DOCUMENT_MODE_PRIMARY_IMAGE'
+BEGIN
+    SELECT @cAlias AS calias, 1 AS orders
+    SELECT link, link_doc, path, filename, note, date FROM s_primary_image WHERE link = @nLink
+    RETURN 0
 END
 SELECT @nCand = COUNT(*) FROM s_obj_controls
 WHERE object = dbo.obj_id(@cObjCode) AND asp_type = 'grid' AND field_alias = @cAlias + '_CAND'
