@@ -225,3 +225,138 @@ INSERT INTO s_objects (link, code, name, object, type) VALUES
 CREATE TABLE s_settings_rec (object int, field varchar(100), users int, record int)
 INSERT INTO s_settings_rec (object, field, users, record) VALUES (36, 'USED_VALUES_02', 5, 1)
 -- ===== issue 11: end =====
+
+-- ===== issue 23 (edit-window viewers J27, account state and obligations J28): begin =====
+-- Dictionaries of the edit-window viewers (SMART_DICTIONARY_UPDATE), the budget-account card FORM_BUDGET_MODE, the
+-- extra attributes DOCUMENTS_EXTRA_ATTR_EDIT and the state windows ACC_STATE / BO_EXEC (FormState)
+INSERT INTO s_objects (link, code, name, object, type) VALUES
+ (2300, 'DICTIONARY_BASIS', N'Основания', 4, 'DICTIONARY'),
+ (2301, 'DICTIONARY_ACCOUNT', N'Счета бюджета', 4, 'DICTIONARY'),
+ (2302, 'DICTIONARY_OPER_PROV', N'Операции', 4, 'DICTIONARY'),
+ (2303, 'FORM_BUDGET_MODE', N'Счет бюджета', NULL, 'FORM'),
+ (2304, 'DOCUMENTS_EXTRA_ATTR_EDIT', N'Дополнительные реквизиты', NULL, 'FORM'),
+ (2305, 'ACC_STATE', N'Состояние лицевого счета', NULL, 'FORM'),
+ (2306, 'BO_EXEC', N'Выполнение бюджетных обязательств', NULL, 'FORM')
+-- FormState substitutes [control.text] / [control.value] into the select SQL (lower-cased) and runs it (GetState)
+INSERT INTO s_obj_methods (object, select_sql, remove_sql, close_code, access) VALUES
+ (2300, NULL, NULL, 'LINK', 0), (2301, NULL, NULL, 'LINK', 0), (2302, NULL, NULL, 'LINK', 0),
+ (2303, NULL, NULL, 'LINK', 0), (2304, NULL, NULL, 'LINK', 0),
+ (2305, 'exec WEB_ACC_STATE [acc_state_account.value], [acc_state_date.text]', NULL, 'LINK', 1),
+ (2306, 'exec WEB_BO_EXEC [column_doc_bo_exec_account.value]', NULL, 'LINK', 1)
+-- The extra attributes' window: its columns are the edit set (prop - the attribute's name, read-only), its rows the
+-- select set (document fields by FIELD_DATA)
+INSERT INTO s_obj_fields (object, kind, orders, field_data, title, visible, data_type, width) VALUES
+ (2300, 'view', 1, 'CBASIS', N'Основание', 1, 'varchar', 120),
+ (2300, 'view', 2, 'NAME', N'Наименование', 1, 'varchar', 300),
+ (2301, 'view', 1, 'CACCOUNT', N'Счет', 1, 'varchar', 160),
+ (2301, 'view', 2, 'NAME', N'Наименование', 1, 'varchar', 300),
+ (2302, 'view', 1, 'OPER', N'Операция', 1, 'varchar', 60),
+ (2302, 'view', 2, 'OPER_SNAME', N'Наименование', 1, 'varchar', 300),
+ (2304, 'select', 1, 'STATUS_SOST', N'Статус составителя (101)', 1, 'varchar', 0),
+ (2304, 'select', 2, 'OKTMO', N'Код ОКТМО (105)', 1, 'varchar', 0),
+ (2304, 'select', 3, 'OSN_PLAT', N'Основание платежа (106)', 1, 'varchar', 0),
+ (2304, 'select', 4, 'DATE_NAL_DOC', N'Дата документа (109)', 1, 'datetime', 0)
+INSERT INTO s_obj_props (object, prop_code, value) VALUES
+ (2305, 'OBJECT_CODE', 'ACC_STATE_KBK')
+INSERT INTO s_obj_controls (object, orders, obj_code, asp_type, field_alias, field_data, field_key, title, visible, read_only,
+  dictionary_code, dictionary_column_list, dictionary_fields_list) VALUES
+ (10, 2300, 'column_doc_pp_account', 'gc_textbox', 'plat_str', 'BACCOUNT', '', N'Счет бюджета', 1, 1, '', '', ''),
+ (10, 2301, 'column_doc_pp_str_oper', 'gc_textbox', 'plat_str', 'OPER', '', N'Операция', 1, 1, '', '', ''),
+ (10, 2302, 'column_doc_pp_str_oper_sname', 'gc_textbox', 'plat_str', 'OPER_SNAME', '', N'Наименование операции', 1, 1, '', '', ''),
+ (2303, 1, 'column_doc_budg_account', 'textbox', '', 'CACCOUNT', 'BACCOUNT', N'Счет бюджета', 1, 1, 'DICTIONARY_ACCOUNT',
+  'column_doc_budg_account_h,column_doc_budg_account,column_doc_budg_name,column_doc_budg_bname', 'BACCOUNT,CACCOUNT,NAME,BCORR'),
+ (2303, 2, 'column_doc_budg_name', 'textbox', '', 'NAME', '', N'Наименование счета', 1, 1, '', '', ''),
+ (2303, 3, 'column_doc_budg_ccorr', 'textbox', '', 'CORR_NAME', 'CORR', N'Владелец счета', 1, 1, 'DICTIONARY_PERSONAL_ACCOUNT',
+  'column_doc_budg_ccorr_h,column_doc_budg_ccorr', 'LINK,NAME'),
+ (2303, 4, 'column_doc_budg_bname', 'textbox', '', 'BCORR', '', N'Код владельца', 1, 1, '', '', ''),
+ (2304, 1, 'extra_attr_prop', 'textbox', '', 'prop', '', N'Реквизит', 1, 1, '', '', ''),
+ (2304, 2, 'extra_attr_value', 'textbox', '', 'value', '', N'Значение', 1, 0, '', '', ''),
+ (2305, 1, 'acc_state_account', 'textbox', 'st', 'CACCOUNT', 'ACCOUNT', N'Лицевой счет', 1, 0, 'DICTIONARY_PERSONAL_ACCOUNT',
+  'acc_state_account,acc_state_account_h,acc_state_corr', 'CACCOUNT,LINK,NAME'),
+ (2305, 2, 'acc_state_corr', 'textbox', 'st', 'CORR_NAME', '', N'Организация', 1, 1, '', '', ''),
+ (2305, 3, 'acc_state_date', 'datetime', 'st', 'DATE_STATE', '', N'Дата', 1, 0, '', '', ''),
+ (2305, 4, 'acc_state_kbk', 'gc_textbox', 'st_grid', 'KBK', '', N'КБК', 1, 1, '', '', ''),
+ (2305, 5, 'acc_state_kbk_name', 'gc_textbox', 'st_grid', 'NAME', '', N'Наименование', 1, 1, '', '', ''),
+ (2305, 6, 'acc_state_limit', 'gc_moneybox', 'st_grid', 'SUMMA_LIMIT', '', N'Лимиты', 1, 1, '', '', ''),
+ (2305, 7, 'acc_state_pay', 'gc_moneybox', 'st_grid', 'SUMMA_PAY', '', N'Кассовый расход', 1, 1, '', '', ''),
+ (2305, 8, 'acc_state_rest', 'gc_moneybox', 'st_grid', 'SUMMA_REST', '', N'Остаток', 1, 1, '', '', ''),
+ (2306, 1, 'column_doc_bo_exec_account', 'textbox', 'st', 'CACCOUNT', 'ACCOUNT', N'Лицевой счет', 1, 0, 'DICTIONARY_PERSONAL_ACCOUNT',
+  'column_doc_bo_exec_account,column_doc_bo_exec_account_h', 'CACCOUNT,LINK'),
+ (2306, 2, 'column_doc_bo_exec_caccount', 'gc_textbox', 'bo', 'CACCOUNT', '', N'Лицевой счет', 1, 1, '', '', ''),
+ (2306, 3, 'column_doc_bo_exec_corr', 'gc_textbox', 'bo', 'CORR_NAME', '', N'Организация', 1, 1, '', '', ''),
+ (2306, 4, 'column_doc_bo_exec_num', 'gc_textbox', 'bo', 'NUM_BO', '', N'Номер БО', 1, 1, '', '', ''),
+ (2306, 5, 'column_doc_bo_exec_date', 'gc_datetime', 'bo', 'DATE_BO', '', N'Дата БО', 1, 1, '', '', ''),
+ (2306, 6, 'column_doc_bo_exec_kbk', 'gc_textbox', 'bo', 'KBK', '', N'КБК', 1, 1, '', '', ''),
+ (2306, 7, 'column_doc_bo_exec_contractor', 'gc_textbox', 'bo', 'CONTRACTOR', '', N'Контрагент', 1, 1, '', '', ''),
+ (2306, 8, 'column_doc_bo_exec_summa', 'gc_moneybox', 'bo', 'SUMMA_BO', '', N'Сумма БО', 1, 1, '', '', ''),
+ (2306, 9, 'column_doc_bo_exec_pay', 'gc_moneybox', 'bo', 'SUMMA_PAY', '', N'Исполнено', 1, 1, '', '', ''),
+ (2306, 10, 'column_doc_bo_exec_rest', 'gc_moneybox', 'bo', 'SUMMA_REST', '', N'Остаток', 1, 1, '', '', '')
+
+-- Dictionary rows: kinds of basis, budget accounts (bcorr - the personal account holding it), operations
+CREATE TABLE s_basis (link int, cbasis varchar(50), name varchar(255))
+INSERT INTO s_basis (link, cbasis, name) VALUES
+ (1, N'Договор', N'Договор (контракт)'),
+ (2, N'Счет', N'Счет на оплату'),
+ (3, N'Акт', N'Акт выполненных работ, оказанных услуг'),
+ (4, N'Приказ', N'Приказ о командировании')
+CREATE TABLE s_account (link int, caccount varchar(20), name varchar(255), bcorr int)
+INSERT INTO s_account (link, caccount, name, bcorr) VALUES
+ (1, '40204810000000000101', N'Счет бюджета администрации', 1),
+ (2, '40204810000000000102', N'Счет бюджета финансового управления', 2),
+ (3, '40204810000000000103', N'Счет администрации для выплат персоналу', 1)
+CREATE TABLE s_oper_prov (link int, oper varchar(10), oper_sname varchar(255), cdebit varchar(20), ccredit varchar(20))
+INSERT INTO s_oper_prov (link, oper, oper_sname, cdebit, ccredit) VALUES
+ (1, '101', N'Оплата услуг связи', '1 302 21 000', '1 201 11 000'),
+ (2, '102', N'Оплата по договору поставки', '1 302 34 000', '1 201 11 000'),
+ (3, '103', N'Выплата командировочных расходов', '1 208 12 000', '1 201 11 000')
+
+-- Document data the viewers show (DOC_EDIT): basis lines, extra header attributes, a line's budget account and operation
+CREATE TABLE s_doc_basis (link int IDENTITY(1, 1), link_up int, number varchar(20), [date] datetime, cbasis varchar(50))
+INSERT INTO s_doc_basis (link_up, number, [date], cbasis)
+SELECT link, N'К-01/2026', '2026-01-10', N'Договор' FROM s_doc WHERE object = 10 AND num_doc = '1'
+INSERT INTO s_doc_basis (link_up, number, [date], cbasis)
+SELECT link, N'Д-15/2026', '2026-01-20', N'Договор' FROM s_doc WHERE object = 10 AND num_doc = '2'
+INSERT INTO s_doc_basis (link_up, number, [date], cbasis)
+SELECT link, '145', '2026-02-05', N'Счет' FROM s_doc WHERE object = 10 AND num_doc = '2'
+CREATE TABLE s_doc_attr (link int, status_sost varchar(2), oktmo varchar(11), osn_plat varchar(2), date_nal_doc datetime)
+INSERT INTO s_doc_attr (link, status_sost, oktmo, osn_plat, date_nal_doc)
+SELECT link, '08', '46701000', N'ТП', '2026-01-31' FROM s_doc WHERE object = 10 AND num_doc = '1'
+CREATE TABLE s_doc_str_attr (link_str int, baccount int, oper varchar(10))
+INSERT INTO s_doc_str_attr (link_str, baccount, oper)
+SELECT s.link, CASE d.num_doc WHEN '1' THEN 1 WHEN '2' THEN 2 ELSE 3 END, CASE d.num_doc WHEN '1' THEN '101' WHEN '2' THEN '102' ELSE '103' END
+FROM s_doc_str s JOIN s_doc d ON d.link = s.link_up WHERE d.object = 10
+
+-- The system journal (g_adm_sys_events): events of a record of an object
+CREATE TABLE s_sys_events (link int IDENTITY(1, 1), object int, record int, date_event datetime, users int, event varchar(255))
+INSERT INTO s_sys_events (object, record, date_event, users, event)
+SELECT object, link, date_doc, users, N'Документ создан' FROM s_doc WHERE object = 10
+INSERT INTO s_sys_events (object, record, date_event, users, event)
+SELECT object, link, date_doc, 5, N'Документ подписан' FROM s_doc WHERE object = 10 AND num_doc IN ('1', '2')
+INSERT INTO s_sys_events (object, record, date_event, users, event)
+SELECT 2302, link, '2026-01-01', 5, N'Операция добавлена в справочник' FROM s_oper_prov
+
+-- Limits of the personal accounts by KBK (account state) and the budget obligations (contracts) they pay
+CREATE TABLE s_limit (account int, kbk varchar(20), summa money)
+INSERT INTO s_limit (account, kbk, summa) VALUES
+ (1, '90101040000000000244', 100000), (1, '90101040000000000112', 50000),
+ (2, '90101040000000000244', 200000), (2, '90101130000000000852', 10000)
+CREATE TABLE s_bo (link int, account int, kbk varchar(20), num_bo varchar(30), date_bo datetime, summa money, contractor varchar(255))
+INSERT INTO s_bo (link, account, kbk, num_bo, date_bo, summa, contractor) VALUES
+ (1, 1, '90101040000000000244', N'К-01/2026', '2026-01-10', 18000, N'ПАО "Телеком"'),
+ (2, 1, '90101040000000000112', N'П-3', '2026-02-20', 5000, N'Командировки сотрудников'),
+ (3, 2, '90101040000000000244', N'Д-15/2026', '2026-01-20', 60000, N'ООО "Снабжение"')
+
+-- Tools of the payment order's edit window (visibility 2) and of the navigator (MAIN_MENU_WEB)
+INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, tag, icon, access, first_in_group, visibility, object_var) VALUES
+ ('DOCUMENTS_PP', 2300, 'EDIT_BASIS', NULL, N'Основания', 'BUTTON', 'SmartBudget.ViewBasis()', NULL, 0, 1, 2, NULL),
+ ('DOCUMENTS_PP', 2301, 'EDIT_BUDGET_MODE', NULL, N'Счет бюджета', 'BUTTON', 'SmartBudget.ViewBudgetMode(ACCOUNT, 2)', NULL, 0, 0, 2, NULL),
+ ('DOCUMENTS_PP', 2302, 'EDIT_EXTRA_ATTR', NULL, N'Доп. реквизиты', 'BUTTON', 'SmartBudget.AdditionalEntries()', NULL, 0, 0, 2, NULL),
+ ('DOCUMENTS_PP', 2303, 'EDIT_OPER', NULL, N'Операции', 'POPUP', NULL, NULL, 0, 1, 2, NULL),
+ ('DOCUMENTS_PP', 2304, 'EDIT_OPER_TREE', 'EDIT_OPER', N'Дерево операций', 'BUTTON', 'SmartBudget.ViewOperationTree()', NULL, 0, 0, 2, NULL),
+ ('DOCUMENTS_PP', 2305, 'EDIT_OPER_CHANGE', 'EDIT_OPER', N'Изменить операцию строки', 'BUTTON', 'SmartBudget.OperationTreeChange()', NULL, 0, 1, 2, NULL),
+ ('DOCUMENTS_PP', 2306, 'EDIT_OPER_CHANGE_ALL', 'EDIT_OPER', N'Изменить операцию всех строк', 'BUTTON', 'SmartBudget.OperationTreeChangeAll()', NULL, 0, 0, 2, NULL),
+ ('DOCUMENTS_PP', 2307, 'EDIT_OPER_RESET', 'EDIT_OPER', N'Сбросить операцию строки', 'BUTTON', 'SmartBudget.OperationTreeReset()', NULL, 0, 1, 2, NULL),
+ ('DOCUMENTS_PP', 2308, 'EDIT_OPER_RESET_ALL', 'EDIT_OPER', N'Сбросить операцию всех строк', 'BUTTON', 'SmartBudget.OperationTreeResetAll()', NULL, 0, 0, 2, NULL),
+ ('MAIN_MENU_WEB', 2300, 'NAV_EXEC_LS', NULL, N'Состояние лицевого счета', 'BUTTON', 'SmartBudget.ExecLS()', NULL, 0, 1, 1, NULL),
+ ('MAIN_MENU_WEB', 2301, 'NAV_EXEC_BO', NULL, N'Выполнение БО', 'BUTTON', 'SmartBudget.ExecBO()', NULL, 0, 0, 1, NULL)
+-- ===== issue 23: end =====

@@ -249,6 +249,9 @@ namespace LanvoNo.SmartBudget.Classes
 			const int gridHeight = 220;
 			host.SuspendLayout();
 			int top = margin;
+			foreach (Control docked in host.Controls)
+				if (docked.Dock == DockStyle.Top)
+					top = Math.Max(top, docked.Bottom + margin);
 			foreach (ControlTemplate control in Controls)
 			{
 				if (control is WGrid || control is WGridColumn || !control.Visible)

@@ -12,6 +12,16 @@ IF @cObj = 'DICTIONARY_KBK'
 ELSE IF @cObj = 'DICTIONARY_PERSONAL_ACCOUNT'
     SELECT CONVERT(int, NULL) AS CHECKED, link AS LINK, link AS ACCOUNT, account AS CACCOUNT, name AS NAME
     FROM s_pers_account ORDER BY account
+ELSE IF @cObj = 'DICTIONARY_BASIS'
+    SELECT CONVERT(int, NULL) AS CHECKED, link AS LINK, cbasis AS CBASIS, name AS NAME FROM s_basis ORDER BY link
+ELSE IF @cObj = 'DICTIONARY_ACCOUNT'
+    SELECT CONVERT(int, NULL) AS CHECKED, a.link AS LINK, a.link AS ACCOUNT, a.link AS BACCOUNT, a.caccount AS CACCOUNT,
+           a.name AS NAME, a.bcorr AS BCORR, p.name AS CORR_NAME
+    FROM s_account a LEFT JOIN s_pers_account p ON p.link = a.bcorr ORDER BY a.caccount
+ELSE IF @cObj = 'DICTIONARY_OPER_PROV'
+    SELECT CONVERT(int, NULL) AS CHECKED, link AS LINK, oper AS OPER, oper_sname AS OPER_SNAME, cdebit AS CDEBIT,
+           ccredit AS CCREDIT
+    FROM s_oper_prov ORDER BY oper
 ELSE
     RAISERROR('#MSG#Справочник %s не найден#', 16, 1, @cObj)
 RETURN 0
