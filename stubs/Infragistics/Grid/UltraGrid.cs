@@ -520,6 +520,9 @@ namespace Infragistics.Win.UltraWinGrid
 			if (fromUser && (UpdateMode == UpdateMode.OnCellChange || UpdateMode == UpdateMode.OnCellChangeOrLostFocus))
 				cell.Row.Update();
 			RefreshRow(cell.Row);
+			// A value set by code while the cell's editor is open shows in the editor, or the edit would write the old text back
+			if (!fromUser && m_view.IsCurrentCellInEditMode && CellAt(m_view.CurrentCell.RowIndex, m_view.CurrentCell.ColumnIndex) == cell)
+				m_view.RefreshEdit();
 			if (AfterCellUpdate != null)
 				AfterCellUpdate(this, new CellEventArgs(cell));
 		}
