@@ -21,7 +21,7 @@ namespace Service.Tests
                 string.IsNullOrEmpty(port) ? "" : "," + port);
         }
 
-        static T Unpack<T>(ServerQueryResult result)
+        internal static T Unpack<T>(ServerQueryResult result)
         {
             Assert.True(result.Success, result.UserMessage);
             return (T)ObjectSerializer.Deserialize(Zipper.Decompress((byte[])result.Data), typeof(T));
