@@ -83,7 +83,7 @@ namespace SqlServerStandIn
         List<string> TempTableNames()
         {
             var names = new List<string>();
-            Query("SELECT name FROM sqlite_temp_master WHERE type = 'table'", null, null, r => names.Add((string)r[0]));
+            Query("SELECT name FROM sqlite_temp_master WHERE type = 'table' AND name <> 'sqlite_sequence'", null, null, r => names.Add((string)r[0]));
             return names;
         }
 

@@ -1,5 +1,7 @@
+using System;
 using System.Data;
 using Infragistics.Win.UltraWinGrid;
+using KSCommon.Services;
 using LanvoNo.SmartBudget.Classes;
 using LanvoNo.SmartBudget.KSCommon;
 using Xunit;
@@ -7,7 +9,8 @@ using Xunit;
 namespace Client.Tests
 {
     /// <summary>
-    /// The budget-account card of the edit window (FormBudgetMode) against the running services.
+    /// The budget-account card of the edit window (FormBudgetMode) and the viewers' data saved with the document, against
+    /// the running services.
     /// </summary>
     public class ViewerTests
     {
@@ -32,6 +35,40 @@ namespace Client.Tests
             accounts.Prepare();
 
             Assert.Equal(new string[] { "40204810000000000102", "2", "Финансовое управление" }, accounts.Values);
+        }
+
+        [Fact]
+        public void SaveToServer_BasisLinesOperationAndExtraAttributes_ReadBack()
+        {
+            TestLogin.As("buh", "buh");
+            DocumentSchema schema = DocumentSchema.PrepareSchema("DOCUMENTS_PP");
+            Assert.NotNull(ObjectManager.PrepareManager(schema).GetManagedObject());
+            Document document = new Document(schema, null, null);
+            Assert.True(document.Load().Success);
+            document.SetValueToHdrTable("num_doc", "T-23");
+            document.SetValueToHdrTable("summa", "300");
+            // Out of the lists' period: tests running at the same time see the seed's documents only.
+            document.SetValueToHdrTable("date_doc", new DateTime(2025, 12, 31));
+            document.SetValueToHdrTable("oktmo", "46701000");
+            document.Data.Values.Tables["plat_str"].Rows.Add(null, null, "90101040000000000244", 300m, 3, null, "103");
+            document.Data.Values.Tables["basis"].Rows.Add(null, null, "77", new DateTime(2025, 12, 30), "Акт");
+
+            SaveDocumentResult result = document.SaveToServer();
+            Assert.False(string.IsNullOrEmpty(result.Link), result.ErrorText);
+            try
+            {
+                Document saved = new Document(schema, result.Link, null);
+                Assert.True(saved.Load().Success);
+                Assert.Equal("46701000", saved.Data.HeaderTable.Rows[0]["oktmo"]);
+                DataRow line = saved.Data.Values.Tables["plat_str"].Rows[0];
+                Assert.Equal("103", line["oper"]);
+                Assert.Equal(1, line["bcorr"]);
+                Assert.Equal("Акт", saved.Data.Values.Tables["basis"].Rows[0]["cbasis"]);
+            }
+            finally
+            {
+                DocumentList.PrepareDocumentList(schema, "100", new UltraGrid(), false).DeleteDocument(result.Link);
+            }
         }
     }
 }

@@ -1,7 +1,7 @@
 -- Stands in for the product's procedure WEB_ACC_STATE on Microsoft SQL Server: the state of personal account @nAccount
 -- on @dDate (FormState "ACC_STATE"). Result 0 describes the grid's columns (gc_* controls), result 1 the properties
--- (OBJECT_CODE names the saved grid layout), result 2 per KBK the limits, the cash spent by payment orders up to the
--- date (lines whose budget account belongs to the personal account) and the rest.
+-- (OBJECT_CODE names the saved grid layout), result 2 per KBK the year's limits, the cash spent by payment orders from
+-- the start of the date's year up to the date (lines whose budget account belongs to the personal account), the rest.
 CREATE PROCEDURE WEB_ACC_STATE @nAccount int, @dDate datetime
 AS
 DECLARE @nObj int
@@ -25,6 +25,7 @@ JOIN s_doc d ON d.link = s.link_up
 JOIN s_doc_str_attr t ON t.link_str = s.link
 JOIN s_account a ON a.link = t.baccount
 WHERE a.bcorr = @nAccount AND d.date_doc <= @dDate
+  AND d.date_doc >= CONVERT(datetime, SUBSTRING(CONVERT(varchar(8), @dDate, 112), 1, 4) + '0101')
 SELECT r.kbk AS KBK, k.name AS NAME, SUM(r.summa_limit) AS SUMMA_LIMIT, SUM(r.summa_pay) AS SUMMA_PAY,
        SUM(r.summa_limit) - SUM(r.summa_pay) AS SUMMA_REST
 FROM #acc_state r LEFT JOIN s_kbk k ON k.code = r.kbk
