@@ -24,6 +24,16 @@ ELSE IF @cObj = '28n_ate'
     EXECUTE SELECT_DICT_ATE 0, 0, NULL, '', '', '', '', ''
 ELSE IF @cObj = '28n_imns'
     EXECUTE SELECT_DICT_CORR 0, 0, NULL, '', '', '', '', '', '''IMNS'''
+ELSE IF @cObj = 'DICTIONARY_BASIS'
+    SELECT CONVERT(int, NULL) AS CHECKED, link AS LINK, cbasis AS CBASIS, name AS NAME FROM s_basis ORDER BY link
+ELSE IF @cObj = 'DICTIONARY_ACCOUNT'
+    SELECT CONVERT(int, NULL) AS CHECKED, a.link AS LINK, a.link AS ACCOUNT, a.link AS BACCOUNT, a.caccount AS CACCOUNT,
+           a.name AS NAME, a.bcorr AS BCORR, p.name AS CORR_NAME
+    FROM s_baccount a LEFT JOIN s_pers_account p ON p.link = a.bcorr ORDER BY a.caccount
+ELSE IF @cObj = 'DICTIONARY_OPER_PROV'
+    SELECT CONVERT(int, NULL) AS CHECKED, link AS LINK, oper AS OPER, oper_sname AS OPER_SNAME, cdebit AS CDEBIT,
+           ccredit AS CCREDIT
+    FROM s_oper_prov ORDER BY oper
 ELSE
     RAISERROR('#MSG#Справочник %s не найден#', 16, 1, @cObj)
 RETURN 0
