@@ -53,6 +53,8 @@ namespace SqlServerStandIn
         public const string ServerName = "STANDIN";
         public readonly string Dir, Database, DbPath;
         public readonly Dictionary<string, Routine> Routines = new Dictionary<string, Routine>(StringComparer.OrdinalIgnoreCase);
+        /// <summary>Insert triggers of procs/*.sql by table.</summary>
+        public readonly Dictionary<string, Routine> Triggers = new Dictionary<string, Routine>(StringComparer.OrdinalIgnoreCase);
 
         public Server(string dir, string database, string dbPath)
         {

@@ -83,7 +83,7 @@ namespace SqlServerStandIn
         List<string> TempTableNames()
         {
             var names = new List<string>();
-            Query("SELECT name FROM sqlite_temp_master WHERE type = 'table'", null, null, r => names.Add((string)r[0]));
+            Query("SELECT name FROM sqlite_temp_master WHERE type = 'table' AND name NOT LIKE 'sqlite%'", null, null, r => names.Add((string)r[0]));
             return names;
         }
 
@@ -299,6 +299,14 @@ namespace SqlServerStandIn
                         Body = cp.StatementList
                     };
                     return Flow.Next;
+                case CreateTriggerStatement tr:
+                    // AFTER/FOR INSERT triggers only: RunInsert runs the body with the new rows in the table 'inserted'
+                    if (tr.TriggerType != TriggerType.InsteadOf && tr.TriggerActions.Any(a => a.TriggerActionType == TriggerActionType.Insert))
+                        server.Triggers[tr.TriggerObject.Name.BaseIdentifier.Value] = new Routine { Name = tr.Name.BaseIdentifier.Value, Params = new List<ProcedureParameter>(), Body = tr.StatementList };
+                    return Flow.Next;
+                case DropProcedureStatement dp:
+                    foreach (var o in dp.Objects) server.Routines.Remove(o.BaseIdentifier.Value);
+                    return Flow.Next;
                 case CreateFunctionStatement cf:
                     {
                         var r = new Routine { Name = cf.Name.BaseIdentifier.Value, IsFunction = true, Params = cf.Parameters.ToList(), Body = cf.StatementList };
@@ -508,6 +516,27 @@ namespace SqlServerStandIn
         void RunInsert(InsertSpecification ins, Scope sc)
         {
             string table = Translator.TargetName(ins.Target);
+            if (!server.Triggers.TryGetValue(table, out Routine trigger) || !TableExists(table))
+            {
+                InsertOnly(ins, table, sc);
+                return;
+            }
+            long last = (long)Scalar("SELECT IFNULL(MAX(rowid), 0) FROM " + Translator.Quote(table));
+            InsertOnly(ins, table, sc);
+            // the insert trigger: its body sees the new rows as the table 'inserted'
+            var decl = new List<string>();
+            Query("SELECT name, type FROM pragma_table_info(?)", new object[] { table }, null, r => decl.Add(Translator.Quote((string)r[0]) + " " + r[1]));
+            Exec("CREATE TEMP TABLE inserted (" + string.Join(", ", decl) + ")");
+            try
+            {
+                Exec("INSERT INTO inserted SELECT * FROM " + Translator.Quote(table) + " WHERE rowid > " + last);
+                RunBody(trigger, new Scope { Routine = trigger });
+            }
+            finally { Exec("DROP TABLE temp.inserted"); }
+        }
+
+        void InsertOnly(InsertSpecification ins, string table, Scope sc)
+        {
             List<string> cols = ins.Columns.Count > 0
                 ? ins.Columns.Select(c => c.MultiPartIdentifier.Identifiers.Last().Value).ToList()
                 : InsertableColumns(table);

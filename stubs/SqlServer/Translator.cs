@@ -451,7 +451,7 @@ namespace SqlServerStandIn
             ["charindex"] = "t_charindex", ["str"] = "t_str", ["getdate"] = "t_getdate", ["abs"] = "abs", ["round"] = "round",
             ["count"] = "count", ["sum"] = "sum", ["max"] = "max", ["min"] = "min", ["avg"] = "avg", ["user_id"] = "t_user_id",
             ["user_name"] = "t_user_name", ["suser_sname"] = "t_user_name", ["db_name"] = "t_db_name", ["object_id"] = "t_object_id",
-            ["scope_identity"] = "last_insert_rowid",
+            ["scope_identity"] = "last_insert_rowid", ["char"] = "char", ["nchar"] = "char",
         };
 
         void Function(FunctionCall f)
@@ -633,6 +633,7 @@ namespace SqlServerStandIn
                             case "ltrim": case "rtrim": case "upper": case "lower": case "replace": case "substring":
                                 return StringOf(f.Parameters[0], ctx);
                             case "str": return SqlType.VarChar(10);
+                            case "char": case "nchar": return SqlType.VarChar(1);
                             case "getdate": return new SqlType("datetime");
                             case "user_name": case "suser_sname": case "db_name": return SqlType.NVarChar(128);
                             case "datalength": case "len": case "count": case "charindex": case "user_id": case "object_id":

@@ -425,3 +425,115 @@ INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, ta
  ('DICTIONARY_KBK', 1704, 'DOC_PRINT', NULL, N'Печать', 'BUTTON', 'SmartBudget.PrintDocument(CODE, LINK, GRID, FORM, LINKS)', NULL, 0, 1, 1, NULL),
  ('QUERY_PP_REGISTRY', 1705, 'REP_PRINT', NULL, N'Сформировать', 'BUTTON', 'SmartBudget.PrintReport(FORM)', NULL, 0, 0, 1, NULL)
 -- ===== issue 17: end =====
+
+-- ===== issue 25 (document settings: document automation and print formats): begin =====
+-- Automatons (objects of AUTOMAT_CLASS; AUTOMAT_DICTIONARY = the dictionary of their operations). An automaton's
+-- operations for a document are object_var rows of the automaton (orders = the number; object_var_records.record = the
+-- operation's row of the dictionary), tied to the document by t_obj_var; under an operation (link_self) its functions
+-- (AUTO_OPERATOR_AND/OR/NOT, property AUTO_OPERATOR_CODE) and conditions (AUTO_EXPR, link_state = the field; properties
+-- AUTO_EXPR_OPERATOR, AUTO_EXPR_VALUE). The fields a document offers are object_var rows of AUTO_FIELD_<x> tied to it
+-- by t_obj_var: AUTO_FIELD_CODE = the column of s_doc, AUTO_FIELD_SOURCE_TYPE = the kind of value.
+INSERT INTO s_objects (link, code, name, object, type) VALUES
+ (2500, 'AUTOMAT_CLASS', N'Автоматы', NULL, 'CLASS'),
+ (2501, 'AUTOMAT_OPER', N'Автомат операций', 2500, 'AUTOMAT'),
+ (2502, 'AUTO_FIELD_OPER', N'Поле автомата операций', NULL, 'PROPERTY'),
+ (2503, 'AUTO_OPERATOR_AND', N'И', NULL, 'OPERATOR'),
+ (2504, 'AUTO_OPERATOR_OR', N'ИЛИ', NULL, 'OPERATOR'),
+ (2505, 'AUTO_OPERATOR_NOT', N'НЕ', NULL, 'OPERATOR'),
+ (2506, 'AUTO_EXPR', N'Условие', NULL, 'PROPERTY'),
+ (2507, 'AUTO_OPERATOR_CODE', N'Функция', NULL, 'PROPERTY'),
+ (2508, 'AUTO_FIELD_CODE', N'Поле документа', NULL, 'PROPERTY'),
+ (2509, 'AUTO_FIELD_SOURCE_TYPE', N'Вид значения поля', NULL, 'PROPERTY'),
+ (2510, 'AUTO_FIELD_SOURCE', N'Значения поля', NULL, 'PROPERTY'),
+ (2511, 'AUTO_EXPR_OPERATOR', N'Оператор условия', NULL, 'PROPERTY'),
+ (2512, 'AUTO_EXPR_VALUE', N'Значение условия', NULL, 'PROPERTY'),
+ (2520, 'DICTIONARY_RULES', N'Правила операций', 4, 'DICTIONARY'),
+ (2521, 'DICTIONARY_SETTINGS_LOGICAL', N'Логические функции', 4, 'DICTIONARY'),
+ (2522, 'DICTIONARY_FMTQUERY', N'Запросы полей формата', 4, 'DICTIONARY'),
+ (2530, 'DOCUMENTS_0401003', N'Платежное поручение (ф. 0401003)', 1, 'DOCUMENT'),
+ (2531, 'DOCUMENTS_0401002', N'Заявка на кассовый расход (ф. 0401002)', 1, 'DOCUMENT'),
+ (2532, 'DOCUMENTS_7700118_N', N'Платежное поручение (ф. 7700118)', 1, 'DOCUMENT'),
+ (2533, 'DOCUMENTS_7700116', N'Распоряжение (ф. 7700116)', 1, 'DOCUMENT')
+-- The operations' dictionary (SELECT_DICT_RULES) and the dictionaries of the editors
+CREATE TABLE s_dict_rules (link int, code varchar(20), name varchar(80))
+INSERT INTO s_dict_rules (link, code, name) VALUES
+ (1, '101', N'Кассовый расход по мелким платежам'),
+ (2, '102', N'Кассовый расход по договорам'),
+ (3, '103', N'Восстановление кассового расхода')
+INSERT INTO s_obj_methods (object, select_sql, remove_sql, close_code, access) VALUES
+ (2520, NULL, NULL, 'LINK', 0), (2521, NULL, NULL, 'CODE', 0), (2522, NULL, NULL, 'CODE', 0)
+INSERT INTO s_obj_fields (object, kind, orders, field_data, title, visible, data_type, width) VALUES
+ (2520, 'view', 1, 'CODE', N'Код', 1, 'varchar', 60), (2520, 'view', 2, 'NAME', N'Наименование', 1, 'varchar', 300),
+ (2521, 'view', 1, 'NAME', N'Функция', 1, 'varchar', 200),
+ (2522, 'view', 1, 'CODE', N'Код', 1, 'varchar', 150), (2522, 'view', 2, 'NAME', N'Наименование', 1, 'varchar', 250)
+INSERT INTO s_settings (object, field, users, value) VALUES
+ (2501, 'AUTOMAT_DICTIONARY', 0, 'DICTIONARY_RULES'),
+ (2520, 'MSG_SEL_ONE', 0, 'NAME'),
+ (2520, 'CLOSE_CODE', 0, 'LINK')
+-- The payment order's automation and print format (group "Автоматизация"), and an operation property of the spending
+-- request whose code names no automaton
+INSERT INTO s_obj_prop_desc (object, code, name, data_type, options, obj_dict, allow, grp) VALUES
+ (10, 'AUTOMAT_OPERATION', N'Операции документа', 'OPERATION', NULL, NULL, 2, N'Автоматизация'),
+ (10, 'NASTR_FMT_PLAT', N'Формат строки платежа', 'FMT_PRIM', NULL, NULL, 4, N'Автоматизация'),
+ (11, 'AUTOMAT_RASH', N'Операции заявки', 'OPERATION', NULL, NULL, 2, NULL)
+INSERT INTO s_settings (object, field, users, value) VALUES
+ (10, 'AUTOMAT_OPERATION', 0, N'Операции по правилам'),
+ (11, 'AUTOMAT_RASH', 0, N'Операции по правилам')
+-- The payment order's fields and operations: 1 - rule 102 when the sum is at least 10000 and the purpose is given,
+-- 2 - rule 101 when the sum is below 10000
+CREATE TABLE t_obj_var (object_var int, object int)
+INSERT INTO object_var (object, name, code, orders, users, link_self, link_state) VALUES
+ (2502, N'Сумма', 'PP_FIELD_SUMMA', 1, NULL, NULL, NULL),
+ (2502, N'Назначение платежа', 'PP_FIELD_NOTE', 2, NULL, NULL, NULL),
+ (2502, N'Номер', 'PP_FIELD_NUM_DOC', 3, NULL, NULL, NULL),
+ (2501, NULL, 'PP_OPER_1', 1, NULL, NULL, NULL),
+ (2501, NULL, 'PP_OPER_2', 2, NULL, NULL, NULL)
+INSERT INTO object_var (object, name, code, orders, users, link_self, link_state)
+SELECT 2503, 'AND', 'PP_OPER_1_AND', NULL, NULL, link, NULL FROM object_var WHERE code = 'PP_OPER_1'
+INSERT INTO object_var (object, name, code, orders, users, link_self, link_state)
+SELECT 2506, N'Условие', x.code, NULL, NULL, p.link, f.link
+FROM (SELECT 'PP_OPER_1_SUMMA' AS code, 'PP_OPER_1_AND' AS parent, 'PP_FIELD_SUMMA' AS field
+      UNION ALL SELECT 'PP_OPER_1_NOTE', 'PP_OPER_1_AND', 'PP_FIELD_NOTE'
+      UNION ALL SELECT 'PP_OPER_2_SUMMA', 'PP_OPER_2', 'PP_FIELD_SUMMA') x
+JOIN object_var p ON p.code = x.parent JOIN object_var f ON f.code = x.field
+INSERT INTO t_obj_var (object_var, object)
+SELECT link, 10 FROM object_var WHERE code IN ('PP_FIELD_SUMMA', 'PP_FIELD_NOTE', 'PP_FIELD_NUM_DOC', 'PP_OPER_1', 'PP_OPER_2')
+INSERT INTO object_var_records (link_up, record)
+SELECT link, CASE code WHEN 'PP_OPER_1' THEN 2 ELSE 1 END FROM object_var WHERE code IN ('PP_OPER_1', 'PP_OPER_2')
+INSERT INTO object_var_values (link_up, property, value, users)
+SELECT v.link, p.link, x.value, NULL
+FROM (SELECT 'PP_FIELD_SUMMA' AS v, 'AUTO_FIELD_CODE' AS p, 'SUMMA' AS value
+      UNION ALL SELECT 'PP_FIELD_SUMMA', 'AUTO_FIELD_SOURCE_TYPE', N'Числовое значение'
+      UNION ALL SELECT 'PP_FIELD_NOTE', 'AUTO_FIELD_CODE', 'NOTE'
+      UNION ALL SELECT 'PP_FIELD_NOTE', 'AUTO_FIELD_SOURCE_TYPE', N'Строковое значение'
+      UNION ALL SELECT 'PP_FIELD_NUM_DOC', 'AUTO_FIELD_CODE', 'NUM_DOC'
+      UNION ALL SELECT 'PP_FIELD_NUM_DOC', 'AUTO_FIELD_SOURCE_TYPE', N'Строковое значение'
+      UNION ALL SELECT 'PP_OPER_1_AND', 'AUTO_OPERATOR_CODE', 'AND'
+      UNION ALL SELECT 'PP_OPER_1_SUMMA', 'AUTO_EXPR_OPERATOR', '>='
+      UNION ALL SELECT 'PP_OPER_1_SUMMA', 'AUTO_EXPR_VALUE', '10000'
+      UNION ALL SELECT 'PP_OPER_1_NOTE', 'AUTO_EXPR_OPERATOR', 'IS NOT NULL'
+      UNION ALL SELECT 'PP_OPER_1_NOTE', 'AUTO_EXPR_VALUE', ''
+      UNION ALL SELECT 'PP_OPER_2_SUMMA', 'AUTO_EXPR_OPERATOR', '<'
+      UNION ALL SELECT 'PP_OPER_2_SUMMA', 'AUTO_EXPR_VALUE', '10000') x
+JOIN object_var v ON v.code = x.v JOIN s_objects p ON p.code = x.p
+-- Print formats: <X>_<Y>_FMT / <X>_<Y>_<other> (the lines shown, one a line), with <X>_<Y>_FLD|_FIELD (their
+-- conditions, '$'-separated per line) and <X>_<Y>_STR|_PRIM (the lines' field formats), <X>_FMT_SELECT (the query of the
+-- fields offered), <X>_<Y>_EXP; the forms ExportFmtPrim writes out have them for sending, receiving and printing
+INSERT INTO s_settings (object, field, users, value)
+SELECT o.link, x.field, 0, x.value
+FROM s_objects o, (
+ SELECT 'NASTR_FMT_PLAT' AS field, N'Номер документа' + CHAR(13) + CHAR(10) + N'Сумма платежа' AS value
+ UNION ALL SELECT 'NASTR_FMT_FIELD', '$#$#$'
+ UNION ALL SELECT 'NASTR_FMT_PRIM', '$#1######2##2###$#3######2##2###$'
+ UNION ALL SELECT 'NASTR_FMT_SELECT', 'QUERY_PP_REGISTRY'
+ UNION ALL SELECT 'NASTR_FMT_EXP', 'TXT'
+ UNION ALL SELECT 'NASTR_SEND_FMT', N'Номер документа'
+ UNION ALL SELECT 'NASTR_SEND_FLD', '$#$'
+ UNION ALL SELECT 'NASTR_SEND_STR', '$#1######2##2###$'
+ UNION ALL SELECT 'NASTR_SEND_EXP', 'XML'
+ UNION ALL SELECT 'NASTR_RECV_FMT', N'Сумма платежа'
+ UNION ALL SELECT 'NASTR_RECV_FLD', '$#$'
+ UNION ALL SELECT 'NASTR_RECV_STR', '$#3######2##2###$'
+ UNION ALL SELECT 'NASTR_RECV_EXP', 'XML') x
+WHERE o.code IN ('DOCUMENTS_PP', 'DOCUMENTS_0401003', 'DOCUMENTS_0401002', 'DOCUMENTS_7700118_N', 'DOCUMENTS_7700116')
+-- ===== issue 25: end =====

@@ -1982,7 +1982,7 @@ namespace LanvoNo.SmartBudget.Classes
                     return getService;
 
                 ServerQueryResult result = getService.Service.ImportAutomat(ManagerParams.connectionString, 
-                    m_operData[0][0][0], PropertyDescription[1], m_paramBuffer[0][0], replace);
+                    m_operData[0][0][0], m_settingCode, m_paramBuffer[0][0], replace);
                 
                 if (!result.Success)
                 {
@@ -2027,7 +2027,7 @@ namespace LanvoNo.SmartBudget.Classes
                     return getService;
 
                 ServerQueryResult result = getService.Service.GenerateAutomat(ManagerParams.connectionString, 
-                    m_operData[0][0][0], PropertyDescription[1]);
+                    m_operData[0][0][0], m_settingCode);
                 
                 if (!result.Success)
                 {
@@ -2073,7 +2073,7 @@ namespace LanvoNo.SmartBudget.Classes
                     return getService;
 
                 ServerQueryResult result = getService.Service.ExportAutomat(ManagerParams.connectionString, 
-                    m_operData[0][0][0], PropertyDescription[1], m_paramBuffer[0], allExport);
+                    m_operData[0][0][0], m_settingCode, m_paramBuffer[0], allExport);
                 
                 if (result.Success)
                 {
