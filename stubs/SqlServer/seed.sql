@@ -437,9 +437,10 @@ INSERT INTO s_objects (link, code, name, object, type) VALUES
  (2500, 'AUTOMAT_CLASS', N'Автоматы', NULL, 'CLASS'),
  (2501, 'AUTOMAT_OPER', N'Автомат операций', 2500, 'AUTOMAT'),
  (2502, 'AUTO_FIELD_OPER', N'Поле автомата операций', NULL, 'PROPERTY'),
- (2503, 'AUTO_OPERATOR_AND', N'И', NULL, 'OPERATOR'),
- (2504, 'AUTO_OPERATOR_OR', N'ИЛИ', NULL, 'OPERATOR'),
- (2505, 'AUTO_OPERATOR_NOT', N'НЕ', NULL, 'OPERATOR'),
+ (2513, 'AUTO_OPERATOR_CLASS', N'Логические функции', NULL, 'CLASS'),
+ (2503, 'AUTO_OPERATOR_AND', N'И', 2513, 'OPERATOR'),
+ (2504, 'AUTO_OPERATOR_OR', N'ИЛИ', 2513, 'OPERATOR'),
+ (2505, 'AUTO_OPERATOR_NOT', N'НЕ', 2513, 'OPERATOR'),
  (2506, 'AUTO_EXPR', N'Условие', NULL, 'PROPERTY'),
  (2507, 'AUTO_OPERATOR_CODE', N'Функция', NULL, 'PROPERTY'),
  (2508, 'AUTO_FIELD_CODE', N'Поле документа', NULL, 'PROPERTY'),
@@ -448,13 +449,14 @@ INSERT INTO s_objects (link, code, name, object, type) VALUES
  (2511, 'AUTO_EXPR_OPERATOR', N'Оператор условия', NULL, 'PROPERTY'),
  (2512, 'AUTO_EXPR_VALUE', N'Значение условия', NULL, 'PROPERTY'),
  (2520, 'DICTIONARY_RULES', N'Правила операций', 4, 'DICTIONARY'),
- (2521, 'DICTIONARY_SETTINGS_LOGICAL', N'Логические функции', 4, 'DICTIONARY'),
- (2522, 'DICTIONARY_FMTQUERY', N'Запросы полей формата', 4, 'DICTIONARY'),
+ (2521, 'DICTIONARY_SETTINGS_LOGICAL', N'Логические функции', NULL, 'DICTIONARY'),
+ (2522, 'DICTIONARY_FMTQUERY', N'Запросы полей формата', NULL, 'DICTIONARY'),
  (2530, 'DOCUMENTS_0401003', N'Платежное поручение (ф. 0401003)', 1, 'DOCUMENT'),
  (2531, 'DOCUMENTS_0401002', N'Заявка на кассовый расход (ф. 0401002)', 1, 'DOCUMENT'),
  (2532, 'DOCUMENTS_7700118_N', N'Платежное поручение (ф. 7700118)', 1, 'DOCUMENT'),
  (2533, 'DOCUMENTS_7700116', N'Распоряжение (ф. 7700116)', 1, 'DOCUMENT')
--- The operations' dictionary (SELECT_DICT_RULES) and the dictionaries of the editors
+-- The operations' dictionary (SELECT_DICT_RULES) and the dictionaries of the editors (the web service selects the
+-- logical functions as the objects of AUTO_OPERATOR_CLASS, the format's queries as the SYS_ queries of SQUERY_USER)
 CREATE TABLE s_dict_rules (link int, code varchar(20), name varchar(80))
 INSERT INTO s_dict_rules (link, code, name) VALUES
  (1, '101', N'Кассовый расход по мелким платежам'),
@@ -525,7 +527,7 @@ FROM s_objects o, (
  SELECT 'NASTR_FMT_PLAT' AS field, N'Номер документа' + CHAR(13) + CHAR(10) + N'Сумма платежа' AS value
  UNION ALL SELECT 'NASTR_FMT_FIELD', '$#$#$'
  UNION ALL SELECT 'NASTR_FMT_PRIM', '$#1######2##2###$#3######2##2###$'
- UNION ALL SELECT 'NASTR_FMT_SELECT', 'QUERY_PP_REGISTRY'
+ UNION ALL SELECT 'NASTR_FMT_SELECT', 'SYS_REST'
  UNION ALL SELECT 'NASTR_FMT_EXP', 'TXT'
  UNION ALL SELECT 'NASTR_SEND_FMT', N'Номер документа'
  UNION ALL SELECT 'NASTR_SEND_FLD', '$#$'
@@ -536,4 +538,5 @@ FROM s_objects o, (
  UNION ALL SELECT 'NASTR_RECV_STR', '$#3######2##2###$'
  UNION ALL SELECT 'NASTR_RECV_EXP', 'XML') x
 WHERE o.code IN ('DOCUMENTS_PP', 'DOCUMENTS_0401003', 'DOCUMENTS_0401002', 'DOCUMENTS_7700118_N', 'DOCUMENTS_7700116')
+  AND NOT (o.code = 'DOCUMENTS_PP' AND x.field = 'NASTR_FMT_SELECT')
 -- ===== issue 25: end =====

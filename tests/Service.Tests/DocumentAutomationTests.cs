@@ -89,20 +89,20 @@ namespace Service.Tests
             Assert.Equal(new[] { "Номер документа", "Сумма платежа" }, fmt[0].Select(r => r[1]));
             Assert.Equal("#3######2##2###", fmt[0][1][3]);
             Assert.Equal(new[] { "КБК", "kbk", "DICTIONARY_KBK" }, fmt[1].Last());
-            Assert.Equal("QUERY_PP_REGISTRY", fmt[2][0][0]);
+            Assert.Equal("", fmt[2][0][0]);
 
             Assert.True(service.SetFmtData(cs, "DOCUMENTS_PP", "NASTR_FMT_PLAT",
                 new[] { "Номер\nСумма\nНазначение", "$#1######2##2###$#3######2##2###$#4######2##2###$", "$#$#$#$" }, "5").Success);
-            Assert.True(service.SaveFmtPrimQueryId(cs, "DOCUMENTS_PP", "USER_PAYMENTS", "5").Success);
+            Assert.True(service.SaveFmtPrimQueryId(cs, "DOCUMENTS_PP", "SYS_REST", "5").Success);
             fmt = SqlServerStandInTests.Unpack<string[][][]>(service.GetFmtData(cs, "DOCUMENTS_PP", "NASTR_FMT_PLAT", "5"));
             Assert.Equal(new[] { "Номер", "Сумма", "Назначение" }, fmt[0].Select(r => r[1]));
             Assert.Equal("#4######2##2###", fmt[0][2][3]);
-            Assert.Equal("USER_PAYMENTS", fmt[2][0][0]);
+            Assert.Equal("SYS_REST", fmt[2][0][0]);
             Assert.Equal(2, SqlServerStandInTests.Unpack<string[][][]>(service.GetFmtData(cs, "DOCUMENTS_PP", "NASTR_FMT_PLAT", "6"))[0].Length);
 
             string export = SqlServerStandInTests.Unpack<string>(service.ExportFmtPrim(cs, new[] { "1", "0", "0", "1", "0", "0", "1", "1" }));
             Assert.Contains("execute set_val 'DOCUMENTS_7700116','NASTR_FMT_PRIM',NULL,'$#1######2##2###$#3######2##2###$' ", export);
-            Assert.Contains("execute set_val 'DOCUMENTS_0401003','NASTR_FMT_SELECT',NULL,'QUERY_PP_REGISTRY' ", export);
+            Assert.Contains("execute set_val 'DOCUMENTS_0401003','NASTR_FMT_SELECT',NULL,'SYS_REST' ", export);
             Assert.DoesNotContain("DOCUMENTS_0401002", export);
             Assert.DoesNotContain("NASTR_SEND", export);
             Assert.False(service.ExportFmtPrim(cs, new[] { "0", "0", "0", "0", "0", "0", "0", "0" }).Success);

@@ -601,7 +601,7 @@ namespace LanvoNo.SmartBudget.Classes
 
                     if (res == DialogResult.Yes)
                     {
-                        UltraTreeNode newNode = new UltraTreeNode(newNodeData[1]);
+                        UltraTreeNode newNode = new UltraTreeNode(null, newNodeData[1]);
                         newNode.Tag = newNodeData;
                         newNode.Override.NodeAppearance.Image = Forms.Properties.Resources.Operation;
                         m_operTree.Nodes.Add(newNode);
@@ -617,7 +617,7 @@ namespace LanvoNo.SmartBudget.Classes
                 }
                 else
                 {
-                    UltraTreeNode newNode = new UltraTreeNode(newNodeData[1]);
+                    UltraTreeNode newNode = new UltraTreeNode(null, newNodeData[1]);
                     newNode.Tag = newNodeData;
                     newNode.Override.NodeAppearance.Image = Forms.Properties.Resources.Operation;
                     m_operTree.Nodes.Add(newNode);

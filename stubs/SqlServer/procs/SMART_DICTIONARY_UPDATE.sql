@@ -14,11 +14,6 @@ ELSE IF @cObj = 'DICTIONARY_PERSONAL_ACCOUNT'
     FROM s_pers_account ORDER BY account
 ELSE IF @cObj = 'DICTIONARY_RULES'
     EXEC SELECT_DICT_RULES ''
-ELSE IF @cObj = 'DICTIONARY_SETTINGS_LOGICAL'
-    SELECT CONVERT(int, NULL) AS CHECKED, link AS LINK, code AS CODE, name AS NAME FROM s_objects WHERE type = 'OPERATOR' ORDER BY link
-ELSE IF @cObj = 'DICTIONARY_FMTQUERY'
-    SELECT CONVERT(int, NULL) AS CHECKED, link AS LINK, code AS CODE, name AS NAME FROM object_var
-    WHERE object = dbo.obj_id('SQUERY_USER') ORDER BY code
 ELSE
     RAISERROR('#MSG#Справочник %s не найден#', 16, 1, @cObj)
 RETURN 0
