@@ -1,8 +1,6 @@
 using System;
 using System.Data;
 using KSCommon.Services;
-using ObjectSerializer = LanvoNo.SmartBudget.WelraLor.ObjectSerializer;
-using Zipper = LanvoNo.SmartBudget.WelraLor.Zipper;
 using Xunit;
 
 namespace Service.Tests
@@ -20,9 +18,7 @@ namespace Service.Tests
         /// </summary>
         static string States(KSSmartService service)
         {
-            ServerQueryResult result = service.GetDocsSigns(SqlServerStandInTests.ConnectionString(), "DOCUMENTS_PP", Links);
-            Assert.True(result.Success, result.LogMessage);
-            DataTable signs = ((DataSet)ObjectSerializer.Deserialize(Zipper.Decompress((byte[])result.Data), typeof(DataSet))).Tables[0];
+            DataTable signs = SqlServerStandInTests.Unpack<DataSet>(service.GetDocsSigns(SqlServerStandInTests.ConnectionString(), "DOCUMENTS_PP", Links)).Tables[0];
             return string.Join(" ", Array.ConvertAll(signs.Select("", "note"), r => r["note"] + ":" + r["checked"]));
         }
 
@@ -59,10 +55,8 @@ namespace Service.Tests
         [Fact]
         public void BreakReasons_OfTwoDocuments_NumberReasonWhoAndWhen()
         {
-            ServerQueryResult result = WebServiceTests.Service().GetBreakReasons(SqlServerStandInTests.ConnectionString(), new[] { "2", "3" });
-
-            Assert.True(result.Success);
-            DataTable reasons = ((DataSet)ObjectSerializer.Deserialize(Zipper.Decompress((byte[])result.Data), typeof(DataSet))).Tables[0];
+            DataTable reasons = SqlServerStandInTests.Unpack<DataSet>(
+                WebServiceTests.Service().GetBreakReasons(SqlServerStandInTests.ConnectionString(), new[] { "2", "3" })).Tables[0];
             Assert.Equal(new object[] { "2", "3", "3" }, Array.ConvertAll(reasons.Select(), r => r["number"]));
             Assert.Equal("Неверный код бюджетной классификации (Бухгалтер, 02.03.2026)", reasons.Rows[1]["text"]);
         }
