@@ -38,7 +38,7 @@ namespace LanvoNo.SmartBudget.Forms
     private Infragistics.Win.UltraWinEditors.UltraComboEditor SqueryVariant;
     
     public Allabex.Reports.ReportControls rc;
-    private string m_squeryCode;
+    internal string m_squeryCode;
     private int allLeft = 10;
     private int br = 10; // отступ между компонентами
     private int tab = 25;
@@ -930,11 +930,11 @@ namespace LanvoNo.SmartBudget.Forms
 
         string[] mPars = cpa.methodParams.Split(',');
         // The plug-in gets an array sized by its declared parameter count, but only the first
-        // slot, this form, is filled; the others stay null.
+        // slot is filled (the query's code for a CODE parameter, else this form); the others stay null.
         object[] invokeParams = new object[mPars.Length];
 
         // get appropriate values into invokeParams
-        invokeParams[0] = this;
+        invokeParams[0] = mPars[0].Trim() == "CODE" ? (object)m_squeryCode : this;
 
         ClientLogger.Debug(string.Format("Вызов плагина [{0}]", pluginTypeName));
         // invoke
