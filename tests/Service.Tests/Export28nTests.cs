@@ -1,7 +1,4 @@
 using System.Data;
-using KSCommon.Services;
-using ObjectSerializer = LanvoNo.SmartBudget.WelraLor.ObjectSerializer;
-using Zipper = LanvoNo.SmartBudget.WelraLor.Zipper;
 using Xunit;
 
 namespace Service.Tests
@@ -14,9 +11,7 @@ namespace Service.Tests
     {
         static DataTable Select(string sql)
         {
-            ServerQueryResult result = WebServiceTests.Service().ExecutePackedDataSet(SqlServerStandInTests.ConnectionString(), sql);
-            Assert.True(result.Success, result.UserMessage);
-            return ((DataSet)ObjectSerializer.Deserialize(Zipper.Decompress((byte[])result.Data), typeof(DataSet))).Tables[0];
+            return SqlServerStandInTests.Unpack<DataSet>(WebServiceTests.Service().ExecutePackedDataSet(SqlServerStandInTests.ConnectionString(), sql)).Tables[0];
         }
 
         [Fact]

@@ -3,8 +3,6 @@ using System.Data;
 using System.IO;
 using System.Net;
 using KSCommon.Services;
-using ObjectSerializer = LanvoNo.SmartBudget.WelraLor.ObjectSerializer;
-using Zipper = LanvoNo.SmartBudget.WelraLor.Zipper;
 using Xunit;
 
 namespace Service.Tests
@@ -15,22 +13,16 @@ namespace Service.Tests
     /// </summary>
     public class ReportTests
     {
-        static DataSet Unpack(ServerQueryResult result)
-        {
-            Assert.True(result.Success, result.UserMessage);
-            return (DataSet)ObjectSerializer.Deserialize(Zipper.Decompress((byte[])result.Data), typeof(DataSet));
-        }
-
         static DataSet ReportData(string gate, string nastr, string otbors, string variant)
         {
-            return Unpack(WebServiceTests.Service().GetReportData("admin", SqlServerStandInTests.ConnectionString(), "SQUERY_USER", "", "", "",
+            return SqlServerStandInTests.Unpack<DataSet>(WebServiceTests.Service().GetReportData("admin", SqlServerStandInTests.ConnectionString(), "SQUERY_USER", "", "", "",
                 nastr, otbors, "", null, "", null, gate, variant));
         }
 
         [Fact]
         public void NewReport_SettingsWithControlsAndFilters_DataFollowsTheFilterValue()
         {
-            DataSet settings = Unpack(WebServiceTests.Service().GetNewReportSettings(SqlServerStandInTests.ConnectionString(), "102", "null", "admin", "SQUERY_USER"));
+            DataSet settings = SqlServerStandInTests.Unpack<DataSet>(WebServiceTests.Service().GetNewReportSettings(SqlServerStandInTests.ConnectionString(), "102", "null", "admin", "SQUERY_USER"));
 
             Assert.Equal("SQUERY_CLASS", settings.Tables["obj"].Select("obj_code = 'SQUERY_USER'")[0]["class_code"]);
             Assert.Single(settings.Tables["obj"].Select("obj_code = 'SQUERY_NASTR'"));
@@ -52,15 +44,15 @@ namespace Service.Tests
         [Fact]
         public void NewReport_WithVariants_FirstOpenMakesTheUsersVariantThatKeepsTheFilterValues()
         {
-            DataSet settings = Unpack(WebServiceTests.Service().GetNewReportSettings(SqlServerStandInTests.ConnectionString(), "103", "null", "admin", "SQUERY_USER"));
+            DataSet settings = SqlServerStandInTests.Unpack<DataSet>(WebServiceTests.Service().GetNewReportSettings(SqlServerStandInTests.ConnectionString(), "103", "null", "admin", "SQUERY_USER"));
             DataRow variant = settings.Tables["variants"].Rows[0];
             Assert.Equal(5, variant["USERS"]);
 
             string report = settings.Tables["obj"].Select("class_code = 'SQUERY_CLASS'")[0]["link"].ToString();
-            DataSet kept = Unpack(WebServiceTests.Service().GetNewReportVariant(SqlServerStandInTests.ConnectionString(), report, variant["LINK"].ToString(), "5"));
+            DataSet kept = SqlServerStandInTests.Unpack<DataSet>(WebServiceTests.Service().GetNewReportVariant(SqlServerStandInTests.ConnectionString(), report, variant["LINK"].ToString(), "5"));
             DataRow filter = kept.Tables[0].Select("obj_code = 'SQUERY_USER_OTBOR'")[0];
             DataSet data = ReportData("103", "date_beg=01.01.2026;date_end=31.12.2026;", "kbk3=1;", variant["LINK"].ToString());
-            kept = Unpack(WebServiceTests.Service().GetNewReportVariant(SqlServerStandInTests.ConnectionString(), report, variant["LINK"].ToString(), "5"));
+            kept = SqlServerStandInTests.Unpack<DataSet>(WebServiceTests.Service().GetNewReportVariant(SqlServerStandInTests.ConnectionString(), report, variant["LINK"].ToString(), "5"));
 
             Assert.Equal("3", data.Tables["data"].Rows[0]["num_doc"]);
             Assert.Equal(1, kept.Tables["O" + filter["link"]].Rows[0]["record"]);
@@ -93,9 +85,9 @@ namespace Service.Tests
         {
             ServerQueryResult pp = WebServiceTests.Service().GetDocType("DOCUMENTS_PP", SqlServerStandInTests.ConnectionString());
             ServerQueryResult zr = WebServiceTests.Service().GetDocType("DOCUMENTS_ZR", SqlServerStandInTests.ConnectionString());
-            DataTable requests = (DataTable)ObjectSerializer.Deserialize(Zipper.Decompress((byte[])WebServiceTests.Service().GetDocumentsList(SqlServerStandInTests.ConnectionString(), "101").Data), typeof(DataTable));
+            DataTable requests = SqlServerStandInTests.Unpack<DataTable>(WebServiceTests.Service().GetDocumentsList(SqlServerStandInTests.ConnectionString(), "101"));
             string link = requests.Select("NUM_DOC = '1'")[0]["LINK"].ToString();
-            DataSet print = Unpack(WebServiceTests.Service().GetReportData("admin", SqlServerStandInTests.ConnectionString(), "DOCUMENTS_ZR", link, "", "",
+            DataSet print = SqlServerStandInTests.Unpack<DataSet>(WebServiceTests.Service().GetReportData("admin", SqlServerStandInTests.ConnectionString(), "DOCUMENTS_ZR", link, "", "",
                 "", "", "", null, null, null, null, "null"));
 
             Assert.Equal(new[] { "1700", "Реестр платежных поручений", "SQUERY_USER" }, (string[])pp.Data);

@@ -31,30 +31,14 @@ SELECT link_up AS LINK_UP, record AS RECORD FROM object_var_records WHERE link_u
 -- s_oper: the operations' dictionary rows
 SELECT r.link AS LINK, r.code AS CODE, r.name AS NAME FROM s_dict_rules r
 WHERE r.link IN (SELECT record FROM object_var_records WHERE link_up IN (SELECT link FROM #exp_ops))
--- t_oper_dict ... t_kbk
-SELECT CONVERT(int, NULL) AS LINK WHERE 1 = 0
-SELECT CONVERT(int, NULL) AS LINK WHERE 1 = 0
-SELECT CONVERT(int, NULL) AS LINK WHERE 1 = 0
-SELECT CONVERT(int, NULL) AS LINK WHERE 1 = 0
-SELECT CONVERT(int, NULL) AS LINK WHERE 1 = 0
-SELECT CONVERT(int, NULL) AS LINK WHERE 1 = 0
-SELECT CONVERT(int, NULL) AS LINK WHERE 1 = 0
-SELECT CONVERT(int, NULL) AS LINK WHERE 1 = 0
-SELECT CONVERT(int, NULL) AS LINK WHERE 1 = 0
-SELECT CONVERT(int, NULL) AS LINK WHERE 1 = 0
-SELECT CONVERT(int, NULL) AS LINK WHERE 1 = 0
-SELECT CONVERT(int, NULL) AS LINK WHERE 1 = 0
-SELECT CONVERT(int, NULL) AS LINK WHERE 1 = 0
-SELECT CONVERT(int, NULL) AS LINK WHERE 1 = 0
-SELECT CONVERT(int, NULL) AS LINK WHERE 1 = 0
-SELECT CONVERT(int, NULL) AS LINK WHERE 1 = 0
-SELECT CONVERT(int, NULL) AS LINK WHERE 1 = 0
-SELECT CONVERT(int, NULL) AS LINK WHERE 1 = 0
-SELECT CONVERT(int, NULL) AS LINK WHERE 1 = 0
-SELECT CONVERT(int, NULL) AS LINK WHERE 1 = 0
-SELECT CONVERT(int, NULL) AS LINK WHERE 1 = 0
-SELECT CONVERT(int, NULL) AS LINK WHERE 1 = 0
-SELECT CONVERT(int, NULL) AS LINK WHERE 1 = 0
+-- t_oper_dict ... t_kbk: the 23 tables this stand-in does not hold, empty
+DECLARE @nEmpty int
+SET @nEmpty = 0
+WHILE @nEmpty < 23
+BEGIN
+    SELECT CONVERT(int, NULL) AS LINK WHERE 1 = 0
+    SET @nEmpty = @nEmpty + 1
+END
 -- s_obj: the objects the rows belong to; t_prov_dict; t_obj_var: the documents of the operations
 SELECT DISTINCT o.link AS LINK, o.code AS CODE FROM s_objects o
 WHERE o.link IN (SELECT object FROM object_var WHERE link IN (SELECT link FROM #exp_rows))
