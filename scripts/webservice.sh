@@ -71,7 +71,8 @@ case "${1:-}" in
   start)
     stop_pid nginx; stop_pid fastcgi
     layout || exit 1
-    MONO_IOMAP=all setsid fastcgi-mono-server4 --applications=/KSSmartService:"$SITE" \
+    # The product's Russian regional settings, as the client's (reportData.ConvDate parses dd.MM.yyyy by the culture)
+    LANG=ru_RU.UTF-8 MONO_IOMAP=all setsid fastcgi-mono-server4 --applications=/KSSmartService:"$SITE" \
       --socket=tcp:127.0.0.1:"$FCGI_PORT" --loglevels=Standard < /dev/null > "$STATE/fastcgi.log" 2>&1 &
     echo $! > "$STATE/fastcgi.pid"
     setsid nginx -c "$STATE/nginx/nginx.conf" -p "$STATE/nginx" -e "$STATE/nginx/logs/error.log" \

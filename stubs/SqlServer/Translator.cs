@@ -110,6 +110,15 @@ namespace SqlServerStandIn
             if (qs.ForClause != null && !(qs.ForClause is XmlForClause && ForXmlAllowed)) throw NotSupported(qs.ForClause);
             ForXmlAllowed = false;
             var savedAssigned = assignedNames;
+            // SQL Server assigns row by row in the ORDER BY's order, SQLite works the select list out before it sorts:
+            // the rows are sorted in a subquery (its OFFSET keeps it apart) and the outer query assigns from its columns.
+            bool ordered = Assigning && assignedNames == null && qs.OrderByClause != null;
+            var columns = new List<ColumnReferenceExpression>();
+            if (ordered)
+            {
+                foreach (var v in qs.SelectElements.OfType<SelectSetVariable>()) v.Expression.Accept(new ColumnReferences(columns));
+                sorted = columns.Select((c, i) => (c, i)).ToDictionary(x => x.c, x => "\"q\".\"c" + x.i + "\"");
+            }
             if (Assigning && assignedNames == null)
                 assignedNames = new HashSet<string>(qs.SelectElements.OfType<SelectSetVariable>().Select(x => x.Variable.Name), StringComparer.OrdinalIgnoreCase);
             B.Append("SELECT ");
@@ -141,6 +150,13 @@ namespace SqlServerStandIn
                 }
             }
             assignedNames = savedAssigned ?? assignedNames;
+            if (ordered)
+            {
+                sorted = null;
+                B.Append(" FROM (SELECT ");
+                if (columns.Count == 0) B.Append("1");
+                for (int i = 0; i < columns.Count; i++) { if (i > 0) B.Append(", "); Expr(columns[i]); B.Append(" AS \"c" + i + "\""); }
+            }
             if (qs.FromClause != null)
             {
                 B.Append(" FROM ");
@@ -160,7 +176,19 @@ namespace SqlServerStandIn
             if (qs.HavingClause != null) { B.Append(" HAVING "); Bool(qs.HavingClause.SearchCondition); }
             OrderBy(qs.OrderByClause);
             if (qs.TopRowFilter != null) { B.Append(" LIMIT "); Expr(qs.TopRowFilter.Expression); }
+            if (ordered) B.Append((qs.TopRowFilter == null ? " LIMIT -1" : "") + " OFFSET 0) AS \"q\"");
             spec = savedSpec;
+        }
+
+        /// <summary>The columns of an ordered assigning SELECT's select list, written as the sorted subquery's.</summary>
+        Dictionary<ColumnReferenceExpression, string> sorted;
+
+        sealed class ColumnReferences : TSqlFragmentVisitor
+        {
+            readonly List<ColumnReferenceExpression> found;
+            public ColumnReferences(List<ColumnReferenceExpression> found) { this.found = found; }
+            public override void Visit(ColumnReferenceExpression node) { if (node.ColumnType != Microsoft.SqlServer.TransactSql.ScriptDom.ColumnType.Wildcard) found.Add(node); }
+            public override void ExplicitVisit(ScalarSubquery node) { }
         }
 
         int LiveIndex(string name)
@@ -372,6 +400,7 @@ namespace SqlServerStandIn
                     break;
                 case ColumnReferenceExpression c:
                     if (c.ColumnType == Microsoft.SqlServer.TransactSql.ScriptDom.ColumnType.Wildcard) { B.Append("*"); break; }
+                    if (sorted != null && sorted.TryGetValue(c, out var sortedColumn)) { B.Append(sortedColumn); break; }
                     {
                         var ids = c.MultiPartIdentifier.Identifiers;
                         if (ids.Count > 1) B.Append(Quote(ids[ids.Count - 2].Value) + ".");

@@ -13,7 +13,7 @@ namespace Service.Tests
     /// </summary>
     public class ReportTests
     {
-        static DataSet ReportData(string gate, string nastr, string otbors, string variant)
+        internal static DataSet ReportData(string gate, string nastr, string otbors, string variant)
         {
             return SqlServerStandInTests.Unpack<DataSet>(WebServiceTests.Service().GetReportData("admin", SqlServerStandInTests.ConnectionString(), "SQUERY_USER", "", "", "",
                 nastr, otbors, "", null, "", null, gate, variant));
@@ -56,6 +56,14 @@ namespace Service.Tests
 
             Assert.Equal("3", data.Tables["data"].Rows[0]["num_doc"]);
             Assert.Equal(1, kept.Tables["O" + filter["link"]].Rows[0]["record"]);
+        }
+
+        [Fact]
+        public void NewReport_PeriodDatesAreDayFirst_OnlyTheDocumentsOfThePeriod()
+        {
+            DataSet data = ReportData("103", "date_beg=05.02.2026;date_end=01.03.2026;", "kbk3=;", "null");
+
+            Assert.Equal(new object[] { "2", "3" }, Array.ConvertAll(data.Tables["data"].Select(), r => r["num_doc"]));
         }
 
         [Fact]

@@ -90,5 +90,20 @@ namespace Service.Tests
             Assert.Equal("Главный специалист", row["ISP_DOL"]);
             Assert.Equal("(3452) 12-34-56", row["ISP_PHONE"]);
         }
+
+        /// <summary>ChangeUserOtbors ties the user's filters to the selections by an assigning SELECT in the filters' ORDER BY.</summary>
+        [Fact]
+        public void NewReport_TwoFilters_ReopenedEachKeepsItsOwnSelection()
+        {
+            WebServiceTests.Service().GetNewReportSettings(ConnectionString(), "102", "null", "admin", "SQUERY_USER");
+            ReportTests.ReportData("102", "date_rest=15.03.2026;", "acc2=1;kbk3=2,3;", "null");
+            DataSet settings = Unpack<DataSet>(WebServiceTests.Service().GetNewReportSettings(ConnectionString(), "102", "null", "admin", "SQUERY_USER"));
+
+            DataRow[] filters = settings.Tables["obj"].Select("obj_code = 'SQUERY_OTBOR'", "orders");
+            Func<DataRow, object[]> records = filter => Array.ConvertAll(settings.Tables["O" + settings.Tables["obj"].Select(
+                "obj_code = 'SQUERY_USER_OTBOR' and users = 5 and link_state = " + filter["link"])[0]["link"]].Select("", "record"), r => r["record"]);
+            Assert.Equal(new object[] { 1 }, records(filters[0]));
+            Assert.Equal(new object[] { 2, 3 }, records(filters[1]));
+        }
     }
 }
