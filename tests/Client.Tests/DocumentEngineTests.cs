@@ -226,6 +226,36 @@ namespace Client.Tests
         }
 
         [Fact]
+        public void DelLine_LineWhoseCellIsInEdit_OtherLinesKeepTheirValues()
+        {
+            FormEdit form = new FormEdit(PaymentOrderSchema(), "2", null);
+            form.Show();
+            try
+            {
+                WaitForTool(form, "Удалить строку");
+                WGrid lines = form.Document.Controls.DocumentGridsList[0];
+                lines.DataSource.Rows.Add(null, 2, "90101040000000000852", 100m);
+                DataGridView view = (DataGridView)((UltraGrid)lines.ThisControl).Controls[0];
+                Application.DoEvents();
+
+                // The user clicks into the first line's KBK, types, then deletes that line with the tool
+                view.CurrentCell = view[0, 0];
+                view.BeginEdit(true);
+                view.EditingControl.Text = "90101040000000000112";
+                view.NotifyCurrentCellDirty(true);
+                FindTool(form, "Удалить строку").PerformClick();
+
+                DataRow[] left = lines.DataSource.Select();
+                Assert.Single(left);
+                Assert.Equal("90101040000000000852", left[0]["kbk"]);
+            }
+            finally
+            {
+                form.Close();
+            }
+        }
+
+        [Fact]
         public void FormEdit_ServerDocument_ToolsCallPluginsWithDocumentAndForm()
         {
             FormEdit form = new FormEdit(PaymentOrderSchema(), "2", null);

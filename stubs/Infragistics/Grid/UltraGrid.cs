@@ -315,6 +315,9 @@ namespace Infragistics.Win.UltraWinGrid
 					gone.Add(pair.Key);
 			foreach (DataRow dataRow in gone)
 				m_rowByData.Remove(dataRow);
+			// An edit open in the view ends on its own row before rows go, as the real grid's does (the view pushes by row index)
+			if (gone.Count > 0 && m_view.IsCurrentCellInEditMode)
+				m_view.EndEdit();
 			int activeIndex = m_activeRow == null ? 0 : m_activeRow.Index;
 			m_rows = rows;
 			SortList();
@@ -827,7 +830,7 @@ namespace Infragistics.Win.UltraWinGrid
 			if (PushTemplateValue(e.RowIndex, e.ColumnIndex, e.Value))
 				return;
 			UltraGridCell cell = CellAt(e.RowIndex, e.ColumnIndex);
-			if (cell == null)
+			if (cell == null || cell.Row.DataRow != null && (cell.Row.DataRow.RowState == DataRowState.Deleted || cell.Row.DataRow.RowState == DataRowState.Detached))
 				return;
 			PushViewValue(cell, e.Value);
 		}
