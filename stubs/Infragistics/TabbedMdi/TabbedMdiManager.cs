@@ -1,7 +1,8 @@
 // Stand-in for the Infragistics WinForms controls (Infragistics.Win.UltraWinTabbedMdi): the tabbed
 // MDI manager. While enabled it shows a strip of tabs above the MDI client, one per child window
-// (clicking a tab activates that window), and keeps the children maximized; disabled, the strip is
-// hidden and the children are ordinary MDI windows again.
+// (clicking a tab activates that window), with a close button for the active one, and the children
+// fill the MDI client without border or caption; disabled, the strip is hidden and the children are
+// ordinary MDI windows again.
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
@@ -83,9 +84,17 @@ namespace Infragistics.Win.UltraWinTabbedMdi
 				if (m_mdiParent == null)
 					return;
 				foreach (Form child in m_mdiParent.MdiChildren)
-					child.WindowState = value ? FormWindowState.Maximized : FormWindowState.Normal;
+					Tab(child, value);
 				Refresh();
 			}
+		}
+
+		// Not Mono's maximized MDI window: its caption buttons would close the form from inside Mono's title bar code
+		private static void Tab(Form child, bool tabbed)
+		{
+			child.WindowState = FormWindowState.Normal;
+			child.FormBorderStyle = tabbed ? FormBorderStyle.None : FormBorderStyle.Sizable;
+			child.Dock = tabbed ? DockStyle.Fill : DockStyle.None;
 		}
 
 		// Puts the strip on the MDI parent, between its docked toolbars and the MDI client.
@@ -101,8 +110,8 @@ namespace Infragistics.Win.UltraWinTabbedMdi
 		private void OnMdiChildActivate(object sender, EventArgs e)
 		{
 			Form active = m_mdiParent.ActiveMdiChild;
-			if (m_enabled && active != null && active.WindowState != FormWindowState.Maximized)
-				active.WindowState = FormWindowState.Maximized;
+			if (m_enabled && active != null && active.Dock != DockStyle.Fill)
+				Tab(active, true);
 			Refresh();
 		}
 
@@ -121,6 +130,14 @@ namespace Infragistics.Win.UltraWinTabbedMdi
 				tab.Click += delegate { window.Activate(); };
 				m_strip.Items.Add(tab);
 			}
+			// The close button closes the active tab's form as its own close box would (FormClosing may cancel it)
+			Form active = m_mdiParent.ActiveMdiChild;
+			ToolStripButton close = new ToolStripButton("×");
+			close.Alignment = ToolStripItemAlignment.Right;
+			close.ToolTipText = "Закрыть";
+			close.Enabled = active != null;
+			close.Click += delegate { active.Close(); };
+			m_strip.Items.Add(close);
 		}
 
 		public void BeginInit()
