@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
@@ -251,6 +252,43 @@ namespace Client.Tests
             }
             finally
             {
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void DictionaryField_UnknownTextTypedAndItsPickCancelled_ShowsTheTextOfItsValueAgain()
+        {
+            FormEdit form = new FormEdit(PaymentOrderSchema(), "1", null);
+            form.Show();
+            System.Windows.Forms.Timer cancel = new System.Windows.Forms.Timer { Interval = 100 };
+            cancel.Tick += delegate
+            {
+                foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
+                    if (open is FormDictionaryContent)
+                        open.DialogResult = DialogResult.Cancel;
+            };
+            try
+            {
+                WaitForTool(form, "Сохранить");
+                WWebTextBox corr = (WWebTextBox)form.Document.Controls["column_doc_pp_corr"];
+                Assert.Equal(1501, corr.Value);
+                string text = corr.Text;
+                TextBox box = corr.ThisControl.Controls.OfType<TextBox>().First();
+
+                // The user types a name the dictionary lacks and leaves the field; its picker is cancelled
+                form.ActiveControl = box;
+                box.Text = "Нет такого получателя";
+                cancel.Start();
+                form.ActiveControl = form.Document.Controls["COLUMN_DOC_PP_NUM_DOC"].ThisControl;
+
+                Assert.Equal(text, corr.Text);
+                Assert.Equal(text, box.Text);
+                Assert.Equal(1501, corr.Value);
+            }
+            finally
+            {
+                cancel.Dispose();
                 form.Close();
             }
         }

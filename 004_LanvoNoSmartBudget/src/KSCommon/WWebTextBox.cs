@@ -18,6 +18,7 @@ namespace LanvoNo.SmartBudget.KSCommon
 		private ComboBox m_comboBox;
 		private CheckBox m_checkBox;
 		private bool m_textChanged;
+		private string m_textBeforeTyping;
 
 		public WWebTextBox(DataRow field)
 			: base(field)
@@ -67,6 +68,8 @@ namespace LanvoNo.SmartBudget.KSCommon
 					m_textBox.TextAlign = HorizontalAlignment.Right;
 				m_textBox.TextChanged += delegate
 				{
+					if (!m_textChanged)
+						m_textBeforeTyping = Text;
 					m_textChanged = true;
 					StoreText(m_textBox.Text);
 				};
@@ -147,6 +150,8 @@ namespace LanvoNo.SmartBudget.KSCommon
 			}
 			else if (dictionary.Show())
 				SetDictionaryValue(dictionary);
+			else
+				Text = m_textBeforeTyping; // выбор отменен: текст снова тот, что у значения поля
 		}
 	}
 }
