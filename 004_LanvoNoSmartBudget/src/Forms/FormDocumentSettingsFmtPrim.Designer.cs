@@ -58,7 +58,6 @@ namespace LanvoNo.SmartBudget.Forms
 			// 
 			this.toolStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] { this.newFieldButton, this.editFieldButton, this.addButton, this.deleteButton, this.copyButton, this.pasteButton, this.queryButton, this.exportButton, this.saveButton, this.closeButton });
 			this.toolStrip.Name = "toolStrip";
-			this.toolStrip.ItemClicked += new System.Windows.Forms.ToolStripItemClickedEventHandler(this.toolStrip_ItemClicked);
 			this.newFieldButton.Name = "newFieldButton";
 			this.newFieldButton.Text = "Новое поле";
 			this.editFieldButton.Name = "editFieldButton";

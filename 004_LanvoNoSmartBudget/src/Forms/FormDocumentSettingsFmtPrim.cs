@@ -26,6 +26,9 @@ namespace LanvoNo.SmartBudget.Forms
 		public FormDocumentSettingsFmtPrim(DocPropertyFmtPrim property)
 		{
 			InitializeComponent();
+			// Каждая кнопка - по своему Click: под Mono кнопка из списка переполнения панели не вызывает ItemClicked
+			foreach (ToolStripItem item in toolStrip.Items)
+				item.Click += delegate(object clicked, EventArgs e) { toolStrip_ItemClicked(toolStrip, new ToolStripItemClickedEventArgs((ToolStripItem)clicked)); };
 			m_property = property;
 		}
 

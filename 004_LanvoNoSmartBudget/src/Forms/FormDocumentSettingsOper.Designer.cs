@@ -56,7 +56,6 @@ namespace LanvoNo.SmartBudget.Forms
 			// 
 			this.toolStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] { this.newOperButton, this.newCondButton, this.editFuncButton, this.deleteButton, this.cutButton, this.copyButton, this.pasteButton, this.upButton, this.downButton, this.checkButton, this.searchButton, this.exportButton, this.importButton, this.rebuildButton, this.saveButton, this.closeButton });
 			this.toolStrip.Name = "toolStrip";
-			this.toolStrip.ItemClicked += new System.Windows.Forms.ToolStripItemClickedEventHandler(this.toolStrip_ItemClicked);
 			this.newOperButton.Name = "newOperButton";
 			this.newOperButton.Text = "Новая операция";
 			this.newCondButton.Name = "newCondButton";
