@@ -78,6 +78,23 @@ namespace Client.Tests
         }
 
         [Fact]
+        public void DeleteLocalDocuments_ServerDocumentWithLocalVersion_LocalVersionGoesServerLinkStays()
+        {
+            DocumentSchema schema = PaymentOrderSchema();
+            Document version = new Document(schema, "2", null);
+            version.SaveToLocal(false);
+            Assert.True(version.IsCached);
+
+            string[] serverLinks;
+            bool hasLocal;
+            DocumentList.PrepareDocumentList(schema, "100", new UltraGrid(), false).DeleteLocalDocuments(new[] { "2" }, out serverLinks, out hasLocal);
+
+            Assert.True(hasLocal);
+            Assert.False(version.IsCached);
+            Assert.Equal(new[] { "2" }, serverLinks);
+        }
+
+        [Fact]
         public void SaveToServer_DocumentWithoutNumber_RejectedByControl()
         {
             SaveDocumentResult result = NewPaymentOrder(PaymentOrderSchema(), "", "300").SaveToServer();

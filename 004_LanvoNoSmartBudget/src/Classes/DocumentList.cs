@@ -99,6 +99,16 @@ namespace LanvoNo.SmartBudget.Classes
 		}
 
 		/// <summary>
+		/// Линк, который хранит заголовок черновика (у локальной версии серверного документа - его линк); null без заголовка
+		/// </summary>
+		internal static string HeaderLink(string objectCode, string localLink)
+		{
+			DataTable header = DocumentData.GetHeaderTable(WelraLor.ObjectSerializer.Deserialize(
+				GetLocalDocumentPath(objectCode, localLink), typeof(DataSet)) as DataSet);
+			return header != null && header.Rows.Count > 0 && header.Columns.Contains("link") ? header.Rows[0]["link"].ToString() : null;
+		}
+
+		/// <summary>
 		/// Перестроить строки списка (сервер + черновики) и сообщить об изменении
 		/// </summary>
 		public void RefreshLocalDocuments()
@@ -164,21 +174,30 @@ namespace LanvoNo.SmartBudget.Classes
 		}
 
 		/// <summary>
-		/// Удаление черновиков из переданных линков. serverLinks - оставшиеся (серверные) линки,
+		/// Удаление черновиков из переданных линков и локальных версий переданных серверных документов
+		/// (черновиков, заголовок которых хранит их линк). serverLinks - оставшиеся (серверные) линки,
 		/// hasLocalDocuments - был ли удален хотя бы один черновик
 		/// </summary>
 		public void DeleteLocalDocuments(string[] links, out string[] serverLinks, out bool hasLocalDocuments)
 		{
+			string code = m_schema.ObjectProperties.Code;
 			List<string> server = new List<string>();
+			List<string> paths = new List<string>();
 			hasLocalDocuments = false;
 			foreach (string link in links)
 			{
-				if (!link.StartsWith("-"))
+				if (link.StartsWith("-"))
 				{
-					server.Add(link);
+					paths.Add(GetLocalDocumentPath(code, link));
 					continue;
 				}
-				string path = GetLocalDocumentPath(m_schema.ObjectProperties.Code, link);
+				server.Add(link);
+				foreach (string localLink in GetLocalLinks(code))
+					if (HeaderLink(code, localLink) == link)
+						paths.Add(GetLocalDocumentPath(code, localLink));
+			}
+			foreach (string path in paths)
+			{
 				if (File.Exists(path))
 				{
 					File.Delete(path);

@@ -100,12 +100,7 @@ namespace LanvoNo.SmartBudget.KSCommon
 			string code = schema.ObjectProperties.Code;
 			foreach(string localLink in DocumentList.GetLocalLinks( code ))
 			{
-				if(Array.IndexOf( links, localLink ) >= 0)
-					return true;
-				DataTable header = DocumentData.GetHeaderTable( ObjectSerializer.Deserialize(
-					DocumentList.GetLocalDocumentPath( code, localLink ), typeof( DataSet ) ) as DataSet );
-				if(header != null && header.Rows.Count > 0 && header.Columns.Contains( "link" )
-					&& Array.IndexOf( links, header.Rows[0]["link"].ToString() ) >= 0)
+				if(Array.IndexOf( links, localLink ) >= 0 || Array.IndexOf( links, DocumentList.HeaderLink( code, localLink ) ) >= 0)
 					return true;
 			}
 			return false;
