@@ -72,7 +72,8 @@ namespace Client.Tests
         {
             DocumentSchema schema = PaymentOrderSchema();
             KSSmartService service = Service();
-            string script = Script(schema, Order("E19-1", "120.50"), Order("E19-2", "300"));
+            // The format's sums are kopecks
+            string script = Script(schema, Order("E19-1", "12345"), Order("E19-2", "30000"));
             try
             {
                 ServerQueryResult list = service.EDEGetDocumentList(SmartClientSettings.ConnectionString, script, "DOCUMENTS_PP");
@@ -89,7 +90,7 @@ namespace Client.Tests
                 DataTable docs = Utils.UnPackData<DataSet>((byte[])service.ExecutePackedDataSet(SmartClientSettings.ConnectionString,
                     "select d.num_doc, d.summa, s.kbk from s_doc d join s_doc_str s on s.link_up = d.link where d.num_doc like 'E19-%' order by d.num_doc").Data).Tables[0];
                 Assert.Equal(2, docs.Rows.Count);
-                Assert.Equal(120.5m, docs.Rows[0]["summa"]);
+                Assert.Equal(123.45m, docs.Rows[0]["summa"]);
                 Assert.Equal("90101040000000000244", docs.Rows[1]["kbk"]);
             }
             finally

@@ -1,6 +1,7 @@
 -- Stands in for the product's procedure CONVERT_ALIAS_FROM_EOD on Microsoft SQL Server: turns the electronic intake's
 -- tables #PP (orders) and #PPST (their lines), made by the client's parser, into the document's tables #<alias> and
--- #<alias>_STR (alias = the object's ALIAS property; link = the order's number in the file). With @isShowList = 1 it
+-- #<alias>_STR (alias = the object's ALIAS property; link = the order's number in the file). The format's sums
+-- (SUM_ZVK, SUM_STR) are in kopecks, the documents' in rubles. With @isShowList = 1 it
 -- also returns the list the intake window shows (link first) and in @cText the list's name and its column captions,
 -- separated by '&'.
 CREATE PROCEDURE CONVERT_ALIAS_FROM_EOD @cObjCode varchar(30), @isShowList tinyint = 0, @cText varchar(8000) = NULL OUTPUT
@@ -14,12 +15,12 @@ BEGIN
 END
 EXEC('DELETE FROM #' + @cAlias + '_STR DELETE FROM #' + @cAlias)
 EXEC('INSERT INTO #' + @cAlias + ' (link, num_doc, date_doc, summa, note) '
-   + 'SELECT link, LEFT(LTRIM(RTRIM(NUM_ZVK)), 20), CONVERT(datetime, DATE_ZVK, 104), SUM_ZVK, LEFT(PURPOSE, 210) FROM #PP')
+   + 'SELECT link, LEFT(LTRIM(RTRIM(NUM_ZVK)), 20), CONVERT(datetime, DATE_ZVK, 104), SUM_ZVK / 100.0, LEFT(PURPOSE, 210) FROM #PP')
 EXEC('INSERT INTO #' + @cAlias + '_STR (link, link_up, kbk, summa) '
-   + 'SELECT link, link_up, NULLIF(ISNULL(GLAVA, '''') + ISNULL(RAZDEL, '''') + ISNULL(STATIA, '''') + ISNULL(VID, '''') + ISNULL(E_KLASS, ''''), ''''), SUM_STR FROM #PPST')
+   + 'SELECT link, link_up, NULLIF(ISNULL(GLAVA, '''') + ISNULL(RAZDEL, '''') + ISNULL(STATIA, '''') + ISNULL(VID, '''') + ISNULL(E_KLASS, ''''), ''''), SUM_STR / 100.0 FROM #PPST')
 IF @isShowList = 1
 BEGIN
     SET @cText = @cAlias + N'&Номер&Дата&Сумма&Плательщик&Получатель&Назначение платежа'
-    SELECT link, NUM_ZVK, CONVERT(datetime, DATE_ZVK, 104) AS DATE_ZVK, SUM_ZVK, NAME_PAY, NAME_RCP, PURPOSE FROM #PP ORDER BY link
+    SELECT link, NUM_ZVK, CONVERT(datetime, DATE_ZVK, 104) AS DATE_ZVK, SUM_ZVK / 100.0 AS SUM_ZVK, NAME_PAY, NAME_RCP, PURPOSE FROM #PP ORDER BY link
 END
 RETURN 0
