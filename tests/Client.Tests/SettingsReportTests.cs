@@ -1,9 +1,13 @@
 using System;
 using System.Diagnostics;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinEditors;
+using Infragistics.Win.UltraWinTree;
+using KSCommon.Services;
+using LanvoNo.SmartBudget.Classes;
 using LanvoNo.SmartBudget.Forms;
 using LanvoNo.SmartBudget.KSCommon;
 using Xunit;
@@ -27,6 +31,24 @@ namespace Client.Tests
 
             Assert.NotNull(ObjectManager.PrepareManager(account).GetManagedObject());
             Assert.Equal("03901000010", type.GetProperty("Account").GetValue(account));
+        }
+
+        [Fact]
+        public void PrintFormatCondition_SavedThroughTheServiceAndReadBack_IsTheConditionTheWindowShows()
+        {
+            TestLogin.As("admin", "admin");
+            // A field of the payment order's print format with the condition "Сумма >= 1000" (field SUMMA), stored for a
+            // user id of its own (the service tests read the seed's formats of users 5 and 6)
+            UltraTreeNode condition = new UltraTreeNode("1", "Сумма >= 1000");
+            condition.Tag = new[] { "CONDITION", "SUMMA" };
+            string leaf = new DocPropertyFmtPrim("DOCUMENTS_PP", null, new string[6]).BuildLeafFormat(condition);
+            KSSmartService service = ServiceWrapper.GetService(SmartClientSettings.ConnectionString).Service;
+
+            Assert.True(service.SetFmtData(SmartClientSettings.ConnectionString, "DOCUMENTS_PP", "NASTR_FMT_PLAT",
+                new[] { "Номер документа\nСумма платежа", "$#1######2##2###$#3######2##2###$", "$" + leaf + "#$#$" }, "7").Success);
+            string[][] rows = Utils.UnPackData<string[][][]>((byte[])service.GetFmtData(SmartClientSettings.ConnectionString, "DOCUMENTS_PP", "NASTR_FMT_PLAT", "7").Data)[0];
+
+            Assert.Equal(new[] { "0", "SUMMA >= 1000", "CONDITION" }, rows[2].Take(3));
         }
 
         [Fact]

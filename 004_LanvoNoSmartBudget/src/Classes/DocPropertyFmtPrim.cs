@@ -819,7 +819,7 @@ namespace LanvoNo.SmartBudget.Classes
 			if (nodeData[0] == "CONDITION")
 			{
 				string[] cond = DocumentSettingsCommon.StripCondition(node.Text);
-				return String.Format("", nodeData[1], cond[1], cond[2]);
+				return String.Format("#\x7f{0}\x7f{1}\x7f{2}", nodeData[1], cond[1], cond[2]);
 			}
 			else if (nodeData[0] == "OPERATION")
 			{
