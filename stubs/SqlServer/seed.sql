@@ -894,3 +894,12 @@ FROM s_objects o, (
 WHERE o.code IN ('DOCUMENTS_PP', 'DOCUMENTS_0401003', 'DOCUMENTS_0401002', 'DOCUMENTS_7700118_N', 'DOCUMENTS_7700116')
   AND NOT (o.code = 'DOCUMENTS_PP' AND x.field = 'NASTR_FMT_SELECT')
 -- ===== issue 25: end =====
+
+-- ===== issue 30 (report settings: the Excel template of the user queries): begin =====
+-- The template a report of SQUERY_USER opens (reportData.GetTemplName reads the common values, NASTR_XL_USER_SHABLON
+-- first): set in the document settings of SQUERY_USER (a report's "Настройка"), a file of NEW_REP such as rest.xls;
+-- unset, each query's own SQUERY_REPORT
+INSERT INTO s_obj_prop_desc (object, code, name, data_type, options, obj_dict, allow, grp) VALUES
+ (20, 'NASTR_XL_USER_SHABLON', N'Шаблон отчета пользователя', 'VARCHAR', NULL, NULL, 2, N'Шаблон Excel'),
+ (20, 'NASTR_XL_SHABLON', N'Шаблон отчета', 'VARCHAR', NULL, NULL, 2, N'Шаблон Excel')
+-- ===== issue 30: end =====
