@@ -187,15 +187,14 @@ namespace LanvoNo.SmartBudget.Classes
 			foreach (string link in links)
 			{
 				if (link.StartsWith("-"))
-				{
 					paths.Add(GetLocalDocumentPath(code, link));
-					continue;
-				}
-				server.Add(link);
-				foreach (string localLink in GetLocalLinks(code))
-					if (HeaderLink(code, localLink) == link)
-						paths.Add(GetLocalDocumentPath(code, localLink));
+				else
+					server.Add(link);
 			}
+			if (server.Count > 0)
+				foreach (string localLink in GetLocalLinks(code))
+					if (server.Contains(HeaderLink(code, localLink)))
+						paths.Add(GetLocalDocumentPath(code, localLink));
 			foreach (string path in paths)
 			{
 				if (File.Exists(path))
