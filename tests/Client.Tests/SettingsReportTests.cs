@@ -15,8 +15,8 @@ using Xunit;
 namespace Client.Tests
 {
     /// <summary>
-    /// The settings window's default personal account from the server, and the report window a deletion shows over
-    /// the main window.
+    /// The settings window's default personal account from the server, the report window's query code and filters, and
+    /// the report window a deletion shows over the main window.
     /// </summary>
     public class SettingsReportTests
     {
@@ -71,6 +71,55 @@ namespace Client.Tests
                 typeof(FormSettings).GetMethod("DateRecieved", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new[] { dates, null });
 
                 Assert.Equal(4, combo.Items.Count);
+            }
+        }
+
+        [Fact]
+        public void Report_RunFromItsWindow_KeepsTheQueryCodeItsSettingsOpenWith()
+        {
+            TestLogin.As("admin", "admin");
+            // Opened as the navigator opens a report, then "Сформировать" (PrintReport) hands ReportClass no code
+            FormNewReport report = new FormNewReport();
+            new ReportClass(report, "null", "102", "SQUERY_USER", "excel");
+            new ReportClass(report, "", "", "", "");
+
+            Assert.Equal("SQUERY_USER", typeof(FormNewReport).GetField("m_squeryCode", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(report));
+        }
+
+        [Fact]
+        public void ReportFilter_PickCancelled_KeepsTheSelectionItWasGiven()
+        {
+            TestLogin.As("admin", "admin");
+            FormNewReport report = new FormNewReport();
+            ReportClass opened = new ReportClass(report, "null", "102", "SQUERY_USER", "excel");
+            opened.getReportControls();
+            report.Draw((Allabex.Reports.ReportControls)typeof(ReportClass).GetField("rc", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(opened));
+            // The user clicks the filters' node of the report's tree
+            UltraTree tree = (UltraTree)report.Controls.Find("uwTree", true)[0];
+            tree.ActiveNode = tree.Nodes["Otbor"];
+            typeof(FormNewReport).GetMethod("uwTree_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(report, new object[] { tree, EventArgs.Empty });
+            EditorButton pick = ((UltraTextEditor)report.Controls.Find("kbk3", true)[0]).ButtonsRight[0];
+            OtborArg filter = (OtborArg)pick.Tag;
+            // The KBK filter holds one item; its picker is opened and cancelled
+            filter.OtborArr = "2";
+            System.Windows.Forms.Timer cancel = new System.Windows.Forms.Timer { Interval = 100 };
+            cancel.Tick += delegate
+            {
+                foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
+                    if (open is FormDictionaryContent)
+                        open.DialogResult = DialogResult.Cancel;
+            };
+            try
+            {
+                cancel.Start();
+                typeof(EditorButton).GetMethod("PerformClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(pick, null);
+
+                Assert.Equal("2", filter.OtborArr);
+            }
+            finally
+            {
+                cancel.Dispose();
+                report.Dispose();
             }
         }
 

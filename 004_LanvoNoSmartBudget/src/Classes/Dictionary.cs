@@ -429,7 +429,7 @@ namespace LanvoNo.SmartBudget.Classes
 		public bool Show()
 		{
 			m_values = null;
-			m_selectedLinks = null;
+			m_selectedLinks = m_preselectedLinks;
 			m_displayString = null;
 			using (FormDictionaryContent form = new FormDictionaryContent(this))
 			{

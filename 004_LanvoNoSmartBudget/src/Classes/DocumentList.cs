@@ -425,11 +425,11 @@ namespace LanvoNo.SmartBudget.Classes
 		}
 
 		/// <summary>
-		/// Список, полученный с сервера (или из кэша), без черновиков
+		/// Копия списка, полученного с сервера (или из кэша), без черновиков
 		/// </summary>
 		public DataTable ServerDocList
 		{
-			get { return m_serverDocList; }
+			get { return m_serverDocList.Copy(); }
 		}
 
 		/// <summary>

@@ -889,6 +889,7 @@ namespace LanvoNo.SmartBudget.Forms
             m_messageForm = null;
             if (args.Result == null)
             {
+                Directory.Delete(m_tempPath, true);
                 MessageBox.Show("Ошибка распаковки файлов.", "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }

@@ -110,7 +110,7 @@ namespace LanvoNo.SmartBudget.Forms
             m_variant = variant;
             m_link = link;
             m_squeryCode = squeryCode;
-            fnr.m_squeryCode = squeryCode;
+            if (!string.IsNullOrEmpty(squeryCode)) fnr.m_squeryCode = squeryCode;
             m_generator = generator;
 
             // Each worker is created once per instance and wired to its completion handler, which

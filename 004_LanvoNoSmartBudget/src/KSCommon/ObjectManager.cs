@@ -111,9 +111,9 @@ namespace LanvoNo.SmartBudget.KSCommon
 				progress.Controls.Add(label);
 				progress.Controls.Add(bar);
 
-				BackgroundWorker worker = new BackgroundWorker();
-				worker.DoWork += delegate(object sender, DoWorkEventArgs e) { e.Result = Load(false); };
-				worker.RunWorkerCompleted += delegate(object sender, RunWorkerCompletedEventArgs e)
+				// Работа запускается до показа окна (как в остальных окнах ожидания): ее завершение закроет окно
+				Utils.StartToWork(delegate(object sender, DoWorkEventArgs e) { e.Result = Load(false); },
+					delegate(object sender, RunWorkerCompletedEventArgs e)
 				{
 					if (e.Error != null)
 					{
@@ -124,9 +124,9 @@ namespace LanvoNo.SmartBudget.KSCommon
 					{
 						result = e.Result;
 					}
-					progress.Close();
-				};
-				progress.Shown += delegate { worker.RunWorkerAsync(); };
+					// Не Close(): под Mono его не исполняет окно, пока активно другое модальное окно (окно отчета)
+					progress.DialogResult = DialogResult.OK;
+				}, null);
 				progress.ShowDialog();
 			}
 			OnObjectRecieved(result);

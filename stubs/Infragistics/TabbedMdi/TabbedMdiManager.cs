@@ -5,6 +5,7 @@
 // ordinary MDI windows again.
 using System;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Shared;
 using Infragistics.Win;
@@ -104,6 +105,12 @@ namespace Infragistics.Win.UltraWinTabbedMdi
 				return;
 			m_mdiParent.Controls.Add(m_strip);
 			m_strip.BringToFront();
+			// The strip follows the children as they come, change caption and go
+			foreach (MdiClient client in m_mdiParent.Controls.OfType<MdiClient>())
+			{
+				client.ControlAdded += delegate(object sender, ControlEventArgs e) { e.Control.TextChanged += delegate { Refresh(); }; };
+				client.ControlRemoved += delegate { Refresh(); };
+			}
 			Refresh();
 		}
 
@@ -130,13 +137,12 @@ namespace Infragistics.Win.UltraWinTabbedMdi
 				tab.Click += delegate { window.Activate(); };
 				m_strip.Items.Add(tab);
 			}
-			// The close button closes the active tab's form as its own close box would (FormClosing may cancel it)
-			Form active = m_mdiParent.ActiveMdiChild;
+			// The close button closes the form active when it is pressed as its own close box would (FormClosing may cancel it)
 			ToolStripButton close = new ToolStripButton("×");
 			close.Alignment = ToolStripItemAlignment.Right;
 			close.ToolTipText = "Закрыть";
-			close.Enabled = active != null;
-			close.Click += delegate { active.Close(); };
+			close.Enabled = m_mdiParent.ActiveMdiChild != null;
+			close.Click += delegate { m_mdiParent.ActiveMdiChild.Close(); };
 			m_strip.Items.Add(close);
 		}
 
