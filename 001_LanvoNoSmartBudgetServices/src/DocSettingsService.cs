@@ -1357,7 +1357,7 @@ namespace LanvoNo.SmartBudget.Services
                         sql += " set nocount on declare @P1 int, @cStr varchar(100) set @P1 = Null exec sp_prepare @P1 output, Null, N'";
                     foreach (string link in operLinks)
                     {
-                        sql += String.Format(" INSERT INTO #{0}(LINK, SQL_TABLE) VALUES ({1}, 'OBJECT_VAR') \n", tmpTable, link);
+                        sql += String.Format(" INSERT INTO #{0}(LINK, SQL_TABLE) VALUES ({1}, {2}OBJECT_VAR{2}) \n", tmpTable, link, operLinks.Length > 1 ? "''" : "'");
                     }
                     if (operLinks.Length > 1)
                         sql += "', 1 set @cStr = 'sp_execute ' + str(@P1) execute (@cStr) ";

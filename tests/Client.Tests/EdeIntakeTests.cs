@@ -17,14 +17,17 @@ namespace Client.Tests
     /// </summary>
     public class EdeIntakeTests
     {
-        private static string Order(string number, string summa)
+        private static string Order(string number, string summa, string recipientInn = "")
         {
-            // 42 fields of the PP record: number, date, payment type, sum, ..., purpose (32nd); then its PPST line.
+            // 42 fields of the PP record: number, date, payment type, sum, ..., recipient's INN (19th) and name (21st),
+            // purpose (32nd); then its PPST line.
             string[] fields = new string[42];
             fields[0] = number;
             fields[1] = "30.12.2025";
             fields[3] = summa;
             fields[8] = "Администрация";
+            fields[18] = recipientInn;
+            fields[20] = "Получатель " + recipientInn;
             fields[31] = "Оплата " + number;
             return string.Format("PP|{0}|\r\nPPST|901|0104|0000000|000|244||||||||{1}||\r\n", string.Join("|", fields), summa);
         }
@@ -73,7 +76,7 @@ namespace Client.Tests
             DocumentSchema schema = PaymentOrderSchema();
             KSSmartService service = Service();
             // The format's sums are kopecks
-            string script = Script(schema, Order("E19-1", "12345"), Order("E19-2", "30000"));
+            string script = Script(schema, Order("E19-1", "12345", "7202123456"), Order("E19-2", "30000", "7700000001"));
             try
             {
                 ServerQueryResult list = service.EDEGetDocumentList(SmartClientSettings.ConnectionString, script, "DOCUMENTS_PP");
@@ -88,10 +91,13 @@ namespace Client.Tests
                 Assert.Contains("Принято документов: 2 из 2", (string)saved.Data);
 
                 DataTable docs = Utils.UnPackData<DataSet>((byte[])service.ExecutePackedDataSet(SmartClientSettings.ConnectionString,
-                    "select d.num_doc, d.summa, s.kbk from s_doc d join s_doc_str s on s.link_up = d.link where d.num_doc like 'E19-%' order by d.num_doc").Data).Tables[0];
+                    "select d.num_doc, d.summa, s.kbk, d.corr, d.corr_name, d.corr_inn from s_doc d join s_doc_str s on s.link_up = d.link where d.num_doc like 'E19-%' order by d.num_doc").Data).Tables[0];
                 Assert.Equal(2, docs.Rows.Count);
                 Assert.Equal(123.45m, docs.Rows[0]["summa"]);
                 Assert.Equal("90101040000000000244", docs.Rows[1]["kbk"]);
+                // The recipient with its INN; the correspondent where the INN is a known one (s_corr 1501)
+                Assert.Equal(new object[] { 1501, "Получатель 7202123456", "7202123456" }, new[] { docs.Rows[0]["corr"], docs.Rows[0]["corr_name"], docs.Rows[0]["corr_inn"] });
+                Assert.Equal(new object[] { DBNull.Value, "Получатель 7700000001", "7700000001" }, new[] { docs.Rows[1]["corr"], docs.Rows[1]["corr_name"], docs.Rows[1]["corr_inn"] });
             }
             finally
             {

@@ -72,6 +72,19 @@ namespace Service.Tests
         }
 
         [Fact]
+        public void ExportAutomat_TwoTickedOperations_BothInTheScript()
+        {
+            KSSmartService service = WebServiceTests.Service();
+            string[][] operations = Automaton(service, "DOCUMENTS_PP")[2].Where(r => r[2] == "OPERATION").Take(2).ToArray();
+
+            ServerQueryResult export = service.ExportAutomat(SqlServerStandInTests.ConnectionString(), "AUTOMAT_OPER", "DOCUMENTS_PP", operations.Select(r => r[0]).ToArray(), false);
+
+            Assert.True(export.Success, export.LogMessage);
+            string script = SqlServerStandInTests.Unpack<string>(export);
+            Assert.All(operations, r => Assert.Contains(r[1].Split(new[] { ' ' }, 4)[3], script));
+        }
+
+        [Fact]
         public void Automaton_PropertyNamingNoAutomaton_CannotBeDetermined()
         {
             ServerQueryResult result = WebServiceTests.Service().GetOperationData(SqlServerStandInTests.ConnectionString(), "DOCUMENTS_ZR", "AUTOMAT_RASH");

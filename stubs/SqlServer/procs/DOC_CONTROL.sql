@@ -17,8 +17,9 @@ BEGIN
     SET @nObj = dbo.obj_id(@cObjCode)
     EXEC CONVERT_ALIAS_FROM_EOD @cObjCode, 0
     CREATE TABLE #doc_control_eod (link int, num_doc varchar(20), date_doc datetime, summa money, note varchar(210),
-        lines money, errors nvarchar(1000), new_link int)
-    EXEC('INSERT INTO #doc_control_eod (link, num_doc, date_doc, summa, note, lines) SELECT h.link, h.num_doc, h.date_doc, h.summa, h.note, '
+        corr int, corr_name varchar(250), corr_inn varchar(13), lines money, errors nvarchar(1000), new_link int)
+    EXEC('INSERT INTO #doc_control_eod (link, num_doc, date_doc, summa, note, corr, corr_name, corr_inn, lines) '
+       + 'SELECT h.link, h.num_doc, h.date_doc, h.summa, h.note, h.corr, h.corr_name, h.corr_inn, '
        + '(SELECT SUM(s.summa) FROM #' + @cAlias + '_STR s WHERE s.link_up = h.link) FROM #' + @cAlias + ' h '
        + 'WHERE h.link IN (SELECT link FROM ' + @cTableEodLinks + ')')
     UPDATE #doc_control_eod SET errors =
@@ -34,8 +35,8 @@ BEGIN
     BEGIN
         IF EXISTS (SELECT 1 FROM #doc_control_eod WHERE link = @nEod AND errors = '')
         BEGIN
-            INSERT INTO s_doc (object, num_doc, date_doc, summa, note, users)
-            SELECT @nObj, num_doc, date_doc, summa, note, user_id() FROM #doc_control_eod WHERE link = @nEod
+            INSERT INTO s_doc (object, num_doc, date_doc, summa, note, corr, corr_name, corr_inn, users)
+            SELECT @nObj, num_doc, date_doc, summa, note, corr, corr_name, corr_inn, user_id() FROM #doc_control_eod WHERE link = @nEod
             SET @nNew = SCOPE_IDENTITY()
             UPDATE #doc_control_eod SET new_link = @nNew WHERE link = @nEod
             SET @cEod = CONVERT(varchar(20), @nEod)
