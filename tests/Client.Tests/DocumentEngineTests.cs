@@ -278,13 +278,7 @@ namespace Client.Tests
         {
             FormEdit form = new FormEdit(PaymentOrderSchema(), "1", null);
             form.Show();
-            System.Windows.Forms.Timer cancel = new System.Windows.Forms.Timer { Interval = 100 };
-            cancel.Tick += delegate
-            {
-                foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
-                    if (open is FormDictionaryContent)
-                        open.DialogResult = DialogResult.Cancel;
-            };
+            System.Windows.Forms.Timer cancel = FormDriver.PickerCanceller();
             try
             {
                 WaitForTool(form, "Сохранить");

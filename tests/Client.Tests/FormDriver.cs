@@ -101,6 +101,21 @@ namespace Client.Tests
             return condition();
         }
 
+        /// <summary>
+        /// A timer that, once started, cancels every dictionary picker (FormDictionaryContent) that opens
+        /// </summary>
+        public static System.Windows.Forms.Timer PickerCanceller()
+        {
+            System.Windows.Forms.Timer cancel = new System.Windows.Forms.Timer { Interval = 100 };
+            cancel.Tick += delegate
+            {
+                foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
+                    if (open is LanvoNo.SmartBudget.Forms.FormDictionaryContent)
+                        open.DialogResult = DialogResult.Cancel;
+            };
+            return cancel;
+        }
+
         public void Dispose()
         {
             m_timer.Dispose();

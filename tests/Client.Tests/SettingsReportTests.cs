@@ -102,13 +102,7 @@ namespace Client.Tests
             OtborArg filter = (OtborArg)pick.Tag;
             // The KBK filter holds one item; its picker is opened and cancelled
             filter.OtborArr = "2";
-            System.Windows.Forms.Timer cancel = new System.Windows.Forms.Timer { Interval = 100 };
-            cancel.Tick += delegate
-            {
-                foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
-                    if (open is FormDictionaryContent)
-                        open.DialogResult = DialogResult.Cancel;
-            };
+            System.Windows.Forms.Timer cancel = FormDriver.PickerCanceller();
             try
             {
                 cancel.Start();

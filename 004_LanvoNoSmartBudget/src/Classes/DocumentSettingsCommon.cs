@@ -616,6 +616,18 @@ namespace LanvoNo.SmartBudget.Classes
             form.Close();
         }
 
+        /// <summary>
+        /// Панель инструментов окна настройки: каждая кнопка - по своему Click (под Mono кнопка из списка
+        /// переполнения панели не вызывает ItemClicked); после показа окна панель раскладывается заново (первая
+        /// раскладка под Mono кладет кнопки конца панели поверх первых)
+        /// </summary>
+        public static void HookToolStrip(Form form, ToolStrip toolStrip, ToolStripItemClickedEventHandler itemClicked)
+        {
+            foreach (ToolStripItem item in toolStrip.Items)
+                item.Click += delegate(object clicked, EventArgs e) { itemClicked(toolStrip, new ToolStripItemClickedEventArgs((ToolStripItem)clicked)); };
+            form.Shown += delegate { toolStrip.PerformLayout(); };
+        }
+
         #endregion
 
         #region private static field

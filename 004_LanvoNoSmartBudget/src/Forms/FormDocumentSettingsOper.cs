@@ -29,11 +29,7 @@ namespace LanvoNo.SmartBudget.Forms
 		public FormDocumentSettingsOper(DocPropertyOper property)
 		{
 			InitializeComponent();
-			// Каждая кнопка - по своему Click: под Mono кнопка из списка переполнения панели не вызывает ItemClicked
-			foreach (ToolStripItem item in toolStrip.Items)
-				item.Click += delegate(object clicked, EventArgs e) { toolStrip_ItemClicked(toolStrip, new ToolStripItemClickedEventArgs((ToolStripItem)clicked)); };
-			// Первая раскладка панели под Mono кладет кнопки конца панели поверх первых; после показа - на свои места
-			Shown += delegate { toolStrip.PerformLayout(); };
+			DocumentSettingsCommon.HookToolStrip(this, toolStrip, toolStrip_ItemClicked);
 			m_property = property;
 		}
 
