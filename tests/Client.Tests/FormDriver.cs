@@ -40,7 +40,8 @@ namespace Client.Tests
                 if (m_answered.Contains(form) || !form.Visible || m_answers.Count == 0)
                     continue;
                 FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
-                ComboBox fileName = Find<ComboBox>(form, c => c.DropDownStyle == ComboBoxStyle.DropDown);
+                // the file dialogs are WinForms' own windows; the client's windows have combo boxes of their own
+                ComboBox fileName = form.GetType().Assembly != typeof(Form).Assembly ? null : Find<ComboBox>(form, c => c.DropDownStyle == ComboBoxStyle.DropDown);
                 if (text == null && fileName == null)
                     continue;
                 m_answered.Add(form);

@@ -15,8 +15,8 @@ using Xunit;
 namespace Client.Tests
 {
     /// <summary>
-    /// The settings window's default personal account from the server, the report window's query code and filters, and
-    /// the report window a deletion shows over the main window.
+    /// The settings window's default personal account from the server, the automation window's saves, the report
+    /// window's query code and filters, and the report window a deletion shows over the main window.
     /// </summary>
     public class SettingsReportTests
     {
@@ -115,6 +115,46 @@ namespace Client.Tests
                 cancel.Dispose();
                 report.Dispose();
             }
+        }
+
+        [Fact]
+        public void Automaton_SavedTwiceAfterADeletion_KeepsTheOrderTheFirstSaveLeft()
+        {
+            TestLogin.As("admin", "admin");
+            string cs = SmartClientSettings.ConnectionString;
+            KSSmartService service = ServiceWrapper.GetService(cs).Service;
+            Func<string[][][]> automatonData = () => Utils.UnPackData<string[][][]>((byte[])service.GetOperationData(cs, "DOCUMENTS_PP", "AUTOMAT_OPERATION").Data);
+            string[] head = automatonData()[0][0];
+            int seed = automatonData()[2].Count(r => r[2] == "OPERATION");
+            // Three operations of its own after the seed's; the user deletes the first of them, then saves twice
+            string[] own = Enumerable.Range(seed + 1, 3).Select(i => (string)service.InsertOperation(cs, head[2], head[3], new[] { i.ToString(), "3" }).Data).ToArray();
+            DocPropertyOper automaton = new DocPropertyOper("DOCUMENTS_PP", new DocumentSettingsUsers(), new[] { null, "AUTOMAT_OPERATION", "OPERATION", null, null, "" });
+            System.Windows.Forms.Timer user = new System.Windows.Forms.Timer { Interval = 100 };
+            user.Tick += delegate
+            {
+                Form window = Application.OpenForms.OfType<FormDocumentSettingsOper>().FirstOrDefault(f => f.Visible);
+                if (window == null)
+                    return;
+                user.Stop();
+                UltraTree tree = (UltraTree)window.Controls.Find("operTree", true)[0];
+                tree.ActiveNode = tree.Nodes[seed];
+                FormDriver.Tool(window, "Удалить").PerformClick();
+                FormDriver.Tool(window, "Сохранить").PerformClick();
+                FormDriver.Tool(window, "Сохранить").PerformClick();
+                window.Close();
+            };
+            using (new FormDriver("Yes"))
+            {
+                user.Start();
+                automaton.ShowEditForm();
+                user.Dispose();
+            }
+            string[][] left = automatonData()[2].Where(r => own.Contains(r[0])).ToArray();
+
+            Assert.Equal(new[] { own[1], own[2] }, left.Select(r => r[0]));
+            Assert.Equal(new[] { seed + 1, seed + 2 }.Select(i => i + " - 3 Восстановление кассового расхода"), left.Select(r => r[1]));
+            foreach (string[] op in left.AsEnumerable().Reverse())
+                service.DeleteOperation(cs, head[2], head[3], new[] { op[0], op[1].Split(' ')[0] });
         }
 
         private static object Field(FormSettings form, string name)

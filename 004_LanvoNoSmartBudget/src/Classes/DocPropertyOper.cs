@@ -1901,8 +1901,8 @@ namespace LanvoNo.SmartBudget.Classes
        
         /// <summary>
         /// Save order matters. Validation runs first, so nothing is sent for a broken tree.
-        /// Deletions go out before renumbering and inserts or updates. Each step stops the save on
-        /// failure.
+        /// Deletions go out before renumbering and inserts or updates, and once sent they leave the
+        /// queue. Each step stops the save on failure.
         /// </summary>
         private bool SaveAutomat(out string errorMessage)
         {
@@ -1917,6 +1917,7 @@ namespace LanvoNo.SmartBudget.Classes
                 errorMessage = string.Format("Ошибка удаления данных на сервере. {0}", deleteRes.UserMessage);
                 return false;
             }
+            m_removedItems.Clear();
 
             if (!ReorderOperations())
             {
