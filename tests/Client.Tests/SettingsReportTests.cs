@@ -124,8 +124,9 @@ namespace Client.Tests
             string cs = SmartClientSettings.ConnectionString;
             KSSmartService service = ServiceWrapper.GetService(cs).Service;
             Func<string[][][]> automatonData = () => Utils.UnPackData<string[][][]>((byte[])service.GetOperationData(cs, "DOCUMENTS_PP", "AUTOMAT_OPERATION").Data);
-            string[] head = automatonData()[0][0];
-            int seed = automatonData()[2].Count(r => r[2] == "OPERATION");
+            string[][][] before = automatonData();
+            string[] head = before[0][0];
+            int seed = before[2].Count(r => r[2] == "OPERATION");
             // Three operations of its own after the seed's; the user deletes the first of them, then saves twice
             string[] own = Enumerable.Range(seed + 1, 3).Select(i => (string)service.InsertOperation(cs, head[2], head[3], new[] { i.ToString(), "3" }).Data).ToArray();
             DocPropertyOper automaton = new DocPropertyOper("DOCUMENTS_PP", new DocumentSettingsUsers(), new[] { null, "AUTOMAT_OPERATION", "OPERATION", null, null, "" });
