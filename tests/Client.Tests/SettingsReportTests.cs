@@ -118,7 +118,7 @@ namespace Client.Tests
         }
 
         [Fact]
-        public void Automaton_SavedTwiceAfterADeletion_KeepsTheOrderTheFirstSaveLeft()
+        public void Automaton_TwoDeletedTopDownThenSavedTwice_NumbersTheRestInTheOrderShown()
         {
             TestLogin.As("admin", "admin");
             string cs = SmartClientSettings.ConnectionString;
@@ -127,8 +127,9 @@ namespace Client.Tests
             string[][][] before = automatonData();
             string[] head = before[0][0];
             int seed = before[2].Count(r => r[2] == "OPERATION");
-            // Three operations of its own after the seed's; the user deletes the first of them, then saves twice
-            string[] own = Enumerable.Range(seed + 1, 3).Select(i => (string)service.InsertOperation(cs, head[2], head[3], new[] { i.ToString(), "3" }).Data).ToArray();
+            // Four operations of its own after the seed's; the user deletes the first of them and then the one that
+            // was second, then saves twice
+            string[] own = Enumerable.Range(seed + 1, 4).Select(i => (string)service.InsertOperation(cs, head[2], head[3], new[] { i.ToString(), "3" }).Data).ToArray();
             DocPropertyOper automaton = new DocPropertyOper("DOCUMENTS_PP", new DocumentSettingsUsers(), new[] { null, "AUTOMAT_OPERATION", "OPERATION", null, null, "" });
             System.Windows.Forms.Timer user = new System.Windows.Forms.Timer { Interval = 100 };
             user.Tick += delegate
@@ -138,13 +139,16 @@ namespace Client.Tests
                     return;
                 user.Stop();
                 UltraTree tree = (UltraTree)window.Controls.Find("operTree", true)[0];
-                tree.ActiveNode = tree.Nodes[seed];
-                FormDriver.Tool(window, "Удалить").PerformClick();
+                for (int i = 0; i < 2; i++)
+                {
+                    tree.ActiveNode = tree.Nodes[seed];
+                    FormDriver.Tool(window, "Удалить").PerformClick();
+                }
                 FormDriver.Tool(window, "Сохранить").PerformClick();
                 FormDriver.Tool(window, "Сохранить").PerformClick();
                 window.Close();
             };
-            using (new FormDriver("Yes"))
+            using (new FormDriver("Yes", "Yes"))
             {
                 user.Start();
                 automaton.ShowEditForm();
@@ -152,7 +156,7 @@ namespace Client.Tests
             }
             string[][] left = automatonData()[2].Where(r => own.Contains(r[0])).ToArray();
 
-            Assert.Equal(new[] { own[1], own[2] }, left.Select(r => r[0]));
+            Assert.Equal(new[] { own[2], own[3] }, left.Select(r => r[0]));
             Assert.Equal(new[] { seed + 1, seed + 2 }.Select(i => i + " - 3 Восстановление кассового расхода"), left.Select(r => r[1]));
             foreach (string[] op in left.AsEnumerable().Reverse())
                 service.DeleteOperation(cs, head[2], head[3], new[] { op[0], op[1].Split(' ')[0] });
