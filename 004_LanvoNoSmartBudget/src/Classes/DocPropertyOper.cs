@@ -659,8 +659,8 @@ namespace LanvoNo.SmartBudget.Classes
 
         /// <summary>
         /// Only nodes whose state is "" (already on the server) are queued for a server delete at
-        /// save time. Unsaved inserts are simply dropped from the tree. The operations left are
-        /// renumbered at once, so each queued delete carries the number the server holds by then.
+        /// save time. Unsaved inserts are simply dropped from the tree. When an operation goes, those
+        /// left are renumbered at once, so each queued delete carries the number the server holds by then.
         /// </summary>
         public bool DeleteElem(UltraTreeNode node)
         {
@@ -675,7 +675,8 @@ namespace LanvoNo.SmartBudget.Classes
                 }
 
                 node.Remove();
-                ReorderOperations();
+                if (IsOperation(node))
+                    ReorderOperations();
 
                 return true;
             }
