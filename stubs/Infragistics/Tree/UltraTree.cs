@@ -280,7 +280,7 @@ namespace Infragistics.Win.UltraWinTree
 				m_keys.Remove(node.Key);
 			m_selected.Remove(node);
 			if (m_activeNode == node)
-				m_activeNode = null;
+				ActiveNode = null;
 			foreach (UltraTreeNode child in node.Nodes)
 				NodeLeaving(child);
 		}

@@ -284,6 +284,9 @@ namespace Infragistics.Win.UltraWinTree
 				if (newTree != null)
 					newTree.SkipKeyCheck = false;
 			}
+			// The active node stays active once moved, in the view inside as well.
+			if (newTree != null && newTree.ActiveNode == this)
+				newTree.ActiveNode = this;
 		}
 
 		public UltraTreeNode GetSibling(NodePosition position)
