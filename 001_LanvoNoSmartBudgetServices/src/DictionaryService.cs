@@ -31,11 +31,11 @@ namespace LanvoNo.SmartBudget.Services
             }
             catch(SqlException sqlEx)
             {
-                Logger.Error(string.Format("Ошибка при получении списка справочников для обновления [{0}-{1}].",connectionString,commandString), sqlEx);
+                Logger.Error(string.Format("Ошибка при получении списка справочников для обновления [{0}].", commandString), sqlEx);
             }
             catch(Exception ex)
             {
-                Logger.Error(string.Format("Ошибка при получении списка справочников для обновления [{0}-{1}].", connectionString, commandString), ex);
+                Logger.Error(string.Format("Ошибка при получении списка справочников для обновления [{0}].", commandString), ex);
             }
             return result;
         }
@@ -170,7 +170,7 @@ namespace LanvoNo.SmartBudget.Services
                         data = new DataTable();
                         data.Load(reader);
                         result.Tables.Add(data);
-                    } while (!reader.IsClosed && reader.Read());
+                    } while (!reader.IsClosed);
                     if (schema != null)
                     {
                         schema.TableName = "schemaTable";
@@ -299,6 +299,10 @@ namespace LanvoNo.SmartBudget.Services
                 string strCmd1n = BuildGetDictionaryCommand(dictionaryCode);
                 DataSet dict1n = DictionaryGetter(connectionString, strCmd1n,
                                                   new SqlParameter("@cObj", (object)dictionaryCode ?? string.Empty));
+                if (dict1n == null)
+                {
+                    return new ServerQueryResult(null, false);
+                }
 
                 DataTable selectsTable = GetSelectsTable(connectionString,dictionaryCode);
                 if (selectsTable != null && dict1n != null) dict1n.Tables.Add(selectsTable);
