@@ -3,6 +3,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
+using System.Globalization;
 using LanvoNo.SmartBudget.WelraLor;
 using Microsoft.ApplicationBlocks.Data;
 
@@ -296,7 +297,7 @@ namespace LanvoNo.SmartBudget.Services
             {
                 Logger.Debug(String.Format("Сохранение списка параметров документа {0}, propCode={1}, uid={2}", parametres[0], parametres[1], parametres[2]));
                 sql = String.Format("g_adm_change_property '{0}','{1}','{2}',{3}",
-                    parametres[0], parametres[1], propValue, parametres[2]);
+                    parametres[0], parametres[1], propValue.Replace("'", "''"), parametres[2]);
                 SqlHelper.ExecuteNonQuery(connString, CommandType.Text, sql);
                 return new ServerQueryResult(null, true);
             }
@@ -496,13 +497,13 @@ namespace LanvoNo.SmartBudget.Services
                 sql = String.Format("create table #TMP_INS_LINKS ({0} int) ", fCode);
                 for (int i = 0; i < strValues.Length; i++)
                 {
-                    sql += String.Format(" insert into #TMP_INS_LINKS ({0}) values({1})", fCode, strValues[i]);
+                    sql += String.Format(" insert into #TMP_INS_LINKS ({0}) values('{1}')", fCode, strValues[i].Replace("'", "''"));
                 }
                 // Удаление
                 sql += String.Format(" create table #TMP_DEL_LINKS ({0} int) ", fCode);
                 for (var i = 0; i < checkedList.Length; ++i)
                 {
-                    sql += String.Format(" insert into #TMP_DEL_LINKS ({0}) values({1})", fCode, checkedList[i]);
+                    sql += String.Format(" insert into #TMP_DEL_LINKS ({0}) values('{1}')", fCode, checkedList[i].Replace("'", "''"));
                 }
                 if (parametres[2] != "LIMIT")
                 {
@@ -516,7 +517,7 @@ namespace LanvoNo.SmartBudget.Services
                         sql += ", @nUser=0";
                     sql +=
                         String.Format(" execute g_adm_change_property '{0}','{1}','{2}'", parametres[0], parametres[1],
-                                      displayValue);
+                                      displayValue.Replace("'", "''"));
                 }
                 else
                 {
@@ -526,7 +527,7 @@ namespace LanvoNo.SmartBudget.Services
                         "if object_id('tempdb..#TMP_DEL_LINKS') is not null drop table #TMP_DEL_LINKS ";
                     sql +=
                         String.Format(" execute g_adm_change_property '{0}','{1}','{2}',{3}", parametres[0], parametres[1],
-                                      displayValue, parametres[4]);
+                                      displayValue.Replace("'", "''"), parametres[4]);
                 }
                 SqlHelper.ExecuteNonQuery(connString, CommandType.Text, sql);
                 return new ServerQueryResult(null, true);
@@ -977,7 +978,9 @@ namespace LanvoNo.SmartBudget.Services
                 // разбор вложенных элементов операции
                 foreach (DataRow dr in ds.Tables[0].Rows)
                 {
-                    ItemCascadeDelete(connectionString, dr["LINK"].ToString());
+                    var childResult = ItemCascadeDelete(connectionString, dr["LINK"].ToString());
+                    if (!childResult.Success)
+                        return childResult;
                 }
 
                 sql = String.Format("IF object_id('tempdb..#T_Del') is not null " +
@@ -1166,7 +1169,7 @@ namespace LanvoNo.SmartBudget.Services
                 sql = "";
                 for (int i = 0; i < propList.Length; ++i)
                 {
-                    sql += String.Format(" INSERT OBJECT_VAR_VALUES (LINK_UP, PROPERTY, VALUE) VALUES ({0}, dbo.PROP_ID('{1}'), '{2}')", oid, propList[i], condValues[i]);
+                    sql += String.Format(" INSERT OBJECT_VAR_VALUES (LINK_UP, PROPERTY, VALUE) VALUES ({0}, dbo.PROP_ID('{1}'), '{2}')", oid, propList[i], condValues[i].Replace("'", "''"));
                 }
                 sql += String.Format(" UPDATE OBJECT_VAR SET" +
                                     "  OBJECT=dbo.OBJ_ID('AUTO_EXPR')," +
@@ -1234,7 +1237,7 @@ namespace LanvoNo.SmartBudget.Services
                 {
                     sql += String.Format(" UPDATE OBJECT_VAR_VALUES SET" +
                 "  VALUE='{0}' WHERE LINK_UP={1} " +
-                " AND PROPERTY=dbo.PROP_ID('{2}')", condValues[i], oid, propList[i]);
+                " AND PROPERTY=dbo.PROP_ID('{2}')", condValues[i].Replace("'", "''"), oid, propList[i]);
                 }
                 sql += String.Format(" UPDATE OBJECT_VAR SET" +
                 "  OBJECT=dbo.OBJ_ID('AUTO_EXPR')," +
@@ -1321,18 +1324,20 @@ namespace LanvoNo.SmartBudget.Services
                     // узнаем, какое поле у нас NULL а какое нет
                     string current;
                     if (table.Rows[i][j].GetType().ToString() != "System.DBNull")
-                        current = table.Rows[i].ItemArray[j].ToString();
+                        current = Convert.ToString(table.Rows[i].ItemArray[j], CultureInfo.InvariantCulture);
                     else
                         current = "NULL";
                     if (table.Rows[i][j].GetType().ToString() == "System.String")
                         sql += String.Format("'{0}'", current.Replace("'", "''"));
+                    else if (table.Rows[i][j] is DateTime)
+                        sql += String.Format(CultureInfo.InvariantCulture, "'{0:yyyyMMdd HH:mm:ss.fff}'", table.Rows[i][j]);
                     else
                         sql += current;
                     if (j < columnsNum - 1)
                         sql += ", ";
                 }
                 if (tableName == "users_groups")
-                    columns += "0,0";
+                    sql += ", 0, 0";
                 sql += "\r\n ";
                 if (i < table.Rows.Count - 1)
                     sql += " UNION";
@@ -1634,13 +1639,13 @@ namespace LanvoNo.SmartBudget.Services
                 else
                     sql += "_FIELD','";
                 sql += String.Format("{0}',{1} exec g_adm_change_property '{2}', '{3}",
-                treeFormatStr, userId, docCode, propName);
+                treeFormatStr.Replace("'", "''"), userId, docCode, propName);
                 if (shortProp[2] == "FMT")
                     sql += "_STR','";
                 else
                     sql += "_PRIM','";
                 sql += String.Format("{0}',{1} exec g_adm_change_property '{2}','{3}','{4}',{5}",
-                    fieldFormatStr, userId, docCode, propCode, displayStr, userId);
+                    fieldFormatStr.Replace("'", "''"), userId, docCode, propCode, displayStr.Replace("'", "''"), userId);
                 SqlHelper.ExecuteNonQuery(connectionString, CommandType.Text, sql);
                 return new ServerQueryResult(null, true);
             }
