@@ -1048,8 +1048,8 @@ namespace LanvoNo.SmartBudget.Services
             {
                 string strSql = "select (select left(ltrim(value), 254) from s_corr_app where object=dbo.obj_id('COLUMN_DICT_CORR_FIO_BOSS') and link_up= " 
                     + QuoteSqlString(corrLink) + ") BOSS, (select left(ltrim(value), 254) from s_corr_app where object=dbo.obj_id('COLUMN_DICT_CORR_FIO_BUH') and link_up= " 
-                    + QuoteSqlString(corrLink) + ") BUH_FIO, dbo.get_val('NASTR_REPORT_USER_DOL','CHAR_VALUE',0) ISP_FIO," 
-                    + "dbo.get_val('NASTR_REPORT_USER_MAKER','CHAR_VALUE',0) ISP_DOL," 
+                    + QuoteSqlString(corrLink) + ") BUH_FIO, dbo.get_val('NASTR_REPORT_USER_MAKER','CHAR_VALUE',0) ISP_FIO," 
+                    + "dbo.get_val('NASTR_REPORT_USER_DOL','CHAR_VALUE',0) ISP_DOL," 
                     + "dbo.get_val('NASTR_REPORT_USER_PHONE','CHAR_VALUE',0) ISP_PHONE";
                 DataSet ds = SqlHelper.ExecuteDataset(connectionString, CommandType.Text, strSql);
 

@@ -450,7 +450,7 @@ INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, ta
 -- Document header columns: link_up - the parent document (a child document made from a list), corr - the
 -- correspondent (DICTIONARY_CORR) with its name and INN, and the extra attributes of the correspondent that the
 -- edit window's SetAddAttr fills (BOSS, BUH_FIO from s_corr_app; ISP_* from the NASTR_REPORT_USER_* settings: the
--- service reads the executor's name from _DOL, the official, and the position from _MAKER)
+-- executor's name from _MAKER and the position from _DOL, as the reports read them)
 ALTER TABLE s_doc ADD link_up int, corr int, corr_name varchar(250), corr_inn varchar(13), boss varchar(254),
   buh_fio varchar(254), isp_fio varchar(254), isp_dol varchar(254), isp_phone varchar(254)
 -- Correspondents and their application values (s_corr_app: value of the column object for the correspondent link_up)
@@ -459,8 +459,8 @@ INSERT INTO s_objects (link, code, name, object, type) VALUES
  (1501, 'DICTIONARY_CORR', N'Корреспонденты', 4, 'DICTIONARY'),
  (1502, 'COLUMN_DICT_CORR_FIO_BOSS', N'Руководитель', NULL, 'COLUMN'),
  (1503, 'COLUMN_DICT_CORR_FIO_BUH', N'Главный бухгалтер', NULL, 'COLUMN'),
- (1504, 'NASTR_REPORT_USER_DOL', N'Исполнитель (должностное лицо)', 3, 'NASTR'),
- (1505, 'NASTR_REPORT_USER_MAKER', N'Должность исполнителя', 3, 'NASTR'),
+ (1504, 'NASTR_REPORT_USER_DOL', N'Должность исполнителя', 3, 'NASTR'),
+ (1505, 'NASTR_REPORT_USER_MAKER', N'Исполнитель', 3, 'NASTR'),
  (1506, 'NASTR_REPORT_USER_PHONE', N'Телефон исполнителя', 3, 'NASTR')
 CREATE TABLE s_corr (link int, name varchar(254), inn varchar(13), kind varchar(10))
 INSERT INTO s_corr (link, name, inn, kind) VALUES
@@ -471,8 +471,8 @@ INSERT INTO s_corr_app (link_up, value, object) VALUES
  (1501, N'Петров Сергей Иванович', 1502), (1501, N'Кузнецова Анна Павловна', 1503),
  (1502, N'Сидоров Олег Викторович', 1502), (1502, N'Орлова Мария Андреевна', 1503)
 INSERT INTO s_settings (object, field, users, value) VALUES
- (1504, 'CHAR_VALUE', 0, N'Иванова Наталья Петровна'),
- (1505, 'CHAR_VALUE', 0, N'Главный специалист'),
+ (1504, 'CHAR_VALUE', 0, N'Главный специалист'),
+ (1505, 'CHAR_VALUE', 0, N'Иванова Наталья Петровна'),
  (1506, 'CHAR_VALUE', 0, '(3452) 12-34-56')
 INSERT INTO s_obj_methods (object, select_sql, remove_sql, close_code, access) VALUES
  (1500, 'select link, num_doc, date_doc, summa, note from s_doc where object = dbo.obj_id(''DOCUMENTS_UT'')',
