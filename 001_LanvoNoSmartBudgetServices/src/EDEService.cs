@@ -40,6 +40,7 @@ namespace LanvoNo.SmartBudget.Services
             try
             {
                 connection = new SqlConnection(connectionString);
+                connection.Open();
             }
             catch (SqlException e)
             {
@@ -58,11 +59,13 @@ namespace LanvoNo.SmartBudget.Services
             }
             catch (SqlException e)
             {
+                connection.Close();
                 Logger.Error(string.Format("Ошибка создания временной таблицы [{0}]", Script), e);
                 return new ServerQueryResult(null, false, "Ошибка создания временной таблицы.", e.Message);
             }
             catch (Exception e)
             {
+                connection.Close();
                 Logger.Error(string.Format("Ошибка создания временной таблицы [{0}]", Script), e);
                 return new ServerQueryResult(null, false, "Ошибка создания временной таблицы.", e.Message);
             }
@@ -96,13 +99,17 @@ namespace LanvoNo.SmartBudget.Services
                 Logger.Error(string.Format("Ошибка выполнения выгрузки [{0}]", Script), e);
                 return new ServerQueryResult(null, false, "Ошибка выполнения выгрузки.", e.Message);
             }
+            finally
+            {
+                connection.Close();
+            }
 
             DataTable schemaTable = new DataTable("METAFILE");
             schemaTable.Columns.Add(new DataColumn(COLUMN_NAME));
             schemaTable.Columns.Add(new DataColumn(COLUMN_DATA, typeof(object)));
 
             string fileName = parameters[2].Value.ToString();
-            byte[] fileData = Encoding.GetEncoding("windows-1251").GetBytes(scriptResult);
+            byte[] fileData = null;
 
             if (((int)parameters[3].Value) == 0)
             {
