@@ -34,8 +34,9 @@ public class NewReportService
     /// <returns></returns>
     public static ServerQueryResult GetReportSettings(string connectionString, string gateLink, string variant1, string user1,string squeryCode)
     {
-        string repNum = SqlCommon.GetScalar(connectionString,
-                                 string.Format("select object_var from gate where link={0}", gateLink));
+        object repObj = SqlHelper.ExecuteScalar(connectionString, CommandType.Text,
+                                 "select object_var from gate where link=@link", new SqlParameter("@link", (object)gateLink ?? DBNull.Value));
+        string repNum = repObj != null && repObj != DBNull.Value ? repObj.ToString() : null;
         string variant = variant1;
         object userUid = SqlHelper.ExecuteScalar(connectionString, CommandType.Text,
             "SELECT top 1 uid from s_users where loginame=@login", new SqlParameter("@login", (object)user1 ?? ""));
@@ -50,10 +51,10 @@ public class NewReportService
         FixOtbors(tp, repNum, user, connectionString);
 
         DataSet ds = SqlHelper.ExecuteDataset(connectionString, CommandType.Text,
-                    string.Format("IF NOT OBJECT_ID('tempdb..##T_SPISOK') IS NULL DROP TABLE ##T_SPISOK " +
-"SELECT CONVERT(INT,OV.LINK) AS LINK,LEFT(OV.NAME,254) AS VAR_NAME,OV.USERS,CONVERT(VARCHAR(254),NULL) AS USER_NAME INTO ##T_SPISOK FROM OBJECT_VAR OV WHERE OV.OBJECT=(select dbo.obj_id('SQUERY_USER_VARIANT')) AND OV.LINK_SELF="+repNum+ " " +
-"UPDATE ##T_SPISOK SET USER_NAME=LEFT(LTRIM(RTRIM(ISNULL(U.NAME,'')+' ('+ISNULL(S.NAME,'')+')')),254) FROM ##T_SPISOK T,S_USERS U,SYSUSERS S WHERE T.USERS=U.UID AND T.USERS=S.UID " +
-"SELECT * FROM ##T_SPISOK ORDER BY USER_NAME,VAR_NAME DROP TABLE ##T_SPISOK",repNum));
+                    string.Format("IF NOT OBJECT_ID('tempdb..#T_SPISOK') IS NULL DROP TABLE #T_SPISOK " +
+"SELECT CONVERT(INT,OV.LINK) AS LINK,LEFT(OV.NAME,254) AS VAR_NAME,OV.USERS,CONVERT(VARCHAR(254),NULL) AS USER_NAME INTO #T_SPISOK FROM OBJECT_VAR OV WHERE OV.OBJECT=(select dbo.obj_id('SQUERY_USER_VARIANT')) AND OV.LINK_SELF="+repNum+ " " +
+"UPDATE #T_SPISOK SET USER_NAME=LEFT(LTRIM(RTRIM(ISNULL(U.NAME,'')+' ('+ISNULL(S.NAME,'')+')')),254) FROM #T_SPISOK T,S_USERS U,SYSUSERS S WHERE T.USERS=U.UID AND T.USERS=S.UID " +
+"SELECT * FROM #T_SPISOK ORDER BY USER_NAME,VAR_NAME DROP TABLE #T_SPISOK",repNum));
         ds.Tables[0].TableName = "variants";
         
         string allowCreateVariant = SqlCommon.GetScalar(connectionString,
@@ -64,10 +65,10 @@ public class NewReportService
         {
             variant = createVariant(repNum, user, connectionString);
             ds = SqlHelper.ExecuteDataset(connectionString, CommandType.Text,
-         string.Format("IF NOT OBJECT_ID('tempdb..##T_SPISOK') IS NULL DROP TABLE ##T_SPISOK " +
-"SELECT CONVERT(INT,OV.LINK) AS LINK,LEFT(OV.NAME,254) AS VAR_NAME,OV.USERS,CONVERT(VARCHAR(254),NULL) AS USER_NAME INTO ##T_SPISOK FROM OBJECT_VAR OV WHERE OV.OBJECT=(select dbo.obj_id('SQUERY_USER_VARIANT')) AND OV.LINK_SELF="+repNum+ " " +
-"UPDATE ##T_SPISOK SET USER_NAME=LEFT(LTRIM(RTRIM(ISNULL(U.NAME,'')+' ('+ISNULL(S.NAME,'')+')')),254) FROM ##T_SPISOK T,S_USERS U,SYSUSERS S WHERE T.USERS=U.UID AND T.USERS=S.UID " +
-"SELECT * FROM ##T_SPISOK ORDER BY USER_NAME,VAR_NAME DROP TABLE ##T_SPISOK", repNum));
+         string.Format("IF NOT OBJECT_ID('tempdb..#T_SPISOK') IS NULL DROP TABLE #T_SPISOK " +
+"SELECT CONVERT(INT,OV.LINK) AS LINK,LEFT(OV.NAME,254) AS VAR_NAME,OV.USERS,CONVERT(VARCHAR(254),NULL) AS USER_NAME INTO #T_SPISOK FROM OBJECT_VAR OV WHERE OV.OBJECT=(select dbo.obj_id('SQUERY_USER_VARIANT')) AND OV.LINK_SELF="+repNum+ " " +
+"UPDATE #T_SPISOK SET USER_NAME=LEFT(LTRIM(RTRIM(ISNULL(U.NAME,'')+' ('+ISNULL(S.NAME,'')+')')),254) FROM #T_SPISOK T,S_USERS U,SYSUSERS S WHERE T.USERS=U.UID AND T.USERS=S.UID " +
+"SELECT * FROM #T_SPISOK ORDER BY USER_NAME,VAR_NAME DROP TABLE #T_SPISOK", repNum));
             ds.Tables[0].TableName = "variants"; 
         }
 
@@ -104,10 +105,10 @@ public class NewReportService
                         variant = createVariant(repNum, user, connectionString);
 
                         ds = SqlHelper.ExecuteDataset(connectionString, CommandType.Text,
-                            string.Format("IF NOT OBJECT_ID('tempdb..##T_SPISOK') IS NULL DROP TABLE ##T_SPISOK " +
-"SELECT CONVERT(INT,OV.LINK) AS LINK,LEFT(OV.NAME,254) AS VAR_NAME,OV.USERS,CONVERT(VARCHAR(254),NULL) AS USER_NAME INTO ##T_SPISOK FROM OBJECT_VAR OV WHERE OV.OBJECT=(select dbo.obj_id('SQUERY_USER_VARIANT')) AND OV.LINK_SELF=" + repNum+ " " +
-"UPDATE ##T_SPISOK SET USER_NAME=LEFT(LTRIM(RTRIM(ISNULL(U.NAME,'')+' ('+ISNULL(S.NAME,'')+')')),254) FROM ##T_SPISOK T,S_USERS U,SYSUSERS S WHERE T.USERS=U.UID AND T.USERS=S.UID " +
-"SELECT * FROM ##T_SPISOK ORDER BY USER_NAME,VAR_NAME DROP TABLE ##T_SPISOK", repNum));
+                            string.Format("IF NOT OBJECT_ID('tempdb..#T_SPISOK') IS NULL DROP TABLE #T_SPISOK " +
+"SELECT CONVERT(INT,OV.LINK) AS LINK,LEFT(OV.NAME,254) AS VAR_NAME,OV.USERS,CONVERT(VARCHAR(254),NULL) AS USER_NAME INTO #T_SPISOK FROM OBJECT_VAR OV WHERE OV.OBJECT=(select dbo.obj_id('SQUERY_USER_VARIANT')) AND OV.LINK_SELF=" + repNum+ " " +
+"UPDATE #T_SPISOK SET USER_NAME=LEFT(LTRIM(RTRIM(ISNULL(U.NAME,'')+' ('+ISNULL(S.NAME,'')+')')),254) FROM #T_SPISOK T,S_USERS U,SYSUSERS S WHERE T.USERS=U.UID AND T.USERS=S.UID " +
+"SELECT * FROM #T_SPISOK ORDER BY USER_NAME,VAR_NAME DROP TABLE #T_SPISOK", repNum));
                         ds.Tables[0].TableName = "variants";  
                     }
                 }
@@ -241,7 +242,9 @@ public class NewReportService
     public static ServerQueryResult GetReportVariant(string connectionString, string link,string variant, string user)
     {
         DataSet dsr = SqlHelper.ExecuteDataset(connectionString, CommandType.Text,
-                                                  string.Format("exec ISV_get_squery_variants {0},null,{1}", link, variant));
+                                                  "exec ISV_get_squery_variants @link,null,@variant",
+                                                  new SqlParameter("@link", (object)link ?? DBNull.Value),
+                                                  new SqlParameter("@variant", (object)variant ?? DBNull.Value));
 //запрос варианта отчета
         DataRow[] drr = dsr.Tables[0].Select("obj_code='SQUERY_USER_VARIANT'");
         string userVar = drr[0]["users"].ToString();
@@ -287,7 +290,9 @@ public class NewReportService
             createUserOtborsForVariants(user, connectionString, link, variant);
 
             dsr = SqlHelper.ExecuteDataset(connectionString, CommandType.Text,
-                                                  string.Format("exec ISV_get_squery_variants {0},null,{1}", link, variant));
+                                                  "exec ISV_get_squery_variants @link,null,@variant",
+                                                  new SqlParameter("@link", (object)link ?? DBNull.Value),
+                                                  new SqlParameter("@variant", (object)variant ?? DBNull.Value));
 //запрос варианта отчета
             userOtbor = dsr.Tables[0].Select("obj_code='SQUERY_USER_OTBOR' and users=" + userVar);
             currentUserOtbor = dsr.Tables[0].Select("obj_code='SQUERY_USER_OTBOR' and users=" + user);
@@ -520,7 +525,7 @@ public class NewReportService
     {
         if (otbor != null)
         {
-            string s = SqlHelper.ExecuteScalar(connectionString, CommandType.Text, string.Format("select code from s_objects where link=(select object from object_var where link=(select link_self from object_var where link={0}))", otbor)).ToString();
+            string s = SqlHelper.ExecuteScalar(connectionString, CommandType.Text, "select code from s_objects where link=(select object from object_var where link=(select link_self from object_var where link=@otbor))", new SqlParameter("@otbor", otbor)).ToString();
             bool tp = !s.StartsWith("SQUERY_");
             string filter_1 = "";
             int z = 0;
@@ -631,7 +636,8 @@ public class NewReportService
     /// <param name="connectionString"></param>
     public static void clearOVR(string link, string connectionString)
     {
-        SqlCommon.ExecNonQuery(connectionString, string.Format("delete from object_var_records where link_up={0}", link));
+        SqlHelper.ExecuteNonQuery(connectionString, CommandType.Text, "delete from object_var_records where link_up=@link",
+            new SqlParameter("@link", (object)link ?? DBNull.Value));
     }
 
     /// <summary>
@@ -642,7 +648,8 @@ public class NewReportService
     /// <param name="connectionString"></param>
     public static void addOVR(string link, string rec, string connectionString)
     {
-        SqlCommon.ExecNonQuery(connectionString, string.Format("insert into object_var_records (LINK_UP,RECORD) values ({0},{1})", link, rec));
+        SqlHelper.ExecuteNonQuery(connectionString, CommandType.Text, "insert into object_var_records (LINK_UP,RECORD) values (@link,@rec)",
+            new SqlParameter("@link", (object)link ?? DBNull.Value), new SqlParameter("@rec", (object)rec ?? DBNull.Value));
     }
     
     /// <summary>
@@ -979,18 +986,20 @@ public class NewReportService
     static void saveVariant(string variant,string user,string repNum, string connectionString)
     {
 
-        DataSet ds = SqlHelper.ExecuteDataset(connectionString, CommandType.Text, string.Format(
-                       "select value from object_var_values where link_up ={0} and property=(select top 1 link from s_objects where code='SQUERY_USER_VARIANT') and users={1}",
-                       repNum, user));
+        DataSet ds = SqlHelper.ExecuteDataset(connectionString, CommandType.Text,
+                       "select value from object_var_values where link_up =@repNum and property=(select top 1 link from s_objects where code='SQUERY_USER_VARIANT') and users=@user",
+                       new SqlParameter("@repNum", (object)repNum ?? DBNull.Value), new SqlParameter("@user", (object)user ?? DBNull.Value));
         if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
-            SqlHelper.ExecuteNonQuery(connectionString, CommandType.Text, string.Format(
-                       "update object_var_values set value=@variant where link_up ={0} and property=(select top 1 link from s_objects where code='SQUERY_USER_VARIANT') and users={1}",
-                       repNum, user), new SqlParameter("@variant", (object)variant ?? ""));
+            SqlHelper.ExecuteNonQuery(connectionString, CommandType.Text,
+                       "update object_var_values set value=@variant where link_up =@repNum and property=(select top 1 link from s_objects where code='SQUERY_USER_VARIANT') and users=@user",
+                       new SqlParameter("@repNum", (object)repNum ?? DBNull.Value), new SqlParameter("@user", (object)user ?? DBNull.Value),
+                       new SqlParameter("@variant", (object)variant ?? ""));
         else
             if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count == 0)
-                SqlHelper.ExecuteNonQuery(connectionString, CommandType.Text, string.Format(
-                       "insert into object_var_values(link_up,property,users,value) select top 1 {0}, link,{1},@variant from s_objects where code='SQUERY_USER_VARIANT'",
-                       repNum, user), new SqlParameter("@variant", (object)variant ?? ""));
+                SqlHelper.ExecuteNonQuery(connectionString, CommandType.Text,
+                       "insert into object_var_values(link_up,property,users,value) select top 1 @repNum, link,@user,@variant from s_objects where code='SQUERY_USER_VARIANT'",
+                       new SqlParameter("@repNum", (object)repNum ?? DBNull.Value), new SqlParameter("@user", (object)user ?? DBNull.Value),
+                       new SqlParameter("@variant", (object)variant ?? ""));
     }
     static void saveTree(Allabex.Reports.ReportTree rt, string connectionString)
     {
@@ -1017,14 +1026,14 @@ public class NewReportService
 
             ds1 = new DataSet();
             ds1 = SqlHelper.ExecuteDataset(conString, CommandType.Text,
-                string.Format(
-"select (select convert(varchar(20),max(value)) from object_var_values where link_up=ov.link and property=dbo.PROP_ID('SQUERY_FIELD_CODE')) as FIELD, \tovt.orders, convert(varchar(254),ovt.name) as name, ovt.checked from object_var_tree ovt, object_var ov where ovt.record=ov.link and ovt.link_up={0} order by ovt.orders", tLnk));
+"select (select convert(varchar(20),max(value)) from object_var_values where link_up=ov.link and property=dbo.PROP_ID('SQUERY_FIELD_CODE')) as FIELD, \tovt.orders, convert(varchar(254),ovt.name) as name, ovt.checked from object_var_tree ovt, object_var ov where ovt.record=ov.link and ovt.link_up=@link order by ovt.orders",
+                new SqlParameter("@link", tLnk));
             ds1.Tables[0].TableName = "GroupTable";
             if (ds1.Tables[0].Rows.Count == 0)
             {
                 ds1 = SqlHelper.ExecuteDataset(conString, CommandType.Text,
-                      string.Format(
-                          "select (select convert(varchar(20),max(value)) from object_var_values where link_up=ov.link and property=dbo.PROP_ID('SQUERY_FIELD_CODE')) as FIELD, \tovt.orders, convert(varchar(254),ovt.name) as name, ovt.checked from object_var_tree ovt, object_var ov where ovt.record=ov.link and ovt.link_up={0} order by ovt.orders", parent));
+                          "select (select convert(varchar(20),max(value)) from object_var_values where link_up=ov.link and property=dbo.PROP_ID('SQUERY_FIELD_CODE')) as FIELD, \tovt.orders, convert(varchar(254),ovt.name) as name, ovt.checked from object_var_tree ovt, object_var ov where ovt.record=ov.link and ovt.link_up=@link order by ovt.orders",
+                      new SqlParameter("@link", (object)parent ?? DBNull.Value));
             }
             myDS.Tables.Add(ds1.Tables[0].Copy());
         }
