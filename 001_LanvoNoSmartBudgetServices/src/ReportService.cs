@@ -682,10 +682,11 @@ namespace LanvoNo.SmartBudget.Services
         public static LanvoNo.SmartBudget.WelraLor.ServerQueryResult CreateReestrReport(string connectionString, string[] docLinks, string xsltPath)
         {
             string reestr = null;
+            SqlConnection conn = null;
             try
             {
                 Logger.Debug(string.Format("Получаем реестр документов для печати links={0}", string.Join(",", docLinks)));
-                SqlConnection conn = new SqlConnection(connectionString);
+                conn = new SqlConnection(connectionString);
                 conn.Open();
 
                 string tblName = "#tmpLinks";
@@ -728,6 +729,11 @@ namespace LanvoNo.SmartBudget.Services
             {
                 Logger.Error("Ошибка создания реестра", e);
                 return new LanvoNo.SmartBudget.WelraLor.ServerQueryResult(null, false, "", e.Message);
+            }
+            finally
+            {
+                if (conn != null)
+                    conn.Close();
             }
             return new LanvoNo.SmartBudget.WelraLor.ServerQueryResult(Utils.SerializeAndCompress(reestr), true);
         }
