@@ -67,6 +67,9 @@ namespace LanvoNo.SmartBudget.Services
         /// </summary>
         public static ServerQueryResult ExecNonQuery(string connectionString, string strComm)
         {
+            // An empty batch (the 28n export with no level chosen) has nothing to run.
+            if (String.IsNullOrEmpty(strComm))
+                return new ServerQueryResult(null, true);
             try
             {
                 SqlHelper.ExecuteNonQuery(connectionString, CommandType.Text, strComm);
@@ -75,12 +78,12 @@ namespace LanvoNo.SmartBudget.Services
             catch (SqlException exSql)
             {
                 Logger.Error(exSql);
-                return new ServerQueryResult(null, true, "", exSql.Message);
+                return new ServerQueryResult(null, false, "", exSql.Message);
             }
             catch (Exception ex)
             {
                 Logger.Error(String.Format("{0} {1}", strComm, HidePassword(connectionString)), ex);
-                return new ServerQueryResult(null, true, "", ex.Message);
+                return new ServerQueryResult(null, false, "", ex.Message);
             }
         }
 

@@ -32,5 +32,12 @@ namespace Service.Tests
             Assert.Contains("\r\n103;", (string)chosen.Rows[0]["cText"]);
             Assert.DoesNotContain("\r\n102;", (string)chosen.Rows[0]["cText"]);
         }
+
+        [Fact]
+        public void FillScript_FailingOnTheServer_IsReportedAsFailed()
+        {
+            Assert.False(WebServiceTests.Service().ExecuteNonQuery(SqlServerStandInTests.ConnectionString(),
+                "INSERT object_var_records (link_up,record) VALUES (1,2,3)").Success);
+        }
     }
 }
