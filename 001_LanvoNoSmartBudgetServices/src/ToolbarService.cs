@@ -22,7 +22,7 @@ namespace LanvoNo.SmartBudget.Services
             string script = "GET_DOC_MENU @code , @visibility1, @visibility2";
             if (!Misc.IsStringEmpty(nLink))
             {
-                script = string.Format(@"DECLARE @nLinkObjVar varchar SELECT @nLinkObjVar = object_var " +
+                script = string.Format(@"DECLARE @nLinkObjVar varchar(max) SELECT @nLinkObjVar = object_var " +
                                         " FROM gate WHERE link = @nLink exec {0}, @nLinkObjVar", script);
             }
             SqlParameter[] parameters = new SqlParameter[]
