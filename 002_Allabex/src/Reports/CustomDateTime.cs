@@ -20,6 +20,12 @@ namespace Allabex.Reports {
                 case DF.DMY:
                     retValue = date;
                     break;
+                case DF.DMYP:
+                    // Expects dd.mm.yyyy, with dots at positions 2 and 5.
+                    if (date.Length == 10 && date.IndexOf('.') == 2 && date.LastIndexOf('.') == 5) {
+                        retValue = String.Format("{0}{1}{2}", date.Substring(0, 2), date.Substring(3, 2), date.Substring(6, 4));
+                    }
+                    break;
                 case DF.YMD:
                     if (date.Length == 8) {
                         string year = date.Substring(0, 4);
@@ -68,7 +74,7 @@ namespace Allabex.Reports {
         }
 
         public static string ConvertToDMY(DateTime dt) {
-            return dt.ToShortDateString();
+            return String.Format("{0:00}{1:00}{2:0000}", dt.Day, dt.Month, dt.Year);
         }
 
         /// <summary>
