@@ -663,14 +663,14 @@ namespace Allabex.Reports
                 sSelTable = new StringBuilder(500);
                 sTableName[j] = dt.TableName;
 
+                List<DataColumn> guidCols = new List<DataColumn>();
                 foreach (DataColumn dCol in dt.Columns)
                 {
-                    // Guid columns are left out of the dBase schema. Only the first row's value is
-                    // cleared, and this throws if the table has no rows. The column itself stays
-                    // in the DataTable.
+                    // Guid columns are left out of the dBase schema and are removed from the
+                    // DataTable once all of its columns have been read.
                     if (dCol.DataType == typeof(System.Guid))
                     {
-                        dt.Rows[0][dCol] = DBNull.Value;
+                        guidCols.Add(dCol);
                         continue;
                     }
                     tabCols = tabCols + dCol.ColumnName + ":" + dCol.DataType.ToString() + ",";//список колонок с типами данных - сохраняем для отладки
@@ -726,6 +726,7 @@ namespace Allabex.Reports
                     //создаем мегакоманду запроса данных
                     sSelTable.AppendFormat("[{0}],", sName);
                 }
+                foreach (DataColumn gc in guidCols) dt.Columns.Remove(gc);
                 tabColName = tabColName.Substring(0, tabColName.Length - 1);
                 string sColName = sSelTable.ToString();
                 sColName = sColName.Substring(0, sColName.Length - 1);
@@ -833,7 +834,7 @@ namespace Allabex.Reports
             }
             bool unicode = true;
             // The doubled slash after the folder path is accepted by Windows path handling.
-            string fFileName = pathDbf + @"//" + ds.Tables[t].TableName + ".dbf";
+            string fFileName = pathDbf + @"//" + DSF.Tables[t].TableName + ".dbf";
             if (System.IO.File.Exists(fFileName))
             {
                 FileStream fsIn = File.Open(fFileName, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
@@ -875,7 +876,7 @@ namespace Allabex.Reports
 
             // The rename runs even when the .dbf does not exist. In that case the missing temp
             // file makes File.Move throw.
-            fFileName = pathDbf + @"//" + ds.Tables[t].TableName + ".dbf";
+            fFileName = pathDbf + @"//" + DSF.Tables[t].TableName + ".dbf";
             File.Delete(fFileName);
             File.Move(fFileName + "tmp", fFileName);
             File.Delete(fFileName + "tmp");            
