@@ -50,8 +50,10 @@ namespace Allabex.Reports {
             resultNastr.Columns.Add("dictionary");
             resultNastr.Columns.Add("dictionary_links");
             resultNastr.Columns.Add("dictionary_add_parameters");
-            // Repeats a column name that is already in the table.
-            resultNastr.Columns.Add("label_attributes");
+            // Repeats a column name that is already in the table, so it is added only when missing.
+            if (!resultNastr.Columns.Contains("label_attributes")) {
+                resultNastr.Columns.Add("label_attributes");
+            }
             resultNastr.Columns.Add("orders");
             resultNastr.Columns.Add("nastrSave");
         }
@@ -100,8 +102,10 @@ namespace Allabex.Reports {
                 dictionary += dr["name"] + "#";
                 dictionaryLinks += dr["link"] + "#";
             }
-            // Cuts the trailing '#'; if every row was skipped the string is empty and Substring
-            // throws.
+            // Cuts the trailing '#'; if every row was skipped the string is empty and no row is added.
+            if (dictionary.Length == 0) {
+                return;
+            }
             dictionary = dictionary.Substring(0, dictionary.Length-1);
             dictionaryLinks = dictionaryLinks.Substring(0, dictionaryLinks.Length-1);
             resultNastr.Rows.Add();

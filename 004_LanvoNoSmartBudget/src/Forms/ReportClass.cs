@@ -160,6 +160,7 @@ namespace LanvoNo.SmartBudget.Forms
         /// </summary>
         public void Draw()
         {
+            if (rc == null) return;
             fnr.Draw(rc);
             // ShowDialog blocks until the form closes, so everything after Draw runs only once the
             // report form is dismissed.
