@@ -48,7 +48,7 @@ namespace Allabex.Reports
 			// This expects exactly one variant header row; with none, row[0] throws. Its users
 			// column is the variant owner.
 			DataRow[] row = variantSettings.Tables[0].Select("obj_code='SQUERY_USER_VARIANT'");
-			string owner = row[0]["users"].ToString();
+			string owner = row[0]["users"].ToString().Trim();
 			setOwnerValues(variantSettings, owner);
 
 			// The owner's values are always applied first. Only when another user opens the
