@@ -197,15 +197,15 @@ namespace Allabex.Reports
             }
 
             //начало функционала запрета отбора значений других владельцев справочников
-            if(m_otbor_dictionary.Trim().ToUpper() == "DICTIONARY_PERSONAL_ACCOUNT" || m_otbor_dictionary.Trim().ToUpper() == "DICTIONARY_ACCOUNT" ||
-                                                m_otbor_dictionary.Trim().ToUpper() == "DICTIONARY_CORR")
+            if((m_otbor_dictionary ?? "").Trim().ToUpper() == "DICTIONARY_PERSONAL_ACCOUNT" || (m_otbor_dictionary ?? "").Trim().ToUpper() == "DICTIONARY_ACCOUNT" ||
+                                                (m_otbor_dictionary ?? "").Trim().ToUpper() == "DICTIONARY_CORR")
             {
                 m_own = 1;
                 m_required = true;
             }
 
             //setting Required
-            if (m_otbor_dictionary.Trim().ToUpper() == "DICTIONARY_BACCOUNT")
+            if ((m_otbor_dictionary ?? "").Trim().ToUpper() == "DICTIONARY_BACCOUNT")
             {
                 m_required = true;
             }
