@@ -313,7 +313,7 @@ namespace LanvoNo.SmartBudget.WelraLor
 
             try
             {
-                using (ZipInputStream zipInputStream = new ZipInputStream(File.Open(zipFileName, FileMode.Open)))
+                using (ZipInputStream zipInputStream = new ZipInputStream(File.Open(zipFileName, FileMode.Open, FileAccess.Read)))
                 {
                     if (!String.IsNullOrEmpty(password) && !String.IsNullOrEmpty(password.Trim()))
                     {
