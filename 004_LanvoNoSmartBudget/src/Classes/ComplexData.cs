@@ -119,6 +119,7 @@ namespace LanvoNo.SmartBudget.Classes
 				}
 
 				m_loaded = true;
+				InitData(data);
 
 				return data;
 			}
