@@ -658,7 +658,7 @@ namespace LanvoNo.SmartBudget.Classes
         }
 
         /// <summary>
-        /// Only nodes whose state is "" (already on the server) are queued for a server delete at
+        /// Only nodes whose state is "" or "update" (already on the server) are queued for a server delete at
         /// save time. Unsaved inserts are simply dropped from the tree. When an operation goes, those
         /// left are renumbered at once, so each queued delete carries the number the server holds by then.
         /// </summary>
@@ -669,7 +669,7 @@ namespace LanvoNo.SmartBudget.Classes
             try
             {
                 string[] elemTag = node.Tag as string[];
-                if (elemTag != null && elemTag[6] == "")
+                if (elemTag != null && (elemTag[6] == "" || elemTag[6] == "update"))
                 {
                     m_removedItems.Add(node);
                 }
@@ -747,7 +747,7 @@ namespace LanvoNo.SmartBudget.Classes
                         parentNode = node.Parent;
                     }
 
-                    newNode = parentNode.Nodes.Insert(node.Index, (new Random()).Next().ToString(), "НЕ");
+                    newNode = parentNode.Nodes.Insert(parentNode == node ? 0 : node.Index, (new Random()).Next().ToString(), "НЕ");
 
                     data[1] = "НЕ";
                     data[2] = "AUTO_OPERATOR_NOT";
@@ -757,12 +757,17 @@ namespace LanvoNo.SmartBudget.Classes
                     // condition is moved.
                     if (tagData[2] != "AUTO_EXPR")
                     {
-                        foreach (UltraTreeNode childNode in parentNode.Nodes)
+                        for (int childInd = 0; childInd < parentNode.Nodes.Count; )
                         {
+                                UltraTreeNode childNode = parentNode.Nodes[childInd];
                                 if (newNode != childNode)
                                 {
                                     childNode.Remove();
                                     newNode.Nodes.Add(childNode);
+                                }
+                                else
+                                {
+                                    childInd++;
                                 }
                         }
                     }
@@ -881,7 +886,10 @@ namespace LanvoNo.SmartBudget.Classes
                 string[] data = m_bufferNode.Tag as string[];
                 if (data != null)
                 {
-                    data[6] = "update";
+                    if (data[6] != "insert")
+                    {
+                        data[6] = "update";
+                    }
                     return true;
                 }
                 else
@@ -1182,10 +1190,11 @@ namespace LanvoNo.SmartBudget.Classes
             else
             {
                 ServerResult checksRes = GetConditionChecked(tag[0]);
-                if (!Utils.ShowErrMsg(checksRes, "Ошибка получения списка выделенных элементов. "))
+                if (Utils.ShowErrMsg(checksRes, "Ошибка получения списка выделенных элементов. "))
                 {
-                    condChecks = (checksRes as ServerQueryResult).Data as string[];
+                    return false;
                 }
+                condChecks = (checksRes as ServerQueryResult).Data as string[];
                 m_conditionChecks[tag[0]] = condChecks;
             }
 
@@ -1712,9 +1721,9 @@ namespace LanvoNo.SmartBudget.Classes
                             operLink = (operResult as ServerQueryResult).Data as string;
                         }
 
-                        if (!Misc.IsStringEmpty(operLink))
+                        result = !Misc.IsStringEmpty(operLink);
+                        if (result)
                         {
-                            result = true;
                             nodeData[0] = operLink;
                         }
 
@@ -1800,12 +1809,16 @@ namespace LanvoNo.SmartBudget.Classes
                             string[] vals = nodeData[5].Split(',');
                             int ind = 0;
                             bool found = false;
-                            while (!found)
+                            while (!found && ind < vals.Length)
                             {
                                 found = condData[2] == vals[ind];
                                 ind++;
                             }
-                            condParams[3] = ind.ToString();
+                            if (!found && condData[2] != "")
+                            {
+                                return false;
+                            }
+                            condParams[3] = found ? ind.ToString() : "";
                         }
                         else
                         {
