@@ -376,11 +376,15 @@ namespace LanvoNo.SmartBudget.Classes
 			DataRow [] foundRows =m_referTable.Select(condStr);
 			if (foundRows==null || foundRows.Length==0)
 				return false;
-			// Sorting the matches by table row index lets the scan below go top to bottom. Each
-			// DataRow comes once from Select, so keys never repeat.
+			// Sorting the matches by grid row position lets the scan below go top to bottom. Each
+			// grid row is visited once, so keys never repeat.
 			SortedList indexes= new SortedList();
-			foreach(DataRow tblRow in foundRows)
-				indexes.Add(m_referTable.Rows.IndexOf(tblRow),tblRow);
+			foreach(UltraGridRow gridRow in m_referGrid.Rows)
+			{
+				DataRowView view = gridRow.ListObject as DataRowView;
+				if (view != null && Array.IndexOf(foundRows, view.Row) >= 0)
+					indexes.Add(gridRow.Index, view.Row);
+			}
 			bool first = false;
 			// An active row is required, because both search and selection are measured from it.
 			int currRow = m_referGrid.ActiveRow.Index;
@@ -437,13 +441,13 @@ namespace LanvoNo.SmartBudget.Classes
 				// match.
 				if (searchType[1]=="")
 				{
-					fromCond=candidateDown;
+					fromCond = candidateDown >= 0 ? candidateDown : indexes.Count;
 					toCond=indexes.Count;
 				}
 				else
 				{
 					fromCond = 0;
-					toCond = candidateUp;
+					toCond = candidateUp + 1;
 				}
 				result = fromCond < toCond;
 				// The changed flag is only raised here, never cleared.
