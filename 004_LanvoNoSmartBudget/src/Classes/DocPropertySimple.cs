@@ -90,7 +90,7 @@ namespace LanvoNo.SmartBudget.Classes
                     m_propValue = "";
                     // Bit i of the mask selects option [6+i], e.g. mask 5 (binary 101) lists
                     // elements 6 and 8, each on its own line.
-                    for (int i = 0; i < PropertyDescription.Length - m_baseLength; i++)
+                    for (int i = 0; i < PropertyDescription.Length - m_baseLength - 1; i++)
                     {
                         if ((nmask & (1 << i)) > 0)
                         {
