@@ -124,8 +124,8 @@ namespace LanvoNo.SmartBudget.Classes
                     maxIndex = grid.Rows.Count;
                     break;
                 // The range spreads outward from the active row until it reaches the nearest
-                // checked rows. The upward walk stops above row 0, so row 0 itself is never tested
-                // as a boundary.
+                // checked rows. The upward walk stops at row 0, so row 0 is included when no
+                // checked row is found above.
                 case ChecksSelectMode.BeetweenChecked:// в активной строчке: выделить все строки между ближайшими отмеченными строками по уровню логической иерархии, включая отмеченные строки
                     if (grid.ActiveRow != null)
                     {
@@ -133,7 +133,7 @@ namespace LanvoNo.SmartBudget.Classes
                         maxIndex = grid.ActiveRow.Index + 1;
                         // The active row's own check is tested first. If it is already checked,
                         // minIndex stays on it.
-                        while (minIndex - 1 > 0 && grid.Rows[minIndex].Cells[checkColumn].Text.ToLower() != "true")
+                        while (minIndex > 0 && grid.Rows[minIndex].Cells[checkColumn].Text.ToLower() != "true")
                         {
                             minIndex--;
                             if (minIndex <= 0)
