@@ -45,5 +45,28 @@ namespace Client.Tests
                 File.Delete(file);
             }
         }
+
+        [Fact]
+        public void MoneyOrders_FieldEndingInPP_StaysInItsColumn()
+        {
+            string[] fields = new string[47];
+            for (int i = 0; i < fields.Length; i++)
+                fields[i] = "f" + i;
+            fields[8] = "ООО TOPP";
+            string file = Path.Combine(Path.GetTempPath(), "client-tests-orders.ZS");
+            File.WriteAllText(file, "ZS|2005.12|\r\nPP|" + string.Join("|", fields) + "|\r\n", Encoding.GetEncoding("windows-1251"));
+            try
+            {
+                string line = ParserBuilder.GetParser(file).SqlScriptInsert.Split('\n')[0];
+                string[] values = line.Substring(line.IndexOf(" select ") + 8).Split(new[] { ", " }, System.StringSplitOptions.None);
+                // link, then NAME_PAY (9th) and NUM_LS_PAY after it.
+                Assert.Equal("'ООО TOPP'", values[9]);
+                Assert.Equal("'f9'", values[10]);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
     }
 }

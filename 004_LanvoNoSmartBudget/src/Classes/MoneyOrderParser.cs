@@ -62,7 +62,7 @@ namespace LanvoNo.SmartBudget.Classes
                             #region PP (платежные поручения)
 
                             ppIndex++;
-                            line = line.Replace("PP|", ""); // убираем префикс в начале строки
+                            line = line.Substring("PP|".Length); // убираем префикс в начале строки
                             line = line.Remove(line.Length - 1, 1); // удаляем символ | с конца строки
 
                             // Fields are matched to columns by position only, so their count and
@@ -95,7 +95,7 @@ namespace LanvoNo.SmartBudget.Classes
                             #region PPST (строки платежных поручений)
 
                             ppstIndex++;
-                            line = line.Replace("PPST|", ""); // убираем префикс в начале строки
+                            line = line.Substring("PPST|".Length); // убираем префикс в начале строки
                             line = line.Remove(line.Length - 1, 1); // удаляем символ | с конца строки
 
                             string[] strstInsert = line.Split('|');
