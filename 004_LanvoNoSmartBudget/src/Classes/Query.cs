@@ -29,11 +29,11 @@ namespace LanvoNo.SmartBudget.Classes
       ServerGetResult servResult;
       try
       {
-        servResult = ServiceWrapper.GetService(SmartClientSettings.ConnectionString);
+        servResult = ServiceWrapper.GetService(connectionString);
         if (!servResult.Success) return servResult;
 
         // The server sends the DataSet packed as bytes.
-        var result = servResult.Service.ExecutePackedDataSet(SmartClientSettings.ConnectionString, commandText);
+        var result = servResult.Service.ExecutePackedDataSet(connectionString, commandText);
 
         // Data is unpacked only on success. A failed result is returned with Data unchanged.
         if (result.Success)
