@@ -276,6 +276,9 @@ namespace LanvoNo.SmartBudget.Forms
 		private void CallDictionary(bool filter)
 		{
 			
+			if (ultraGrid.ActiveCell == null)
+				return;
+
 			UltraGridColumn ultraColumn = ultraGrid.ActiveCell.Column;
 			UltraGridRow gridRow = ultraGrid.ActiveCell.Row;
 			int i = this.ultraTabStripControl.ActiveTab.Index;
