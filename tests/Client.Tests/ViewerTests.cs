@@ -1,8 +1,11 @@
 using System;
 using System.Data;
+using System.Linq;
+using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 using KSCommon.Services;
 using LanvoNo.SmartBudget.Classes;
+using LanvoNo.SmartBudget.Forms;
 using LanvoNo.SmartBudget.KSCommon;
 using Xunit;
 
@@ -68,6 +71,31 @@ namespace Client.Tests
             finally
             {
                 DocumentList.PrepareDocumentList(schema, "100", new UltraGrid(), false).DeleteDocument(result.Link);
+            }
+        }
+
+        [Fact]
+        public void Basis_SortedGridRowDeleted_ThatRowGoesAndCancelBringsItBack()
+        {
+            TestLogin.As("buh", "buh");
+            DocumentSchema schema = DocumentSchema.PrepareSchema("DOCUMENTS_PP");
+            Assert.NotNull(ObjectManager.PrepareManager(schema).GetManagedObject());
+            Document document = new Document(schema, null, null);
+            Assert.True(document.Load().Success);
+            DataTable basis = document.Data.Values.Tables["basis"];
+            foreach (string kind in new[] { "Акт", "Договор", "Счет" })
+                basis.Rows.Add(null, null, "1", new DateTime(2025, 12, 30), kind);
+            using (FormBasis form = new FormBasis(document))
+            {
+                form.Show();
+                UltraGrid grid = (UltraGrid)form.Controls.Find("basisGrid", true)[0];
+                grid.DisplayLayout.Bands[0].Columns["cbasis"].SortIndicator = SortIndicator.Descending;
+                grid.ActiveRow = grid.Rows[0];
+                FormDriver.Tool(form, "Удалить").PerformClick();
+
+                Assert.Equal(new object[] { "Акт", "Договор" }, basis.Select("", "", DataViewRowState.CurrentRows).Select(r => r["cbasis"]));
+                ((Button)form.Controls.Find("cancelButton", true)[0]).PerformClick();
+                Assert.Equal(3, basis.Rows.Count);
             }
         }
     }

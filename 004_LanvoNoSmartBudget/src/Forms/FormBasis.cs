@@ -119,9 +119,9 @@ namespace LanvoNo.SmartBudget.Forms
             {
                 return;
             }
-            // The grid row index is used as the DataTable row index. This relies on the grid
-            // showing the table rows in their original order.
-            m_basisTable.Rows.RemoveAt(basisGrid.ActiveRow.Index);
+            // The table row is taken from the grid row's bound item, so the grid sort order does
+            // not matter. Delete only marks the row, so RejectChanges can restore it.
+            ((System.Data.DataRowView)basisGrid.ActiveRow.ListObject).Row.Delete();
             // Committing the grid right after the removal keeps the grid's active row in step with
             // the deleted table row.
             basisGrid.UpdateData();
@@ -164,7 +164,7 @@ namespace LanvoNo.SmartBudget.Forms
                 ClientLogger.Error("Ошибка сохранения состояния списка оснований. ", ex);
             }
 
-            if (!m_dataChanged)
+            if (!m_dataChanged && m_basisTable.GetChanges() == null)
             {
                 ClientLogger.Debug("Закрытие формы оснований");
                 return;
@@ -185,6 +185,10 @@ namespace LanvoNo.SmartBudget.Forms
                 // the nested FormClosing does not prompt again. If saving fails, the outer close
                 // still goes ahead.
                 execButton_Click(null, null);
+            }
+            else
+            {
+                CancelSave();
             }
 
             SaveBounds();
