@@ -214,11 +214,16 @@ namespace LanvoNo.SmartBudget.Forms
             if (resultDatasetLinks == null || resultDatasetLinks.Tables.Count < 1)
             {
                 ClientLogger.Error(String.Format("Не удалось получить линки на созданные отборы по 28Н"));
+                e.Result = ServiceWrapper.GetResultObject(null, new Exception("Не удалось получить линки на созданные отборы по 28Н"));
                 return;
             }
             // получим отбор для каждого уровня по отдельности
             string[] selectionLinks = GetSelectionLinks(resultDatasetLinks, exportParameters);
-            if (selectionLinks == null) return;
+            if (selectionLinks == null)
+            {
+                e.Result = ServiceWrapper.GetResultObject(null, new Exception("Не удалось получить линки на созданные отборы по 28Н"));
+                return;
+            }
 
             // Заполним созданные отборы значениями
             sqlScript = GetFillValuesSqlScripts(selectionLinks, exportParameters);
@@ -309,7 +314,8 @@ namespace LanvoNo.SmartBudget.Forms
                 // запишем данные в файлы
                 WriteDataToFiles(files);
                 // заархивируем
-                ArjFiles(files);
+                if (!ArjFiles(files))
+                    return;
 
                 // удаление файлов
                 DeleteFiles(files);
@@ -422,7 +428,7 @@ namespace LanvoNo.SmartBudget.Forms
         }
 
         // заархивировать файл(ы) через arj-архиватор
-        private void ArjFiles(Dictionary<string, string> files)
+        private bool ArjFiles(Dictionary<string, string> files)
         {
             foreach (string fullFileName in files.Keys)
             {
@@ -457,12 +463,17 @@ namespace LanvoNo.SmartBudget.Forms
                 catch (IOException ex)
                 {
                     ClientLogger.Error("IOException при упаковке файла.", ex);
+                    MessageBox.Show("Ошибка при упаковке файла.\r\n" + ex.Message, "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return false;
                 }
                 catch (Exception ex)
                 {
                     ClientLogger.Error("Exception при упаковке файла.", ex);
+                    MessageBox.Show("Ошибка при упаковке файла.\r\n" + ex.Message, "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return false;
                 }
             }
+            return true;
         }
 
         private void WriteDataToFiles(Dictionary<string, string> files)
