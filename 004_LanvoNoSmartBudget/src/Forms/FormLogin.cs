@@ -308,6 +308,11 @@ namespace LanvoNo.SmartBudget.Forms
 			g.DrawString(SmartClientSettings.ComplexName, font1, brushB, w + 2, h + 2);
 			SolidBrush brush = new SolidBrush(Color.White);
 			g.DrawString(SmartClientSettings.ComplexName, font1, brush, w, h);
+			brush.Dispose();
+			brushB.Dispose();
+			font1.Dispose();
+			attr.Dispose();
+			image1.Dispose();
 		}
 
 		private void uteUserName_KeyDown(object sender, KeyEventArgs e)
