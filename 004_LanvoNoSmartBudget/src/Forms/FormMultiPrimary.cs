@@ -70,7 +70,8 @@ namespace LanvoNo.SmartBudget.Forms
 		private void addButton_Click(object sender, EventArgs e)
 		{
 			//добавляем файлы документа
-			openFileDialog.ShowDialog();
+			if (openFileDialog.ShowDialog() != DialogResult.OK)
+				return;
 			if (openFileDialog.FileNames == null || openFileDialog.FileNames.Length == 0)
 				return;
 
@@ -206,7 +207,7 @@ namespace LanvoNo.SmartBudget.Forms
 			this.grid.DisplayLayout.Override.AllowColMoving = AllowColMoving.NotAllowed;
 			this.grid.DisplayLayout.Override.AllowColSizing = AllowColSizing.None;
 			this.grid.DisplayLayout.Override.AllowColSwapping = AllowColSwapping.NotAllowed;
-			this.grid.DisplayLayout.Override.AllowDelete = Infragistics.Win.DefaultableBoolean.False;
+			this.grid.DisplayLayout.Override.AllowDelete = Infragistics.Win.DefaultableBoolean.True;
 			this.grid.DisplayLayout.Override.AllowGroupBy = Infragistics.Win.DefaultableBoolean.False;
 			this.grid.DisplayLayout.Override.AllowGroupMoving = AllowGroupMoving.NotAllowed;
 			this.grid.DisplayLayout.Override.AllowGroupSwapping = AllowGroupSwapping.NotAllowed;
