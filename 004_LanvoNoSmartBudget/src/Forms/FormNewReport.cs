@@ -92,7 +92,7 @@ namespace LanvoNo.SmartBudget.Forms
       this.Text = rc.Title();
       lblTitle.Text = rc.Title();
       CreateLeftSide(true);
-      CreateRightSide(false);
+      CreateRightSide(true);
       if (rc.Groups().Length > 0)
       {
         GetGroup();
@@ -133,7 +133,7 @@ namespace LanvoNo.SmartBudget.Forms
       }
       
       // The request needs a live connection; without it the method returns early and groupTable1
-      // stays null, so a later click on the grouping button would fail on the missing table.
+      // stays null, so a later click on the grouping button does nothing.
       ServerResult sr = connect.Service.GetGroup(SmartClientSettings.ConnectionString, Link_up, rc.Link().ToString(), Link);
       if (!sr.Success)
       {
@@ -350,6 +350,8 @@ namespace LanvoNo.SmartBudget.Forms
     private void callGroupSelect(object sender, EventArgs e)
     {
       DataTable table = groupTable1;
+      if (table == null)
+        return;
       if (table.Columns["link_up"] == null)
       {
         table.Columns.Add("link_up");
