@@ -299,6 +299,7 @@ namespace LanvoNo.SmartBudget.Forms
                     {
                         // Clearing first keeps the reload from adding a second copy of every node.
                         // The Load handler then restarts the background fetch.
+                        if (this.bwGetTree.IsBusy) return;
                         this.operTree.Nodes.Clear();
                         FormOperationTree_Load(null,null);
                         return;
