@@ -149,7 +149,7 @@ namespace LanvoNo.SmartBudget.Forms
             mainExitAppearance.Image = global::LanvoNo.SmartBudget.Forms.Properties.Resources.exit;
             mainExitButton.SharedProps.AppearancesSmall.Appearance = mainExitAppearance;
             mainExitButton.SharedProps.Caption = "Выход";
-            toolToolbarSettings.DropDownArrowStyle = Infragistics.Win.UltraWinToolbars.DropDownArrowStyle.None;
+            toolToolbarSettings.DropDownArrowStyle = Infragistics.Win.UltraWinToolbars.DropDownArrowStyle.Segmented;
             printAppearance.Image = global::LanvoNo.SmartBudget.Forms.Properties.Resources.Print;
             toolToolbarSettings.SharedProps.AppearancesSmall.Appearance = printAppearance;
             toolToolbarSettings.SharedProps.Caption = "Печать";
