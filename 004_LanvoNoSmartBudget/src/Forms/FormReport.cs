@@ -454,8 +454,17 @@ namespace LanvoNo.SmartBudget.Forms
             if (dsReportSettings.Tables["TreeSelectedItems"] != null)
             {
                 Panel panelTree = new Panel();
-                panelTree.Top = pnlContainer.Controls["panel2"].Top + pnlContainer.Controls["panel2"].Height + panFreeSpace;
-                panelTree.Left = pnlContainer.Controls["panel2"].Left;
+                Control panelAbove = pnlContainer.Controls["panel2"] ?? pnlContainer.Controls["panel1"];
+                if (panelAbove != null)
+                {
+                    panelTree.Top = panelAbove.Top + panelAbove.Height + panFreeSpace;
+                    panelTree.Left = panelAbove.Left;
+                }
+                else
+                {
+                    panelTree.Top = panFreeSpace;
+                    panelTree.Left = 10;
+                }
 
                 Infragistics.Win.UltraWinTree.UltraTree tree = new Infragistics.Win.UltraWinTree.UltraTree();
                 if (dsReportSettings.Tables["TreeSelectedItems"].Rows.Count > 0)
@@ -574,6 +583,12 @@ namespace LanvoNo.SmartBudget.Forms
         {
             bool flag = false;
             Random rnd = new Random();
+            // New levels take their record from the first TreeCaption row when that row exists.
+            string levelRecord = null;
+            if (dsReportSettings.Tables["TreeCaption"] != null && dsReportSettings.Tables["TreeCaption"].Rows.Count > 0)
+            {
+                levelRecord = dsReportSettings.Tables["TreeCaption"].Rows[0]["Record"].ToString();
+            }
             do
             {
                 try
@@ -583,9 +598,7 @@ namespace LanvoNo.SmartBudget.Forms
                     utn.Override.NodeStyle = NodeStyle.CheckBox;
                     utn.CheckedState = CheckState.Checked;
                     utn.Override.LabelEdit = DefaultableBoolean.True;
-                    // New levels take their record from the first TreeCaption row, so that table
-                    // must have at least one row.
-                    utn.Tag = dsReportSettings.Tables["TreeCaption"].Rows[0]["Record"].ToString();
+                    utn.Tag = levelRecord;
                     if ((sender as MenuItem).Parent.Tag.GetType() == typeof(UltraTree))
                     {
                         ((sender as MenuItem).Parent.Tag as UltraTree).Nodes.Add(utn);
@@ -1040,9 +1053,16 @@ namespace LanvoNo.SmartBudget.Forms
                 {
                     string filter = string.Format("object={0} and users={1}", myDS.Tables["const"].Rows[0]["userFilter"], myDS.Tables["const"].Rows[0]["userId"]);
                     DataRow[] drr = myDS.Tables[0].Select(filter, "orders");
-                    object lastUserFilterLink = drr[0]["link"];
+                    if (drr.Length > 0)
+                    {
+                        object lastUserFilterLink = drr[0]["link"];
 
-                    createQueryOtbors(myDS, panLength, lastUserFilterLink);
+                        createQueryOtbors(myDS, panLength, lastUserFilterLink);
+                    }
+                    else
+                    {
+                        showErrNastr();
+                    }
                 }
                 else
                 {
@@ -1948,9 +1968,9 @@ namespace LanvoNo.SmartBudget.Forms
                         if (groupTable1 != null)
                         {
                             // groupTable1 holds the copy returned by the grouping dialog or the
-                            // copy made in Exec_Report. That same table instance is added to
+                            // copy made in Exec_Report. A copy of that table is added to
                             // dsCurrent here.
-                            dsCurrent.Tables.Add(groupTable1);
+                            dsCurrent.Tables.Add(groupTable1.Copy());
                             dsCurrent.Tables[1].TableName = "data1";
                         }
                         else
@@ -2148,7 +2168,7 @@ namespace LanvoNo.SmartBudget.Forms
                 MessageBox.Show("Ошибка при получении данных от сервиса", "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 // A form that has settings gets its "Create" button enabled again so the user can
                 // retry. The external-call path, which has no settings, closes the form instead.
-                if (dsReportSettings != null && this.WindowState == FormWindowState.Minimized)
+                if (dsReportSettings != null)
                 {
                     if (pnlContainer.Controls.ContainsKey("btnExecRep"))
                     {
@@ -2165,7 +2185,7 @@ namespace LanvoNo.SmartBudget.Forms
             if (reportData.Tables["data"].Rows.Count == 0)
             {
                 MessageBox.Show("Нет данных для печати", "Внимание", MessageBoxButtons.OK, MessageBoxIcon.None);
-                if (dsReportSettings != null && this.WindowState == FormWindowState.Minimized)
+                if (dsReportSettings != null)
                 {
                     pnlContainer.Controls["btnExecRep"].Enabled = true;
                 }
@@ -2179,7 +2199,7 @@ namespace LanvoNo.SmartBudget.Forms
             if (reportData.Tables["c_nastr"].Rows.Count == 0)
             {
                 MessageBox.Show("Не удалось получить настройки отчета", "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                if (dsReportSettings != null && this.WindowState == FormWindowState.Minimized)
+                if (dsReportSettings != null)
                 {
                     pnlContainer.Controls["btnExecRep"].Enabled = true;
                 }
