@@ -27,6 +27,8 @@ namespace LanvoNo.SmartBudget.Forms
       LoadBounds();
     }
 
+    private bool m_deploymentHooked;
+
     private void FormUpdate_Load(object sender, EventArgs e)
     {
       // Do we already know that we are deployed with ClickOnce?
@@ -43,6 +45,7 @@ namespace LanvoNo.SmartBudget.Forms
         ad.CheckForUpdateCompleted += ad_CheckForUpdateCompleted;
         ad.CheckForUpdateProgressChanged += ad_CheckForUpdateProgressChanged;
         ad.CheckForUpdateAsync();
+        m_deploymentHooked = true;
       }
     }
 
@@ -208,6 +211,19 @@ namespace LanvoNo.SmartBudget.Forms
     {
       // Saved on every close so the next LoadBounds restores this position.
       SaveBounds();
+      if (m_deploymentHooked)
+        UnhookDeployment();
+    }
+
+    // A method of its own: Mono has no ApplicationDeployment, and a method that names it fails as a whole.
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    private void UnhookDeployment()
+    {
+      ApplicationDeployment ad = ApplicationDeployment.CurrentDeployment;
+      ad.CheckForUpdateCompleted -= ad_CheckForUpdateCompleted;
+      ad.CheckForUpdateProgressChanged -= ad_CheckForUpdateProgressChanged;
+      ad.UpdateCompleted -= ad_UpdateCompleted;
+      ad.UpdateProgressChanged -= ad_UpdateProgressChanged;
     }
   }
 }
