@@ -174,9 +174,10 @@ namespace LanvoNo.SmartBudget.Forms
         public void getReportControls()
         {
             String variant = m_variant;
-            // myDS can be null when the server is unreachable, and the next table lookup then
-            // throws; this method assumes a "user" table with at least one row.
+            // myDS can be null when the server is unreachable, and the method then returns
+            // without building controls; otherwise it assumes a "user" table with at least one row.
             myDS = getReportSettingsList(m_link, variant, m_squeryCode);
+            if (myDS == null) return;
             DateManager dateManager = DateManager.GetDateManager();
             dateManager.GetData();
             String userLink = myDS.Tables["user"].Rows[0]["link"].ToString();
@@ -306,6 +307,7 @@ namespace LanvoNo.SmartBudget.Forms
 
                 // The progress form is shown after the worker starts; getDataCompleted closes it
                 // on the UI thread once the worker finishes.
+                if (bwGetData.IsBusy) return;
                 bwGetData.RunWorkerAsync(objReportDataManager);
 
                 fmProgress = new FormMessage("Пожалуйста подождите...", "Идет получение данных...");
@@ -581,7 +583,7 @@ namespace LanvoNo.SmartBudget.Forms
                     // поддержка старого репортюзера
                     if (dataForAP.Tables["data1"] == null && fnr.groupTable1!=null)
                     {
-                        dataForAP.Tables.Add(fnr.groupTable1);
+                        dataForAP.Tables.Add(fnr.groupTable1.Copy());
                         dataForAP.Tables[1].TableName = "data1";    
                     }
                     
