@@ -39,8 +39,7 @@ namespace LanvoNo.SmartBudget.Forms {
         private Infragistics.Win.UltraWinStatusBar.UltraStatusBar statusBar;
 
         /// <summary>
-        /// Result of the last completed save. FormClosing uses it to decide whether to cancel the
-        /// close.
+        /// Result of the last completed save.
         /// </summary>
         private bool m_saveResult; //результат сохранения
         
@@ -713,10 +712,11 @@ namespace LanvoNo.SmartBudget.Forms {
                 if(res == DialogResult.Cancel)
                     e.Cancel = true;
                 if(res == DialogResult.Yes) {
+                    m_closeAfterSave = true;
                     applyButton_Click(null, null);
-                    // The save runs on the background worker, so this reads m_saveResult as set by
-                    // the last completed save.
-                    e.Cancel = !m_saveResult;
+                    // The save runs on the background worker; the completion handler closes the
+                    // form once the save succeeds.
+                    e.Cancel = true;
                 }
                 if(e.Cancel)
                     return;
