@@ -64,7 +64,9 @@ namespace LanvoNo.SmartBudget.Plugins
                 string filter = arguments[4];
 
                 string[] tmpStr = filter.Split('=');
-                string mngControlCode = tmpStr[1].ToLower().Trim("{}".ToCharArray()).TrimEnd("_h".ToCharArray());
+                string mngControlCode = tmpStr[1].ToLower().Trim("{}".ToCharArray());
+                if (mngControlCode.EndsWith("_h"))
+                    mngControlCode = mngControlCode.Substring(0, mngControlCode.Length - 2);
 
                 IControl ctrl = doc.Controls[mngControlCode] as IControl;
 
