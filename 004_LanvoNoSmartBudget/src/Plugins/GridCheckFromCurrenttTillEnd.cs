@@ -39,11 +39,16 @@ namespace LanvoNo.SmartBudget.Plugins
             {
                 return null;
             }
+            bool reached = false;
             foreach (UltraGridRow row in grid.Rows.GetRowEnumerator(GridRowType.DataRow, null, null))
             {
-                // Compares Index values. For example, with row 3 active in a 10-row grid, rows 3
-                // to 9 are ticked.
-                if (row.Index >= ugr.Index)
+                // Ticks rows from the active row onward in enumeration order. For example, with row 3
+                // active in a 10-row grid, rows 3 to 9 are ticked.
+                if (row == ugr)
+                {
+                    reached = true;
+                }
+                if (reached)
                 {
                     row.Cells[ugc].Value = true;
                     row.Update();
