@@ -52,6 +52,12 @@ namespace LanvoNo.SmartBudget.Plugins
                 if (linksEvaled != null && linksEvaled.Length > 0)
                 {
                     FormDocumentList fdl = callParameters[3] as FormDocumentList;
+                    if (fdl == null)
+                    {
+                        MessageBox.Show("Неверные параметры вызова модуля.", "Ошибка",
+                                        MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        return null;
+                    }
                     if (!fdl.PrintLinesToExcel(linksEvaled))
                     {
                         MessageBox.Show("Ошибка печати", "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Error);
