@@ -97,7 +97,8 @@ namespace LanvoNo.SmartBudget.Plugins
             if (crypto.HasSigned)
             {
                 FormDocumentList form = callParameters[4] as FormDocumentList;
-                form.LoadDocumentListFromServer();
+                if (form != null)
+                    form.LoadDocumentListFromServer();
             }
             else
             {
