@@ -93,11 +93,14 @@ namespace LanvoNo.SmartBudget.Plugins
                     {
                         if (DocumentList.UpdateCachedList(docList, transfer.ReplaceLinks.ToArray(), transfer.Documents))
                         {
-                            list.LoadDocumentListFromCache();
+                            if (list != null)
+                            {
+                                list.LoadDocumentListFromCache();
+                            }
                         }
-                        else
+                        else if (docList != null)
                         {
-                            list.DocList.UpdateSavedLinks(transfer.ReplaceLinks.ToArray());
+                            docList.UpdateSavedLinks(transfer.ReplaceLinks.ToArray());
                         }
                     }
                 }                
