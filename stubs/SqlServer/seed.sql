@@ -92,9 +92,9 @@ CREATE TABLE s_doc_str (link int IDENTITY(1, 1), link_up int, kbk varchar(20), s
 INSERT INTO s_doc_str (link_up, kbk, summa) VALUES
  (1, '90101040000000000244', 1500.50), (2, '90101040000000000244', 23000), (3, '90101040000000000112', 780.25)
 
--- ===== Seed blocks added by later issues go below this line (one block per job, marked with its issue) =====
+-- ===== The jobs' seed blocks go below this line (one block per job) =====
 
--- ===== issue 7 (client core): navigator tree (web_navigator) and toolbars (GET_DOC_MENU) =====
+-- ===== client core: navigator tree (web_navigator) and toolbars (GET_DOC_MENU) =====
 -- Navigator nodes: groups have their own links (1..99), leaves use the link of their gate (name from the gate).
 INSERT INTO gate (link, object, object_var, name) VALUES (104, 3, NULL, N'Настройки документов')
 CREATE TABLE web_nav (link int, link_up int, name varchar(255), orders int)
@@ -134,7 +134,7 @@ INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, ta
  ('SQUERY_USER', 1, 'REP_PRINT', NULL, N'Сформировать', 'BUTTON', 'SmartBudget.PrintReport(FORM)', NULL, 0, 0, 1, NULL),
  ('SQUERY_USER', 2, 'REP_SETTINGS', NULL, N'Настройка', 'BUTTON', 'SmartBudget.Settings()', NULL, 0, 1, 1, NULL)
 
--- ===== issue 8 (client core: dictionaries, BK fields, document deletion): begin =====
+-- ===== client core: dictionaries, BK fields, document deletion =====
 -- Dictionaries the client caches (SMART_DICTIONARY_UPDATE) and opens as pickers; each is an object with a schema
 INSERT INTO s_objects (link, code, name, object, type) VALUES
  (4, 'DICTIONARY_CLASS', N'Справочники', NULL, 'CLASS'),
@@ -171,9 +171,8 @@ UPDATE s_obj_methods SET remove_sql =
  + 'select t.link, CASE WHEN EXISTS (select 1 from s_doc d where d.link = t.link) THEN 0 ELSE 1 END AS del from #t_doc_links t '
  + 'select N''<html><body>Удалено документов: '' + CONVERT(varchar(10), (select count(*) from #t_doc_links)) + N''</body></html>'' AS htmlcode'
 WHERE object IN (10, 11)
--- ===== issue 8: end =====
 
--- ===== issue 9 (client document engine: document card, edit-window toolbar): begin =====
+-- ===== client document engine: document card, edit-window toolbar =====
 -- Controls of a document card (GET_OBJECT_FIELDS "edit" set, in display order): ASP_TYPE textbox/datetime/moneybox/
 -- checkbox/combobox/grid, gc_* = a column of the grid with the same FIELD_ALIAS (a DOC_EDIT table); the value is
 -- FIELD_DATA of that table (FIELD_KEY takes the link picked from DICTIONARY_CODE); pp/zr = the header (DOC_EDIT's ALIAS)
@@ -196,7 +195,7 @@ INSERT INTO s_obj_controls (object, orders, obj_code, asp_type, field_alias, fie
  (11, 5, 'grid_doc_zr_str', 'grid', 'zr_str', '', '', N'Расшифровка', 1, 0, '', '', ''),
  (11, 6, 'column_doc_zr_str_kbk', 'gc_textbox', 'zr_str', 'KBK', '', N'КБК', 1, 0, '', '', ''),
  (11, 7, 'column_doc_zr_str_summa', 'gc_moneybox', 'zr_str', 'SUMMA', '', N'Сумма', 1, 0, '', '', '')
--- Tools of the payment orders' list for the document jobs: copy (J12) and transfer of drafts to the server (J13)
+-- Tools of the payment orders' list for the document jobs: copy and transfer of drafts to the server
 INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, tag, icon, access, first_in_group, visibility, object_var) VALUES
  ('DOCUMENTS_PP', 13, 'DOC_COPY', NULL, N'Копировать', 'BUTTON', 'SmartBudget.CopyDocuments(FORM, LINK)', NULL, 2, 1, 1, NULL),
  ('DOCUMENTS_PP', 14, 'DOC_COPY_DRAFT', NULL, N'Копировать в черновики', 'BUTTON', 'SmartBudget.CopyToDraft(LINK, LINKS, FORM)', NULL, 2, 0, 1, NULL),
@@ -215,24 +214,21 @@ INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, ta
  ('DOCUMENTS_ZR', 103, 'EDIT_ADD_LINE', NULL, N'Добавить строку', 'BUTTON', 'SmartBudget.AddLine(DOCUMENT)', NULL, 0, 1, 2, NULL),
  ('DOCUMENTS_ZR', 104, 'EDIT_DEL_LINE', NULL, N'Удалить строку', 'BUTTON', 'SmartBudget.DelLine(DOCUMENT)', NULL, 0, 0, 2, NULL),
  ('DOCUMENTS_ZR', 105, 'EDIT_CLOSE', NULL, N'Закрыть', 'BUTTON', 'SmartBudget.CloseDocument(FORM)', NULL, 0, 1, 2, NULL)
--- ===== issue 9: end =====
 
--- ===== issue 11 (settings window: default personal account): begin =====
+-- ===== settings window: default personal account =====
 -- The default personal account is a table field (USED_VALUES_02) of the setting NASTR_DEFAULT_PERSONAL_ACCOUNT: its
 -- records are links of DICTIONARY_PERSONAL_ACCOUNT rows, per user (get_val_rec_user, SET_TFD)
 INSERT INTO s_objects (link, code, name, object, type) VALUES
  (36, 'NASTR_DEFAULT_PERSONAL_ACCOUNT', N'Лицевой счет по умолчанию', 3, 'NASTR')
 CREATE TABLE s_settings_rec (object int, field varchar(100), users int, record int)
 INSERT INTO s_settings_rec (object, field, users, record) VALUES (36, 'USED_VALUES_02', 5, 1)
--- ===== issue 11: end =====
 
--- ===== issue 16 (registry print and EOD file): begin =====
--- Tool of the payment orders' list: the EOD file ("посылка", J19) of the chosen orders
+-- ===== registry print and EOD file =====
+-- Tool of the payment orders' list: the EOD file ("посылка") of the chosen orders
 INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, tag, icon, access, first_in_group, visibility, object_var) VALUES
  ('DOCUMENTS_PP', 1600, 'DOC_EOD_TXT', NULL, N'Посылка', 'BUTTON', 'SmartBudget.GetEodFileTxt(DOC_SCHEMA, LINK, LINKS,DOC_LIST)', NULL, 1, 1, 1, NULL)
--- ===== issue 16: end =====
 
--- ===== issue 22 (analytic signs and break reasons): begin =====
+-- ===== analytic signs and break reasons =====
 -- Analytic signs: the kinds a document object has (s_analitic), the signs a document carries (s_doc_analitic; auto = 1
 -- when the automat set it, so its undo takes only those back) and the automat's rules (s_analitic_rule: the sign goes to
 -- the object's documents whose sum reaches min_summa and whose purpose is like note_like, each where given)
@@ -261,9 +257,8 @@ INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, ta
  ('DOCUMENTS_PP', 2203, 'DOC_ANALITIC_UNDO', 'DOC_ANALITIC', N'Отменить автоматическую простановку', 'BUTTON', 'SmartBudget.UndoAnaliticSigns(LINK, LINKS, FORM, DOC_LIST)', NULL, 2, 0, 1, NULL),
  ('DOCUMENTS_PP', 2204, 'DOC_ANALITIC_RESET', 'DOC_ANALITIC', N'Сбросить признаки', 'BUTTON', 'SmartBudget.ResetAnaliticSigns(LINK, LINKS, FORM, DOC_LIST)', NULL, 2, 0, 1, NULL),
  ('DOCUMENTS_PP', 2205, 'DOC_BREAK_REASON', NULL, N'Причины браковки', 'BUTTON', 'SmartBudget.ViewBreakReason(LINK, LINKS)', NULL, 1, 0, 1, NULL)
--- ===== issue 22: end =====
 
--- ===== issue 24 (document settings: window, users, settings tree, simple and reference properties): begin =====
+-- ===== document settings: window, users, settings tree, simple and reference properties =====
 -- The list's and the report's "Настройка" tools carry the tag FormDocumentList / FormNewReport turn into the document
 -- settings; the navigator offers the settings of single NASTR objects too.
 UPDATE doc_menu SET tag = 'SmartBudget.Settings' WHERE tool_key IN ('DOC_SETTINGS', 'REP_SETTINGS')
@@ -306,9 +301,8 @@ INSERT INTO s_settings (object, field, users, value) VALUES
 UPDATE s_obj_fields SET visible = 9 WHERE object = 41 AND kind = 'view'
 INSERT INTO s_obj_fields (object, kind, orders, field_data, title, visible, data_type, width) VALUES
  (41, 'view', 0, 'CHECKED', '', 8, 'int', 30)
--- ===== issue 24: end =====
 
--- ===== issue 17 (reports and queries, printing a document): begin =====
+-- ===== reports and queries, printing a document =====
 -- Kinds of query rows and their properties: object_var rows of a query (link_self = the query) are settings
 -- (SQUERY_NASTR), filters (SQUERY_OTBOR), a user's filter set (SQUERY_FILTER with SQUERY_USER_OTBOR rows, link_state
 -- = the filter) and variants (SQUERY_USER_VARIANT); their properties are object_var_values rows, the records a
@@ -424,9 +418,8 @@ INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, ta
  ('DICTIONARY_KBK', 1703, 'DOC_MARK_ALL', NULL, N'Отметить все', 'BUTTON', 'SmartBudget.GridSelectAll(GRID)', NULL, 0, 0, 1, NULL),
  ('DICTIONARY_KBK', 1704, 'DOC_PRINT', NULL, N'Печать', 'BUTTON', 'SmartBudget.PrintDocument(CODE, LINK, GRID, FORM, LINKS)', NULL, 0, 1, 1, NULL),
  ('QUERY_PP_REGISTRY', 1705, 'REP_PRINT', NULL, N'Сформировать', 'BUTTON', 'SmartBudget.PrintReport(FORM)', NULL, 0, 0, 1, NULL)
--- ===== issue 17: end =====
 
--- ===== issue 21 (signing documents, J23): begin =====
+-- ===== signing documents =====
 -- Electronic signature settings: NASTR_USE_EDS (CASE_VALUE starting with 1 = signing on, FormCrypto enables
 -- "Подписать"), the key (certificate) id and the crypto provider (GetCryptoSettings). An empty key id = the user
 -- picks the certificate (XCrypt10.ocx SelectCertificate)
@@ -444,9 +437,8 @@ CREATE TABLE s_eds_sign (link int IDENTITY(1, 1), obj_code varchar(100), doc_lin
 INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, tag, icon, access, first_in_group, visibility, object_var) VALUES
  ('DOCUMENTS_PP', 2100, 'DOC_SIGN', NULL, N'Подписать ЭЦП', 'BUTTON', 'SmartBudget.SignDocumentList(DOC_SCHEMA, LINK, LINKS, DOC_LIST, FORM)', NULL, 4, 1, 1, NULL),
  ('DOCUMENT_MODE_PRIMARY_IMAGE', 2100, 'DOC_SIGN', NULL, N'Подписать ЭЦП', 'BUTTON', 'SmartBudget.SignDocumentList(DOC_SCHEMA, LINK, LINKS, DOC_LIST, FORM)', NULL, 4, 1, 1, NULL)
--- ===== issue 21: end =====
 
--- ===== issue 15 (child documents and the edit window's tools: J9, J10): begin =====
+-- ===== child documents and the edit window's tools =====
 -- Document header columns: link_up - the parent document (a child document made from a list), corr - the
 -- correspondent (DICTIONARY_CORR) with its name and INN, and the extra attributes of the correspondent that the
 -- edit window's SetAddAttr fills (BOSS, BUH_FIO from s_corr_app; ISP_* from the NASTR_REPORT_USER_* settings: the
@@ -550,16 +542,14 @@ INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, ta
  ('DOCUMENTS_UT', 1535, 'EDIT_EDIT_KBK', NULL, N'КБК строки из справочника', 'BUTTON', 'SmartBudget.EditDocAlias(grid_doc_ut_str, DICTIONARY_KBK, KBK, CODE, , )', NULL, 0, 1, 2, NULL),
  ('DOCUMENTS_UT', 1536, 'EDIT_DEL_ALIAS', NULL, N'Удалить строку', 'BUTTON', 'SmartBudget.DelDocAlias(grid_doc_ut_str)', NULL, 0, 0, 2, NULL),
  ('DOCUMENTS_UT', 1537, 'EDIT_CLOSE', NULL, N'Закрыть', 'BUTTON', 'SmartBudget.CloseDocument(FORM)', NULL, 0, 1, 2, NULL)
--- ===== issue 15: end =====
 
--- ===== issue 14 (the payment orders' "Отметка" popup: ticks between, from the start, till the end): begin =====
+-- ===== the payment orders' "Отметка" popup: ticks between, from the start, till the end =====
 INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, tag, icon, access, first_in_group, visibility, object_var) VALUES
  ('DOCUMENTS_PP', 1400, 'DOC_MARK_BETWEEN', 'DOC_MARK', N'Отметить между отмеченными', 'BUTTON', 'SmartBudget.GridCheckBeetwenSelected(GRID)', NULL, 0, 1, 1, NULL),
  ('DOCUMENTS_PP', 1401, 'DOC_MARK_TILL_CURRENT', 'DOC_MARK', N'Отметить с первой до текущей', 'BUTTON', 'SmartBudget.GridCheckFromStartTillCurrent(GRID)', NULL, 0, 0, 1, NULL),
  ('DOCUMENTS_PP', 1402, 'DOC_MARK_FROM_CURRENT', 'DOC_MARK', N'Отметить с текущей до последней', 'BUTTON', 'SmartBudget.GridCheckFromCurrenttTillEnd(GRID)', NULL, 0, 0, 1, NULL)
--- ===== issue 14: end =====
 
--- ===== issue 18 (export for the tax service, 28n): begin =====
+-- ===== export for the tax service, 28n =====
 -- The navigator leaf of the export, and the dictionaries of its filters: the budget accounts (s_account; those sorted
 -- as income accounts by t_acc_dict), the administrative-territorial units (s_ate), all budget classification codes
 -- (s_kbk and the income codes of s_kbk_income) and the tax inspections (s_corr of kind IMNS, their SONO codes in
@@ -606,16 +596,14 @@ INSERT INTO s_doc_income (link, doc_type, num_doc, date_doc, account, imns, ate,
  (1804, 5, '501', '2026-03-12', 1801, 1801, 1801, 1801, 500, N'ООО Ромашка'),
  (1805, 5, '502', '2026-04-02', 1802, 1802, 1802, 1802, 150, N'Иванов И.И.'),
  (1806, 1, '100', '2025-12-28', 1801, 1801, 1801, 1801, 9000, N'ООО Ромашка')
--- ===== issue 18: end =====
 
--- ===== issue 19 (electronic intake from a file, scanner input): begin =====
--- Tools of the payment orders' list: intake of a .PP*/.ZS* file (J21) and of orders read by the scanner (J22)
+-- ===== electronic intake from a file, scanner input =====
+-- Tools of the payment orders' list: intake of a .PP*/.ZS* file and of orders read by the scanner
 INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, tag, icon, access, first_in_group, visibility, object_var) VALUES
  ('DOCUMENTS_PP', 1900, 'DOC_EDE_LOAD', NULL, N'Электронный прием', 'BUTTON', 'SmartBudget.EDELoadDocument(DOC_SCHEMA, FORM)', NULL, 2, 1, 1, NULL),
  ('DOCUMENTS_PP', 1901, 'DOC_SCANNER_INPUT', NULL, N'Ввод со сканера', 'BUTTON', 'SmartBudget.ScannerInput(FORM)', NULL, 2, 0, 1, NULL)
--- ===== issue 19: end =====
 
--- ===== issue 20 (primary documents: view and attach scans): begin =====
+-- ===== primary documents: view and attach scans =====
 -- The document type of scans (primary images) of a document: its header (alias PRIMARY_IMAGE) holds the document the
 -- scan belongs to (link_doc), the file's stored name on the server (path), the original file name, a note and a date
 INSERT INTO s_objects (link, code, name, object, type) VALUES
@@ -637,15 +625,14 @@ INSERT INTO s_obj_controls (object, orders, obj_code, asp_type, field_alias, fie
  (2000, 3, 'column_primary_date', 'datetime', 'primary_image', 'date', '', N'Дата', 1, 0, '', '', ''),
  (2000, 4, 'column_primary_path', 'textbox', 'primary_image', 'path', '', N'Файл на сервере', 0, 1, '', '', '')
 CREATE TABLE s_primary_image (link int IDENTITY(1, 1), link_doc int, path varchar(255), filename varchar(255), note varchar(255), date datetime)
--- Tools: the scans of a payment order and attaching files (J24); on the scans' list: viewing and transfer (J13)
+-- Tools: the scans of a payment order and attaching files; on the scans' list: viewing and transfer
 INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, tag, icon, access, first_in_group, visibility, object_var) VALUES
  ('DOCUMENTS_PP', 2000, 'DOC_PRIMARY_VIEW', NULL, N'Первичные документы', 'BUTTON', 'SmartBudget.ViewPrimaryDocument(DOC_SCHEMA, LINK, FORM)', NULL, 1, 1, 1, NULL),
  ('DOCUMENTS_PP', 2001, 'DOC_PRIMARY_ADD', NULL, N'Прикрепить', 'BUTTON', 'SmartBudget.AddMultiPrimary(DOC_LIST)', NULL, 2, 0, 1, NULL),
  ('DOCUMENT_MODE_PRIMARY_IMAGE', 2002, 'DOC_PRIMARY_VIEW', NULL, N'Просмотр', 'BUTTON', 'SmartBudget.ViewPrimaryDocument(DOC_SCHEMA, LINK, FORM)', NULL, 1, 0, 1, NULL),
  ('DOCUMENT_MODE_PRIMARY_IMAGE', 2003, 'DOC_TRANSFER', NULL, N'Передать на сервер', 'BUTTON', 'SmartBudget.TransferToServer(DOC_SCHEMA, LINK, LINKS, GRID, FORM, DOC_LIST)', NULL, 2, 1, 1, NULL)
--- ===== issue 20: end =====
 
--- ===== issue 23 (edit-window viewers J27, account state and obligations J28): begin =====
+-- ===== edit-window viewers, account state and obligations =====
 -- Dictionaries of the edit-window viewers (SMART_DICTIONARY_UPDATE), the budget-account card FORM_BUDGET_MODE, the
 -- extra attributes DOCUMENTS_EXTRA_ATTR_EDIT and the state windows ACC_STATE / BO_EXEC (FormState)
 INSERT INTO s_objects (link, code, name, object, type) VALUES
@@ -778,9 +765,8 @@ INSERT INTO doc_menu (code, orders, tool_key, parent_key, caption, tool_type, ta
  ('DOCUMENTS_PP', 2308, 'EDIT_OPER_RESET_ALL', 'EDIT_OPER', N'Сбросить операцию всех строк', 'BUTTON', 'SmartBudget.OperationTreeResetAll()', NULL, 0, 0, 2, NULL),
  ('MAIN_MENU_WEB', 2300, 'NAV_EXEC_LS', NULL, N'Состояние лицевого счета', 'BUTTON', 'SmartBudget.ExecLS()', NULL, 0, 1, 1, NULL),
  ('MAIN_MENU_WEB', 2301, 'NAV_EXEC_BO', NULL, N'Выполнение БО', 'BUTTON', 'SmartBudget.ExecBO()', NULL, 0, 0, 1, NULL)
--- ===== issue 23: end =====
 
--- ===== issue 25 (document settings: document automation and print formats): begin =====
+-- ===== document settings: document automation and print formats =====
 -- Automatons (objects of AUTOMAT_CLASS; AUTOMAT_DICTIONARY = the dictionary of their operations). An automaton's
 -- operations for a document are object_var rows of the automaton (orders = the number; object_var_records.record = the
 -- operation's row of the dictionary), tied to the document by t_obj_var; under an operation (link_self) its functions
@@ -893,13 +879,11 @@ FROM s_objects o, (
  UNION ALL SELECT 'NASTR_RECV_EXP', 'XML') x
 WHERE o.code IN ('DOCUMENTS_PP', 'DOCUMENTS_0401003', 'DOCUMENTS_0401002', 'DOCUMENTS_7700118_N', 'DOCUMENTS_7700116')
   AND NOT (o.code = 'DOCUMENTS_PP' AND x.field = 'NASTR_FMT_SELECT')
--- ===== issue 25: end =====
 
--- ===== issue 30 (report settings: the Excel template of the user queries): begin =====
+-- ===== report settings: the Excel template of the user queries =====
 -- The template a report of SQUERY_USER opens (reportData.GetTemplName reads the common values, NASTR_XL_USER_SHABLON
 -- first): set in the document settings of SQUERY_USER (a report's "Настройка"), a file of NEW_REP such as rest.xls;
 -- unset, each query's own SQUERY_REPORT
 INSERT INTO s_obj_prop_desc (object, code, name, data_type, options, obj_dict, allow, grp) VALUES
  (20, 'NASTR_XL_USER_SHABLON', N'Шаблон отчета пользователя', 'VARCHAR', NULL, NULL, 2, N'Шаблон Excel'),
  (20, 'NASTR_XL_SHABLON', N'Шаблон отчета', 'VARCHAR', NULL, NULL, 2, N'Шаблон Excel')
--- ===== issue 30: end =====

@@ -7,7 +7,7 @@ using Xunit;
 namespace Service.Tests
 {
     /// <summary>
-    /// Signing documents (J23) over SOAP: the signature info FormCrypto loads, storing signatures, the signing setting.
+    /// Signing documents over SOAP: the signature info FormCrypto loads, storing signatures, the signing setting.
     /// </summary>
     public class CryptoServiceTests
     {
