@@ -2,396 +2,454 @@ using System;
 using System.Collections;
 using System.Data;
 
-namespace Allabex.Reports {
+namespace Allabex.Reports
+{
 	/// <summary>
-	/// Summary description for ReportCommonControl.
+	/// Сборка параметров отчетов.
 	/// </summary>
-	public class ReportCommonControl {
+	public class ReportControls
+	{
 		/// <summary>
-		/// Key the control was built from; stays fixed while the selected link may move to a saved
-		/// variant's row.
+		/// Dates are passed through unparsed to every general-settings control. With a null or
+		/// empty settings set the object stays empty: no controls, and m_type false, so
+		/// ApplyVariant and SetUserValue do nothing.
 		/// </summary>
-		private int m_link;
-		private int m_selected_link;
-		private string m_name;
-		private int m_orders;
-		private string m_nastr_type;
-		private string m_nastr_code;
-		private string m_nastr_control;
-		private string m_nastr_source;
-		private string m_nastr_value;
-		/// <summary>
-		/// Set true only after the data constructor finishes; until then every default value is
-		/// read, afterwards only when the save flag is on.
-		/// </summary>
-		private bool fill = false;
-		private bool m_nastr_save = false;
-		private bool m_enabled = true;
-		private string m_dateBegin;
-		private string m_dateEnd;
-		private string m_dateCalc;
-
-		public bool Enabled {
-			get { return m_enabled;} 
-			set { m_enabled = value;}
-		}
-
-		/// <summary>
-		/// All three dates may come as yyyymmdd or with dots; any value without a dot is taken as
-		/// yyyymmdd and rewritten to dd.mm.yyyy, e.g. "20240315" becomes "15.03.2024".
-		/// </summary>
-		public ReportCommonControl(DataRow control, DataRow[] controlProperties, 
-			bool squeryType, string dateBegin, string dateEnd, string dateCalc) {
+		public ReportControls(DataSet reportSettings, string user, string dateBegin, string dateEnd, string dateCalc)
+		{
+			m_user = user;
 			m_dateBegin = dateBegin;
-			if (m_dateBegin.IndexOf('.') == -1) {
-				m_dateBegin = CustomDateTime.ConvertToDMYP(m_dateBegin, CustomDateTime.DF.YMD);
-			}
 			m_dateEnd = dateEnd;
-			if (m_dateEnd.IndexOf('.') == -1) {
-				m_dateEnd = CustomDateTime.ConvertToDMYP(m_dateEnd, CustomDateTime.DF.YMD);
-			}
 			m_dateCalc = dateCalc;
-			if (m_dateCalc.IndexOf('.') == -1) {
-				m_dateCalc = CustomDateTime.ConvertToDMYP(m_dateCalc, CustomDateTime.DF.YMD);
-			}
-			// The dates are set before this check, so a control built from empty rows still
-			// resolves named dates but keeps link, name and order at zero or null.
-			if (control == null || controlProperties == null || controlProperties.Length == 0) {
-				Loggers.Logger.Error("Данные по контролу отчета незаполнены!");
-                return;
-			}
-			m_link = Convert.ToInt32(control["link"]);
-			// Starts equal to the link; SetSqueryProperty may later point it at the chosen value
-			// row.
-			m_selected_link = Convert.ToInt32(control["link"]);
-			m_name = control["name"].ToString();
-			m_orders = Convert.ToInt32(control["orders"]);
 
-            // The flag picks which property prefix is read, SQUERY_ or QUERY_.
-            if (squeryType) {
+			if (reportSettings == null || reportSettings.Tables.Count == 0 || reportSettings.Tables[0] == null || reportSettings.Tables[0].Rows.Count == 0)
+				return;
+			
+			// One row with class_code SQUERY_CLASS anywhere in the first table makes this an
+			// Squery report; otherwise it is built as a Query report.
+			m_type = reportSettings.Tables[0].Select("class_code = 'SQUERY_CLASS'").Length > 0;			
+			if (m_type)
+				SetSqueryControls(reportSettings);
+			else
+				SetQueryControls(reportSettings);
 
-                SetSqueryProperty(controlProperties, false);
-            } else {
-                SetQueryProperty(controlProperties);
-            }
-			fill = true;
+			if (reportSettings.Tables["variants"] != null)
+				foreach(DataRow variantRow in reportSettings.Tables["variants"].Rows)
+					m_variants.Add(new ReportVariant(variantRow["link"].ToString(), variantRow["VAR_NAME"].ToString(), variantRow["USER_NAME"].ToString()));
+
+			// Construction ends with the lists in display order. Methods that re-sort by link
+			// restore this order before they return.
+			Sort();
 		}
 
-		public ReportCommonControl(int link) {
-			m_link = link;
+		public void ApplyVariant(DataSet variantSettings, string user)
+		{
+			if (!m_type)
+				return;
+			// This expects exactly one variant header row; with none, row[0] throws. Its users
+			// column is the variant owner.
+			DataRow[] row = variantSettings.Tables[0].Select("obj_code='SQUERY_USER_VARIANT'");
+			string owner = row[0]["users"].ToString().Trim();
+			setOwnerValues(variantSettings, owner);
+
+			// The owner's values are always applied first. Only when another user opens the
+			// variant are their own filter values layered on top, with the owner's choices locked.
+			if (owner != user)
+				setUserValues(variantSettings, user);			
 		}
 
-		public void SetQueryProperty(DataRow[] controlProperties) {
-			foreach (DataRow dr in controlProperties) {
-				if (dr["prop_code"].ToString().Trim().ToUpper() == "QUERY_NASTR_SQLPARAM") {
-					m_nastr_code = dr["value"].ToString().Replace("@", "");
+		/// <summary>
+		/// A general control stays editable only when Save() returns false. Groups and trees are
+		/// always locked. A filter is locked when the owner already selected links in it.
+		/// </summary>
+		private void setUserValues(DataSet variantSettings, string user)
+		{
+			foreach (ReportCommonControl control in m_commonControls)
+				if (control.Save())
+					control.Enabled = false;
+				else
+					control.Enabled = true;
+			foreach (ReportsGroup control in m_groups)
+				control.Enabled = false;
+			foreach (ReportTree control in m_trees)
+				control.Enabled = false;
+			foreach (ReportOtbor control in m_otbors)
+				if (control.SelectedLinks != "")
+					control.Enabled = false;
+				else
+					control.Enabled = true;
+
+			foreach (DataRow userRow in variantSettings.Tables[0].Rows)
+				if (userRow["obj_code"].ToString().Trim().ToUpper() == "SQUERY_USER_OTBOR" && userRow["users"].ToString().Trim() == user)
+				{
+					// BinarySearch needs the list sorted by link. If no control has that
+					// link_state, controlIndex is negative and the indexer throws. The
+					// display-order sort afterwards is required by callers of Otbors().
+					m_otbors.Sort(new ReportControlsLinkSorter());
+					int controlIndex = m_otbors.BinarySearch(new ReportOtbor(Convert.ToInt32(userRow["link_state"])), new ReportControlsLinkSorter());
+					DataRow[] properties = variantSettings.Tables[1].Select(string.Format("link_up={0}",userRow["link"]));
+					// A user's filter values are applied only when both the property rows and the
+					// "O"+link table exist. Otherwise the owner's value stays.
+					if (properties.Length != 0 && variantSettings.Tables["O" + userRow["link"]] != null)
+						((ReportOtbor)m_otbors[controlIndex]).SetSqueryProperty(userRow, properties, variantSettings.Tables["O" + userRow["link"]]);
+					m_otbors.Sort(new ReportControlsOrderSorter());
 				}
-				if (dr["prop_code"].ToString().Trim().ToUpper() == "QUERY_NASTR_SOURCE") {
-					m_nastr_source = dr["value"].ToString();
+		}
+
+		private void setOwnerValues(DataSet variantSettings, string user)
+		{
+			foreach (DataRow userRow in variantSettings.Tables[0].Rows)
+			{
+				// Variant rows point at controls through link_state, not link. The control is
+				// found by that value.
+				if (userRow["obj_code"].ToString().Trim().ToUpper() == "SQUERY_USER_NASTR" && userRow["users"].ToString().Trim() == user)
+				{
+					m_commonControls.Sort(new ReportControlsLinkSorter());
+					int controlIndex = m_commonControls.BinarySearch(new ReportCommonControl(Convert.ToInt32(userRow["link_state"])), new ReportControlsLinkSorter());
+					DataRow[] properties = variantSettings.Tables[1].Select(string.Format("link_up={0}",userRow["link"]));
+					((ReportCommonControl)m_commonControls[controlIndex]).SetSqueryProperty(properties, true);
+					((ReportCommonControl)m_commonControls[controlIndex]).Enabled = true;
+					m_commonControls.Sort(new ReportControlsOrderSorter());
 				}
-				if (dr["prop_code"].ToString().Trim().ToUpper() == "QUERY_NASTR_CONTROL") {
-					m_nastr_control = dr["value"].ToString();
+				
+				if (userRow["obj_code"].ToString().Trim().ToUpper() == "SQUERY_USER_OTBOR" && userRow["users"].ToString().Trim() == user)
+				{
+					m_otbors.Sort(new ReportControlsLinkSorter());
+					int controlIndex = m_otbors.BinarySearch(new ReportOtbor(Convert.ToInt32(userRow["link_state"])), new ReportControlsLinkSorter());
+					// The owner's own property rows are preferred. If there are none, the rows for
+					// the link from any user are used.
+					DataRow[] properties = variantSettings.Tables[1].Select(string.Format("link_up={0} and users={1}", userRow["link"], user));
+					if (properties.Length == 0)
+						properties = variantSettings.Tables[1].Select(string.Format("link_up={0}",userRow["link"]));
+					((ReportOtbor)m_otbors[controlIndex]).SetSqueryProperty(userRow, properties, variantSettings.Tables["O" + userRow["link"]]);
+					((ReportOtbor)m_otbors[controlIndex]).Enabled = true;
+					m_otbors.Sort(new ReportControlsOrderSorter());
 				}
-				// The save flag is read in this same pass, so a VALUE row takes effect on a filled
-				// control only if the SAVE row with "1" came earlier in the array.
-				if (m_nastr_save || !fill) {
-					if (dr["prop_code"].ToString().Trim().ToUpper() == "QUERY_NASTR_VALUE") {
-						m_nastr_value = CalcValue(dr["value"].ToString());
-					}
+				
+				// Group values always go to the first group. m_groups must not be empty here.
+				if (userRow["obj_code"].ToString().Trim().ToUpper() == "SQUERY_LINK_USER_GROUP" && userRow["users"].ToString().Trim() == user)
+				{
+					DataRow[] properties = variantSettings.Tables[1].Select(string.Format("link_up={0} and prop_code='SQUERY_TREE_LINK'",userRow["link"]));
+					((ReportsGroup)m_groups[0]).SetSqueryProperty(userRow, properties);
+					((ReportsGroup)m_groups[0]).Enabled = true;
 				}
-				if (dr["prop_code"].ToString().Trim().ToUpper() == "QUERY_NASTR_SAVE") {
-					m_nastr_save = dr["value"].ToString().Trim() == "1" ? true : false;
+				
+				if (userRow["obj_code"].ToString().Trim().ToUpper() == "SQUERY_USER_TREE_LINK" && userRow["users"].ToString().Trim() == user)
+				{
+					DataRow[] properties = variantSettings.Tables[1].Select(string.Format("link_up={0}",userRow["link"]));
+					m_trees.Sort(new ReportControlsLinkSorter());
+					// Only the first property row is used, so a tree row without properties
+					// throws.
+					int controlIndex = m_trees.BinarySearch(new ReportTree(Convert.ToInt32(userRow["link_state"])), new ReportControlsLinkSorter());
+					((ReportTree)m_trees[controlIndex]).SetSqueryProperty(properties[0]);
+					((ReportTree)m_trees[controlIndex]).Enabled = true;
+					m_trees.Sort(new ReportControlsOrderSorter());
 				}
 			}
 		}
 
 		/// <summary>
-		/// Turns a named date into a real date; any other text, or any control that is not a date
-		/// box, passes through unchanged. The control type must be set before this is called.
+		/// This applies the stored values of the user given to the constructor. Unlike
+		/// ApplyVariant, it changes no Enabled flags.
 		/// </summary>
-		private string CalcValue(string value) {
-			string retValue = value;
-			if (m_nastr_control.ToUpper().Trim() == "DATEBOX") {
-				if (retValue == "Расчетная дата") {
-					retValue = m_dateCalc;
+		public void SetUserValue(DataSet reportSettings)
+		{
+			if (!m_type)
+				return;
+			foreach (DataRow userRow in reportSettings.Tables[0].Rows)
+			{
+				// Unlike the other branches, this one is not filtered by user. A general setting
+				// is found by its own link, and only that user's property rows are read.
+				if (userRow["obj_code"].ToString().Trim().ToUpper() == "SQUERY_LINK_NASTR")
+				{
+					m_commonControls.Sort(new ReportControlsLinkSorter());
+					int controlIndex = m_commonControls.BinarySearch(new ReportCommonControl(Convert.ToInt32(userRow["link"])), new ReportControlsLinkSorter());
+					DataRow[] properties = reportSettings.Tables[1].Select(string.Format("link_up={0} and users={1}", userRow["link"], m_user));
+					((ReportCommonControl)m_commonControls[controlIndex]).SetSqueryProperty(properties, true);
+					m_commonControls.Sort(new ReportControlsOrderSorter());
 				}
-
-				if (retValue == "Текущая дата") {
-					retValue = DateTime.Now.ToShortDateString();
+				
+				if (userRow["obj_code"].ToString().Trim().ToUpper() == "SQUERY_USER_OTBOR" && userRow["users"].ToString().Trim() == m_user)
+				{
+					m_otbors.Sort(new ReportControlsLinkSorter());
+					int controlIndex = m_otbors.BinarySearch(new ReportOtbor(Convert.ToInt32(userRow["link_state"])), new ReportControlsLinkSorter());
+					DataRow[] properties = reportSettings.Tables[1].Select(string.Format("link_up={0}",userRow["link"]));
+					((ReportOtbor)m_otbors[controlIndex]).SetSqueryProperty(userRow, properties, reportSettings.Tables["O" + userRow["link"]]);
+					m_otbors.Sort(new ReportControlsOrderSorter());
 				}
-
-				if (retValue == "Начало периода" || retValue == "Начало расч. периода" || retValue == "Начальная дата") {
-					retValue = m_dateBegin;
+				
+				if (userRow["obj_code"].ToString().Trim().ToUpper() == "SQUERY_LINK_USER_GROUP" && userRow["users"].ToString().Trim() == m_user)
+				{
+					DataRow[] properties = reportSettings.Tables[1].Select(string.Format("link_up={0} and prop_code='SQUERY_TREE_LINK'",userRow["link"]));
+					((ReportsGroup)m_groups[0]).SetSqueryProperty(userRow, properties);
 				}
-
-				if (retValue == "Конец периода" || retValue == "Конец расч. периода" || retValue == "Конечная дата") {
-					retValue = m_dateEnd;
-				}
-
-				// Month start of the calculation date, e.g. 15.03.2024 gives 01.03.2024.
-				if (retValue == "Начало расч. месяца") {
-					retValue = m_dateCalc;
-                    retValue = Convert.ToDateTime(String.Format("01.{0}.{1}", Convert.ToDateTime(retValue).Month, Convert.ToDateTime(retValue).Year)).ToShortDateString();
-				}
-
-				// Month end of the calculation date, e.g. 15.04.2024 gives 30.04.2024.
-				if (retValue == "Конец расч. месяца") {
-					retValue = m_dateCalc;
-					string month = Convert.ToDateTime(retValue).Month.ToString();
-				    string year = Convert.ToDateTime(retValue).Year.ToString();
-                    DateTime dt = DateTime.Now;
-                    switch (month) {
-                        case "1":
-                        case "3":
-                        case "5":
-                        case "7":
-                        case "8":
-                        case "10":
-                        case "12":
-                            dt = Convert.ToDateTime("31." + month + "." + year);
-                            break;
-                        case "4":
-                        case "6":
-                        case "9":
-                        case "11":
-                            dt = Convert.ToDateTime("30." + month + "." + year);
-                            break;
-                        case "2":
-                            // A year counts as leap when it divides by four, e.g. 2024 gives 29
-                            // days and 2023 gives 28.
-                            if (Convert.ToInt32(year) / 4d == Math.Round(Convert.ToInt32(year) / 4d)) {
-                                dt = Convert.ToDateTime("29." + month + "." + year);
-                            } else {
-                                dt = Convert.ToDateTime("28." + month + "." + year);
-                            }
-                            break;
-                    }
-					retValue = dt.ToShortDateString();
-				}
-
-				if (retValue == "Начало года") {
-					retValue = m_dateCalc;
-                    retValue = Convert.ToDateTime(String.Format("01.01.{0}", Convert.ToDateTime(retValue).Year)).ToShortDateString();
-				}
-
-				if (retValue == "Конец года") {
-					retValue = m_dateCalc;
-                    retValue = Convert.ToDateTime(String.Format("31.12.{0}", Convert.ToDateTime(retValue).Year)).ToShortDateString();
-				}
-
-				if (retValue == "Предыдущий день") {
-					retValue = Convert.ToDateTime(m_dateCalc).AddDays(-1).ToShortDateString();
+				
+				if (userRow["obj_code"].ToString().Trim().ToUpper() == "SQUERY_USER_TREE_LINK" && userRow["users"].ToString().Trim() == m_user)
+				{
+					m_trees.Sort(new ReportControlsLinkSorter());
+					int controlIndex = m_trees.BinarySearch(new ReportTree(Convert.ToInt32(userRow["link_state"])), new ReportControlsLinkSorter());
+					((ReportTree)m_trees[controlIndex]).SetSqueryProperty(userRow);
+					m_trees.Sort(new ReportControlsOrderSorter());
 				}
 			}
-			return retValue;
 		}
 
 		/// <summary>
-		/// Picks the saved value row. A row tied to a user is read only when userValue is true, and
-		/// a row with a non-zero user overrides an earlier shared value, so the user's own setting
-		/// wins.
+		/// Сравнивает контролы по порядку
 		/// </summary>
-		public void SetSqueryProperty(DataRow[] controlProperties, bool userValue) {
-			string tempValue = "";
-			int nastr_link_up = 0;
-			foreach (DataRow dr in controlProperties) {
-				if (dr["prop_code"].ToString().Trim().ToUpper() == "SQUERY_FIELD_SQLTYPE") {
-					m_nastr_type = dr["value"].ToString();
+		public class ReportControlsOrderSorter : IComparer
+		{
+			/// <summary>
+			/// Both arguments are assumed to be the same type. Comparing different types, or a type
+			/// not listed here, returns 0 (equal). Subtraction can overflow for extreme Orders()
+			/// values.
+			/// </summary>
+			int IComparer.Compare(object x, object y)
+			{
+				if (x.GetType() == typeof(ReportCommonControl))
+					return ((ReportCommonControl)x).Orders() - ((ReportCommonControl)y).Orders();
+			
+				if (x.GetType() == typeof(ReportOtbor))
+					return ((ReportOtbor)x).Orders() - ((ReportOtbor)y).Orders();
+			
+				if (x.GetType() == typeof(ReportTree))
+					return ((ReportTree)x).Orders() - ((ReportTree)y).Orders();
+				return 0;
+			}
+
+		}
+
+		/// <summary>
+		/// Same rules as the order sorter, keyed on Link(). This gives the ascending order that
+		/// BinarySearch relies on.
+		/// </summary>
+		public class ReportControlsLinkSorter : IComparer
+		{
+			int IComparer.Compare(object x, object y)
+			{
+				if (x.GetType() == typeof(ReportCommonControl))
+					return ((ReportCommonControl)x).Link() - ((ReportCommonControl)y).Link();
+			
+				if (x.GetType() == typeof(ReportOtbor))
+					return ((ReportOtbor)x).Link() - ((ReportOtbor)y).Link();
+			
+				if (x.GetType() == typeof(ReportTree))
+					return ((ReportTree)x).Link() - ((ReportTree)y).Link();
+				return 0;
+			}
+
+		}
+
+		/// <summary>
+		/// Сортирует по порядку
+		/// </summary>
+		private void Sort()
+		{
+			m_commonControls.Sort(new ReportControlsOrderSorter());
+			m_otbors.Sort(new ReportControlsOrderSorter());
+			m_trees.Sort(new ReportControlsOrderSorter());
+		}
+
+		/// <summary>
+		/// Созается контролы для Query
+		/// </summary>
+		private void SetQueryControls(DataSet reportSettings)
+		{
+			// A filter counts for a Query report only when its link_self points at the first
+			// QUERY_FILTER row. Without such a row no filters are built.
+			DataRow[] nastrFilter = reportSettings.Tables[0].Select("obj_code='QUERY_FILTER'");
+			foreach(DataRow row in reportSettings.Tables[0].Rows)
+			{
+				if(row["class_code"].ToString().Trim().ToUpper()=="QUERY_CLASS")
+				{
+					m_title = row["name"].ToString().Trim();
+					m_link=Convert.ToInt32(row["link"].ToString().Trim());
+					m_code=row["obj_code"].ToString().Trim();
 				}
-				if (dr["prop_code"].ToString().Trim().ToUpper() == "SQUERY_NASTR_SOURCE") {
-					m_nastr_source = dr["value"].ToString();
+
+				if(row["obj_code"].ToString().Trim().ToUpper().StartsWith("NASTR_QUERY_"))
+				{
+					DataRow[] nastrStateProperties = reportSettings.Tables[1].Select(string.Format("link_up={0}", row["link"]));
+					m_commonControls.Add(new ReportCommonControl(row, nastrStateProperties, false, m_dateBegin, m_dateEnd, m_dateCalc));
 				}
-				if (dr["prop_code"].ToString().Trim().ToUpper() == "SQUERY_NASTR_CODE") {
-					m_nastr_code = dr["value"].ToString().Replace("@", "");
-				}
-				if (dr["prop_code"].ToString().Trim().ToUpper() == "SQUERY_NASTR_OBJECT") {
-					m_nastr_control = dr["value"].ToString();
-				}
-				if (m_nastr_save || !fill) {
-					if (dr["prop_code"].ToString().Trim().ToUpper() == "SQUERY_NASTR_VALUE" 
-						&& (dr["users"] == DBNull.Value || userValue)) {
-						if (tempValue == "" || dr["users"] != DBNull.Value && dr["users"].ToString().Trim() != "0") {
-							tempValue = CalcValue(dr["value"].ToString());
-							nastr_link_up = Convert.ToInt32(dr["link_up"]);
-						}
+				// Every filter row needs a matching DictParam row, because nastrOtborParam[0]
+				// throws otherwise.
+				if (nastrFilter.Length > 0)
+					if (row["obj_code"].ToString().Trim().ToUpper().StartsWith("OTBOR_QUERY_") && row["link_self"].ToString() == nastrFilter[0]["link"].ToString())
+					{
+						DataRow[] nastrOtborProperties = reportSettings.Tables[1].Select(string.Format("link_up={0}", row["link"]));
+					
+						DataRow[] nastrOtborParam = reportSettings.Tables["DictParam"].Select(string.Format("link='{0}'", row["link"]));
+
+						m_otbors.Add(new ReportOtbor(row, nastrOtborProperties, false, 
+							reportSettings.Tables["O" + row["link"]], nastrOtborParam[0]));
+
 					}
-				}
-				if (dr["prop_code"].ToString().Trim().ToUpper() == "SQUERY_NASTR_SAVE") {
-					m_nastr_save = dr["value"].ToString().Trim() == "1" ? true : false;
-				}
 			}
-			// An empty result leaves the previous value in place instead of clearing it.
-			if (tempValue != "") {
-				m_nastr_value = tempValue;
-			}
-			// The chosen value row's parent becomes the selected link.
-			if (nastr_link_up != 0) {
-				m_selected_link = nastr_link_up;
+		}
+		/// <summary>
+		/// Создается контролы для Sequery
+		/// </summary>
+		private void SetSqueryControls(DataSet reportSettings)
+		{
+			// When several rows match, only the first one counts. The flag is on only for the
+			// exact trimmed value "1".
+			DataRow[] prop = reportSettings.Tables[1].Select("prop_code='SQUERY_USE_VARIANT'");
+			DataRow[] userProp = reportSettings.Tables[1].Select("prop_code='SQUERY_USER_VARIANT'");
+
+			if(prop.Length != 0) m_useVariant = prop[0]["value"].ToString().Trim() == "1";
+			if(userProp.Length != 0) m_activeVariant = userProp[0]["value"].ToString().Trim();
+			
+			foreach(DataRow row in reportSettings.Tables[0].Rows)
+			{				
+				if(row["class_code"].ToString().Trim().ToUpper()=="SQUERY_CLASS")
+				{
+					m_title = row["name"].ToString().Trim();
+					m_code = row["obj_code"].ToString().Trim();
+					m_link=Convert.ToInt32(row["link"].ToString().Trim());
+				}
+				
+				// Plain and linked general settings become the same control type. SetUserValue
+				// later looks up the linked ones by link.
+				if(row["obj_code"].ToString().Trim().ToUpper()=="SQUERY_NASTR" || row["obj_code"].ToString().Trim().ToUpper()=="SQUERY_LINK_NASTR")
+				{
+					DataRow[] nastrStateProperties = reportSettings.Tables[1].Select(string.Format("link_up={0}", row["link"]));
+					m_commonControls.Add(new ReportCommonControl(row, nastrStateProperties, true, m_dateBegin, m_dateEnd, m_dateCalc));
+				}
+				
+				if(row["obj_code"].ToString().Trim().ToUpper()=="SQUERY_OTBOR")
+				{
+					DataRow[] nastrOtborProperties = reportSettings.Tables[1].Select(string.Format("link_up={0}", row["link"]));					
+					DataRow[] nastrOtborParam = reportSettings.Tables["DictParam"].Select(string.Format("link='{0}'", row["link"]));
+		
+					m_otbors.Add(new ReportOtbor(row, nastrOtborProperties, true,
+						reportSettings.Tables["O" + row["link"]], nastrOtborParam[0]));
+				}
+				
+				if(row["obj_code"].ToString().Trim().ToUpper()=="SQUERY_GROUP")
+					m_groups.Add(new ReportsGroup(row));
+
+				if(row["obj_code"].ToString().Trim().ToUpper()=="SQUERY_LINK_TREE")
+				{
+					DataRow[] treeProperties = reportSettings.Tables[1].Select(string.Format("link_up={0}", row["link"]));
+					// Tree data comes from the table named "T" plus the row's link. Filters use
+					// the "O" prefix instead.
+					m_trees.Add(new ReportTree(row, treeProperties, reportSettings.Tables["T" + row["link"]]));
+				}
 			}
 		}
 
-		public int Orders() {
-			return m_orders;
+		/// <summary>
+		/// Возвращает массив общих параметров
+		/// </summary>
+		public Array CommonControls()
+		{
+			// The element type is taken from the first item, so the list must hold one type. An
+			// empty list returns an Array[] of length 0, not a typed array.
+			if(m_commonControls.Count>0)
+				return (ReportCommonControl[])m_commonControls.ToArray(System.Type.GetType(m_commonControls[0].GetType().ToString()));
+			else
+				return new Array[0];
 		}
-
-		public int Link() {
+		/// <summary>
+		/// Возвращает массив групп параметров
+		/// </summary>
+		public Array Groups()
+		{
+			if(m_groups.Count>0)
+				return (ReportsGroup[])m_groups.ToArray(System.Type.GetType(m_groups[0].GetType().ToString()));
+			else
+				return new Array[0];
+		}
+		/// <summary>
+		/// Возвращает массив параметров отбора
+		/// </summary>
+		public Array Otbors()
+		{
+			if(m_otbors.Count>0)
+				return (ReportOtbor[])m_otbors.ToArray(System.Type.GetType(m_otbors[0].GetType().ToString()));
+			else
+				return new Array[0];
+		}
+		/// <summary>
+		/// Возвращает параметры отбора в виде дерева
+		/// </summary>
+		public Array Trees()
+		{
+			if(m_trees.Count>0)
+				return (ReportTree[])m_trees.ToArray(System.Type.GetType(m_trees[0].GetType().ToString()));
+			else
+				return new Array[0];
+		}
+		/// <summary>
+		/// Возвращает массив вариантов
+		/// </summary>
+		public Array Variants()
+		{
+			if(m_variants.Count>0)
+				return (ReportVariant[])m_variants.ToArray(System.Type.GetType(m_variants[0].GetType().ToString()));
+			else
+				return new Array[0];
+		}
+		/// <summary>
+		/// Возвращаем заголовок отчета
+		/// </summary>
+		public string Title()
+		{
+			return m_title;
+		}
+		/// <summary>
+		/// Возвращаем линк
+		/// </summary>
+		public int Link()
+		{
 			return m_link;
 		}
 
-		public int SelectedLink() {
-			return m_selected_link;
+		public bool ReportType()
+		{
+			return m_type;
 		}
 
-		public string Name() {
-			return m_name;
+		public bool UseVariant()
+		{
+			return m_useVariant;
+		}
+		public string getActiveVariant()
+		{
+			return m_activeVariant;
 		}
 
-		public string ControlType() {
-			return m_nastr_control;
+		public string Code()
+		{
+			return m_code;
+		}
+		public void setActiveVariant(string val)
+		{
+			m_activeVariant = val;
 		}
 
-		public string Code() {
-			return m_nastr_code;
-		}
-
-		public string Value {
-			get { return m_nastr_value;}
-			set { m_nastr_value = value;}
-		}
-
-		public string Source() {
-			return m_nastr_source;
-		}
-
-		public bool Save() {
-			return m_nastr_save;
-		}
-	}
-
-    /// <summary>
-    /// Параметры контрола дерева
-    /// </summary>
-	public class ReportTree {
 		private int m_link;
-		private int m_link_for_save;
-		private string m_name;
-		private int m_orders;
-		private int m_link_self; // Справочник
-		private int m_link_state; // Состояние
-        private bool fill = false;
-		private ArrayList m_userTrees = new ArrayList();
-		private string m_tree_select;
-		private string m_tree_code;
-		private bool m_enabled = true;
-		private string[] m_tree_list_names;
-		private string[] m_tree_list_links;
-		private int m_tree_selected;
-		private string m_tree_selected_name;
-
-		public bool Enabled {
-			get { return m_enabled;} 
-			set { m_enabled = value;}
-		}
-
-        /// <summary>
-        /// Конструктор
-        /// Формирует начальные данные
-        /// </summary>
-		public ReportTree(DataRow tree, DataRow[] treeProperties, DataTable userTrees) {
-			if (tree == null || treeProperties == null || treeProperties.Length == 0) {
-				Loggers.Logger.Error("Данные по контролу отчета незаполнены!");
-                return;
-			}
-            m_link = Convert.ToInt32(tree["link"]);
-            m_tree_selected = m_link;
-            m_name = tree["name"].ToString();
-            m_tree_selected_name = m_name;
-            m_orders = Convert.ToInt32(tree["orders"]);
-            m_link_self = Convert.ToInt32(tree["link_self"]);
-            m_link_state = Convert.ToInt32(tree["link_state"]);
-
-
-			foreach (DataRow dr in treeProperties) {
-				if (dr["prop_code"].ToString().Trim().ToUpper() == "SQUERY_KEY") {
-					// The order number goes on the end of the key so two trees with the same key
-					// still get different codes, e.g. "@tree" at order 2 gives "tree2".
-					m_tree_code = dr["value"].ToString().Replace("@", "") + m_orders;
-				}
-				if (dr["prop_code"].ToString().Trim().ToUpper() == "SQUERY_TREE_SELECT_RECORDS") {
-					m_tree_select = dr["value"].ToString();
-				}
-			}
-            // One name and one link per user tree row, kept at the same index in both arrays.
-            m_tree_list_names = new String[userTrees.Rows.Count];
-            m_tree_list_links = new String[userTrees.Rows.Count];
-			for (int i = 0; i < userTrees.Rows.Count; i++) {
-				m_tree_list_names[i] = userTrees.Rows[i]["name"].ToString();
-				m_tree_list_links[i] = userTrees.Rows[i]["link"].ToString();
-			}
-			fill = true;
-		}
-
-		public ReportTree(int link) {
-			m_link = link;
-		}
-
+		private string m_code;
 		/// <summary>
-		/// Needs a tree built from data; the list arrays are null after the link-only constructor.
+		/// True for an Squery report, false for a Query report.
 		/// </summary>
-		public void SetSqueryProperty(DataRow tree) {
-			if (tree == null) {
-				Loggers.Logger.Error("В варианте данные по контролу отчета незаполнены!");
-                return;
-			}
-            if (tree["value"] != DBNull.Value && tree["value"].ToString()!="") {
-                m_tree_selected = Convert.ToInt32(tree["value"]);
-            }
-            m_link_for_save = Convert.ToInt32(tree["link_up"]);
-			// If no link matches, the selected name stays as it was.
-			for (int i=0; i < m_tree_list_links.Length; i++) {
-				if (m_tree_list_links[i] == m_tree_selected.ToString()) {
-					m_tree_selected_name = m_tree_list_names[i];
-				}
-			}
-		}
+		bool m_type;
 
-		public int Orders() {
-			return m_orders;
-		}
-
-		public int Link() {
-			return m_link;
-		}
-
-		public string Name() {
-			return m_name;
-		}
-
-		public string Code() {
-			return m_tree_code;
-		}
-
-		public int SelectedLink {
-			get { return m_tree_selected;}
-			set { m_tree_selected = value;}
-		}
-
-		public string SelectedName {
-			get { return m_tree_selected_name;}
-			set { m_tree_selected_name = value;}
-		}
-
-		public string[] ListNames() {
-			return m_tree_list_names;
-		}
-
-		public string[] ListLinks() {
-			return m_tree_list_links;
-		}
-
-		public int LinkForSave {
-			get { return m_link_for_save;}
-			set { m_link_for_save = value;}
-		}
+		private string m_user;
+		string m_dateBegin;
+		string m_dateEnd;
+		string m_dateCalc;
+		private string m_title="";
+		private string m_activeVariant = "";
+		private bool m_useVariant = false;
+		/// <summary>
+		/// These are ArrayLists, which Sort() and BinarySearch re-sort in place. Their order
+		/// changes between link order and display order.
+		/// </summary>
+		private ArrayList m_commonControls = new ArrayList();
+		private ArrayList m_otbors = new ArrayList();
+		private ArrayList m_groups = new ArrayList();
+		private ArrayList m_trees = new ArrayList();
+		private ArrayList m_variants = new ArrayList();
 	}
 }
