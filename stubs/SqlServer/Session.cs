@@ -126,8 +126,7 @@ namespace SqlServerStandIn
                 {
                     Routine r = FindRoutine(name);
                     var args = pars.Select(p => new Arg { Name = p.Name, Value = p.Value, Output = p.Output }).ToList();
-                    int rs = Call(r, args);
-                    w.ReturnStatus(rs);
+                    w.ReturnStatus(Call(r, args));
                     for (int i = 0; i < pars.Count; i++)
                         if (pars[i].Output) w.ReturnValue(i, pars[i].Name, pars[i].Type, args[i].Value);
                 }
@@ -171,9 +170,9 @@ namespace SqlServerStandIn
             {
                 // 'select.dbo.f()' (a name with an empty database part) is T-SQL that ScriptDom does not read
                 string mended = Regex.Replace(sql, @"\bselect\.(?=\w)", "select ", RegexOptions.IgnoreCase);
-                IList<ParseError> errors2 = null;
-                var again = mended == sql ? null : parser.Parse(new StringReader(mended), out errors2);
-                if (again == null || errors2.Count > 0) throw new SqlError(102, 15, 1, errors[0].Message) { Line = errors[0].Line };
+                IList<ParseError> mendedErrors = null;
+                var again = mended == sql ? null : parser.Parse(new StringReader(mended), out mendedErrors);
+                if (again == null || mendedErrors.Count > 0) throw new SqlError(102, 15, 1, errors[0].Message) { Line = errors[0].Line };
                 frag = again;
             }
             foreach (var b in ((TSqlScript)frag).Batches)

@@ -374,29 +374,29 @@ namespace SqlServerStandIn
                 if (n == 0xFFFF) return null;
                 return FromBytes(r.ReadBytes(n));
             }
-            int len1 = r.ReadByte();
-            if (len1 == 0) return null;
-            byte[] d = r.ReadBytes(len1);
+            int length = r.ReadByte();
+            if (length == 0) return null;
+            byte[] d = r.ReadBytes(length);
             switch (Name)
             {
                 case "int": case "bigint": case "smallint": case "tinyint":
-                    return len1 == 8 ? BitConverter.ToInt64(d, 0) : len1 == 4 ? BitConverter.ToInt32(d, 0) : len1 == 2 ? BitConverter.ToInt16(d, 0) : (long)d[0];
+                    return length == 8 ? BitConverter.ToInt64(d, 0) : length == 4 ? BitConverter.ToInt32(d, 0) : length == 2 ? BitConverter.ToInt16(d, 0) : (long)d[0];
                 case "bit": return (long)(d[0] != 0 ? 1 : 0);
-                case "float": return len1 == 8 ? BitConverter.ToDouble(d, 0) : BitConverter.ToSingle(d, 0);
+                case "float": return length == 8 ? BitConverter.ToDouble(d, 0) : BitConverter.ToSingle(d, 0);
                 case "money":
                     {
-                        long m = len1 == 8 ? ((long)BitConverter.ToInt32(d, 0) << 32) | BitConverter.ToUInt32(d, 4) : BitConverter.ToInt32(d, 0);
+                        long m = length == 8 ? ((long)BitConverter.ToInt32(d, 0) << 32) | BitConverter.ToUInt32(d, 4) : BitConverter.ToInt32(d, 0);
                         return m / 10000.0;
                     }
                 case "datetime":
                     {
-                        if (len1 == 4) return FormatDate(new DateTime(1900, 1, 1).AddDays(BitConverter.ToUInt16(d, 0)).AddMinutes(BitConverter.ToUInt16(d, 2)));
+                        if (length == 4) return FormatDate(new DateTime(1900, 1, 1).AddDays(BitConverter.ToUInt16(d, 0)).AddMinutes(BitConverter.ToUInt16(d, 2)));
                         return FormatDate(new DateTime(1900, 1, 1).AddDays(BitConverter.ToInt32(d, 0)).AddMilliseconds(BitConverter.ToUInt32(d, 4) / 0.3));
                     }
                 case "decimal":
                     {
                         var bits = new int[4];
-                        for (int i = 0; i < 3 && 1 + i * 4 < len1; i++) bits[i] = BitConverter.ToInt32(d, 1 + i * 4);
+                        for (int i = 0; i < 3 && 1 + i * 4 < length; i++) bits[i] = BitConverter.ToInt32(d, 1 + i * 4);
                         decimal m = new decimal(bits[0], bits[1], bits[2], d[0] == 0, (byte)Scale);
                         return (double)m;
                     }

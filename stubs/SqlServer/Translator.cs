@@ -9,7 +9,7 @@ namespace SqlServerStandIn
 {
     public sealed class Translator
     {
-        readonly Session s;
+        readonly Session session;
         Scope sc;
         public readonly StringBuilder B = new StringBuilder();
         public readonly List<object> Args = new List<object>();
@@ -22,7 +22,7 @@ namespace SqlServerStandIn
         public bool ForXmlAllowed;
         Dictionary<string, Func<bool>> inline;
 
-        public Translator(Session s, Scope sc) { this.s = s; this.sc = sc; }
+        public Translator(Session session, Scope sc) { this.session = session; this.sc = sc; }
 
         public string Sql => B.ToString();
 
@@ -193,7 +193,7 @@ namespace SqlServerStandIn
 
         int LiveIndex(string name)
         {
-            Var v = s.GetVar(sc, name);
+            Var v = session.GetVar(sc, name);
             int idx = Live.IndexOf(v);
             if (idx < 0) { Live.Add(v); idx = Live.Count - 1; }
             return idx;
@@ -226,7 +226,7 @@ namespace SqlServerStandIn
                     break;
                 case SchemaObjectFunctionTableReference f:
                     {
-                        Routine r = s.FindRoutine(f.SchemaObject.BaseIdentifier.Value);
+                        Routine r = session.FindRoutine(f.SchemaObject.BaseIdentifier.Value);
                         if (r.InlineQuery == null) throw NotSupported(f);
                         B.Append("(");
                         InlineRoutine(r, f.Parameters, () => Query(r.InlineQuery.QueryExpression));
@@ -382,14 +382,14 @@ namespace SqlServerStandIn
                 case VariableReference v:
                     if (inline != null && inline.TryGetValue(v.Name, out var arg)) { arg(); break; }
                     if (assignedNames != null && assignedNames.Contains(v.Name)) { B.Append("t_var(" + LiveIndex(v.Name) + ")"); break; }
-                    Value(s.GetVar(sc, v.Name).Value);
+                    Value(session.GetVar(sc, v.Name).Value);
                     break;
                 case GlobalVariableExpression g:
                     switch (g.Name.ToLowerInvariant())
                     {
                         case "@@identity": B.Append("last_insert_rowid()"); break;
-                        case "@@rowcount": Value(s.RowCount); break;
-                        case "@@error": Value((long)s.LastError); break;
+                        case "@@rowcount": Value(session.RowCount); break;
+                        case "@@error": Value((long)session.LastError); break;
                         case "@@spid": B.Append("51"); break;
                         case "@@trancount": B.Append("0"); break;
                         case "@@fetch_status": B.Append("-1"); break;
@@ -435,17 +435,17 @@ namespace SqlServerStandIn
                 case ConvertCall cv: Conv(cv.Parameter, cv.DataType, cv.Style); break;
                 case TryCastCall tc: Conv(tc.Parameter, tc.DataType, null); break;
                 case TryConvertCall tv: Conv(tv.Parameter, tv.DataType, tv.Style); break;
-                case SearchedCaseExpression sc1:
+                case SearchedCaseExpression searched:
                     B.Append("CASE");
-                    foreach (var w in sc1.WhenClauses) { B.Append(" WHEN "); Bool(w.WhenExpression); B.Append(" THEN "); Expr(w.ThenExpression); }
-                    if (sc1.ElseExpression != null) { B.Append(" ELSE "); Expr(sc1.ElseExpression); }
+                    foreach (var w in searched.WhenClauses) { B.Append(" WHEN "); Bool(w.WhenExpression); B.Append(" THEN "); Expr(w.ThenExpression); }
+                    if (searched.ElseExpression != null) { B.Append(" ELSE "); Expr(searched.ElseExpression); }
                     B.Append(" END");
                     break;
-                case SimpleCaseExpression sc2:
+                case SimpleCaseExpression simple:
                     B.Append("CASE ");
-                    Expr(sc2.InputExpression);
-                    foreach (var w in sc2.WhenClauses) { B.Append(" WHEN "); Expr(w.WhenExpression); B.Append(" COLLATE CI THEN "); Expr(w.ThenExpression); }
-                    if (sc2.ElseExpression != null) { B.Append(" ELSE "); Expr(sc2.ElseExpression); }
+                    Expr(simple.InputExpression);
+                    foreach (var w in simple.WhenClauses) { B.Append(" WHEN "); Expr(w.WhenExpression); B.Append(" COLLATE CI THEN "); Expr(w.ThenExpression); }
+                    if (simple.ElseExpression != null) { B.Append(" ELSE "); Expr(simple.ElseExpression); }
                     B.Append(" END");
                     break;
                 case CoalesceExpression co: Call("coalesce", co.Expressions.ToArray()); break;
@@ -457,7 +457,7 @@ namespace SqlServerStandIn
                 case ScalarSubquery sq: B.Append("("); Query(sq.QueryExpression); B.Append(")"); break;
                 case ParameterlessCall pc:
                     if (pc.ParameterlessCallType == ParameterlessCallType.CurrentTimestamp) B.Append("t_getdate()");
-                    else Value(s.User);
+                    else Value(session.User);
                     break;
                 case FunctionCall f: Function(f); break;
                 default: throw NotSupported(e);
@@ -495,7 +495,7 @@ namespace SqlServerStandIn
                 B.Append(")");
                 return;
             }
-            Routine r = s.FindRoutine(name);
+            Routine r = session.FindRoutine(name);
             if (!r.IsFunction || r.Returns == null) throw NotSupported(f);
             Call(Quote(r.Name), f.Parameters.ToArray());
         }
@@ -647,7 +647,7 @@ namespace SqlServerStandIn
                         string n = f.FunctionName.Value.ToLowerInvariant();
                         if (f.CallTarget != null || !Builtins.ContainsKey(n))
                         {
-                            try { return s.FindRoutine(n).Returns; } catch (SqlError) { return null; }
+                            try { return session.FindRoutine(n).Returns; } catch (SqlError) { return null; }
                         }
                         switch (n)
                         {
@@ -705,7 +705,7 @@ namespace SqlServerStandIn
             {
                 string name = n.SchemaObject.BaseIdentifier.Value;
                 if (qual != null && !qual.Equals(n.Alias?.Value ?? name, StringComparison.OrdinalIgnoreCase)) continue;
-                if (s.TableColumns(name).TryGetValue(col, out SqlType type)) return type;
+                if (session.TableColumns(name).TryGetValue(col, out SqlType type)) return type;
             }
             return null;
         }

@@ -252,16 +252,16 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	public class PopupMenuTool : ToolBase
 	{
-		private readonly ToolsCollection List;
+		private readonly ToolsCollection m_tools;
 		private readonly PopupMenuSettings m_settings = new PopupMenuSettings();
 
 		public PopupMenuTool(string key)
 			: base(key)
 		{
-			List = new ToolsCollection(this);
+			m_tools = new ToolsCollection(this);
 		}
 
-		public ToolsCollection Tools { get { return List; } }
+		public ToolsCollection Tools { get { return m_tools; } }
 		public PopupMenuSettings Settings { get { return m_settings; } }
 		public DropDownArrowStyle DropDownArrowStyle { get; set; }
 
@@ -277,7 +277,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			get
 			{
 				PopupMenuTool root = Root as PopupMenuTool;
-				return root != null && root.List.Count > 0 ? root.List : List;
+				return root != null && root.m_tools.Count > 0 ? root.m_tools : m_tools;
 			}
 		}
 	}
