@@ -56,11 +56,11 @@ namespace Client.Tests
         [Fact]
         public void SegmentedExecute_DeletesMarkedAndUnloadsPasswordPackage()
         {
-            string deleted = Path.Combine(Mapper.DirPath("Doclists"), "T14DEL_list.xml");
-            string unloaded = Path.Combine(Mapper.DirPath("Doclists"), "T14UNL_list.xml");
+            string deleted = Path.Combine(Mapper.DirPath("Doclists"), "TDEL_list.xml");
+            string unloaded = Path.Combine(Mapper.DirPath("Doclists"), "TUNL_list.xml");
             File.WriteAllText(deleted, "<list />");
             File.WriteAllText(unloaded, "<list />");
-            string package = Path.Combine(Path.GetTempPath(), "cache14_" + Guid.NewGuid().ToString("N") + ".smdz");
+            string package = Path.Combine(Path.GetTempPath(), "cache_" + Guid.NewGuid().ToString("N") + ".smdz");
             using (FormSelectTemporary form = OpenCacheManager())
             using (FormDriver driver = new FormDriver("Yes", package))
             {
@@ -81,7 +81,7 @@ namespace Client.Tests
             string password = (string)typeof(FormSelectTemporary).GetField("ZIP_PASSWORD", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
             Assert.True(KSZipHandler.UnZipToDirectory(package, unpacked, password));
             Assert.True(File.Exists(Path.Combine(unpacked, "description.xml")));
-            Assert.True(File.Exists(Path.Combine(unpacked, "User", "Doclists", "T14UNL_list.xml")));
+            Assert.True(File.Exists(Path.Combine(unpacked, "User", "Doclists", "TUNL_list.xml")));
             using (ZipFile zip = new ZipFile(package))
                 Assert.All(zip.Cast<ZipEntry>().Where(e => e.IsFile), e => Assert.True(e.IsCrypted, e.Name));
             File.Delete(package);
@@ -91,7 +91,7 @@ namespace Client.Tests
         [Fact]
         public void LoadBrokenPackage_ShowsZipErrorThenUnpackError()
         {
-            string broken = Path.Combine(Path.GetTempPath(), "broken14_" + Guid.NewGuid().ToString("N") + ".smdz");
+            string broken = Path.Combine(Path.GetTempPath(), "broken_" + Guid.NewGuid().ToString("N") + ".smdz");
             File.WriteAllText(broken, "not a package");
             using (FormSelectTemporary form = OpenCacheManager())
             using (FormDriver driver = new FormDriver(broken, "Yes", "OK", "OK"))

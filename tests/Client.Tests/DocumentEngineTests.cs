@@ -170,7 +170,7 @@ namespace Client.Tests
                 WaitForTool(form, "Сохранить");
                 Document child = (Document)form.Document;
                 Assert.Equal(2, child.Data.HeaderTable.Rows[0]["link_up"]);
-                child.SetValueToHdrTable("num_doc", "T-15");
+                child.SetValueToHdrTable("num_doc", "T-CHILD");
                 child.SetValueToHdrTable("summa", "300");
                 child.SetValueToHdrTable("date_doc", new DateTime(2025, 12, 31));
                 Assert.True(form.SaveToLocal());

@@ -76,7 +76,7 @@ namespace Client.Tests
             DocumentSchema schema = PaymentOrderSchema();
             KSSmartService service = Service();
             // The format's sums are kopecks
-            string script = Script(schema, Order("E19-1", "12345", "7202123456"), Order("E19-2", "30000", "7700000001"));
+            string script = Script(schema, Order("EDE-1", "12345", "7202123456"), Order("EDE-2", "30000", "7700000001"));
             try
             {
                 ServerQueryResult list = service.EDEGetDocumentList(SmartClientSettings.ConnectionString, script, "DOCUMENTS_PP");
@@ -84,14 +84,14 @@ namespace Client.Tests
                 DataTable orders = Utils.UnPackData<DataSet>((byte[])list.Data).Tables[0];
                 Assert.Equal(2, orders.Rows.Count);
                 Assert.Equal("link", orders.Columns[0].ColumnName);
-                Assert.Equal("E19-2", orders.Rows[1]["Номер"]);
+                Assert.Equal("EDE-2", orders.Rows[1]["Номер"]);
 
                 ServerQueryResult saved = Save(service, script, 1, 2);
                 Assert.True(saved.Success, saved.LogMessage);
                 Assert.Contains("Принято документов: 2 из 2", (string)saved.Data);
 
                 DataTable docs = Utils.UnPackData<DataSet>((byte[])service.ExecutePackedDataSet(SmartClientSettings.ConnectionString,
-                    "select d.num_doc, d.summa, s.kbk, d.corr, d.corr_name, d.corr_inn from s_doc d join s_doc_str s on s.link_up = d.link where d.num_doc like 'E19-%' order by d.num_doc").Data).Tables[0];
+                    "select d.num_doc, d.summa, s.kbk, d.corr, d.corr_name, d.corr_inn from s_doc d join s_doc_str s on s.link_up = d.link where d.num_doc like 'EDE-%' order by d.num_doc").Data).Tables[0];
                 Assert.Equal(2, docs.Rows.Count);
                 Assert.Equal(123.45m, docs.Rows[0]["summa"]);
                 Assert.Equal("90101040000000000244", docs.Rows[1]["kbk"]);
@@ -101,7 +101,7 @@ namespace Client.Tests
             }
             finally
             {
-                service.ExecuteNonQuery(SmartClientSettings.ConnectionString, "delete s_doc_str where link_up in (select link from s_doc where num_doc like 'E19-%') delete s_doc where num_doc like 'E19-%'");
+                service.ExecuteNonQuery(SmartClientSettings.ConnectionString, "delete s_doc_str where link_up in (select link from s_doc where num_doc like 'EDE-%') delete s_doc where num_doc like 'EDE-%'");
             }
         }
 

@@ -48,7 +48,7 @@ namespace Client.Tests
             Assert.NotNull(ObjectManager.PrepareManager(schema).GetManagedObject());
             Document document = new Document(schema, null, null);
             Assert.True(document.Load().Success);
-            document.SetValueToHdrTable("num_doc", "T-23");
+            document.SetValueToHdrTable("num_doc", "T-VIEWER");
             document.SetValueToHdrTable("summa", "300");
             // Out of the lists' period: tests running at the same time see the seed's documents only.
             document.SetValueToHdrTable("date_doc", new DateTime(2025, 12, 31));

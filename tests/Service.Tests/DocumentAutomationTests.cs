@@ -7,7 +7,7 @@ using Xunit;
 namespace Service.Tests
 {
     /// <summary>
-    /// Document settings, part 2 (DocSettingsService) over SOAP against the SQL Server stand-in's seed: the payment
+    /// Document settings (DocSettingsService) over SOAP against the SQL Server stand-in's seed: the payment
     /// order's automaton of operations and its print format.
     /// </summary>
     public class DocumentAutomationTests

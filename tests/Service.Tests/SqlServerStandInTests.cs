@@ -47,7 +47,7 @@ namespace Service.Tests
         {
             DataTable list = Unpack<DataTable>(WebServiceTests.Service().GetDocumentsList(ConnectionString(), "100"));
 
-            Assert.Equal(new object[] { "1", "2", "3" }, Array.ConvertAll(list.Select("", "LINK"), r => (object)r["NUM_DOC"]));
+            Assert.Equal(new object[] { "1", "2", "3" }, Array.ConvertAll(list.Select("", "LINK"), r => r["NUM_DOC"]));
             Assert.Equal(23000m, list.Rows[1]["SUMMA"]);
         }
 
