@@ -40,18 +40,14 @@ namespace LanvoNo.SmartBudget.WelraLor
 			}
 		}
 
-		/// <summary>
-		/// Note the names are swapped: inputFile is the destination being created, and outputFile
-		/// is the gzip source.
-		/// </summary>
 		public static void Unzip(string zipFileName, string outputFileName)
 		{
 			try
 			{
-				FileStream inputFile = new FileStream(outputFileName, FileMode.Create, FileAccess.Write, FileShare.Write);
-				FileStream outputFile = new FileStream(zipFileName, FileMode.Open, FileAccess.Read, FileShare.Read);
+				FileStream outputFile = new FileStream(outputFileName, FileMode.Create, FileAccess.Write, FileShare.Write);
+				FileStream zipFile = new FileStream(zipFileName, FileMode.Open, FileAccess.Read, FileShare.Read);
 
-				GZipStream cs = new GZipStream(outputFile, CompressionMode.Decompress);
+				GZipStream cs = new GZipStream(zipFile, CompressionMode.Decompress);
 			 
 				int BufferSize = 10000;
 
@@ -82,10 +78,10 @@ namespace LanvoNo.SmartBudget.WelraLor
 				}
 
 				cs.Close();
-				outputFile.Close();
+				zipFile.Close();
 				
-				inputFile.Write(restoredBytes, 0, restoredBytes.Length);			
-				inputFile.Close(); 
+				outputFile.Write(restoredBytes, 0, restoredBytes.Length);			
+				outputFile.Close(); 
 			}
 			catch
 			{

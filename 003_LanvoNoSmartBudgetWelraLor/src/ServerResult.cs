@@ -14,7 +14,7 @@ namespace LanvoNo.SmartBudget.WelraLor
         /// <summary>
         /// Both messages start as empty strings rather than null.
         /// </summary>
-        string m_errorMessage = "";
+        string m_logMessage = "";
         string m_userMessage = "";
 
         #endregion
@@ -42,9 +42,8 @@ namespace LanvoNo.SmartBudget.WelraLor
         /// </summary>
         public string LogMessage
         {
-            // LogMessage is stored in m_errorMessage.
-            get { return m_errorMessage; }
-            set { m_errorMessage = value; }
+            get { return m_logMessage; }
+            set { m_logMessage = value; }
         }
 
         #endregion
