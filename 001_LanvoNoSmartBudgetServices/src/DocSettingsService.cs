@@ -350,17 +350,17 @@ namespace LanvoNo.SmartBudget.Services
                 sql = String.Format("select dbo.obj_code({0})", parametres[3]);
                 var propDataArr = new string[4][][];
                 // Получаем корневой код для словаря.
-                string dOCCode;
+                string dictCode;
                 if (!refer2Type)
                 {
                     var dsObj = SqlHelper.ExecuteDataset(connString, CommandType.Text, sql);
-                    dOCCode = dsObj.Tables[0].Rows[0][0].ToString();
+                    dictCode = dsObj.Tables[0].Rows[0][0].ToString();
                 }
                 else
-                    dOCCode = parametres[3];
+                    dictCode = parametres[3];
                 // Какие колонки показывать и параметры свойства.
-                sql = String.Format("select dbo.get_val('{0}','CLOSE_CODE',{1})", dOCCode, parametres[4]);
-                sql += String.Format(" exec GET_OBJECT_FIELDS '{0}'", dOCCode);
+                sql = String.Format("select dbo.get_val('{0}','CLOSE_CODE',{1})", dictCode, parametres[4]);
+                sql += String.Format(" exec GET_OBJECT_FIELDS '{0}'", dictCode);
 
                 var dsFields = SqlHelper.ExecuteDataset(connString, CommandType.Text, sql);
 
@@ -400,8 +400,8 @@ namespace LanvoNo.SmartBudget.Services
                 int checkedCount = 1;
                 propDataArr[2] = new string[2][];
                 propDataArr[2][0] = new string[checkedCount + marker.Tables[0].Rows.Count];
-                propDataArr[2][0][0] = dOCCode;
-                propDataArr[3] = new[] { GetSelectFormats(connString, dOCCode) };
+                propDataArr[2][0][0] = dictCode;
+                propDataArr[3] = new[] { GetSelectFormats(connString, dictCode) };
                 var markerCodes = new List<string>();
                 if (!refer2Type && marker.Tables[0].Rows.Count > 0)
                 {
@@ -422,13 +422,13 @@ namespace LanvoNo.SmartBudget.Services
                                     " WHERE SN.OBJECT in (select link from dbo.obj_id_m('SYS_STAT_ORDERS, SYS_STAT_EODEVENTS, SYS_STAT_EODDOCSTATUS, {0}'))" +
                                     " ORDER BY CNOTE" +
                                     " DROP TABLE #BBB",
-                                      dOCCode, parametres[1]);
+                                      dictCode, parametres[1]);
                         break;
                     case "LIMIT":
-                        sql = String.Format("EXECUTE G_OTBOR_SHOW {0},'{1}'", parametres[4], dOCCode);
+                        sql = String.Format("EXECUTE G_OTBOR_SHOW {0},'{1}'", parametres[4], dictCode);
                         break;
                     default:
-                        sql = String.Format("SMART_DICTIONARY_UPDATE 'getDict', '{0}'", dOCCode);
+                        sql = String.Format("SMART_DICTIONARY_UPDATE 'getDict', '{0}'", dictCode);
                         break;
                 }
 
@@ -786,9 +786,9 @@ namespace LanvoNo.SmartBudget.Services
                 // проверяем, что автомат с данным именем вообще есть
                 sql = String.Format("SELECT COUNT(*) AS CNT FROM dbo.OBJ_CLASS_ID_M('AUTOMAT_CLASS') WHERE CODE='{0}'", automatName);
                 var ds = SqlHelper.ExecuteDataset(connectionString, CommandType.Text, sql);
-                var cNT = int.Parse(ds.Tables[0].Rows[0]["CNT"].ToString());
+                var automatCount = int.Parse(ds.Tables[0].Rows[0]["CNT"].ToString());
                 // если автомат не определен, то выходим
-                if (cNT == 0)
+                if (automatCount == 0)
                 {
                     Logger.Error(String.Format("Не найден автомат {0}", automatName));
                     return null;
@@ -800,8 +800,8 @@ namespace LanvoNo.SmartBudget.Services
                 // идентификатор сущности
                 autoData[0][0][2] = ds.Tables[0].Rows[0]["Id"].ToString();
                 // идентификатор объекта источника
-                var urceObjId = ds.Tables[1].Rows[0]["Id"].ToString();
-                autoData[0][0][3] = urceObjId;
+                var sourceObjId = ds.Tables[1].Rows[0]["Id"].ToString();
+                autoData[0][0][3] = sourceObjId;
                 // наименование словаря
                 var dictName = ds.Tables[2].Rows[0]["NAME"].ToString();
                 autoData[0][0][4] = dictName;
@@ -815,7 +815,7 @@ namespace LanvoNo.SmartBudget.Services
                 // для формы
                 sql = String.Format("SELECT dbo.OBJ_NAME({0})as NAME " +
                      " SELECT dbo.OBJ_NAME({1}) as NAME",
-                    autoData[0][0][2], urceObjId);
+                    autoData[0][0][2], sourceObjId);
                 ds = SqlHelper.ExecuteDataset(connectionString, CommandType.Text, sql);
                 autoData[0][0][6] = String.Format("{0} для {1}", ds.Tables[0].Rows[0]["NAME"], ds.Tables[1].Rows[0]["NAME"]);
 
@@ -1042,13 +1042,13 @@ namespace LanvoNo.SmartBudget.Services
             {
                 // 1. Вставка записи в автомат
                 DataSet ds = SqlHelper.ExecuteDataset(connectionString, CommandType.Text, sql);
-                var lNK = ds.Tables[0].Rows[0]["LINK"].ToString();
+                var operationLink = ds.Tables[0].Rows[0]["LINK"].ToString();
                 // вставка последующих записей
-                sql = String.Format("INSERT Object_Var_Records (LINK_UP, RECORD) VALUES ({0}, '{1}')", lNK, opCode);
-                sql += String.Format(" INSERT T_OBJ_VAR (OBJECT_VAR, OBJECT) VALUES ({0}, {1})", lNK, docId);
+                sql = String.Format("INSERT Object_Var_Records (LINK_UP, RECORD) VALUES ({0}, '{1}')", operationLink, opCode);
+                sql += String.Format(" INSERT T_OBJ_VAR (OBJECT_VAR, OBJECT) VALUES ({0}, {1})", operationLink, docId);
 
                 SqlHelper.ExecuteNonQuery(connectionString, CommandType.Text, sql);
-                return new ServerQueryResult(lNK, true);
+                return new ServerQueryResult(operationLink, true);
             }
             catch (Exception e)
             {

@@ -996,9 +996,7 @@ namespace LanvoNo.SmartBudget.Services
                 strSql = PrepareTempTableSql(tableName, "LINK int", links);
                 strSql += String.Format(" exec web_temp_collection @nMode = {0}, @cTable = '{1}'", mode, tableName);
                 
-                DataSet ds = SqlHelper.ExecuteDataset(connectionString, CommandType.Text, strSql);
-
-                return ds;
+                return SqlHelper.ExecuteDataset(connectionString, CommandType.Text, strSql);
             }
             catch (Exception e)
             {

@@ -97,10 +97,10 @@ namespace LanvoNo.SmartBudget.Services
 
         private static string ExtractInfo(string message)
         {
-            var stackTrace = new System.Diagnostics.StackFrame(2, true);
+            var stackFrame = new System.Diagnostics.StackFrame(2, true);
 
-            string methodName = stackTrace.GetMethod().ToString();
-            string fileName = Path.GetFileName(stackTrace.GetFileName());
+            string methodName = stackFrame.GetMethod().ToString();
+            string fileName = Path.GetFileName(stackFrame.GetFileName());
 
             return string.Format("[{0}@{1}] [{2} - {3}] {4}", HttpContext.Current.Request.UserHostAddress, HttpContext.Current.Request.UserHostName, fileName, methodName, message);
         }

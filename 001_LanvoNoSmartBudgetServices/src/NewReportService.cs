@@ -77,7 +77,7 @@ public class NewReportService
             string.Format("select value from object_var_values where link_up={0} and property=(select top 1 link from s_objects where code='SQUERY_USER_VARIANT') and users={1}", 
             repNum, user));
 
-        string s5 = SqlCommon.GetScalar(connectionString, string.Format("exec get_val_1 'NASTR_REPORT_EDIT_VARIANT', 'BIT_VALUE',{0}", user));
+        string editVariantSetting = SqlCommon.GetScalar(connectionString, string.Format("exec get_val_1 'NASTR_REPORT_EDIT_VARIANT', 'BIT_VALUE',{0}", user));
 
         string personalVariantCount = "0";
         if (personalVariantLink != null)
@@ -89,7 +89,7 @@ public class NewReportService
         {
             if (personalVariantLink == null || personalVariantCount == "0")
             {
-                if (allowCreateVariant == "1" && s5 == "1")
+                if (allowCreateVariant == "1" && editVariantSetting == "1")
                 {
                     foreach (DataRow dr in ds.Tables[0].Rows)
                     {
@@ -119,7 +119,7 @@ public class NewReportService
         
         myDS.Tables.Add(ds.Tables[0].Copy());
         DataRow[] drr = myDS.Tables[0].Select("obj_code='SQUERY_LINK_TREE'");
-        object dd = SqlHelper.ExecuteScalar(connectionString,
+        object treeGroupRelation = SqlHelper.ExecuteScalar(connectionString,
                                           CommandType.Text,
                                           "select dbo.get_val('NASTR_TREE_GROUP_RELATION', 'BIT_VALUE', 0)");
         foreach (DataRow r in drr)
@@ -129,8 +129,8 @@ public class NewReportService
                     "SELECT LINK, NAME,object,link_state FROM OBJECT_VAR WHERE LINK=(SELECT LINK_STATE FROM OBJECT_VAR WHERE LINK={0}) OR LINK_SELF=(SELECT LINK_STATE FROM OBJECT_VAR WHERE LINK={0})",
                     r["link"]);
 
-            if (dd != null && dd != DBNull.Value &&
-                dd.ToString().Trim() != "0")
+            if (treeGroupRelation != null && treeGroupRelation != DBNull.Value &&
+                treeGroupRelation.ToString().Trim() != "0")
             {
                 sarr =
                     string.Format(
@@ -526,7 +526,7 @@ public class NewReportService
         if (otbor != null)
         {
             string s = SqlHelper.ExecuteScalar(connectionString, CommandType.Text, "select code from s_objects where link=(select object from object_var where link=(select link_self from object_var where link=@otbor))", new SqlParameter("@otbor", otbor)).ToString();
-            bool tp = !s.StartsWith("SQUERY_");
+            bool isQuery = !s.StartsWith("SQUERY_");
             string filter_1 = "";
             int z = 0;
             string useroth = otbor;
@@ -542,7 +542,7 @@ public class NewReportService
             }
             if (z > 0 || dict.ToUpper().Trim() == "DICTIONARY_PERSONAL_ACCOUNT") filter_1 = "1";
 
-            if (tp)
+            if (isQuery)
             {
 
                 int count1 = 0;
@@ -724,8 +724,7 @@ public class NewReportService
     /// <returns></returns>
     private static string createVariant(string repNum, string user, string connectionString)
     {
-        string variant = SqlCommon.GetScalar(connectionString, string.Format("declare @resVar int exec IsvSqueryCreateVariant 1,{0},{1},null,null,@resVar output select @resVar", repNum, user));
-        return variant;
+        return SqlCommon.GetScalar(connectionString, string.Format("declare @resVar int exec IsvSqueryCreateVariant 1,{0},{1},null,null,@resVar output select @resVar", repNum, user));
     }
     /// <summary>
     /// Проверяем настройки отборов

@@ -664,8 +664,7 @@ namespace LanvoNo.SmartBudget.Services
 
         public static string GetUserId(string userName, string connectionString)
         {
-            string user = SqlCommon.GetScalar(connectionString, string.Format(@"select user_id('{0}')", EscapeSql(userName))).ToString();            
-            return user;
+            return SqlCommon.GetScalar(connectionString, string.Format(@"select user_id('{0}')", EscapeSql(userName))).ToString();
         }
 
         private static string EscapeSql(string value)
@@ -713,14 +712,14 @@ namespace LanvoNo.SmartBudget.Services
                 docTransform.Load(xsltPath);
                 
                 XsltArgumentList argsList = new XsltArgumentList();
-                StringBuilder stringWriter = new StringBuilder();
-                StringWriter textWriter = new StringWriter(stringWriter);
+                StringBuilder stringBuilder = new StringBuilder();
+                StringWriter textWriter = new StringWriter(stringBuilder);
                 HtmlTextWriter htmlWriter = new HtmlTextWriter(textWriter);
                 KSService.Lib.Comm cmt = new KSService.Lib.Comm();
                 argsList.AddExtensionObject("urn:my-functions", cmt);
                 docTransform.Transform(inputDoc, argsList, htmlWriter, null);
                 
-                reestr = stringWriter.ToString();
+                reestr = stringBuilder.ToString();
                 reader.Close();
                 htmlWriter.Close();
 

@@ -50,8 +50,7 @@ namespace LanvoNo.SmartBudget.Services
             {
                 var stream = WelraLor.ObjectSerializer.Serialize(serializableObject);
                 var bytes = stream.ToArray();
-                var result = WelraLor.Zipper.Compress(bytes);
-                return result;
+                return WelraLor.Zipper.Compress(bytes);
             }
             catch (Exception ex)
             {

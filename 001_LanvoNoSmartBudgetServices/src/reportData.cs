@@ -572,8 +572,7 @@ namespace LanvoNo.SmartBudget.Services
           {
              if (variant == "null")
              {
-                string linkOtbor = GetLastUserOtborLink(connectionString, link, user);
-                ot1 = linkOtbor;
+                ot1 = GetLastUserOtborLink(connectionString, link, user);
              }
              else
                 ot1 = variant;
@@ -898,7 +897,7 @@ namespace LanvoNo.SmartBudget.Services
                   string.Format("select code from s_objects where link=(select object from object_var where link=(select link_self from object_var where link={0}))",
               otbor)).ToString();
 
-              bool isSquery = (!code.StartsWith("SQUERY_"));
+              bool isQuery = (!code.StartsWith("SQUERY_"));
 
               string isCheck = "";
               int allwal = 0;
@@ -929,7 +928,7 @@ namespace LanvoNo.SmartBudget.Services
                   value = "Не отобрано";
               }
 
-              if (isSquery)
+              if (isQuery)
               {
                   int i = 0;
                   i = Convert.ToInt32(SqlHelper.ExecuteScalar(connectionString, CommandType.Text,
@@ -1040,12 +1039,10 @@ namespace LanvoNo.SmartBudget.Services
        private static string GetLastUserOtborLink(string connectionString, string repNum, string user)
        {
           Logger.Debug("Получение линка на последний пользовательский отбор");
-          string link = SqlCommon.GetScalar(connectionString,
+          return SqlCommon.GetScalar(connectionString,
               string.Format(
 @"select top 1 link from object_var where link_self={1} and (object = (select link from s_objects where code like 'QUERY_OTBORS') or object=(select link from s_objects where code like 'SQUERY_FILTER'))and users={0} order by orders desc",
                  ReportService.GetUserId(user, connectionString), repNum));
-
-          return link;
        }
 
        #endregion
