@@ -226,14 +226,14 @@ namespace LanvoNo.SmartBudget.Forms
 
 		private void ExecutePlugin(string pluginCallString)
 		{
-			string text;
+			string pluginName;
 			// Only the out value, the plugin name, is used here; the return value is discarded.
-			Utils.ExtractPluginArguments(pluginCallString, out text);
-			LanvoNo.SmartBudget.Plugin.IPluginInterface pluginInterface = AssemblyHandler.GetPluginInterface(text);
-			ClientLogger.Debug(string.Format("Получение интерфейса плагина [{0}].", text));
+			Utils.ExtractPluginArguments(pluginCallString, out pluginName);
+			LanvoNo.SmartBudget.Plugin.IPluginInterface pluginInterface = AssemblyHandler.GetPluginInterface(pluginName);
+			ClientLogger.Debug(string.Format("Получение интерфейса плагина [{0}].", pluginName));
 			if (pluginInterface == null)
 			{
-				ClientLogger.Error(string.Format("Интерфейс не найден [{0}].", text));
+				ClientLogger.Error(string.Format("Интерфейс не найден [{0}].", pluginName));
 				return;
 			}
 			try
@@ -245,7 +245,7 @@ namespace LanvoNo.SmartBudget.Forms
 				if (callParametersAttribute == null)
 				{
 					MessageBox.Show("Ошибка получения параметров модуля.", "", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-					ClientLogger.Error(string.Format("Ошибка получения параметров модуля (CallParametersAttribute == null) [{0}].", text));
+					ClientLogger.Error(string.Format("Ошибка получения параметров модуля (CallParametersAttribute == null) [{0}].", pluginName));
 				}
 				else
 				{
@@ -253,14 +253,11 @@ namespace LanvoNo.SmartBudget.Forms
 					// case-insensitive, each mapped to the argument at the same position. For
 					// example, "navigator, LINKS" gives [m_link, selected links]. Unknown tokens
 					// pass null so later positions keep their place.
-					string methodParams = callParametersAttribute.methodParams;
-					char[] separator = new char[1]{ ',' };
-					string[] array = methodParams.Split(separator);
-					object[] args = new object[array.Length];
-					for (int i = 0; i < array.Length; i++)
+					string[] tokens = callParametersAttribute.methodParams.Split(',');
+					object[] args = new object[tokens.Length];
+					for (int i = 0; i < tokens.Length; i++)
 					{
-						string text2 = array[i].Trim().ToUpper();
-						switch (text2)
+						switch (tokens[i].Trim().ToUpper())
 						{
 						case "NAVIGATOR":
 							args[i] = m_link;
@@ -297,7 +294,7 @@ namespace LanvoNo.SmartBudget.Forms
 							break;
 						}
 					}
-					ClientLogger.Debug(string.Format("Вызов плагина [{0}]", text));
+					ClientLogger.Debug(string.Format("Вызов плагина [{0}]", pluginName));
 					pluginInterface.Execute(args);
 				}
 			}
@@ -330,14 +327,14 @@ namespace LanvoNo.SmartBudget.Forms
 				MessageBox.Show("Ошибка вызова модуля.", "Ошибка.", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 				return;
 			}
-			string text = tag.ToString();
+			string pluginCallString = tag.ToString();
 			// In this window the generic settings call is redirected to the document settings
 			// module.
-			if (text == "SmartBudget.Settings")
+			if (pluginCallString == "SmartBudget.Settings")
 			{
-				text = "SmartBudget.ShowDocumentSettings";
+				pluginCallString = "SmartBudget.ShowDocumentSettings";
 			}
-			ExecutePlugin(text);
+			ExecutePlugin(pluginCallString);
 			// Refreshed after every tool, since a module may have changed the list.
 			UpdateDocumentsString();
 		}
@@ -452,38 +449,38 @@ namespace LanvoNo.SmartBudget.Forms
 			// Russian plural agreement for "документ": the last digit picks the form, and 11–14
 			// are forced to 5 so they take the plural genitive. Examples: 21 gives 1, "Выбран 21
 			// документ"; 22 gives "документа"; 12 gives 5, "документов"; 25 gives "документов".
-			int num = links.Length % 10;
+			int lastDigit = links.Length % 10;
 			if (links.Length == 11 || links.Length == 12 || links.Length == 13 || links.Length == 14)
 			{
-				num = 5;
+				lastDigit = 5;
 			}
-			string text;
-			switch (num)
+			string question;
+			switch (lastDigit)
 			{
 			default:
-				text = string.Format("Выбрано {0} документов для удаления", links.Length);
+				question = string.Format("Выбрано {0} документов для удаления", links.Length);
 				break;
 			case 1:
-				text = string.Format("Выбран {0} документ для удаления", links.Length);
+				question = string.Format("Выбран {0} документ для удаления", links.Length);
 				break;
 			case 2:
 			case 3:
 			case 4:
-				text = string.Format("Выбрано {0} документа для удаления", links.Length);
+				question = string.Format("Выбрано {0} документа для удаления", links.Length);
 				break;
 			}
-			if (MessageBox.Show(string.Format("{0}. Продолжить?", text), "Внимание", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+			if (MessageBox.Show(string.Format("{0}. Продолжить?", question), "Внимание", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
 			{
 				return;
 			}
-			bool flag = Utils.HasLocalDocuments(m_documentList.Schema, links);
-			string[] array = Utils.FilterNegativeLinks(links);
-			bool num2 = array != null && array.Length > 0;
+			bool hasLocalDocuments = Utils.HasLocalDocuments(m_documentList.Schema, links);
+			string[] positiveLinks = Utils.FilterNegativeLinks(links);
+			bool hasServerDocuments = positiveLinks != null && positiveLinks.Length > 0;
 			DeleteDocumentsAction deleteDocumentsAction = DeleteDocumentsAction.None;
 			// Both kinds are present, so the user picks in a dialog. With only one kind the action
 			// follows from it. With neither, or a cancelled dialog, it stays None and nothing is
 			// deleted.
-			if (flag && num2)
+			if (hasLocalDocuments && hasServerDocuments)
 			{
 				FormDeleteDocumentsDialog formDeleteDocumentsDialog = new FormDeleteDocumentsDialog();
 				formDeleteDocumentsDialog.ShowDialog();
@@ -491,11 +488,11 @@ namespace LanvoNo.SmartBudget.Forms
 			}
 			else
 			{
-				if (flag)
+				if (hasLocalDocuments)
 				{
 					deleteDocumentsAction = DeleteDocumentsAction.LocalOnly;
 				}
-				if (num2)
+				if (hasServerDocuments)
 				{
 					deleteDocumentsAction = DeleteDocumentsAction.ServerOnly;
 				}
@@ -505,17 +502,17 @@ namespace LanvoNo.SmartBudget.Forms
 				return;
 			}
 			GridUtilities.BlockRowsByLinks(ugDocumentsList, m_documentList.Schema.CloseCode, links);
-			// array2 starts as all links. DeleteLocalDocuments may narrow it through out to those
+			// serverLinks starts as all links. DeleteLocalDocuments may narrow it through out to those
 			// still needing server deletion, and may ask for a refresh.
-			string[] array2 = links;
+			string[] serverLinks = links;
 			bool refreshRequired = false;
 			if (deleteDocumentsAction == DeleteDocumentsAction.LocalOnly || deleteDocumentsAction == DeleteDocumentsAction.All)
 			{
-				m_documentList.DeleteLocalDocuments(links, out array2, out refreshRequired);
+				m_documentList.DeleteLocalDocuments(links, out serverLinks, out refreshRequired);
 			}
 			// Nothing is left for the server, or the user chose local only. A cache reload is
 			// needed only when the local deletion changed something.
-			if (array2.Length == 0 || deleteDocumentsAction == DeleteDocumentsAction.LocalOnly)
+			if (serverLinks.Length == 0 || deleteDocumentsAction == DeleteDocumentsAction.LocalOnly)
 			{
 				ClientLogger.Debug("Документы с сервера не удаляем");
 				if (refreshRequired)
@@ -531,7 +528,7 @@ namespace LanvoNo.SmartBudget.Forms
 			else
 			{
 				m_statusManager.ShowProgress = true;
-				Utils.StartToWork(DeleteDocumentsDoWork, DeleteDocumentsComplete, array2);
+				Utils.StartToWork(DeleteDocumentsDoWork, DeleteDocumentsComplete, serverLinks);
 				m_statusManager.StartProgress(Properties.Resources.ProgressDocumentListDelete, true, true);
 			}
 		}
@@ -554,11 +551,11 @@ namespace LanvoNo.SmartBudget.Forms
 			m_statusManager.ShowProgress = false;
 			ServerResult serverResult = e.Result as ServerResult;
 			// Only a ServerQueryResult carries a report text; anything else gives an empty report.
-			string text = ((serverResult as ServerQueryResult) != null) ? ((serverResult as ServerQueryResult).Data as string) : "";
-			if (!Misc.IsStringEmpty(text))
+			string reportText = ((serverResult as ServerQueryResult) != null) ? ((serverResult as ServerQueryResult).Data as string) : "";
+			if (!Misc.IsStringEmpty(reportText))
 			{
 				ClientLogger.Debug("Выводим отчет о результатах удаления документов с сервера");
-				FormPrint formPrint = new FormPrint(text);
+				FormPrint formPrint = new FormPrint(reportText);
 				formPrint.Text = "Отчет";
 				formPrint.ShowDialog();
 			}
@@ -566,7 +563,7 @@ namespace LanvoNo.SmartBudget.Forms
 			// failed result skips ShowErrMsg through short-circuit when a report was already shown
 			// or there is no log message. On any failure the list is restored from cache; on
 			// success it is reloaded from the server, but only while the window is open.
-			if (!(serverResult?.Success ?? true) && (!Misc.IsStringEmpty(text) || Misc.IsStringEmpty(serverResult?.LogMessage)) || Utils.ShowErrMsg(serverResult, "Ошибка удаления. "))
+			if (!(serverResult?.Success ?? true) && (!Misc.IsStringEmpty(reportText) || Misc.IsStringEmpty(serverResult?.LogMessage)) || Utils.ShowErrMsg(serverResult, "Ошибка удаления. "))
 			{
 				LoadDocumentListFromCache();
 			}
@@ -671,10 +668,10 @@ namespace LanvoNo.SmartBudget.Forms
 				GridUtilities.UnSelectAll(ugDocumentsList);
 				return;
 			}
-			Document document2 = new Document(m_documentList.Schema, m_linksToCopy[0], m_documentList);
+			Document nextDocument = new Document(m_documentList.Schema, m_linksToCopy[0], m_documentList);
 			m_linksToCopy.RemoveAt(0);
-			document2.Copied += CopyToDraftCompleted;
-			document2.CopyToDraftAsync();
+			nextDocument.Copied += CopyToDraftCompleted;
+			nextDocument.CopyToDraftAsync();
 		}
 
 		private void UpdateDocumentsString()
@@ -699,7 +696,7 @@ namespace LanvoNo.SmartBudget.Forms
 			{
 				Workbook workbook = new Workbook();
 				Worksheet worksheet = workbook.Worksheets.Add("Лист");
-				int num = 0;
+				int columnIndex = 0;
 				WorksheetRow worksheetRow = worksheet.Rows[0];
 				worksheetRow.Cells[0].CellFormat.Font.Bold = ExcelDefaultableBoolean.True;
 				// Excel font height is in twips: 200 is 10 pt.
@@ -719,49 +716,49 @@ namespace LanvoNo.SmartBudget.Forms
 					}
 					// Every column restarts at row 3 with the header and fills data rows from row
 					// 4 in grid order, so rows line up across columns.
-					int num2 = 3;
-					WorksheetRow worksheetRow2 = worksheet.Rows[num2];
-					worksheetRow2.Cells[num].CellFormat.BottomBorderStyle = CellBorderLineStyle.Thin;
-					worksheetRow2.Cells[num].CellFormat.LeftBorderStyle = CellBorderLineStyle.Thin;
-					worksheetRow2.Cells[num].CellFormat.RightBorderStyle = CellBorderLineStyle.Thin;
-					worksheetRow2.Cells[num].CellFormat.TopBorderStyle = CellBorderLineStyle.Thin;
-					worksheetRow2.Cells[num].CellFormat.FillPattern = FillPatternStyle.Solid;
-					worksheetRow2.Cells[num].CellFormat.FillPatternForegroundColor = Color.LightGray;
-					worksheetRow2.Cells[num].Value = ultraGridColumn.Header.Caption;
-					int num3 = ultraGridColumn.Header.Caption.Length;
-					num2++;
+					int rowIndex = 3;
+					WorksheetRow sheetRow = worksheet.Rows[rowIndex];
+					sheetRow.Cells[columnIndex].CellFormat.BottomBorderStyle = CellBorderLineStyle.Thin;
+					sheetRow.Cells[columnIndex].CellFormat.LeftBorderStyle = CellBorderLineStyle.Thin;
+					sheetRow.Cells[columnIndex].CellFormat.RightBorderStyle = CellBorderLineStyle.Thin;
+					sheetRow.Cells[columnIndex].CellFormat.TopBorderStyle = CellBorderLineStyle.Thin;
+					sheetRow.Cells[columnIndex].CellFormat.FillPattern = FillPatternStyle.Solid;
+					sheetRow.Cells[columnIndex].CellFormat.FillPatternForegroundColor = Color.LightGray;
+					sheetRow.Cells[columnIndex].Value = ultraGridColumn.Header.Caption;
+					int maxTextLength = ultraGridColumn.Header.Caption.Length;
+					rowIndex++;
 					foreach (UltraGridRow row in ugDocumentsList.Rows)
 					{
 						// Rows are matched by the CloseCode cell text, so only chosen documents
 						// are written.
 						if (Array.IndexOf(links, row.Cells[m_documentList.Schema.CloseCode].Text) > -1)
 						{
-							worksheetRow2 = worksheet.Rows[num2];
-							worksheetRow2.Cells[num].Value = row.Cells[ultraGridColumn].Text;
-							if (!Misc.IsStringEmpty(row.Cells[ultraGridColumn].Text) && row.Cells[ultraGridColumn].Text.Length > num3)
+							sheetRow = worksheet.Rows[rowIndex];
+							sheetRow.Cells[columnIndex].Value = row.Cells[ultraGridColumn].Text;
+							if (!Misc.IsStringEmpty(row.Cells[ultraGridColumn].Text) && row.Cells[ultraGridColumn].Text.Length > maxTextLength)
 							{
-								num3 = row.Cells[ultraGridColumn].Text.Length;
+								maxTextLength = row.Cells[ultraGridColumn].Text.Length;
 							}
-							worksheetRow2.Cells[num].CellFormat.BottomBorderStyle = CellBorderLineStyle.Thin;
-							worksheetRow2.Cells[num].CellFormat.LeftBorderStyle = CellBorderLineStyle.Thin;
-							worksheetRow2.Cells[num].CellFormat.RightBorderStyle = CellBorderLineStyle.Thin;
-							worksheetRow2.Cells[num].CellFormat.TopBorderStyle = CellBorderLineStyle.Thin;
-							num2++;
+							sheetRow.Cells[columnIndex].CellFormat.BottomBorderStyle = CellBorderLineStyle.Thin;
+							sheetRow.Cells[columnIndex].CellFormat.LeftBorderStyle = CellBorderLineStyle.Thin;
+							sheetRow.Cells[columnIndex].CellFormat.RightBorderStyle = CellBorderLineStyle.Thin;
+							sheetRow.Cells[columnIndex].CellFormat.TopBorderStyle = CellBorderLineStyle.Thin;
+							rowIndex++;
 						}
 					}
 					// Width is in 1/256 of a character. The longest text of 10 characters gives
 					// (10 + 1) * 256 = 2816.
-					worksheet.Columns[num].Width = (num3 + 1) * 256;
+					worksheet.Columns[columnIndex].Width = (maxTextLength + 1) * 256;
 					ultraGridColumn = ultraGridColumn.GetRelatedVisibleColumn(VisibleRelation.Next);
-					num++;
+					columnIndex++;
 				}
-				string text = Path.GetTempPath();
-				string fileName = Path.Combine(text, "temp.xls");
+				string tempPath = Path.GetTempPath();
+				string fileName = Path.Combine(tempPath, "temp.xls");
 				// Retries with a suffix of ticks modulo 1,000,000, for example temp123456.xls,
 				// until the name is free.
 				while (File.Exists(fileName))
 				{
-					fileName = Path.Combine(text, $"temp{DateTime.Now.Ticks % 1000000}.xls");
+					fileName = Path.Combine(tempPath, $"temp{DateTime.Now.Ticks % 1000000}.xls");
 				}
 				BIFF8Writer.WriteWorkbookToFile(workbook, fileName);
 				ExcelWrapper.OpenFile(fileName);
@@ -792,10 +789,10 @@ namespace LanvoNo.SmartBudget.Forms
 			}
 			// Index 0 holds the path and index 1 the filename; LoadPrimaryDocument receives this
 			// array as is.
-			string[] array = new string[2];
+			string[] primaryPath = new string[2];
 			if (rowsByLinks[0].Cells.IndexOf("filename") >= 0)
 			{
-				array[1] = rowsByLinks[0].Cells["filename"].Text;
+				primaryPath[1] = rowsByLinks[0].Cells["filename"].Text;
 			}
 			else
 			{
@@ -803,7 +800,7 @@ namespace LanvoNo.SmartBudget.Forms
 			}
 			if (rowsByLinks[0].Cells.IndexOf("path") >= 0)
 			{
-				array[0] = rowsByLinks[0].Cells["path"].Text;
+				primaryPath[0] = rowsByLinks[0].Cells["path"].Text;
 			}
 			else
 			{
@@ -813,26 +810,26 @@ namespace LanvoNo.SmartBudget.Forms
 			// request. All others need the path and are fetched in the background.
 			if (link.StartsWith("-"))
 			{
-				ShowPrimary(array[1]);
+				ShowPrimary(primaryPath[1]);
 				return;
 			}
-			if (Misc.IsStringEmpty(array[0]))
+			if (Misc.IsStringEmpty(primaryPath[0]))
 			{
 				ClientLogger.Error("Не указан путь для первичного документа");
 				MessageBox.Show("Ошибка просмотра первичного документа", "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 				return;
 			}
 			m_statusManager.ShowProgress = true;
-			Utils.StartToWork(BwGetPrimaryDocument_DoWork, BwGetPrimaryDocument_RunWorkerCompleted, array);
+			Utils.StartToWork(BwGetPrimaryDocument_DoWork, BwGetPrimaryDocument_RunWorkerCompleted, primaryPath);
 			m_statusManager.StartProgress("Получение первичного документа", true, true);
 		}
 
 		private void BwGetPrimaryDocument_DoWork(object sender, DoWorkEventArgs e)
 		{
-			string[] array = e.Argument as string[];
-			if (array != null)
+			string[] primaryPath = e.Argument as string[];
+			if (primaryPath != null)
 			{
-				e.Result = DocumentList.LoadPrimaryDocument(array);
+				e.Result = DocumentList.LoadPrimaryDocument(primaryPath);
 			}
 		}
 
@@ -850,14 +847,14 @@ namespace LanvoNo.SmartBudget.Forms
 		private static void ShowPrimary(string primpath)
 		{
 			// An empty path skips page preparation and goes straight to the error message.
-			string text = Misc.IsStringEmpty(primpath) ? "" : PreparePrimaryPage(primpath);
-			if (Misc.IsStringEmpty(text))
+			string pagePath = Misc.IsStringEmpty(primpath) ? "" : PreparePrimaryPage(primpath);
+			if (Misc.IsStringEmpty(pagePath))
 			{
 				MessageBox.Show("Ошибка просмотра первичного документа", "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 			}
 			else
 			{
-				ShowDocument(text);
+				ShowDocument(pagePath);
 			}
 		}
 
@@ -866,24 +863,21 @@ namespace LanvoNo.SmartBudget.Forms
 			FileStream fileStream = null;
 			try
 			{
-				string text = Path.Combine(Application.StartupPath, "primary.html");
-				StreamReader streamReader = new StreamReader(text);
-				string text2 = streamReader.ReadToEnd();
-				text2 = text2.Replace("%%IMAGE_PATH%%", "file:///" + primaryPath);
-				char[] separator = new char[1]{
-					'/'
-				};
+				string templatePath = Path.Combine(Application.StartupPath, "primary.html");
+				StreamReader streamReader = new StreamReader(templatePath);
+				string pageText = streamReader.ReadToEnd();
+				pageText = pageText.Replace("%%IMAGE_PATH%%", "file:///" + primaryPath);
 				// The last '/' segment of AppServer is replaced: "a/b/c" becomes "a/b/uploads/",
 				// and "a/b/" also becomes "a/b/uploads/".
-				string[] array = LanvoNo.SmartBudget.KSCommon.SmartClientSettings.AppServer.Split(separator);
-				array[array.Length - 1] = "uploads/";
-				text2 = text2.Replace("%%SERVER_URL%%", string.Join("/", array));
+				string[] urlParts = LanvoNo.SmartBudget.KSCommon.SmartClientSettings.AppServer.Split('/');
+				urlParts[urlParts.Length - 1] = "uploads/";
+				pageText = pageText.Replace("%%SERVER_URL%%", string.Join("/", urlParts));
 				// Each view writes its own copy of the template, so the shared primary.html is
 				// never changed.
-				string uniqueFileName = Utils.GetUniqueFileName(text);
+				string uniqueFileName = Utils.GetUniqueFileName(templatePath);
 				fileStream = new FileStream(uniqueFileName, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None);
 				// The page is written in the system ANSI code page.
-				byte[] bytes = Encoding.Default.GetBytes(text2);
+				byte[] bytes = Encoding.Default.GetBytes(pageText);
 				fileStream.Write(bytes, 0, bytes.Length);
 				fileStream.Close();
 				return uniqueFileName;
