@@ -147,9 +147,7 @@ namespace LanvoNo.SmartBudget.Classes
 
                 // The layer receives both the direct and the service delegate; SettingsManager
                 // picks which one runs, so both overrides must be supplied.
-                ServerResult result = SettingsManager.LoadSettingsObject(dallayer);
-
-                return result;
+                return SettingsManager.LoadSettingsObject(dallayer);
             }
             catch (Exception ex)
             {
@@ -171,9 +169,7 @@ namespace LanvoNo.SmartBudget.Classes
                 FunctionCallLayer dallayer = new FunctionCallLayer(this, ResetAllPropertyDirect, ResetAllPropertyWithWebService);
 
                 // Same dispatch as ResetUserProperty, with the reset-all pair of delegates.
-                ServerResult result = SettingsManager.LoadSettingsObject(dallayer);
-
-                return result;
+                return SettingsManager.LoadSettingsObject(dallayer);
             }
             catch (Exception ex)
             {

@@ -574,7 +574,7 @@ namespace LanvoNo.SmartBudget.Classes
                     prevNum = int.Parse(parts[0].Trim());
                 }
 
-                string[] newNodeData = new string[7];
+                string[] newNodeData = new string[m_TagLength];
 
                 string operSummary = string.Format("{0} {1}", closeCode, selectStr);
 
@@ -730,7 +730,7 @@ namespace LanvoNo.SmartBudget.Classes
                     addToFunc = tagData[2] != "OPERATION" || node.Nodes.Count != 0;
                 }
 
-                string[] data = new string[7];
+                string[] data = new string[m_TagLength];
                 // The "new" suffix marks an oid that has no server counterpart.
                 // GetConditionChecked uses it to skip the server query.
                 data[0] = string.Format("{0}new", new Random().Next());

@@ -384,7 +384,7 @@ namespace LanvoNo.SmartBudget.Classes
                 // The copy gets a random key ending in "new", so it does not clash with the key of
                 // the source node.
                 result = new UltraTreeNode("Новый", node.Text.ToString());
-                result.Key = (m_randGen.Next().ToString().Clone())+"new";
+                result.Key = m_randGen.Next().ToString() + "new";
                 // The tag must be a string array. Any other tag stops the copy and returns null.
                 string[] arrTab = node.Tag as string[];
                 if(arrTab == null)
@@ -437,7 +437,7 @@ namespace LanvoNo.SmartBudget.Classes
                 if(msgFormat.IsMatch(formatString))
                 {
                     Match sMatch = msgFormat.Match(formatString);
-                    formatString = sMatch.Groups[1].Value.ToString();
+                    formatString = sMatch.Groups[1].Value;
                     formatString = formatString.Split(',')[0];
                 }
                 string[] arrAdd = formatString.Split('+');

@@ -304,7 +304,7 @@ namespace LanvoNo.SmartBudget.Forms
 			// height. It is drawn in black offset by 2 px, then in white on top, giving a drop
 			// shadow.
 			int w = (this.Width - (int)g.MeasureString(SmartClientSettings.ComplexName, font1).Width) / 2;
-			int h = ((int)imageHeight - (int)g.MeasureString(SmartClientSettings.ComplexName, font1).Height) / 2;
+			int h = (imageHeight - (int)g.MeasureString(SmartClientSettings.ComplexName, font1).Height) / 2;
 			g.DrawString(SmartClientSettings.ComplexName, font1, brushB, w + 2, h + 2);
 			SolidBrush brush = new SolidBrush(Color.White);
 			g.DrawString(SmartClientSettings.ComplexName, font1, brush, w, h);

@@ -634,7 +634,7 @@ namespace LanvoNo.SmartBudget.Forms
 				// reference to it.
 				var app = new Microsoft.Office.Interop.Word.ApplicationClass();
 				app.Visible = true;
-				object pathAsObject = (object)destinationFileName;
+				object pathAsObject = destinationFileName;
 				object missing = Type.Missing;
 				app.Documents.Open(ref pathAsObject, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing,
 					ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing);

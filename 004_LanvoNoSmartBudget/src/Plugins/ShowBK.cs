@@ -75,13 +75,13 @@ namespace LanvoNo.SmartBudget.Plugins
             // becomes the row the dialog opens on.
             if (ef.Document.Controls.DocumentGridsList.Count > 0)
             {
-                if (((UltraGrid)((WGrid)ef.Document.Controls.DocumentGridsList[0]).ThisControl).ActiveRow == null)
+                if (((UltraGrid)ef.Document.Controls.DocumentGridsList[0].ThisControl).ActiveRow == null)
                 {
                     MessageBox.Show("Необходимо выделить строку для редактирования БК.", 
                         "Сообщение", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return null;
                 }
-                selectedIndex = ((UltraGrid)((WGrid)ef.Document.Controls.DocumentGridsList[0]).ThisControl).ActiveRow.Index;
+                selectedIndex = ((UltraGrid)ef.Document.Controls.DocumentGridsList[0].ThisControl).ActiveRow.Index;
 
                 //подтверждаем изменения, если есть
                 foreach (WGrid wgr in ef.Document.Controls.DocumentGridsList)
