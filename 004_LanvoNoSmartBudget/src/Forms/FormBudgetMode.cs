@@ -488,21 +488,21 @@ namespace LanvoNo.SmartBudget.Forms
 		{
 			try
 			{
-				ControlTemplate budgetAKtrlTemplate = controls[code];
-				if( budgetAKtrlTemplate == null )
+				ControlTemplate sourceControl = controls[code];
+				if( sourceControl == null )
 				{
 					ClientLogger.Debug("ЭУ не найден");
 					return;
 				}
-				if (Misc.IsStringEmpty(budgetAKtrlTemplate.DictionaryCode))
+				if (Misc.IsStringEmpty(sourceControl.DictionaryCode))
 				{
 					ClientLogger.Debug("Словарь для ЭУ не задан");
 					return; // не заполнять контролы со значением "нет"
 				}
 				ClientLogger.Debug(String.Format("Заполняем контрол {0}", code));
 				// получим соответствующий словарь
-				budgetAKtrlTemplate.DictionaryAddParameter = filter;
-				Dictionary dict = new Dictionary(budgetAKtrlTemplate, "");
+				sourceControl.DictionaryAddParameter = filter;
+				Dictionary dict = new Dictionary(sourceControl, "");
 				if( !dict.GetDictionaryWithProgress() ) return; //если получить словарь не удалось выходим
 				dict.Filtered = true;
 				if (dict.State != DictionaryState.ContainsOneElement)
@@ -515,20 +515,20 @@ namespace LanvoNo.SmartBudget.Forms
 					{
 						ClientLogger.Error(String.Format("Ошибка заполнения контрола.Не обнаружено ни одного значения для контрола {0}, фильтр {1}", code, filter));
 					}
-					budgetAKtrlTemplate.DictionaryAddParameter = "";
+					sourceControl.DictionaryAddParameter = "";
 					return; // не заполнять контролы со значением "нет"
 				}
 				dict.Prepare();
-				budgetAKtrlTemplate.DictionaryAddParameter = "";
+				sourceControl.DictionaryAddParameter = "";
                 if (dict.Values == null) return;
                 // DictionaryColumnList and DictionaryFieldsList are paired by position: the i-th
                 // column value goes to the i-th control.
-                string[] initFields = budgetAKtrlTemplate.DictionaryColumnList.Split(',');
+                string[] initFields = sourceControl.DictionaryColumnList.Split(',');
 				if (initFields.Length == 0) return;
-				string[] controlTemplates = budgetAKtrlTemplate.DictionaryFieldsList.Split(',');
+				string[] controlTemplates = sourceControl.DictionaryFieldsList.Split(',');
 				if (initFields.Length != controlTemplates.Length)
 				{
-					ClientLogger.Error(String.Format("Ошибка заполнения контрола.Число полей инициализации != числу ЭУ для контрола {0}",budgetAKtrlTemplate.ObjCode));
+					ClientLogger.Error(String.Format("Ошибка заполнения контрола.Число полей инициализации != числу ЭУ для контрола {0}",sourceControl.ObjCode));
 					return;
 				}
 				for (int i = 0; i < initFields.Length; i++ )

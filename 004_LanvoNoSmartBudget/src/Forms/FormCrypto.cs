@@ -84,9 +84,9 @@ namespace LanvoNo.SmartBudget.Forms {
                     return;
                 }
                 //Проверяем вообще режим использования ЭП
-                var resultruseSigning = result.Service.IsUseSigning(SmartClientSettings.ConnectionString);
-                if (resultruseSigning.Success) {
-                    m_isUseSigning = (bool)resultruseSigning.Data;
+                var useSigningResult = result.Service.IsUseSigning(SmartClientSettings.ConnectionString);
+                if (useSigningResult.Success) {
+                    m_isUseSigning = (bool)useSigningResult.Data;
                 }
 
                 ServerQueryResult resultInfo = result.Service.GetSignaturesInfo(

@@ -219,15 +219,15 @@ namespace LanvoNo.SmartBudget.Forms
                     // dsReportSettings.Tables[0].Rows[0] - это набор параметров к отчету
                     // может принимать два закоднированных значения                    
 
-                    bool tp = dsReportSettings.Tables[0].Rows[0]["OBJ_CODE"].ToString().StartsWith("SQUERY_");
+                    bool isSquery = dsReportSettings.Tables[0].Rows[0]["OBJ_CODE"].ToString().StartsWith("SQUERY_");
 
                     // The panels are created in order: panel1 for filters, panel2 for selections,
                     // panel3 for the tree and panel4 for grouping. Each later panel and the
                     // "Create" button are placed under the last panel that exists, so this order
                     // must be kept.
-                    createCommonControl(dsReportSettings, tp, panLength);
-                    createOtbors(dsReportSettings, tp, panLength);
-                    createTree(dsReportSettings, tp, panLength);
+                    createCommonControl(dsReportSettings, isSquery, panLength);
+                    createOtbors(dsReportSettings, isSquery, panLength);
+                    createTree(dsReportSettings, isSquery, panLength);
                     createGroup(dsReportSettings, panLength);
 
                     // определем код отчета
@@ -449,7 +449,7 @@ namespace LanvoNo.SmartBudget.Forms
         /// Builds panel3 from TreeSelectedItems. Rows with no link_self become levels, and the
         /// other rows are attached to the level whose key equals their link_self.
         /// </summary>
-        private void createTree(DataSet dsReportSettings, bool tp, int panLength)
+        private void createTree(DataSet dsReportSettings, bool isSquery, int panLength)
         {
             if (dsReportSettings.Tables["TreeSelectedItems"] != null)
             {
@@ -1045,11 +1045,11 @@ namespace LanvoNo.SmartBudget.Forms
         /// <summary>
         /// здесь создается панель отборов
         /// </summary>
-        private void createOtbors(DataSet myDS, bool tp, int panLength)
+        private void createOtbors(DataSet myDS, bool isSquery, int panLength)
         {
             if (myDS != null && myDS.Tables.Count > 0 && myDS.Tables[0].Rows.Count > 0 && myDS.Tables["const"] != null && myDS.Tables["const"].Rows.Count > 0)
             {
-                if (tp == false)
+                if (isSquery == false)
                 {
                     string filter = string.Format("object={0} and users={1}", myDS.Tables["const"].Rows[0]["userFilter"], myDS.Tables["const"].Rows[0]["userId"]);
                     DataRow[] drr = myDS.Tables[0].Select(filter, "orders");
@@ -1415,9 +1415,9 @@ namespace LanvoNo.SmartBudget.Forms
                         data = dm.Current.ToShortDateString();
                         string fd = "01.01.";
                         int cdyear = Convert.ToDateTime(data).Year;
-                        DateTime lastdate;
-                        lastdate = Convert.ToDateTime(fd + cdyear);
-                        data = lastdate.ToShortDateString();
+                        DateTime firstdate;
+                        firstdate = Convert.ToDateTime(fd + cdyear);
+                        data = firstdate.ToShortDateString();
                     }
                     if (data == "Конец года")
                     {
@@ -1830,7 +1830,7 @@ namespace LanvoNo.SmartBudget.Forms
         /// <summary>
         /// здесь создается панель фильтров
         /// </summary>
-        private void createCommonControl(DataSet myDS, bool tp, int panLength)
+        private void createCommonControl(DataSet myDS, bool isSquery, int panLength)
         {
             string propNameSet = "";
             string propDataSet = "";
@@ -1840,7 +1840,7 @@ namespace LanvoNo.SmartBudget.Forms
             if (myDS != null && myDS.Tables.Count > 0)
             {
                 // создаем панель фильтров
-                if (tp)
+                if (isSquery)
                 {
                     // ищем назваия панелей фильтров
                     DataRow[] filterRows = myDS.Tables[0].Select("obj_code='SQUERY_NASTR' or obj_code='SQUERY_LINK_NASTR'", "orders", DataViewRowState.CurrentRows);

@@ -36,8 +36,8 @@ namespace LanvoNo.SmartBudget.Plugins
 			}
 
 			string strLink = callParameters[0] as string;
-			string[] busLinks = Utils.EvalLinks(arrStrLinks, strLink);
-			if (busLinks == null || busLinks.Length == 0)
+			string[] links = Utils.EvalLinks(arrStrLinks, strLink);
+			if (links == null || links.Length == 0)
 			{
 				MessageBox.Show("Выберите документы", "Внимание", MessageBoxButtons.OK, MessageBoxIcon.Information);
 				return null;
@@ -45,7 +45,7 @@ namespace LanvoNo.SmartBudget.Plugins
 
 			// Negative links stand for documents not yet saved on the server, and any such link
 			// blocks the whole command.
-			if( Utils.HasNegativeLinks(busLinks))
+			if( Utils.HasNegativeLinks(links))
 			{
 				MessageBox.Show("Предварительно сохраните локальные документы на сервер", "Внимание", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				return null;
@@ -53,9 +53,9 @@ namespace LanvoNo.SmartBudget.Plugins
 
 			// This filter runs after the negative-link check has already returned, so it only
 			// guards the form against such links.
-			busLinks = Utils.FilterNegativeLinks(busLinks);
+			links = Utils.FilterNegativeLinks(links);
 
-			FormBreakReasons dlg = new FormBreakReasons(busLinks);
+			FormBreakReasons dlg = new FormBreakReasons(links);
 			dlg.ShowDialog();
 			return null;
 		}
