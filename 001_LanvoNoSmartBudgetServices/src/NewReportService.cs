@@ -46,9 +46,9 @@ public class NewReportService
             "SELECT top 1 code from s_objects where link=(select top 1 object FROM OBJECT_VAR WHERE CODE=@code)",
             new SqlParameter("@code", (object)squeryCode ?? ""));
         string tableObjCode = tableObj != null && tableObj != DBNull.Value ? tableObj.ToString() : null;
-        bool tp = tableObjCode != null ? tableObjCode.StartsWith("SQUERY_") : squeryCode.StartsWith("SQUERY_");
+        bool isSquery = tableObjCode != null ? tableObjCode.StartsWith("SQUERY_") : squeryCode.StartsWith("SQUERY_");
         
-        FixOtbors(tp, repNum, user, connectionString);
+        FixOtbors(isSquery, repNum, user, connectionString);
 
         DataSet ds = SqlHelper.ExecuteDataset(connectionString, CommandType.Text,
                     string.Format("IF NOT OBJECT_ID('tempdb..#T_SPISOK') IS NULL DROP TABLE #T_SPISOK " +
@@ -115,7 +115,7 @@ public class NewReportService
             }
         }
         DataSet myDS = new DataSet();
-        Exec_m_get_squery_objects(user, myDS, repNum, tp, connectionString);
+        Exec_m_get_squery_objects(user, myDS, repNum, isSquery, connectionString);
         
         myDS.Tables.Add(ds.Tables[0].Copy());
         DataRow[] drr = myDS.Tables[0].Select("obj_code='SQUERY_LINK_TREE'");
@@ -154,7 +154,7 @@ public class NewReportService
         myDS.Tables["DictParam"].Columns.Add("opencode");
 
 
-        if (tp)
+        if (isSquery)
             drr = myDS.Tables[0].Select("obj_code='SQUERY_OTBOR' or obj_code='SQUERY_USER_OTBOR'");
         else
             drr = myDS.Tables[0].Select("obj_code like 'OTBOR_QUERY_%'");
@@ -177,7 +177,7 @@ public class NewReportService
 
             DataRow[] arrRows;
 
-            if (tp)
+            if (isSquery)
                 arrRows = myDS.Tables[1].Select(string.Format("link_up={0} and prop_code='SQUERY_OTBOR_DICTIONARY'",
                                                               r["link"])); //В записям данного отбора задано свойство "конкретный справочник"
             else
@@ -696,9 +696,9 @@ public class NewReportService
     /// <param name="user"></param>
     /// <param name="myDS"></param>
     /// <param name="repNum"></param>
-    /// <param name="tp"></param>
+    /// <param name="isSquery"></param>
     /// <param name="connectionString"></param>
-    private static void Exec_m_get_squery_objects(string user, DataSet myDS, string repNum, bool tp, string connectionString)
+    private static void Exec_m_get_squery_objects(string user, DataSet myDS, string repNum, bool isSquery, string connectionString)
     {
         SqlDataAdapter sda = new SqlDataAdapter();
         SqlCommand sc = new SqlCommand();
@@ -706,7 +706,7 @@ public class NewReportService
 #pragma warning disable 612,618
         sc.CommandTimeout = NorveVia.Lib.cmdTimeout;
 #pragma warning restore 612,618
-        if (tp) sc.CommandText = "exec m_get_squery_objects " + repNum + "," + user;
+        if (isSquery) sc.CommandText = "exec m_get_squery_objects " + repNum + "," + user;
         else sc.CommandText = "exec M_GET_QUERY_OBJ_PROP " + repNum + "," + user;
         sc.CommandType = CommandType.Text;
         sc.Connection.Open();
@@ -734,13 +734,13 @@ public class NewReportService
     /// Если индивидуальные отборы есть - проверяем соответствие списка отборов.
     /// Если отборы не совпадают, удаляем индивидуальные отборы и заново их создаем на основе стандартных.
     /// </summary>
-    /// <param name="tp"></param>
+    /// <param name="isSquery"></param>
     /// <param name="repNum"></param>
     /// <param name="user"></param>
     /// <param name="connectionString"></param>
-    private static void FixOtbors(bool tp, string repNum, string user, string connectionString)
+    private static void FixOtbors(bool isSquery, string repNum, string user, string connectionString)
     {
-        if (!tp)
+        if (!isSquery)
         {
             object userFilter = SqlHelper.ExecuteScalar(connectionString, CommandType.Text,
                                                   string.Format(

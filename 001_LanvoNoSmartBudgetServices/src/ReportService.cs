@@ -291,9 +291,9 @@ namespace LanvoNo.SmartBudget.Services
             cmd.Connection.Close();
         }
 
-        private static void NormOtbors(bool tp, string connectionString, string user, string repNum)
+        private static void NormOtbors(bool isSquery, string connectionString, string user, string repNum)
         {
-            if (!tp) //Stat = QUERY_OTBORS
+            if (!isSquery) //Stat = QUERY_OTBORS
             {
                 object ot = SqlCommon.GetScalar(connectionString, string.Format("select top 1 link from object_var where link_self={1} and object = (select link from s_objects where code like 'QUERY_OTBORS')and users={0} order by orders desc",
                                                                        GetUserId(user, connectionString), repNum));
@@ -634,14 +634,14 @@ namespace LanvoNo.SmartBudget.Services
                otbors, repName, tree, currTree, currGroup, gateLink, variant);
         }
 
-        private static DataSet GetOVR(DataSet ds, bool tp, string connectionString)
+        private static DataSet GetOVR(DataSet ds, bool isSquery, string connectionString)
         {
             DataSet result = ds;
             DataSet incomingDataSet = new DataSet("temp");
             string link = "";
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
-                if ((tp && dr["obj_code"].ToString().Trim() == "SQUERY_USER_OTBOR") || (!tp && dr["obj_code"].ToString().Trim().StartsWith("OTBOR_QUERY_")))
+                if ((isSquery && dr["obj_code"].ToString().Trim() == "SQUERY_USER_OTBOR") || (!isSquery && dr["obj_code"].ToString().Trim().StartsWith("OTBOR_QUERY_")))
                 {
                     link = link + dr["link"].ToString().Trim() + ",";
                 }
