@@ -307,7 +307,6 @@ namespace LanvoNo.SmartBudget.Forms
 
                 // The progress form is shown after the worker starts; getDataCompleted closes it
                 // on the UI thread once the worker finishes.
-                if (bwGetData.IsBusy) return;
                 bwGetData.RunWorkerAsync(objReportDataManager);
 
                 fmProgress = new FormMessage("Пожалуйста подождите...", "Идет получение данных...");
