@@ -197,15 +197,16 @@ namespace Allabex.Reports
             }
 
             //начало функционала запрета отбора значений других владельцев справочников
-            if((m_otbor_dictionary ?? "").Trim().ToUpper() == "DICTIONARY_PERSONAL_ACCOUNT" || (m_otbor_dictionary ?? "").Trim().ToUpper() == "DICTIONARY_ACCOUNT" ||
-                                                (m_otbor_dictionary ?? "").Trim().ToUpper() == "DICTIONARY_CORR")
+            string dictionaryCode = (m_otbor_dictionary ?? "").Trim().ToUpper();
+            if(dictionaryCode == "DICTIONARY_PERSONAL_ACCOUNT" || dictionaryCode == "DICTIONARY_ACCOUNT" ||
+                                                dictionaryCode == "DICTIONARY_CORR")
             {
                 m_own = 1;
                 m_required = true;
             }
 
             //setting Required
-            if ((m_otbor_dictionary ?? "").Trim().ToUpper() == "DICTIONARY_BACCOUNT")
+            if (dictionaryCode == "DICTIONARY_BACCOUNT")
             {
                 m_required = true;
             }
