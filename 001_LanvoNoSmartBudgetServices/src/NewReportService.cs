@@ -50,12 +50,7 @@ public class NewReportService
         
         FixOtbors(isSquery, repNum, user, connectionString);
 
-        DataSet ds = SqlHelper.ExecuteDataset(connectionString, CommandType.Text,
-                    string.Format("IF NOT OBJECT_ID('tempdb..#T_SPISOK') IS NULL DROP TABLE #T_SPISOK " +
-"SELECT CONVERT(INT,OV.LINK) AS LINK,LEFT(OV.NAME,254) AS VAR_NAME,OV.USERS,CONVERT(VARCHAR(254),NULL) AS USER_NAME INTO #T_SPISOK FROM OBJECT_VAR OV WHERE OV.OBJECT=(select dbo.obj_id('SQUERY_USER_VARIANT')) AND OV.LINK_SELF="+repNum+ " " +
-"UPDATE #T_SPISOK SET USER_NAME=LEFT(LTRIM(RTRIM(ISNULL(U.NAME,'')+' ('+ISNULL(S.NAME,'')+')')),254) FROM #T_SPISOK T,S_USERS U,SYSUSERS S WHERE T.USERS=U.UID AND T.USERS=S.UID " +
-"SELECT * FROM #T_SPISOK ORDER BY USER_NAME,VAR_NAME DROP TABLE #T_SPISOK",repNum));
-        ds.Tables[0].TableName = "variants";
+        DataSet ds = GetVariantList(repNum, connectionString);
         
         string allowCreateVariant = SqlCommon.GetScalar(connectionString,
             string.Format("select value from object_var_values where link_up={0} and property=(select top 1 link from s_objects where code='SQUERY_USE_VARIANT')", 
@@ -64,12 +59,7 @@ public class NewReportService
         if (ds.Tables[0].Rows.Count == 0 && allowCreateVariant == "1")
         {
             variant = createVariant(repNum, user, connectionString);
-            ds = SqlHelper.ExecuteDataset(connectionString, CommandType.Text,
-         string.Format("IF NOT OBJECT_ID('tempdb..#T_SPISOK') IS NULL DROP TABLE #T_SPISOK " +
-"SELECT CONVERT(INT,OV.LINK) AS LINK,LEFT(OV.NAME,254) AS VAR_NAME,OV.USERS,CONVERT(VARCHAR(254),NULL) AS USER_NAME INTO #T_SPISOK FROM OBJECT_VAR OV WHERE OV.OBJECT=(select dbo.obj_id('SQUERY_USER_VARIANT')) AND OV.LINK_SELF="+repNum+ " " +
-"UPDATE #T_SPISOK SET USER_NAME=LEFT(LTRIM(RTRIM(ISNULL(U.NAME,'')+' ('+ISNULL(S.NAME,'')+')')),254) FROM #T_SPISOK T,S_USERS U,SYSUSERS S WHERE T.USERS=U.UID AND T.USERS=S.UID " +
-"SELECT * FROM #T_SPISOK ORDER BY USER_NAME,VAR_NAME DROP TABLE #T_SPISOK", repNum));
-            ds.Tables[0].TableName = "variants"; 
+            ds = GetVariantList(repNum, connectionString);
         }
 
         //получаем пользовательский вариант если есть
@@ -104,12 +94,7 @@ public class NewReportService
                         //то создаем его
                         variant = createVariant(repNum, user, connectionString);
 
-                        ds = SqlHelper.ExecuteDataset(connectionString, CommandType.Text,
-                            string.Format("IF NOT OBJECT_ID('tempdb..#T_SPISOK') IS NULL DROP TABLE #T_SPISOK " +
-"SELECT CONVERT(INT,OV.LINK) AS LINK,LEFT(OV.NAME,254) AS VAR_NAME,OV.USERS,CONVERT(VARCHAR(254),NULL) AS USER_NAME INTO #T_SPISOK FROM OBJECT_VAR OV WHERE OV.OBJECT=(select dbo.obj_id('SQUERY_USER_VARIANT')) AND OV.LINK_SELF=" + repNum+ " " +
-"UPDATE #T_SPISOK SET USER_NAME=LEFT(LTRIM(RTRIM(ISNULL(U.NAME,'')+' ('+ISNULL(S.NAME,'')+')')),254) FROM #T_SPISOK T,S_USERS U,SYSUSERS S WHERE T.USERS=U.UID AND T.USERS=S.UID " +
-"SELECT * FROM #T_SPISOK ORDER BY USER_NAME,VAR_NAME DROP TABLE #T_SPISOK", repNum));
-                        ds.Tables[0].TableName = "variants";  
+                        ds = GetVariantList(repNum, connectionString);
                     }
                 }
             }
@@ -715,6 +700,21 @@ public class NewReportService
         myDS.Tables[0].TableName = "obj";
         sc.Connection.Close();
     }
+
+    /// <summary>
+    /// Варианты отчета с именами их пользователей: таблица "variants"
+    /// </summary>
+    private static DataSet GetVariantList(string repNum, string connectionString)
+    {
+        DataSet ds = SqlHelper.ExecuteDataset(connectionString, CommandType.Text,
+                    string.Format("IF NOT OBJECT_ID('tempdb..#T_SPISOK') IS NULL DROP TABLE #T_SPISOK " +
+"SELECT CONVERT(INT,OV.LINK) AS LINK,LEFT(OV.NAME,254) AS VAR_NAME,OV.USERS,CONVERT(VARCHAR(254),NULL) AS USER_NAME INTO #T_SPISOK FROM OBJECT_VAR OV WHERE OV.OBJECT=(select dbo.obj_id('SQUERY_USER_VARIANT')) AND OV.LINK_SELF="+repNum+ " " +
+"UPDATE #T_SPISOK SET USER_NAME=LEFT(LTRIM(RTRIM(ISNULL(U.NAME,'')+' ('+ISNULL(S.NAME,'')+')')),254) FROM #T_SPISOK T,S_USERS U,SYSUSERS S WHERE T.USERS=U.UID AND T.USERS=S.UID " +
+"SELECT * FROM #T_SPISOK ORDER BY USER_NAME,VAR_NAME DROP TABLE #T_SPISOK",repNum));
+        ds.Tables[0].TableName = "variants";
+        return ds;
+    }
+
     /// <summary>
     /// Создаем новый вариант отчета
     /// </summary>
