@@ -12,7 +12,9 @@ log=$(mktemp)
 # The tests' client profile (~/.local/share: settings, per-user cache, scanner tray) starts empty at every run, so no
 # schema or toolbar cached by an earlier seed stands in for the server's.
 profile=$(mktemp -d)
-XDG_DATA_HOME="$profile" timeout 1800 xvfb-run -a -s "-screen 0 1280x1024x24" dotnet test SmartBudget.slnx -c Release --no-build 2>&1 | tee "$log"
+# The test projects share the SQL Server stand-in's database (the payment order's automaton among others), so they
+# run one after another (-m:1), not side by side.
+XDG_DATA_HOME="$profile" timeout 1800 xvfb-run -a -s "-screen 0 1280x1024x24" dotnet test SmartBudget.slnx -c Release --no-build -m:1 2>&1 | tee "$log"
 rc=${PIPESTATUS[0]}
 bash scripts/services.sh stop
 passed=0; failed=0
