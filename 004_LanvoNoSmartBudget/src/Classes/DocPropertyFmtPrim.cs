@@ -188,8 +188,8 @@ namespace LanvoNo.SmartBudget.Classes
 								node.Tag = new string[] { fmtToRender[index][2], fieldName };
 								allNodes.Add(node);
 							}
-							index++;
 						}
+						index++;
 					}
 					result = true;
 				}
