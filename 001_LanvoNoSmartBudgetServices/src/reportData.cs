@@ -12,7 +12,10 @@ namespace LanvoNo.SmartBudget.Services
 {
    public sealed class reportData
    {
+       // Каждый запрос веб-сервиса выполняется в своем потоке: группировка и ссылка отчета у него свои
+       [ThreadStatic]
        private static DataTable group;
+       [ThreadStatic]
        private static string link;
 
        private reportData()
@@ -216,6 +219,7 @@ namespace LanvoNo.SmartBudget.Services
           if (dt == null)
           {
               Logger.Error("Ошибка при десериализации таблицы с группировкой");
+              group = null;
               return;
           }
 
