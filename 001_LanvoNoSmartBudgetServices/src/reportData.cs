@@ -1083,6 +1083,7 @@ namespace LanvoNo.SmartBudget.Services
                            isEmpty = false;
                            if (!isRows && tableCounter > 1)
                                item.TableName = "data";
+                           isRows = true;
                        }
                    }
                    if (isEmpty)
