@@ -421,8 +421,8 @@ namespace Allabex.Reports
                 // The header length is taken from bytes 8 and 9, and the fixed 32-byte file header
                 // is removed, leaving the field descriptor block. For example, bytes 8=97 and 9=0
                 // give 65.
-                int tailLen = Convert.ToInt32(dDta[8] + dDta[9] * 255) - 32;//Размер описания колонок
-                int recLen = Convert.ToInt32(dDta[10] + dDta[11] * 255);//Размер записи 
+                int tailLen = Convert.ToInt32(dDta[8] + dDta[9] * 256) - 32;//Размер описания колонок
+                int recLen = Convert.ToInt32(dDta[10] + dDta[11] * 256);//Размер записи 
 
                 // Byte 29 is the code page mark. Any other value means the records are converted
                 // from code page 866 to windows-1251, and the mark is then set to 201.
@@ -845,8 +845,8 @@ namespace Allabex.Reports
                 byte[] dDta = new byte[32];//заголовок выходного файла
                 fsIn.Read(dDta, 0, 31);
 
-                int tailLen = Convert.ToInt32(dDta[8] + dDta[9] * 255) - 32;//Размер описания колонок
-                int recLen = Convert.ToInt32(dDta[10] + dDta[11] * 255);//Размер записи 
+                int tailLen = Convert.ToInt32(dDta[8] + dDta[9] * 256) - 32;//Размер описания колонок
+                int recLen = Convert.ToInt32(dDta[10] + dDta[11] * 256);//Размер записи 
 
                 if (dDta[29] != 201)//метка кодовой страницы
                 {
@@ -1022,8 +1022,8 @@ namespace Allabex.Reports
                 byte[] dDta = new byte[32];//заголовок выходного файла
                 fsIn.Read(dDta, 0, 31);
 
-                int tailLen = Convert.ToInt32(dDta[8] + dDta[9] * 255) - 32;//Размер описания колонок
-                int recLen = Convert.ToInt32(dDta[10] + dDta[11] * 255);//Размер записи 
+                int tailLen = Convert.ToInt32(dDta[8] + dDta[9] * 256) - 32;//Размер описания колонок
+                int recLen = Convert.ToInt32(dDta[10] + dDta[11] * 256);//Размер записи 
 
                 if (dDta[29] != 201)//метка кодовой страницы
                 {
