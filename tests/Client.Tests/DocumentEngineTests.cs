@@ -236,6 +236,11 @@ namespace Client.Tests
                 Assert.Equal(1, source.DataSource.Select().Length);
                 Assert.Equal(1, lines.DataSource.Rows.Count);
                 Assert.Equal(kbk, lines.DataSource.Rows[0]["kbk"]);
+
+                // BindGrid with a text field quoted in its query: the apostrophe of the value stays text
+                form.Document.Controls["column_doc_ut_note"].Value = "Счет ООО Д'Арт";
+                new BindGrid().Execute(new object[] { form, new[] { "grid_doc_ut_cand", "select '{column_doc_ut_note}' as kbk" } });
+                Assert.Equal("Счет ООО Д'Арт", source.DataSource.Rows[0]["kbk"]);
             }
             finally
             {

@@ -58,7 +58,7 @@ namespace LanvoNo.SmartBudget.Plugins
             while (leftBrIndex != -1 && rightBrIndex != -1)
             {
                 string controlCode = arguments[1].Substring(leftBrIndex + 1, rightBrIndex - leftBrIndex - 1);
-                string controlValue = form.Document.Controls.GetControlValueByObjCode(controlCode);
+                string controlValue = form.Document.Controls.GetControlValueByObjCode(controlCode).Replace("'", "''");
                 arguments[1] = arguments[1].Replace(arguments[1].Substring(leftBrIndex, rightBrIndex - leftBrIndex + 1), controlValue);
                 leftBrIndex = arguments[1].IndexOf('{');
                 rightBrIndex = arguments[1].IndexOf('}');
