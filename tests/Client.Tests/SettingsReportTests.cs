@@ -75,6 +75,25 @@ namespace Client.Tests
         }
 
         [Fact]
+        public void SettingsOk_TimeoutNotANumber_AppliesNoSettingAndKeepsTheWindowOpen()
+        {
+            TestLogin.As("admin", "admin");
+            string appServer = SmartClientSettings.AppServer;
+            using (FormSettings form = new FormSettings())
+            using (FormDriver user = new FormDriver("OK"))
+            {
+                form.Show();
+                ((UltraTextEditor)Field(form, "uteAppServer")).Text = "http://127.0.0.1:1429/KSSmartService/KSSmartService.asmx";
+                ((UltraTextEditor)Field(form, "uteSqlTimeout")).Text = "";
+                ((Button)Field(form, "ubOK")).PerformClick();
+
+                Assert.Equal(appServer, SmartClientSettings.AppServer);
+                Assert.Equal(new[] { "Таймаут задается целым числом секунд." }, user.Messages);
+                Assert.Equal(DialogResult.None, form.DialogResult);
+            }
+        }
+
+        [Fact]
         public void Report_RunFromItsWindow_KeepsTheQueryCodeItsSettingsOpenWith()
         {
             TestLogin.As("admin", "admin");

@@ -277,6 +277,13 @@ namespace LanvoNo.SmartBudget.Forms
 		/// </summary>
 		private void ubOK_Click(object sender, System.EventArgs e)
 		{
+			int connectionTimeout, serviceTimeout;
+			if (!int.TryParse(uteSqlTimeout.Text, out connectionTimeout) || !int.TryParse(uteServiceTimeout.Text, out serviceTimeout))
+			{
+				MessageBox.Show("Таймаут задается целым числом секунд.", "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+				DialogResult = DialogResult.None;
+				return;
+			}
 			SmartClientSettings.ForceDocumentSchema = uceForceDocumentSchema.Checked;
 			SmartClientSettings.ForceNavigator = uceForceNode.Checked;
 			SmartClientSettings.ForceToolbar = uceForceToolbar.Checked;
@@ -287,12 +294,10 @@ namespace LanvoNo.SmartBudget.Forms
 			SmartClientSettings.AppServer = uteAppServer.Text;
 			SmartClientSettings.SqlServer = uteSqlServer.Text;
 			SmartClientSettings.DataBase = uteDataBase.Text;
-			// Both timeout conversions throw on empty or non-numeric text, which would leave some
-			// settings already assigned and the form open.
-			SmartClientSettings.ConnectionTimeout = Convert.ToInt32(uteSqlTimeout.Text);
+			SmartClientSettings.ConnectionTimeout = connectionTimeout;
 			// Seconds entered are stored as milliseconds, e.g. 30 becomes 30000; values above
 			// 2147483 overflow int.
-			SmartClientSettings.ServiceTimeout = int.Parse(uteServiceTimeout.Text) * 1000;
+			SmartClientSettings.ServiceTimeout = serviceTimeout * 1000;
 			SmartClientSettings.Lan = uceLan.Checked;
 			SmartClientSettings.RefreshDocumentList = uceRefreshDocList.Checked;
 		    SmartClientSettings.ReaderDllPath = readerDllPath.Text;
