@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -90,6 +91,35 @@ namespace Client.Tests
                 Assert.Equal(appServer, SmartClientSettings.AppServer);
                 Assert.Equal(new[] { "Таймаут задается целым числом секунд." }, user.Messages);
                 Assert.Equal(DialogResult.None, form.DialogResult);
+            }
+        }
+
+        [Fact]
+        public void SettingsCopyLog_NoLogFolder_ReportsTheErrorInItsMessage()
+        {
+            TestLogin.As("admin", "admin");
+            string logs = Path.Combine(Application.StartupPath, "LOGS");
+            using (FormSettings form = new FormSettings())
+            using (FormDriver user = new FormDriver("OK"))
+            {
+                form.Show();
+                // "Копировать лог ..." on the logging tab
+                Infragistics.Win.UltraWinTabControl.UltraTabControl tabs = (Infragistics.Win.UltraWinTabControl.UltraTabControl)Field(form, "utcSettings");
+                tabs.SelectedTab = tabs.Tabs[2];
+                bool hadLogs = Directory.Exists(logs);
+                if (hadLogs)
+                    Directory.Move(logs, logs + ".kept");
+                try
+                {
+                    ((Button)Field(form, "logCopyButton")).PerformClick();
+                }
+                finally
+                {
+                    if (hadLogs)
+                        Directory.Move(logs + ".kept", logs);
+                }
+
+                Assert.StartsWith("Ошибка копирования файла.", Assert.Single(user.Messages));
             }
         }
 

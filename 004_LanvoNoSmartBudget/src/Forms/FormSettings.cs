@@ -614,11 +614,9 @@ namespace LanvoNo.SmartBudget.Forms
 
         private void logCopyButton_Click(object sender, EventArgs e)
         {
-            // Called outside the try block, so an exception from Directory.GetFiles, such as a
-            // missing LOGS folder, is not caught here.
-            string logName = DetermineLogPath();
             try
             {
+                string logName = DetermineLogPath();
                 saveFileDialog.FileName = Path.GetFileName(logName);
                 if (saveFileDialog.ShowDialog() != DialogResult.OK) return;
                 string folder = Path.GetDirectoryName(saveFileDialog.FileName);
